@@ -1,0 +1,28 @@
+namespace Zenranix.Modeler.CloudPortalService {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class GetAppInfoRequest {
+        
+        /// <remarks/>
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.mendixcloud.com/")]
+        public authentication authentication;
+        
+        /// <remarks/>
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.mendixcloud.com/", Order=0)]
+        public GetAppInfo GetAppInfo;
+        
+        public GetAppInfoRequest() {
+        }
+        
+        public GetAppInfoRequest(authentication authentication, GetAppInfo GetAppInfo) {
+            this.authentication = authentication;
+            this.GetAppInfo = GetAppInfo;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Zenranix.Modeler.CloudPortalService {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class GetAppInfoResponse1 {
+        
+        /// <remarks/>
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.mendixcloud.com/", Order=0)]
+        public GetAppInfoResponse GetAppInfoResponse;
+        
+        public GetAppInfoResponse1() {
+        }
+        
+        public GetAppInfoResponse1(GetAppInfoResponse GetAppInfoResponse) {
+            this.GetAppInfoResponse = GetAppInfoResponse;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Drawing.Design;
+using System.ComponentModel;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.Utility;
+
+namespace Zenranix.Modeler.Common
+{
+	public class EntitySelectorEditor : UITypeEditor
+	{
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			var module = UITypeEditorUtil.ExtractDocumentObject<IDocumentObject>(context).GetModule();
+			// A value that is not an EntityIdentifier yields null here and is passed on to
+			// ApplyResolve.
+			EntityIdentifier entityId = value as EntityIdentifier;
+			Option<IEntity> result = CommonSelectors.SelectEntity(module, entityId.ApplyResolve(module), true);
+			Option<EntityIdentifier> option = result.Select(e => e.Identifier);
+			if (option.HasValue)
+			{
+				return option.Value;
+			}
+			// Cancelling the picker clears the property rather than keeping the previous entity.
+			return null;
+		}
+
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		{
+			return UITypeEditorEditStyle.Modal;
+		}
+	}
+}

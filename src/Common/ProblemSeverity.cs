@@ -1,0 +1,11 @@
+namespace Zenranix.Modeler.Common
+{
+	/// <summary>
+	/// Order is Warning then Error.
+	/// </summary>
+	public enum ProblemSeverity
+	{
+		Warning,
+		Error
+	}
+}

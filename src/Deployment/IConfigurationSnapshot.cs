@@ -1,0 +1,10 @@
+namespace Zenranix.Modeler.Deployment
+{
+    internal interface IConfigurationSnapshot : ISnapshot
+    {
+        /// <summary>
+        /// True when configuration differs from the snapshot.
+        /// </summary>
+        bool ConfigurationChanged { get; }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+
+namespace Zenranix.Modeler.Enumerations
+{
+    /// <summary>
+    /// Represents a condition. It consists of an AttributeValue and whether it is ticked.
+    /// </summary>
+    [Zenranix.Modeler.Storage.ModelClass("Enumerations", "Condition", OldQualifiedNames = new string[] { "Forms$Condition" })]
+    public class Condition : Zenranix.Modeler.Common.DocumentObject<IConditionsContainer>
+    {
+        private String value;
+
+        private readonly Zenranix.Modeler.Utility.UndoAware<bool> _ticked;
+
+        // Used by storage when loading; a new condition starts with an empty value and is ticked.
+        [Zenranix.Modeler.Utility.UsedImplicitly]
+        public Condition(IConditionsContainer collection)
+            : this(collection, "", true)
+        {
+        }
+
+        public Condition(IConditionsContainer collection, String value, bool ticked)
+            : base(collection)
+        {
+            this.value = value;
+            // The tick flag is undo-aware, while the value is a plain field that the Value setter
+            // assigns directly.
+            this._ticked = new Zenranix.Modeler.Utility.UndoAware<bool>(this, ticked);
+        }
+
+        /// <summary>
+        /// The attribute value for the specified condition.
+        /// </summary>
+        [Zenranix.Modeler.Storage.ModelProperty("AttributeValue")]
+        [Zenranix.Modeler.Utility.OldGrid.GridEditorColumn("Value", 20, false)]
+        public String Value
+        {
+            get
+            {
+                return this.value;
+            }
+            set
+            {
+                this.value = value;
+            }
+        }
+
+        [Zenranix.Modeler.Storage.ModelProperty("EditableVisible")]
+        [Zenranix.Modeler.Utility.OldGrid.GridEditorColumn("Visible", 10, RenderAsDropDown = true)]
+        public bool Ticked
+        {
+            get
+            {
+                return this._ticked.Value;
+            }
+            set
+            {
+                // The change goes through the undo manager as one undoable step labelled
+                // "(un)tick".
+                Modeler.Utility.UndoManager.PropDo(this, "(un)tick", delegate
+                {
+                    this._ticked.Value = value;
+                });
+            }
+        }
+    }
+}

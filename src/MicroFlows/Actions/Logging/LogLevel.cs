@@ -1,0 +1,35 @@
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Common.MxDataTypes;
+using Zenranix.Modeler.Main;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.Forms.FormParts;
+using Zenranix.Modeler.Utility.Forms.FormParts.DataTypes;
+using Zenranix.Modeler.Utility.Gui.Forms.Checking;
+using Zenranix.Modeler.Utility.Forms;
+using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Storage.XPath;
+using Zenranix.Modeler.Common.Undo;
+
+namespace Zenranix.Modeler.MicroFlows.Actions.Logging
+{
+	public enum LogLevel
+	{
+		/// <summary>
+		/// UsedImplicitly marks members reached without a direct reference in code, such as by name
+		/// or value.
+		/// </summary>
+		[UsedImplicitly]
+		Trace,
+		[UsedImplicitly]
+		Debug,
+		[UsedImplicitly]
+		Info,
+		[UsedImplicitly]
+		Warning,
+		[UsedImplicitly]
+		Error,
+		[UsedImplicitly]
+		Critical
+	}
+}

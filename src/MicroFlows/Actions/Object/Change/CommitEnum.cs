@@ -1,0 +1,28 @@
+using System;
+using System.ComponentModel;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.Utility.Forms.FormParts;
+using Zenranix.Modeler.Utility.Gui.Forms;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
+using Zenranix.Modeler.Utility.Gui.SimpleActionLists;
+using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Storage.XPath;
+using Zenranix.Modeler.Utility.Gui.Forms.Checking;
+using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Common.Undo;
+
+namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change
+{
+	/// <summary>
+	/// YesWithoutEvents commits without running the commit events, as its Description says.
+	/// </summary>
+	public enum CommitEnum
+	{
+		Yes,
+		[Description("Yes without events")]
+		YesWithoutEvents,
+		No
+	}
+}

@@ -1,0 +1,24 @@
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.Server.Connectors;
+using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Utility;
+using System.Windows.Forms;
+using Zenranix.Modeler.Common.Undo;
+using Zenranix.Modeler.Projects;
+
+namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
+{
+	public enum SortOrderEnum
+	{
+		Ascending,
+		[UsedImplicitly]
+		Descending
+	}
+
+	public interface ISortingsListContainer : IEntityContainer
+	{
+		MemberTreeConfig MemberTreeConfig { get; }
+		bool AllowVirtualAttribute { get; }
+	}
+}

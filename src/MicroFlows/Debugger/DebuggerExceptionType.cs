@@ -1,0 +1,10 @@
+namespace Zenranix.Modeler.MicroFlows.Debugger
+{
+	public enum DebuggerExceptionType
+	{
+		NotFound,
+		Unauthorized,
+		Client,
+		Server
+	}
+}

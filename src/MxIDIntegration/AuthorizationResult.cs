@@ -1,0 +1,11 @@
+namespace Zenranix.Modeler.MxIDIntegration
+{
+	public enum AuthorizationResult
+	{
+		SignedOut,
+		SignedIn,
+		SignedInWithProxy,
+		PasswordWrong,
+		ConnectionFailure
+	}
+}

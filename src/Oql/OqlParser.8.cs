@@ -1,0 +1,393 @@
+#pragma warning disable 168, 219
+#pragma warning disable 162
+namespace Zenranix.Modeler.Oql
+{
+			using Antlr.Runtime;
+       	
+
+		
+		using IToken = Antlr.Runtime.IToken;
+
+    using Zenranix.Modeler.Oql.Ast;
+    using Zenranix.Modeler.DomainModels;
+
+
+    public partial class OqlParser : Antlr.Runtime.Parser
+    {
+        public partial class unionQuery_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Result holder for the unionQuery rule; result stays null until the rule's action
+            /// assigns it.
+            /// </summary>
+            public UnionQuery result;
+            public unionQuery_return() {}
+        };
+
+
+        public partial class selectQuery_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Pre-created so the rule's actions can add to the select query as it is parsed
+            /// instead of replacing it.
+            /// </summary>
+            public SelectQuery result = new SelectQuery();
+            public selectQuery_return() {}
+        };
+
+
+        public partial class selectClause_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Pre-created so each parsed column can be appended while the select clause is
+            /// matched.
+            /// </summary>
+            public SelectClause result = new SelectClause();
+            public selectClause_return() {}
+        };
+
+
+        public partial class selectColumn_return : ParserRuleReturnScope
+        {
+            public SelectColumn result;
+            public selectColumn_return() {}
+        };
+
+
+        public partial class fromClause_return : ParserRuleReturnScope
+        {
+            public FromClause result;
+            public fromClause_return() {}
+        };
+
+
+        public partial class fromElement_return : ParserRuleReturnScope
+        {
+            public FromElement result;
+            public fromElement_return() {}
+        };
+
+
+        public partial class table_return : ParserRuleReturnScope
+        {
+            public Table result;
+            public table_return() {}
+        };
+
+
+        public partial class subQuery_return : ParserRuleReturnScope
+        {
+            public SubQuery result;
+            public subQuery_return() {}
+        };
+
+
+        public partial class oqlQueryCall_return : ParserRuleReturnScope
+        {
+            public OqlQueryCall result;
+            public oqlQueryCall_return() {}
+        };
+
+
+        public partial class join_return : ParserRuleReturnScope
+        {
+            public JoinElement result;
+            public join_return() {}
+        };
+
+
+        public partial class whereClause_return : ParserRuleReturnScope
+        {
+            public WhereClause result;
+            public whereClause_return() {}
+        };
+
+
+        public partial class groupByClause_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Pre-created so grouping expressions can be appended as they are matched.
+            /// </summary>
+            public GroupByClause result = new GroupByClause();
+            public groupByClause_return() {}
+        };
+
+
+        public partial class havingClause_return : ParserRuleReturnScope
+        {
+            public HavingClause result;
+            public havingClause_return() {}
+        };
+
+
+        public partial class orderByClause_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Pre-created so each order-by element can be appended as it is matched.
+            /// </summary>
+            public OrderByClause result = new OrderByClause();
+            public orderByClause_return() {}
+        };
+
+
+        public partial class orderByElement_return : ParserRuleReturnScope
+        {
+            public OrderByElement result;
+            public orderByElement_return() {}
+        };
+
+
+        public partial class expr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public expr_return() {}
+        };
+
+
+        public partial class andOrExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public andOrExpr_return() {}
+        };
+
+
+        public partial class notExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public notExpr_return() {}
+        };
+
+
+        public partial class predicateExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public predicateExpr_return() {}
+        };
+
+
+        public partial class likePattern_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public likePattern_return() {}
+        };
+
+
+        public partial class comparisonExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public comparisonExpr_return() {}
+        };
+
+
+        public partial class arithmeticExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public arithmeticExpr_return() {}
+        };
+
+
+        public partial class unaryExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public unaryExpr_return() {}
+        };
+
+
+        public partial class primaryExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public primaryExpr_return() {}
+        };
+
+
+        public partial class literalOrVariableExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public literalOrVariableExpr_return() {}
+        };
+
+
+        public partial class literalExpr_return : ParserRuleReturnScope
+        {
+            public LiteralExpr result;
+            public literalExpr_return() {}
+        };
+
+
+        public partial class variableExpr_return : ParserRuleReturnScope
+        {
+            public VariableExpr result;
+            public variableExpr_return() {}
+        };
+
+
+        public partial class columnExpr_return : ParserRuleReturnScope
+        {
+            public ColumnExpr result;
+            public columnExpr_return() {}
+        };
+
+
+        public partial class aggregateColumn_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public aggregateColumn_return() {}
+        };
+
+
+        public partial class functionCall_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public functionCall_return() {}
+        };
+
+
+        public partial class castExpr_return : ParserRuleReturnScope
+        {
+            public Expr result;
+            public castExpr_return() {}
+        };
+
+
+        public partial class dataType_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Nullable, so a data type that was not recognised is left as null rather than a
+            /// default enum value.
+            /// </summary>
+            public AttributeType? result;
+            public dataType_return() {}
+        };
+
+
+        public partial class coalesceExpr_return : ParserRuleReturnScope
+        {
+            public CoalesceExpr result;
+            public coalesceExpr_return() {}
+        };
+
+
+        public partial class datePartExpr_return : ParserRuleReturnScope
+        {
+            public DatePartExpr result;
+            public datePartExpr_return() {}
+        };
+
+
+        public partial class dateDiffExpr_return : ParserRuleReturnScope
+        {
+            public DateDiffExpr result;
+            public dateDiffExpr_return() {}
+        };
+
+
+        public partial class datePartType_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Nullable for the same reason as the data type result: no match leaves it null.
+            /// </summary>
+            public DatePartType? result;
+            public datePartType_return() {}
+        };
+
+
+        public partial class roundExpr_return : ParserRuleReturnScope
+        {
+            public RoundExpr result;
+            public roundExpr_return() {}
+        };
+
+
+        public partial class rangeExpr_return : ParserRuleReturnScope
+        {
+            public RangeExpr result;
+            public rangeExpr_return() {}
+        };
+
+
+        public partial class functionCallExpr_return : ParserRuleReturnScope
+        {
+            public FunctionCallExpr result;
+            public functionCallExpr_return() {}
+        };
+
+
+        public partial class caseExpr_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Pre-created so WHEN branches can be added one at a time while the case expression is
+            /// parsed.
+            /// </summary>
+            public CaseExpr result = new CaseExpr();
+            public caseExpr_return() {}
+        };
+
+
+        public partial class pathIdentifier_return : ParserRuleReturnScope
+        {
+            public PathIdentifier result;
+            public pathIdentifier_return() {}
+        };
+
+
+        public partial class andOrOperator_return : ParserRuleReturnScope
+        {
+            /// <summary>
+            /// Operator rules carry no typed result; callers read the matched token from the base
+            /// scope instead.
+            /// </summary>
+            public andOrOperator_return() {}
+        };
+
+
+        public partial class comparisonOperator_return : ParserRuleReturnScope
+        {
+            public comparisonOperator_return() {}
+        };
+
+
+        public partial class arithmeticOperator_return : ParserRuleReturnScope
+        {
+            public arithmeticOperator_return() {}
+        };
+
+
+        public partial class unaryOperator_return : ParserRuleReturnScope
+        {
+            public unaryOperator_return() {}
+        };
+
+        
+        /// <summary>
+        /// Prediction table that chooses which primaryExpr alternative to take from the upcoming
+        /// tokens.
+        /// </summary>
+        protected class DFA49 : DFA
+        {
+        	
+            public DFA49( BaseRecognizer recognizer )
+            {
+                this.recognizer = recognizer;
+        		// The decision number identifies this prediction in error reports, so it must be
+        		// the one the parser uses for primaryExpr.
+        		this.decisionNumber = OqlParser.MAX;
+                // The tables are shared static arrays on the parser; they must stay consistent
+                // with each other and with the grammar.
+                this.eot = OqlParser.DFA49_eot;
+                this.eof = OqlParser.DFA49_eof;
+                this.min = OqlParser.DFA49_min;
+                this.max = OqlParser.DFA49_max;
+                this.accept = OqlParser.DFA49_accept;
+                this.special = OqlParser.DFA49_special;
+                this.transition = OqlParser.DFA49_transition;
+            }
+    
+            /// <summary>
+            /// Text reported in no-viable-alternative errors; it lists the seven primaryExpr
+            /// alternatives in the order the table predicts them.
+            /// </summary>
+            public override string Description { get { return "583:1: primaryExpr[ OqlScope scope ] returns [ Expr result ] : ( literalOrVariableExpr | columnExpr[scope] | aggregateColumn[scope] | functionCall[scope] | subQuery[scope] | caseExpr[scope] | LPAREN expr[scope] RPAREN );"; } }
+
+        }
+    }
+}

@@ -1,0 +1,1 @@
+using System;using Zenranix.Modeler.Core;using Zenranix.Modeler.Storage;namespace Zenranix.Modeler.Projects{public static class Postprocessor{public static void Postprocess(IStorageObject root){root.ForEachStorageObjectDo<IPostprocess>(obj=>{obj.Postprocess();return true;});}}}

@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Zenranix.Modeler.CloudPortal;
+using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Projects.Security;
+using Zenranix.Modeler.Properties;
+using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.Forms;
+using Zenranix.Modeler.Utility.Progress;
+using Zenranix.Modeler.VersionControl;
+
+namespace Zenranix.Modeler.Projects.Conversions {
+    internal class ConvertUnsupportedHashMethods : IOneTimeConversion {
+        private static readonly IEnumerable<HashAlgorithmType> AllowedHashAlgorithmTypes = ListUtil.New(HashAlgorithmType.BCrypt, HashAlgorithmType.SSHA256, HashAlgorithmType.SHA256, HashAlgorithmType.MD5);
+        public string Name {
+            get {
+                // This name identifies the conversion, so changing it gives it a different
+                // identity.
+                return "ConvertUnsupportedHashMethods";
+            }
+        }
+        public void Convert(IProject project) {
+            // A project whose hash algorithm is outside the allowed list is switched to BCrypt.
+            if (!AllowedHashAlgorithmTypes.Contains<HashAlgorithmType>(project.Settings.HashAlgorithm)) {
+                project.Settings.HashAlgorithm = HashAlgorithmType.BCrypt;
+                // The stored admin hash was made with the old algorithm and cannot be checked
+                // under BCrypt, so it is cleared.
+                project.Security.AdminPasswordHash = "";
+            }
+        }
+    }
+}
+namespace Zenranix.Modeler.Main {
+    public class GettingStartedForm : FormObject {
+        public bool ShowDialog() {
+            FormsForm form = new FormsForm("Getting Started", this, new PropertiesFormConfig {NoMargin = true, AllowMaximize = false, AllowHorizontalResize = false});
+            // Scales the 631-pixel width for the current DPI so the stretched image still fits.
+            form.Width = GraphicsUtil.FixForDpi(631);
+            using (form) {
+                return form.ShowDialog() == DialogResult.OK;
+            }
+        }
+
+        public override void CollectControls(FormSpec form) {
+            form.AddUserControl<Control>(CreateControl, null, null, null);
+            form.AddTable(3);
+            form.AddCheckBox("Show this dialog every time I start the Zenranix Business Modeler")
+                .Get(() => ModelerGui.Instance.Settings.ShowGettingStartedPane)
+                .Set(v => ModelerGui.Instance.Settings.ShowGettingStartedPane = v)
+                .Indent(6);
+            form.AddTable(3);
+        }
+
+        private Control CreateControl() {
+            UserControl result = new UserControl();
+            result.BackgroundImage = Resources.first_time;
+            result.BackgroundImageLayout = ImageLayout.Stretch;
+            // Clicking anywhere on the image opens the example category in the main form and then
+            // closes the dialog as OK.
+            result.Click += (s, e) => {
+                ModelerGui.Instance.MainForm.ShowAppStoreExampleCategory();
+                RaiseOKPressed();
+            };
+            result.Cursor = Cursors.Hand;
+            result.Size = GraphicsUtil.FixForDpi(new Size(615, 300));
+            return result;
+        }
+
+        public override IEnumerable<ButtonSpec> GetButtons(PropertiesFormConfig config) {
+            // There are no buttons; the dialog closes through the image click or the window frame.
+            return Enumerable.Empty<ButtonSpec>();
+        }
+    }
+}
+namespace Zenranix.Modeler.Deployment {
+    public class DeployToCloudForm : FormObject {
+        private readonly IProject project;
+        private AppInfo appInfo;
+        private readonly VersionedMdaControl versionedMdaControl;
+
+        public DeployToCloudForm(IProject project, Func<RevLogItem, bool> checkRevision) {
+            this.project = project;
+            versionedMdaControl = new VersionedMdaControl(project, checkRevision, RaiseControlValuesChanged);
+        }
+
+        public RevLine Branch {
+            get { return versionedMdaControl.Branch; }
+        }
+
+        public RevLogItem Revision {
+            get { return versionedMdaControl.Revision; }
+        }
+        
+        public Version NewVersion {
+            get { return versionedMdaControl.Version; }
+        }
+
+        public string Description {
+            get { return versionedMdaControl.Description; }
+        }
+
+        public bool ShowDialog() {
+            // If Init fails, the dialog is never shown and the call returns false.
+            if (!versionedMdaControl.Init(AddExtraSteps)) {
+                return false;
+            }
+            var form = new FormsForm("Deploy to the Zenranix Cloud", this, new PropertiesFormConfig {
+                ShownAction = OnShown,
+                HelpPageName = "Deploy+To+The+Cloud+Dialog",
+                OKCaption = "Deploy",
+                NoMargin = true
+            });
+            // Unlike GettingStartedForm, this width is not scaled for DPI.
+            form.Width = 640;
+            using (form) {
+                return form.ShowDialog() == DialogResult.OK;
+            }
+        }
+
+        private void OnShown() {
+            versionedMdaControl.OnShown();
+        }
+
+        /// <summary>
+        /// Runs as part of Init, so appInfo is filled in before the Destination boxes read it.
+        /// </summary>
+        private void AddExtraSteps(Process process) {
+            process.AddStep("Retrieve app info", false, info => {
+                appInfo = Deployer.GetAppInfo(info, project.RevLocation.SprintrProject.ProjectID);
+            });
+        }
+
+        public override void CollectControls(FormSpec form) {
+            form.AddUserControl(() => new DeployToCloudHeaderControl(), null, null, null);
+            TableSpec table = form.AddTable(0);
+            table.AddColumn(6);
+            ColumnSpec column = table.AddColumn(10, false);
+            table.AddColumn(6);
+            versionedMdaControl.CollectControls(column);
+
+            GroupBoxSpec box = column.AddGroupBox("Destination");
+            // Reads appInfo, which is set only by the extra step added during Init.
+            box.AddTextBox("App").Get(() => appInfo.AppName);
+            box.AddTextBox("Licensee").Get(() => appInfo.LicenseeName);
+        }
+    }
+}
+namespace Zenranix.Modeler.Sprintr {
+    public abstract class SprintrItem {
+        private readonly List<Story> stories;
+
+        public long ID { get; private set; }
+        public string Title { get; private set; }
+
+        protected SprintrItem(long id, string title) {
+            ID = id;
+            Title = title;
+            stories = new List<Story>();
+        }
+
+        public ReadOnlyList<Story> Stories {
+            get { return stories.ReadOnly(); }
+        }
+
+        public void AddStory(Story story) {
+            stories.Add(story);
+        }
+
+        /// <summary>
+        /// Equality uses ID only. This overload does not compare types, so a Sprint and a Story
+        /// sharing an ID compare equal here, while Equals(object) keeps them apart.
+        /// </summary>
+        public bool Equals(SprintrItem other) {
+            if (ReferenceEquals(null, other)) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return other.ID == ID;
+        }
+
+        public override bool Equals(object obj) {
+            if (ReferenceEquals(null, obj)) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((SprintrItem) obj);
+        }
+
+        /// <summary>
+        /// Hashes by ID, consistent with Equals.
+        /// </summary>
+        public override int GetHashCode() {
+            return ID.GetHashCode();
+        }
+    }
+
+    public class Sprint : SprintrItem {
+        /// <summary>
+        /// Sentinel for "no sprint": ID 0, empty title and the minimum date. Because Equals
+        /// compares IDs, any Sprint with ID 0 equals it.
+        /// </summary>
+        public static Sprint NO_SPRINT = new Sprint(0, "", DateTime.MinValue);
+
+        public DateTime DueDate { get; private set; }
+
+        public Sprint(long id, string title, DateTime dueDate) : base(id, title) {
+            DueDate = dueDate;
+        }
+
+        /// <summary>
+        /// Returns the stories depth-first, each parent before its children.
+        /// </summary>
+        public List<Story> GetAllStories() {
+            List<Story> result = new List<Story>();
+            foreach (var story in Stories) {
+                CollectStories(result, story);
+            }
+            return result;
+        }
+
+        private static void CollectStories(List<Story> result, Story story) {
+            result.Add(story);
+            foreach (var child in story.Stories) {
+                CollectStories(result, child);
+            }
+        }
+    }
+
+    public class Story : SprintrItem {
+        private static readonly Image sprintrToDoIcon = Resources.sprintrToDo;
+        private static readonly Image sprintrRunningIcon = Resources.sprintrRunning;
+        private static readonly Image sprintrDoneIcon = Resources.sprintrDone;
+        private static readonly Image sprintrTaskToDoIcon = Resources.sprintrTaskTodo;
+        private static readonly Image sprintrTaskDoneIcon = Resources.sprintrTaskDone;
+        private static readonly Image sprintrFeatureIcon = Resources.sprintrFeature;
+        private static readonly Image sprintrTaskIcon = Resources.sprintrTask;
+        private static readonly Image sprintrBugIcon = Resources.sprintrBug;
+        private readonly SprintrItem parent;
+        private readonly StoryType type;
+
+        public string Description { get; private set; }
+
+        public int Points { get; private set; }
+        public StoryStatus Status { get; private set; }
+        public string FeedbackFormName { get; private set; }
+        public string FeedbackFormGuid { get; private set; }
+
+        public Story(SprintrItem parent, long id, string title, StoryType type, string description, int points, StoryStatus status, string feedbackFormName, string feedbackFormGuid) : base(id, title) {
+            this.parent = parent;
+            this.type = type;
+            Description = description;
+            Points = points;
+            Status = status;
+            FeedbackFormName = feedbackFormName;
+            FeedbackFormGuid = feedbackFormGuid;
+        }
+
+        [UsedImplicitly]
+        public bool NodeChecked { get; set; }
+
+        /// <summary>
+        /// A story is top-level only when it hangs directly under a Sprint. Stories nested under
+        /// another story count as tasks.
+        /// </summary>
+        private bool IsToplevel {
+            get { return parent is Sprint; }
+        }
+
+        [UsedImplicitly]
+        public Image NodeStoryIcon {
+            // Only a top-level story distinguishes between a bug and a feature. Nested stories
+            // always get the task icon.
+            get { return IsToplevel ? (type == StoryType.Bug ? sprintrBugIcon : sprintrFeatureIcon) : sprintrTaskIcon; }
+        }
+
+        [UsedImplicitly]
+        public string NodeStoryCaption {
+            get { return Title; }
+        }
+
+        [UsedImplicitly]
+        public Image NodeStatusIcon {
+            get {
+                switch (Status) {
+                    case StoryStatus.Open:
+                        return IsToplevel ? sprintrToDoIcon : sprintrTaskToDoIcon;
+                    case StoryStatus.Running:
+                        return sprintrRunningIcon;
+                    // Any status other than Open or Running shows the done icon.
+                    default:
+                        return IsToplevel ? sprintrDoneIcon : sprintrTaskDoneIcon;
+                }
+            }
+        }
+
+        [UsedImplicitly]
+        public string NodeStatusText {
+            get { return Status.GetCaption(); }
+        }
+
+        public StoryStatus NextStatus() {
+            switch (Status) {
+                case StoryStatus.Open:
+                    // Sub-stories skip Running, so their cycle is Open, Done, Open. Top-level
+                    // stories cycle Open, Running, Done, Open.
+                    return IsToplevel ? StoryStatus.Running : StoryStatus.Done;
+                case StoryStatus.Running:
+                    return StoryStatus.Done;
+                case StoryStatus.Done:
+                    return StoryStatus.Open;
+                default:
+                    // Reached only for a StoryStatus value not handled above.
+                    throw new ArgumentOutOfRangeException("Status");
+            }
+        }
+
+        internal void RecursivelyUpdateStatus(StoryStatus newStatus) {
+            Status = newStatus;
+            // Done cascades down to every descendant. A Running status changes only this story and
+            // leaves both children and parents untouched.
+            if (newStatus == StoryStatus.Done) {
+                foreach (var child in Stories) {
+                    child.RecursivelyUpdateStatus(StoryStatus.Done);
+                }
+            } else if (newStatus == StoryStatus.Open) {
+                // Reopening a story walks up its ancestors: a non-top-level parent goes back to
+                // Open, while a top-level story that was Done drops to Running. Any other
+                // top-level status is left unchanged. The loop stops once it reaches the Sprint,
+                // because a Sprint is not a Story.
+                SprintrItem p = parent;
+                while (p is Story) {
+                    var story = (Story) p;
+                    if (!story.IsToplevel) {
+                        story.Status = StoryStatus.Open;
+                    } else if (story.Status == StoryStatus.Done) {
+                        story.Status = StoryStatus.Running;
+                    }
+                    p = story.parent;
+                }
+            }
+        }
+    }
+}

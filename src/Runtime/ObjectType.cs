@@ -1,0 +1,13 @@
+using Zenranix.Modeler.Utility;
+
+namespace Zenranix.Modeler.Runtime {
+    /// <summary>
+    /// The kinds of runtime object.
+    /// </summary>
+    public enum ObjectType {
+        Entity,
+        Attribute,
+        Association,
+        UserRole,
+    }
+}
