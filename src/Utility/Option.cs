@@ -1,13 +1,11 @@
-using System.Collections;
-using System.Collections.Generic;
+using System;
 
 namespace Zenranix.Modeler.Utility
 {
     /// <summary>
-    /// A value that may be absent. An option that holds null still has a value. As a sequence it
-    /// holds the value or nothing.
+    /// A value that may be absent. An option that holds null still has a value.
     /// </summary>
-    public class Option<T> : IEnumerable<T>
+    public class Option<T>
     {
         private readonly T value;
 
@@ -33,7 +31,7 @@ namespace Zenranix.Modeler.Utility
             get
             {
                 if (!HasValue)
-                    throw new System.InvalidOperationException("The option has no value.");
+                    throw new InvalidOperationException("The option has no value.");
                 return value;
             }
         }
@@ -46,15 +44,12 @@ namespace Zenranix.Modeler.Utility
             get { return HasValue ? value : default(T); }
         }
 
-        public IEnumerator<T> GetEnumerator()
+        /// <summary>
+        /// The function applied to the value; no value when there is none.
+        /// </summary>
+        public Option<TResult> Select<TResult>(Func<T, TResult> func)
         {
-            if (HasValue)
-                yield return value;
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
+            return HasValue ? new Option<TResult>(func(value)) : new Option<TResult>();
         }
 
         public override string ToString()

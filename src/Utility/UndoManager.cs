@@ -17,8 +17,9 @@ namespace Zenranix.Modeler.Utility
     /// <summary>
     /// The undo history of one document. Changes to undo-aware fields and lists are recorded in the
     /// step of the action (Do, PropDo, TransactionDo) they are made in; Undo takes the last step
-    /// back, Redo applies it again. While the manager is disabled (the document is not open in an
-    /// editor) changes are made but not recorded.
+    /// back, Redo applies it again. Changes made outside any action (loading, reverting) are not
+    /// recorded. While the manager is disabled (the document is not open in an editor) nothing is
+    /// recorded, and disabling it forgets the history.
     /// </summary>
     public class UndoManager
     {
@@ -67,7 +68,7 @@ namespace Zenranix.Modeler.Utility
         private Step currentStep;
         private int depth;
         private Step savedStep;
-        private bool changedOutsideHistory;
+        private bool enabled;
 
         /// <summary>
         /// Raised before each change, so that a running global transaction can register the manager.
@@ -86,11 +87,23 @@ namespace Zenranix.Modeler.Utility
 
         public event Action IsModifiedChanged;
 
-        public bool Enabled { get; set; }
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                if (enabled && !value)
+                    Clear();
+                enabled = value;
+            }
+        }
 
+        /// <summary>
+        /// Whether the recorded history has moved away from where it was last saved.
+        /// </summary>
         public bool IsModified
         {
-            get { return changedOutsideHistory || TopStep != savedStep; }
+            get { return TopStep != savedStep; }
         }
 
         public bool CanUndo
@@ -160,9 +173,6 @@ namespace Zenranix.Modeler.Utility
         public static void JustDo(IUndoManagerProvider obj, Action action)
         {
             RunUnrecorded(action);
-            var undoManager = obj == null ? null : obj.GetUndoManager();
-            if (undoManager != null)
-                undoManager.SetChangedOutsideHistory();
         }
 
         /// <summary>
@@ -218,7 +228,6 @@ namespace Zenranix.Modeler.Utility
         {
             bool wasModified = IsModified;
             savedStep = TopStep;
-            changedOutsideHistory = false;
             RaiseIfModifiedChanged(wasModified);
         }
 
@@ -231,7 +240,6 @@ namespace Zenranix.Modeler.Utility
             undoStack.Clear();
             redoStack.Clear();
             savedStep = null;
-            changedOutsideHistory = false;
             RaiseIfModifiedChanged(wasModified);
         }
 
@@ -289,39 +297,18 @@ namespace Zenranix.Modeler.Utility
         /// </summary>
         internal void OnBeforeChange()
         {
-            if (unrecordedDepth > 0)
-                return;
             BeforeChange?.Invoke();
         }
 
         /// <summary>
-        /// Called by undo-aware fields and lists after they changed. Outside any action a change
-        /// is a step of its own.
+        /// Called by undo-aware fields and lists after they changed: the change joins the step of
+        /// the running action.
         /// </summary>
         internal void Record(IUndoableChange change)
         {
-            if (unrecordedDepth > 0)
+            if (unrecordedDepth > 0 || !Enabled || currentStep == null)
                 return;
-            if (!Enabled)
-            {
-                SetChangedOutsideHistory();
-                return;
-            }
-            if (currentStep == null)
-            {
-                BeginStep("change");
-                currentStep.Changes.Add(change);
-                EndStep(true);
-                return;
-            }
             currentStep.Changes.Add(change);
-        }
-
-        private void SetChangedOutsideHistory()
-        {
-            bool wasModified = IsModified;
-            changedOutsideHistory = true;
-            RaiseIfModifiedChanged(wasModified);
         }
 
         private void RollBack(int mark)
