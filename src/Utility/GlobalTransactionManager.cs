@@ -35,7 +35,7 @@ namespace Zenranix.Modeler.Utility
             if (!InTransaction || undoManager == null || changedUndoManagers.Contains(undoManager))
                 return;
             changedUndoManagers.Add(undoManager);
-            undoManager.BeginStep(description);
+            undoManager.JoinTransaction(description);
         }
 
         public void Do(string actionDescription, Action action)

@@ -30,7 +30,7 @@ namespace Zenranix.Modeler.Utility
                 Description = description;
             }
 
-            public string Description { get; private set; }
+            public string Description { get; set; }
             public readonly List<IUndoableChange> Changes = new List<IUndoableChange>();
         }
 
@@ -244,14 +244,24 @@ namespace Zenranix.Modeler.Utility
         }
 
         /// <summary>
-        /// Opens a step (or joins the open one) that only ends with the matching EndStep; used by a
-        /// global transaction to group the changes of this manager.
+        /// Opens a step (or joins the open one) that only ends with the matching EndStep.
         /// </summary>
         internal void BeginStep(string description)
         {
             if (depth == 0)
                 currentStep = new Step(description);
             depth++;
+        }
+
+        /// <summary>
+        /// Used by a global transaction to group the changes of this manager: like BeginStep, but
+        /// an action that is already running gets the transaction's description, which encloses it.
+        /// </summary>
+        internal void JoinTransaction(string description)
+        {
+            if (currentStep != null)
+                currentStep.Description = description;
+            BeginStep(description);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Zenranix.Modeler.Utility
     /// </summary>
     public static class Validate
     {
-        public static void ArgumentNotNull<T>(this T argument, string name) where T : class
+        public static void ArgumentNotNull<T>(this T argument, string name)
         {
             if (argument == null)
                 throw new ArgumentNullException(name);
