@@ -24,6 +24,22 @@ namespace Zenranix.Modeler.Utility
             return StringUtil.DeCamelCase(name, false);
         }
 
+        /// <summary>
+        /// GetCaption for a value of a known enum type (usable as a Func&lt;T, string&gt;).
+        /// </summary>
+        public static string GetCaption<T>(T value) where T : struct
+        {
+            return GetCaption((Enum)(object)value);
+        }
+
+        /// <summary>
+        /// The name of the value in lower case.
+        /// </summary>
+        public static string ToLowerString(this Enum value)
+        {
+            return value.ToString().ToLowerInvariant();
+        }
+
         public static T[] GetValues<T>()
         {
             return Enum.GetValues(typeof(T)).Cast<T>().ToArray();

@@ -105,6 +105,14 @@ namespace Zenranix.Modeler.Utility
         }
 
         /// <summary>
+        /// The text, or the default when it is null or empty.
+        /// </summary>
+        public static string WithDefault(this string text, string defaultText)
+        {
+            return string.IsNullOrEmpty(text) ? defaultText : text;
+        }
+
+        /// <summary>
         /// string.Format with the text as the format.
         /// </summary>
         public static string F(this string format, params object[] args)
