@@ -51,7 +51,11 @@ namespace Zenranix.Modeler.Utility
             if ((lowerCase ? lowerCaseTypeNames : typeNames).TryGetValue(type, out name))
                 return name;
             if (!(lowerCase ? typeNames : lowerCaseTypeNames).TryGetValue(type, out name))
-                name = UIName(type) ?? StringUtil.DeCamelCase(BaseName(type), false);
+            {
+                name = UIName(type) ?? BaseName(type);
+                if (name.IndexOf(' ') < 0)
+                    name = StringUtil.DeCamelCase(name, false);
+            }
             return lowerCase ? LowerCaseWords(name) : StringUtil.UpperCaseFirst(name);
         }
 
