@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Storage.Mpr;
+
+namespace Zenranix.Modeler.Storage
+{
+    /// <summary>
+    /// Base for objects that are kept as a unit of their own in the project file (the project,
+    /// modules, folders and documents).
+    /// </summary>
+    public abstract class StorageUnit : StorageObject, IStorageUnit
+    {
+        private readonly List<ContentsConflictItem> contentsConflicts = new List<ContentsConflictItem>();
+
+        protected StorageUnit(IStorageUnit container)
+        {
+            StorageContainer = container;
+        }
+
+        public IStorageUnit StorageContainer { get; set; }
+
+        public TreeConflictType TreeConflict { get; set; }
+
+        public IList<ContentsConflictItem> ContentsConflicts
+        {
+            get { return contentsConflicts; }
+        }
+
+        IProject IStorageUnit.GetProject()
+        {
+            // Walks up the containers; the project is its own container.
+            IStorageUnit unit = this;
+            while (unit != null && !(unit is IProject))
+            {
+                if (unit.StorageContainer == unit)
+                    return null;
+                unit = unit.StorageContainer;
+            }
+            return (IProject)unit;
+        }
+    }
+}
