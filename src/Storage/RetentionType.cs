@@ -50,7 +50,18 @@ namespace Zenranix.Modeler.Storage
         /// </summary>
         public static bool IsRuntimeOnly(RetentionType type)
         {
-            return type == RetentionType.Runtime || type == RetentionType.RuntimeOnly;
+            switch (type)
+            {
+                case RetentionType.Runtime:
+                case RetentionType.RuntimeOnly:
+                case RetentionType.Get:
+                case RetentionType.Getter:
+                case RetentionType.WriteOnly:
+                case RetentionType.Md5Only:
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         /// <summary>

@@ -134,6 +134,20 @@ namespace Zenranix.Modeler.Storage.Caches
             throw new StorageException(string.Format("Type {0} is not a model class and has no model base class.", type.FullName));
         }
 
+        /// <summary>
+        /// Like FindCachedType, but null when neither the type nor a base class is a model class.
+        /// </summary>
+        public CachedType TryFindCachedType(Type type)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                CachedType result;
+                if (byType.TryGetValue(t, out result))
+                    return result;
+            }
+            return null;
+        }
+
         public CachedType FindType(Type type)
         {
             return FindCachedType(type);

@@ -133,6 +133,36 @@ namespace Zenranix.Modeler.Storage.Mpr
             return string.IsNullOrEmpty(name) ? typeName : typeName + " '" + name + "'";
         }
 
+        /// <summary>
+        /// A copy of this tree where every ID in the map (of objects and in references) is
+        /// replaced.
+        /// </summary>
+        internal MprObject WithIDs(IDictionary<Guid, Guid> map)
+        {
+            Guid newID;
+            var result = new MprObject(map.TryGetValue(ID, out newID) ? newID : ID, Type);
+            foreach (var property in properties)
+            {
+                var value = property.IsList
+                    ? (object)((IList)property.Value).Cast<object>().Select(v => MapValue(v, map)).ToList()
+                    : MapValue(property.Value, map);
+                result.properties.Add(new MprProperty(property.Name, value, property.IsList, property.IsPrimitive));
+            }
+            return result;
+        }
+
+        private static object MapValue(object value, IDictionary<Guid, Guid> map)
+        {
+            var obj = value as MprObject;
+            if (obj != null)
+                return obj.WithIDs(map);
+            var text = value as string;
+            Guid id, newID;
+            if (text != null && text.Length == 36 && Guid.TryParse(text, out id) && map.TryGetValue(id, out newID))
+                return newID.ToString("D");
+            return value;
+        }
+
         public override string ToString()
         {
             return Type + " " + ID;
