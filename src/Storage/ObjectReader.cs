@@ -51,14 +51,15 @@ namespace Zenranix.Modeler.Storage
         }
 
         /// <summary>
-        /// Makes the objects of an object already in memory findable by references.
+        /// Makes the objects of an object already in memory findable by references; the units
+        /// below it only withUnitsBelow.
         /// </summary>
-        public void Register(IStorageObject root)
+        public void Register(IStorageObject root, bool withUnitsBelow)
         {
             StorageUtil.ForEachStorageObjectDo<IStorageObject>(root, obj =>
             {
                 objects[obj.ID] = obj;
-                return !(obj is IStorageUnit) || obj == root;
+                return withUnitsBelow || !(obj is IStorageUnit) || obj == root;
             });
         }
 
@@ -121,7 +122,7 @@ namespace Zenranix.Modeler.Storage
             if (knownUnits.TryGetValue(row.UnitID, out known))
             {
                 unit = known;
-                Register(known);
+                Register(known, false);
             }
             else
             {

@@ -144,7 +144,7 @@ namespace Zenranix.Modeler.Storage
             var childUnits = new List<ChildUnit>();
             var source = new ObjectWriter(TypeCache, StorageMoment.Design).WriteObject(src, childUnits);
             var reader = new ObjectReader(TypeCache, new DatabaseLog());
-            reader.Register(RootOf(src));
+            reader.Register(RootOf(src), true);
             reader.ReadInto(dst, source);
             reader.ResolveReferences();
         }
@@ -174,7 +174,7 @@ namespace Zenranix.Modeler.Storage
                 rows = RenewIDs(rows);
             var children = rows.Skip(1).ToLookup(r => r.ContainerID);
             var reader = new ObjectReader(TypeCache, new DatabaseLog());
-            reader.Register(RootOf(src));
+            reader.Register(RootOf(src), true);
             var result = reader.ReadUnitTree(rows[0], dstContainer, children, r => r.Contents, new Dictionary<Guid, IStorageUnit>(), () => true);
             reader.ResolveReferences();
             return (T)result;
