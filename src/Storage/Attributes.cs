@@ -132,4 +132,21 @@ namespace Zenranix.Modeler.Storage
     public class UIContainerAttribute : Attribute
     {
     }
+
+    /// <summary>
+    /// Marks a static method that creates the object when it is loaded; it takes the container
+    /// and is used instead of the constructors.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    public class StorageConstructorAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// An object that can describe itself in text, optionally with its name and its container.
+    /// </summary>
+    public interface IDescribable
+    {
+        string GetDescription(bool includeName, bool lower, bool includeContainer);
+    }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Storage.Caches;
 using Zenranix.Modeler.Storage.Mpr;
+using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 
 namespace Zenranix.Modeler.Storage
@@ -56,20 +57,39 @@ namespace Zenranix.Modeler.Storage
                 info.ReportProgress(done++, units.Count);
                 return true;
             };
-            var result = reader.ReadUnitTree(root, null, children, row => MprFile.ReadUnit(connection, transaction, row.UnitID, true).Contents, knownUnits, progress);
+            IStorageObject result = null;
+            bool converted = false;
+            // Setting the stored values is no change of the model: nothing is recorded for undo.
+            UndoManager.JustDo(null, () =>
+            {
+                result = reader.ReadUnitTree(root, null, children, row => MprFile.ReadUnit(connection, transaction, row.UnitID, true).Contents, knownUnits, progress);
+                if (result == null && reader.Cancelled)
+                    return;
+                reader.ResolveReferences();
+                if (convert)
+                {
+                    // Contained objects first, so a container converts with converted contents.
+                    foreach (var obj in Enumerable.Reverse(reader.Created).OfType<StorageObject>())
+                        converted |= obj.DoConvert();
+                }
+            });
+            conversionNeeded = converted;
             if (result == null && reader.Cancelled)
                 return null;
-            reader.ResolveReferences();
-            if (convert)
-            {
-                // Contained objects first, so a container converts with converted contents.
-                foreach (var obj in Enumerable.Reverse(reader.Created).OfType<StorageObject>())
-                    conversionNeeded |= obj.DoConvert();
-            }
             var typed = result as T;
             if (typed == null)
                 throw new StorageException(string.Format("The root unit is a {0}, not a {1}.", result == null ? "missing object" : result.GetType().Name, typeof(T).Name));
             return typed;
+        }
+
+        internal MprUnit ReadUnitRow(Guid unitID, bool withContents)
+        {
+            return MprFile.ReadUnit(connection, transaction, unitID, withContents);
+        }
+
+        internal List<MprUnit> ReadAllUnitRows()
+        {
+            return MprFile.ReadAllUnits(connection, transaction, false);
         }
 
         public void Save(IStorageUnit unit, IProgressInfo info = null)

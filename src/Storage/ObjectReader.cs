@@ -376,6 +376,19 @@ namespace Zenranix.Modeler.Storage
         {
             if (type.IsAbstract || type.IsInterface)
                 throw new StorageException(string.Format("Type {0} cannot be created.", type.FullName));
+            var factory = type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(m => m.IsDefined(typeof(StorageConstructorAttribute), false) && m.GetParameters().Length == 1);
+            if (factory != null)
+            {
+                try
+                {
+                    return (IStorageObject)factory.Invoke(null, new[] { container });
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw new StorageException(string.Format("Creating {0} failed: {1}", type.Name, e.InnerException.Message), e.InnerException);
+                }
+            }
             var constructors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             var oneParameter = constructors.Where(c => c.GetParameters().Length == 1).ToList();
             for (var candidate = container; candidate != null; candidate = NextContainer(candidate))

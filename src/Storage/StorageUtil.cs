@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Storage.Caches;
 using Zenranix.Modeler.Storage.Mpr;
+using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Storage
 {
@@ -145,8 +146,11 @@ namespace Zenranix.Modeler.Storage
             var source = new ObjectWriter(TypeCache, StorageMoment.Design).WriteObject(src, childUnits);
             var reader = new ObjectReader(TypeCache, new DatabaseLog());
             reader.Register(RootOf(src), true);
-            reader.ReadInto(dst, source);
-            reader.ResolveReferences();
+            UndoManager.JustDo(null, () =>
+            {
+                reader.ReadInto(dst, source);
+                reader.ResolveReferences();
+            });
         }
 
         /// <summary>
@@ -175,8 +179,12 @@ namespace Zenranix.Modeler.Storage
             var children = rows.Skip(1).ToLookup(r => r.ContainerID);
             var reader = new ObjectReader(TypeCache, new DatabaseLog());
             reader.Register(RootOf(src), true);
-            var result = reader.ReadUnitTree(rows[0], dstContainer, children, r => r.Contents, new Dictionary<Guid, IStorageUnit>(), () => true);
-            reader.ResolveReferences();
+            IStorageObject result = null;
+            UndoManager.JustDo(null, () =>
+            {
+                result = reader.ReadUnitTree(rows[0], dstContainer, children, r => r.Contents, new Dictionary<Guid, IStorageUnit>(), () => true);
+                reader.ResolveReferences();
+            });
             return (T)result;
         }
 

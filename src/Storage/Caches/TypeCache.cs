@@ -59,8 +59,16 @@ namespace Zenranix.Modeler.Storage.Caches
         {
             var cachedType = new CachedType(type, attribute);
             byType[type] = cachedType;
-            if (byName.ContainsKey(attribute.QualifiedName))
-                throw new StorageException(string.Format("Model classes {0} and {1} share the name {2}.", byName[attribute.QualifiedName].Type.FullName, type.FullName, attribute.QualifiedName));
+            CachedType existing;
+            if (byName.TryGetValue(attribute.QualifiedName, out existing))
+            {
+                // A model interface may share its name with the class implementing it; the name
+                // then stands for the class, which is what gets created.
+                if (!existing.Type.IsInterface && !type.IsInterface)
+                    throw new StorageException(string.Format("Model classes {0} and {1} share the name {2}.", existing.Type.FullName, type.FullName, attribute.QualifiedName));
+                if (type.IsInterface)
+                    return;
+            }
             byName[attribute.QualifiedName] = cachedType;
             foreach (var oldName in attribute.OldQualifiedNames)
             {
