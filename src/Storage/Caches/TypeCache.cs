@@ -59,22 +59,27 @@ namespace Zenranix.Modeler.Storage.Caches
         {
             var cachedType = new CachedType(type, attribute);
             byType[type] = cachedType;
+            AddName(attribute.QualifiedName, cachedType, false);
+            foreach (var oldName in attribute.OldQualifiedNames)
+                AddName(oldName, cachedType, true);
+        }
+
+        // A stored name stands for what gets created: a class wins over a model interface of the
+        // same name, and a current name over an old one.
+        private void AddName(string name, CachedType cachedType, bool isOldName)
+        {
             CachedType existing;
-            if (byName.TryGetValue(attribute.QualifiedName, out existing))
+            if (byName.TryGetValue(name, out existing))
             {
-                // A model interface may share its name with the class implementing it; the name
-                // then stands for the class, which is what gets created.
-                if (!existing.Type.IsInterface && !type.IsInterface)
-                    throw new StorageException(string.Format("Model classes {0} and {1} share the name {2}.", existing.Type.FullName, type.FullName, attribute.QualifiedName));
-                if (type.IsInterface)
+                bool existingIsOld = existing.Attribute.QualifiedName != name;
+                if (!existing.Type.IsInterface && !cachedType.Type.IsInterface && !existingIsOld && !isOldName)
+                    throw new StorageException(string.Format("Model classes {0} and {1} share the name {2}.", existing.Type.FullName, cachedType.Type.FullName, name));
+                if (cachedType.Type.IsInterface && !existing.Type.IsInterface)
+                    return;
+                if (isOldName && !existingIsOld && existing.Type.IsInterface == cachedType.Type.IsInterface)
                     return;
             }
-            byName[attribute.QualifiedName] = cachedType;
-            foreach (var oldName in attribute.OldQualifiedNames)
-            {
-                if (!byName.ContainsKey(oldName))
-                    byName[oldName] = cachedType;
-            }
+            byName[name] = cachedType;
         }
 
         private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
