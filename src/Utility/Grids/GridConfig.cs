@@ -317,6 +317,7 @@ namespace Zenranix.Modeler.Utility.Grids
             view.SelectionChanged += View_SelectionChanged;
             view.CellValueChanged += View_CellValueChanged;
             view.CurrentCellDirtyStateChanged += View_CurrentCellDirtyStateChanged;
+            view.CellContentClick += View_CellContentClick;
             view.CellDoubleClick += View_CellDoubleClick;
             view.CellMouseClick += View_CellMouseClick;
             view.KeyDown += View_KeyDown;
@@ -331,6 +332,7 @@ namespace Zenranix.Modeler.Utility.Grids
             view.SelectionChanged -= View_SelectionChanged;
             view.CellValueChanged -= View_CellValueChanged;
             view.CurrentCellDirtyStateChanged -= View_CurrentCellDirtyStateChanged;
+            view.CellContentClick -= View_CellContentClick;
             view.CellDoubleClick -= View_CellDoubleClick;
             view.CellMouseClick -= View_CellMouseClick;
             view.KeyDown -= View_KeyDown;
@@ -537,6 +539,13 @@ namespace Zenranix.Modeler.Utility.Grids
             var cell = view.CurrentCell;
             if (view.IsCurrentCellDirty && (cell is DataGridViewCheckBoxCell || cell is DataGridViewComboBoxCell))
                 view.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
+
+        private void View_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            // Mono does not always report a clicked check box as dirty; the click commits it.
+            if (view.CurrentCell is DataGridViewCheckBoxCell && view.IsCurrentCellInEditMode)
+                view.EndEdit();
         }
 
         private void View_CellValueChanged(object sender, DataGridViewCellEventArgs e)
