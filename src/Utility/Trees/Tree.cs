@@ -102,6 +102,7 @@ namespace Zenranix.Modeler.Utility.Trees
             treeView.BeginUpdate();
             try
             {
+                treeView.SelectedNode = null;
                 treeView.Nodes.Clear();
                 var roots = nodes.ToList();
                 if (RootIsSorted)
@@ -132,6 +133,7 @@ namespace Zenranix.Modeler.Utility.Trees
         /// <summary>Empties the tree and disables it, for when there is nothing to show.</summary>
         public void Disable()
         {
+            treeView.SelectedNode = null;
             treeView.Nodes.Clear();
             Enabled = false;
         }
