@@ -6,7 +6,6 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.Common;
 using System.Drawing;
-using Utility.Misc;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Microflows.Edit;
 namespace Zenranix.Modeler

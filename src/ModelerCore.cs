@@ -6,7 +6,7 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Resources;
+using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Storage.BufferManagement;
 using Zenranix.Modeler.Utility;
@@ -72,7 +72,7 @@ namespace Zenranix.Modeler
 			PluginManager.Init(this);
 
 			InitStorage();
-			SystemModule = SystemModule.LoadSystemModule();
+			SystemModule = Projects.SystemModule.LoadSystemModule();
 		}
 
 		public static GlobalTransactionManager GlobalTransactionManager

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Zenranix.Modeler.ModelerCore;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility;
@@ -137,7 +136,7 @@ namespace Zenranix.Modeler.Common
 			// than saved directly.
 			if (GlobalTransactionManager.InTransaction)
 			{
-				GlobalTransactionManager.HandleChange(editorControl.Document.UndoManager);
+				ModelerCore.GlobalTransactionManager.HandleChange(editorControl.Document.UndoManager);
 			}
 			else
 			{

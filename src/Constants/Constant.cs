@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Operations;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;

@@ -12,7 +12,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Serialization;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Microflows.Actions;
-using Zenranix.Modeler.Validation;
 
 namespace Zenranix.Modeler.MicroFlows
 {

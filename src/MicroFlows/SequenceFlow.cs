@@ -12,7 +12,6 @@ using Zenranix.Modeler.MicroFlows.Flows.Splits;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.Constants;
-using Zenranix.Modeler.DomainModel;
 using Zenranix.Modeler.MicroFlows.Flows;
 using Zenranix.Modeler.MessageServices;
 using Zenranix.Modeler.Storage;

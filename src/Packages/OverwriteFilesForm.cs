@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Forms.Validation;
-using Zenranix.Modeler.Utility.Forms.Validation.Rules;
 
 namespace Zenranix.Modeler.Packages
 {

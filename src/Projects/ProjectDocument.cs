@@ -2,7 +2,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Images;
 using Zenranix.Modeler.Plugins;
-using Zenranix.Modeler.Resources;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
 using System;

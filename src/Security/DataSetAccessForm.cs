@@ -8,13 +8,10 @@ namespace Zenranix.Modeler.Security
   using System.Drawing;
   using System.Linq;
   using System.Windows.Forms;
-  using Zenranix.Core;
   using Zenranix.Modeler.Common;
   using Zenranix.Modeler.DataSets;
   using Zenranix.Modeler.DomainModels;
-  using Zenranix.Modeler.DomainModels.GUI.EntityForm;
   using Zenranix.Modeler.Projects.Security;
-  using Zenranix.Modeler.Usage;
   using Zenranix.Modeler.Utility.Forms;
   using Zenranix.Modeler.Utility;
   using Zenranix.Modeler.Utility.Grids;

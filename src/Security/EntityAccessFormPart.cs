@@ -8,7 +8,7 @@ namespace Zenranix.Modeler.Security
   using System.Windows.Forms;
   using Zenranix.Modeler.Common;
   using Zenranix.Modeler.DomainModels;
-  using Zenranix.Modeler.DomainModels.GUI.EntityForm;
+  using Zenranix.Modeler.DomainModels.GUI;
   using Zenranix.Modeler.Utility;
   using Zenranix.Modeler.Utility.Forms;
   using Zenranix.Modeler.Utility.Grids;

@@ -10,7 +10,6 @@ using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Dialogs;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.Progress;
 using Wintellect.PowerCollections;

@@ -9,7 +9,6 @@ namespace Zenranix.Modeler.VersionControl {
     using Zenranix.Modeler.JavaActions;
     using Zenranix.Modeler.Main;
     using Zenranix.Modeler.SprintrConnector;
-    using Zenranix.Modeler.Storage.Database;
     using Zenranix.Modeler.Utility;
     using Zenranix.Modeler.Utility.Gui;
     using Zenranix.Modeler.Utility.Progress;

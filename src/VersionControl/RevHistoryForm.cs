@@ -10,7 +10,6 @@ namespace Zenranix.Modeler.VersionControl
 	using Zenranix.Modeler.SprintrConnector;
 	using Zenranix.Modeler.Storage;
 	using Zenranix.Modeler.Utility;
-	using Zenranix.Modeler.Utility.Dialogs;
 	using Zenranix.Modeler.Utility.Forms;
 	using Zenranix.Modeler.Utility.Grids;
 

@@ -10,7 +10,6 @@ using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Storage.Caches;
-using Zenranix.Modeler.Storage.Database;
 using Zenranix.Modeler.Storage.Mpr;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;

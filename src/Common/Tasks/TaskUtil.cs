@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Forms;
-using Zenranix.Modeler.Common.MicroFlows.ObjectActions;
 using Zenranix.Modeler.Common.Xpath;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.Gui;

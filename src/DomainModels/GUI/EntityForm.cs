@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.AttributeTypes;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Dialogs;
 using Zenranix.Modeler.Images;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;

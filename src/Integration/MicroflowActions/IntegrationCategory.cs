@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Drawing;
-using Zenranix.Modeler.Graphics;
 using Zenranix.Modeler.Properties;
 
 namespace Zenranix.Modeler.Integration.MicroflowActions

@@ -11,7 +11,6 @@ using SharpSvn;
 using System.Windows.Forms;
 using System.Drawing;
 using Zenranix.Modeler.Storage.Mpr;
-using WindowsShell;
 using Zenranix.Modeler.Utility.CrossThread;
 using Zenranix.Modeler.Storage.Util;
 

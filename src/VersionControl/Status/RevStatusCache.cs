@@ -5,7 +5,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.MergeLib.UnitsAlgorithm;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.Database;
+using Zenranix.Modeler.MergeLib.ContentsAlgorithm.Diff;
 using Zenranix.Modeler.Storage.Mpr;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Main;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.MergeLib.ContentsAlgorithm.Diff;
-using Zenranix.Modeler.Storage.Database;
 using Zenranix.Modeler.Storage.Mpr;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Storage.Caches;

@@ -8,7 +8,6 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Calls.MicroflowCallActions
     using Zenranix.Modeler.MicroFlows.Expressions;
     using Zenranix.Modeler.Projects;
     using Zenranix.Modeler.Utility;
-    using Zenranix.Modeler.Utility.Dialogs;
     using Zenranix.Modeler.Utility.Forms;
     using Zenranix.Modeler.Utility.Grids;
     using Zenranix.Modeler.Utility.UIFramework.Controls;

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Drawing;
-using Zenranix.Modeler.Graphics;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Properties;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Drawing;
-using Zenranix.Modeler.Graphics;
 using Zenranix.Modeler.Properties;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change
