@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.UI;
+using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 

@@ -6,6 +6,7 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Wintellect.PowerCollections;
 using Zenranix.Modeler.Core;
+using Zenranix.Modeler.Common;
 
 namespace Zenranix.Modeler
 {

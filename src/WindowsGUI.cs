@@ -25,7 +25,7 @@ using Zenranix.Modeler.Runners;
 using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
+using Zenranix.Modeler.WindowsGui.AppStore;
 using Zenranix.Modeler.Utility.NotificationWindows;
 using Zenranix.Modeler.VersionControl;
 using Zenranix.Modeler.VersionControl.Branches;
@@ -1339,7 +1339,7 @@ namespace Zenranix.Modeler
 
         void mnuAbout_Click(object sender, EventArgs e)
         {
-            WpfUtil.ShowDialog(this, new AboutWindow(Zenranix.Modeler.Main.ModelerVersion.GetDisplayVersion()));
+            WpfUtil.ShowDialog(this, new WindowsGui.AboutWindow(Zenranix.Modeler.Main.ModelerVersion.GetDisplayVersion()));
         }
 
         void btnHelp_Click(object sender, EventArgs e)

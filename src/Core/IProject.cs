@@ -5,6 +5,7 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.SprintrConnector;
+using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;

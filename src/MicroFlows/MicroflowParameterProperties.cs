@@ -2,6 +2,7 @@ namespace Zenranix.Modeler.MicroFlows
 {
     using System;
     using Zenranix.Modeler.Common;
+    using Zenranix.Modeler.Common.DataTypes;
     using Zenranix.Modeler.Main;
     using Zenranix.Modeler.Utility;
     using Zenranix.Modeler.Utility.Forms;

@@ -342,7 +342,7 @@ namespace Zenranix.Modeler.MicroFlows
                             }
                             if (newVar.DataType.IsObject && !newVar.DataType.Equals(curVar.DataType))
                             {
-                                var entity = Domain.Entity.CommonGeneralization(newVar.DataType.Entity, curVar.DataType.Entity);
+                                var entity = DomainModels.Entity.CommonGeneralization(newVar.DataType.Entity, curVar.DataType.Entity);
                                 if (entity != null)
                                 {
                                     newVar.DataType = DataType.Object(entity);

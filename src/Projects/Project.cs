@@ -12,6 +12,7 @@ using Zenranix.Modeler.Projects.ModuleProviders;
 using Zenranix.Modeler.Runtime;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.SprintrConnector;
+using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Tips;

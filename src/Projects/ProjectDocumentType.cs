@@ -3,6 +3,7 @@ using Zenranix.Modeler.Projects.ProjectExplorers;
 using System;
 using System.Reflection;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Core;
 
 namespace Zenranix.Modeler.Projects
 {

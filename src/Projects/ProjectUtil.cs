@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.Projects
 		}
 
 		public static IEnumerable<T> GetDocuments<T>(this IProject project, bool includeSystem, bool includeExcludedDocuments) where T : NamedDocument {
-			ModuleCategory cat = includeSystem ? ModuleCategory.UserAndSystem : ModuleCategory.User;
+			ModuleCategory cat = includeSystem ? ModuleCategory.SystemAndUser : ModuleCategory.User;
 			return project.GetModules(cat).SelectMany(m => m.GetDocuments<T>(includeExcludedDocuments));
 		}
 
@@ -57,7 +57,7 @@ namespace Zenranix.Modeler.Projects
 			foreach (ProjectDocument document in project.ProjectDocuments.Where(d => d.Type.HasUserInterfaceTexts)) {
 				yield return document;
 			}
-			ModuleCategory moduleCategory = includeSystemModule ? ModuleCategory.UserAndSystem : ModuleCategory.User;
+			ModuleCategory moduleCategory = includeSystemModule ? ModuleCategory.SystemAndUser : ModuleCategory.User;
 			foreach (IModule module in project.GetModules(moduleCategory)) {
 				yield return module;
 			}

@@ -9,6 +9,7 @@ namespace Zenranix.Modeler.VersionControl {
     using Zenranix.Modeler.JavaActions;
     using Zenranix.Modeler.Main;
     using Zenranix.Modeler.SprintrConnector;
+    using Zenranix.Modeler.Sprintr;
     using Zenranix.Modeler.Utility;
     using Zenranix.Modeler.Utility.Gui;
     using Zenranix.Modeler.Utility.Progress;

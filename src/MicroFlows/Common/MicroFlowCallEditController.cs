@@ -6,7 +6,7 @@ using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 
-namespace Zenranix.Modeler.MicroFlows.Common
+namespace Zenranix.Modeler.MicroFlows
 {
     /// <summary>
     /// Property editor that hosts a microflow call control and writes the edited call back when the

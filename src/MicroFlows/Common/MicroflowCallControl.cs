@@ -10,7 +10,7 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.OldGrid;
 
-namespace Zenranix.Modeler.MicroFlows.Common
+namespace Zenranix.Modeler.MicroFlows
 {
     public abstract partial class MicroflowCallControlBase<TMicroflow, TMicroflowIdentifier, TParameterMapping,
                                                   TParameterIdentifier> : UserControl

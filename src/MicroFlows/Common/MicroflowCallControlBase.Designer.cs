@@ -1,4 +1,4 @@
-namespace Zenranix.Modeler.MicroFlows.Common
+namespace Zenranix.Modeler.MicroFlows
 {
     partial class MicroflowCallControlBase<TMicroflow, TMicroflowIdentifier, TParameterMapping, TParameterIdentifier>
     {

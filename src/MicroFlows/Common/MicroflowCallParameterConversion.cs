@@ -8,7 +8,7 @@ using Zenranix.Modeler.Storage;
 
 #endregion
 
-namespace Zenranix.Modeler.MicroFlows.Common
+namespace Zenranix.Modeler.MicroFlows
 {
     /// <summary>
     /// Sets the MicroflowParameterIdentifier of each MicroflowCallParameterMapping to the called microflow

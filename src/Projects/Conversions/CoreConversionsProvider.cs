@@ -4,7 +4,7 @@ using Zenranix.Modeler.Images;
 using Zenranix.Modeler.MicroFlows.Actions.Calls.MicroflowCallActions;
 using Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
-using Zenranix.Modeler.MicroFlows.Common;
+using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Flows.Splits;
 using Zenranix.Modeler.Projects.ConversionWizard;
 using Zenranix.Modeler.Security;

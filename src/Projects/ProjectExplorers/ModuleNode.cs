@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Core.SecurityModel;
+using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;

@@ -1,7 +1,6 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.JavaActions;
-using Zenranix.Modeler.Core.SecurityModel;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.Plugins;

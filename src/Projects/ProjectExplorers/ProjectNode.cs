@@ -33,7 +33,7 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
 			if (!forNewDocumentForm)
 				nodes.Add(CreateProjectNode(project, info));
 
-			var projectModuleCategory = forNewDocumentForm ? ModuleCategory.Visible : Modeler.Core.ModuleCategory.Both;
+			var projectModuleCategory = forNewDocumentForm ? ModuleCategory.User : ModuleCategory.SystemAndUser;
 			var projectModules = project.GetModules(projectModuleCategory);
 
 			var modeler = ModelerGui.Instance;

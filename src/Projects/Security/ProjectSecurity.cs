@@ -6,7 +6,7 @@ using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Security;
-using Zenranix.Modeler.Security.Modules;
+using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Collections;
@@ -316,7 +316,7 @@ namespace Zenranix.Modeler.Projects.Security
 			if (SecurityLevel == SecurityLevel.CheckNothing) {
 				return true;
 			}
-			UsagesCache usagesCache = GetProject().CollectUsages();
+			IUsages usagesCache = GetProject().CollectUsages();
 			HashSet<IIdentifier> fromOtherModule = usagesCache.IdsThatNeedModuleRoles;
 			foreach (IModuleSecurityPlugin plugin in ModuleSecurityPluginRegistry.Instance.Plugins) {
 				foreach (IModule module in GetProject().UserModules) {

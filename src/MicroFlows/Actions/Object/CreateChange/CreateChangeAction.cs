@@ -111,7 +111,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.CreateChange {
 			return Trees.Entities(this, true, false);
 		}
 
-		private static string GetMemberName(ChangeActionItem item) {
+		private static string GetMemberName(Change.ChangeActionItem item) {
 			if (item.AttributeId != null)
 				return item.AttributeId.Name;
 			return item.AssociationId.Name;

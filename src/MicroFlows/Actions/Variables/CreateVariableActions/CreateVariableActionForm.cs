@@ -5,6 +5,7 @@ using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Common.DataTypes;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Variables.CreateVariableActions
 {
