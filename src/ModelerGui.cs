@@ -816,12 +816,12 @@ namespace Zenranix.Modeler
 			var activeTab = mainForm.GetActiveTab();
 			var activeEditor = mainForm.GetActiveTabbedEditorControl();
 			mainForm.UpdateButtons(
-				projectOpened: Project != null,
-				canSaveAll: GetModifiedDocumentEditors().Count > 0,
-				canSave: (activeTab != null),
-				canClose: mainForm.GetTabbedControls().Count > 0,
-				canUpdateProject: Project != null && Project.IsVersioned,
-				canCommitProject: Project != null && Project.IsVersioned && Project.RevLocation.Line.Type == RevLineType.Trunk);
+				projectItemsEnabled: Project != null,
+				saveAllEnabled: GetModifiedDocumentEditors().Count > 0,
+				closeEnabled: (activeTab != null),
+				closeAllEnabled: mainForm.GetTabbedControls().Count > 0,
+				isVersionedProject: Project != null && Project.IsVersioned,
+				isTrunk: Project != null && Project.IsVersioned && Project.RevLocation.Line.Type == RevLineType.Trunk);
 
 			mainForm.UpdateUndoButtons(activeEditor);
 			UpdateCopyPasteButtons();

@@ -70,8 +70,8 @@ namespace Zenranix.Modeler.Runners
         if (ModelerGui.Project != project)
           return;
 
-        // The SSO mode is chosen only for a sandbox app with SSO enabled in project security.
-        ActiveRunMode = IsSandbox && project.Security.IsSsoEnabled ? ProjectRunMode.SSODac : ProjectRunMode.Locally;
+        // Sandbox mode is chosen only for a sandbox app with SSO enabled in project security.
+        ActiveRunMode = IsSandbox && project.Security.IsSsoEnabled ? ProjectRunMode.Sandbox : ProjectRunMode.Locally;
         ModelerGui.UpdateForActiveTab(false);
       });
     }

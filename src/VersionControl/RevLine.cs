@@ -30,7 +30,7 @@ namespace Zenranix.Modeler.VersionControl
 
     public static IRevLine Custom(string relativeUrl)
     {
-      return new RevLine(RevLineType.Other, relativeUrl);
+      return new RevLine(RevLineType.Custom, relativeUrl);
     }
 
     /// <summary>

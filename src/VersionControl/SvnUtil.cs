@@ -719,8 +719,8 @@ namespace Zenranix.Modeler.VersionControl
                 if (string.IsNullOrEmpty(changeItem.CopyFromPath) || string.IsNullOrEmpty(changeItem.Path) || changeItem.Path.Length < 6) continue;
 
                 var line = RevLine.FromRelativeUri(new Uri(changeItem.CopyFromPath, UriKind.Relative));
-                // Copies whose source line is of History type are not listed as tags.
-                if (line.Type == RevLineType.History) continue;
+                // Copies whose source line is of Custom type are not listed as tags.
+                if (line.Type == RevLineType.Custom) continue;
 
                 // Removes the 6-character "/tags/" prefix, so "/tags/1.2.0" gives "1.2.0".
                 var tagName = changeItem.Path.Substring(6);
