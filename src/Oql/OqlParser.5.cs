@@ -122,11 +122,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "aggregateFunction"
 
-    public class functionCall_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.FunctionCallExpr result;
-    };
-
     // $ANTLR start "functionCall"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:785:1: functionCall[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.FunctionCallExpr result] : ( castExpr[scope] | coalesceExpr[scope] | dateDiffExpr[scope] | datePartExpr[scope] | roundExpr[scope] | rangeExpr[scope] | functionCallExpr[scope] );
     public OqlParser.functionCall_return functionCall(OqlScope scope) // throws RecognitionException [1]
@@ -305,11 +300,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "functionCall"
 
-    public class castExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.CastExpr result;
-    };
-
     // $ANTLR start "castExpr"
     public OqlParser.castExpr_return castExpr(OqlScope scope) // throws RecognitionException [1]
     {   
@@ -372,11 +362,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "castExpr"
-
-    public class dataType_return : ParserRuleReturnScope
-    {
-        public DomainModels.AttributeType? result;
-    };
 
     // $ANTLR start "dataType"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:806:1: dataType returns [DomainModels.AttributeType? result] : ( K_BOOLEAN | K_DATETIME | K_FLOAT | K_INTEGER | K_LONG | K_STRING );
@@ -498,11 +483,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "dataType"
 
-    public class coalesceExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.CoalesceExpr result;
-    };
-
     // $ANTLR start "coalesceExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:815:1: coalesceExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.CoalesceExpr result] : K_COALESCE LPAREN expr[scope] ( COMMA expr[scope] )* RPAREN ;
     public OqlParser.coalesceExpr_return coalesceExpr(OqlScope scope) // throws RecognitionException [1]
@@ -578,11 +558,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "coalesceExpr"
 
-    public class datePartExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.DatePartExpr result;
-    };
-
     // $ANTLR start "datePartExpr"
     public OqlParser.datePartExpr_return datePartExpr(OqlScope scope) // throws RecognitionException [1]
     {   
@@ -638,11 +613,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "datePartExpr"
-
-    public class dateDiffExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.DateDiffExpr result;
-    };
 
     // $ANTLR start "dateDiffExpr"
     public OqlParser.dateDiffExpr_return dateDiffExpr(OqlScope scope) // throws RecognitionException [1]
@@ -706,11 +676,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "dateDiffExpr"
-
-    public class datePartType_return : ParserRuleReturnScope
-    {
-        public DatePartType? result;
-    };
 
     // $ANTLR start "datePartType"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:831:1: datePartType returns [DatePartType? result] : ( K_YEAR | K_QUARTER | K_MONTH | K_DAYOFYEAR | K_DAY | K_WEEK | K_WEEKDAY | K_HOUR | K_MINUTE | K_SECOND | K_MILLISECOND );
@@ -899,11 +864,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "datePartType"
 
-    public class roundExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.RoundExpr result;
-    };
-
     // $ANTLR start "roundExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:845:1: roundExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.RoundExpr result] : K_ROUND LPAREN expr[scope] COMMA t= K_NATURAL RPAREN ;
     public OqlParser.roundExpr_return roundExpr(OqlScope scope) // throws RecognitionException [1]
@@ -952,11 +912,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "roundExpr"
-
-    public class rangeExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.RangeExpr result;
-    };
 
     // $ANTLR start "rangeExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:849:1: rangeExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.RangeExpr result] : t= ( RANGEBEGIN | RANGEEND ) LPAREN variableExpr RPAREN ;
@@ -1020,11 +975,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "rangeExpr"
-
-    public class functionCallExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.FunctionCallExpr result;
-    };
 
     // $ANTLR start "functionCallExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:853:1: functionCallExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.FunctionCallExpr result] : t= IDENTIFIER LPAREN expr[scope] RPAREN ;

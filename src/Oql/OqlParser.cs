@@ -306,27 +306,6 @@ public partial class OqlParser : Parser
 	private static readonly short[] DFA49_accept = DFA.UnpackEncodedString("");
 	private static readonly short[] DFA49_special = DFA.UnpackEncodedString("\r\uFFFF}>");
 	private static readonly short[][] DFA49_transition = DFA.UnpackEncodedStringArray(DFA49_transitionS);
-
-	protected class DFA49 : DFA
-	{
-		public DFA49(BaseRecognizer recognizer) {
-			this.recognizer = recognizer;
-			this.decisionNumber = 49;
-			this.eot = DFA49_eot;
-			this.eof = DFA49_eof;
-			this.min = DFA49_min;
-			this.max = DFA49_max;
-			this.accept = DFA49_accept;
-			this.special = DFA49_special;
-			this.transition = DFA49_transition;
-		}
-
-		public override string Description
-		{
-			get { return "874:1: predicateExpr : ( comparisonExpr | likeClause | inClause | isNullClause | existsExpr );"; }
-		}
-
-	}
 	#endregion
 	#region Follow sets
 	public static readonly BitSet FOLLOW_unionQuery_in_oqlQuery81 = new BitSet(new ulong[]{0x10UL, 0x0UL});
