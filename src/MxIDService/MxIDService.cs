@@ -7,31 +7,6 @@ namespace Zenranix.Modeler.MxIDService
     using System.ServiceModel;
     using System.ComponentModel;
 
-    [ServiceContractAttribute(Namespace = "urn:mxid", ConfigurationName = "ModelerServicePortType")]
-    [XmlSerializerFormatAttribute]
-    [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public interface ModelerServicePortType
-    {
-
-        [OperationContractAttribute(Action = "urn:mxid#IsAuthorizedFor", ReplyAction = "*")]
-        [FaultContractAttribute(typeof(BadRequestFault), Action = "urn:mxid#IsAuthorizedFor", Name = "BadRequestFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(InternalServerErrorFault), Action = "urn:mxid#IsAuthorizedFor", Name = "InternalServerErrorFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(NotAuthenticatedFault), Action = "urn:mxid#IsAuthorizedFor", Name = "NotAuthenticatedFault", Namespace = "urn:mxid")]
-        IsAuthorizedForResponse1 IsAuthorizedFor(IsAuthorizedForRequest request);
-
-        [OperationContractAttribute(Action = "urn:mxid#GetTellAFriendText", ReplyAction = "*")]
-        [FaultContractAttribute(typeof(BadRequestFault), Action = "urn:mxid#GetTellAFriendText", Name = "BadRequestFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(InternalServerErrorFault), Action = "urn:mxid#GetTellAFriendText", Name = "InternalServerErrorFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(NotAuthenticatedFault), Action = "urn:mxid#GetTellAFriendText", Name = "NotAuthenticatedFault", Namespace = "urn:mxid")]
-        GetTellAFriendTextResponse1 GetTellAFriendText(GetTellAFriendTextRequest request);
-
-        [OperationContractAttribute(Action = "urn:mxid#GetTrialCloudLocation", ReplyAction = "*")]
-        [FaultContractAttribute(typeof(BadRequestFault), Action = "urn:mxid#GetTrialCloudLocation", Name = "BadRequestFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(InternalServerErrorFault), Action = "urn:mxid#GetTrialCloudLocation", Name = "InternalServerErrorFault", Namespace = "urn:mxid")]
-        [FaultContractAttribute(typeof(NotAuthenticatedFault), Action = "urn:mxid#GetTrialCloudLocation", Name = "NotAuthenticatedFault", Namespace = "urn:mxid")]
-        GetTrialCloudLocationResponse1 GetTrialCloudLocation(GetTrialCloudLocationRequest request);
-    }
-
     [MessageContractAttribute(IsWrapped = false)]
     [DebuggerStepThrough]
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
