@@ -12,27 +12,6 @@ using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.VersionControl;
 
-namespace Zenranix.Modeler.Projects.Conversions {
-    internal class ConvertUnsupportedHashMethods : IOneTimeConversion {
-        private static readonly IEnumerable<HashAlgorithmType> AllowedHashAlgorithmTypes = ListUtil.New(HashAlgorithmType.BCrypt, HashAlgorithmType.SSHA256, HashAlgorithmType.SHA256, HashAlgorithmType.MD5);
-        public string Name {
-            get {
-                // This name identifies the conversion, so changing it gives it a different
-                // identity.
-                return "ConvertUnsupportedHashMethods";
-            }
-        }
-        public void Convert(IProject project) {
-            // A project whose hash algorithm is outside the allowed list is switched to BCrypt.
-            if (!AllowedHashAlgorithmTypes.Contains<HashAlgorithmType>(project.Settings.HashAlgorithm)) {
-                project.Settings.HashAlgorithm = HashAlgorithmType.BCrypt;
-                // The stored admin hash was made with the old algorithm and cannot be checked
-                // under BCrypt, so it is cleared.
-                project.Security.AdminPasswordHash = "";
-            }
-        }
-    }
-}
 namespace Zenranix.Modeler.Main {
     public class GettingStartedForm : FormObject {
         public bool ShowDialog() {
@@ -72,79 +51,6 @@ namespace Zenranix.Modeler.Main {
         public override IEnumerable<ButtonSpec> GetButtons(PropertiesFormConfig config) {
             // There are no buttons; the dialog closes through the image click or the window frame.
             return Enumerable.Empty<ButtonSpec>();
-        }
-    }
-}
-namespace Zenranix.Modeler.Deployment {
-    public class DeployToCloudForm : FormObject {
-        private readonly IProject project;
-        private AppInfo appInfo;
-        private readonly VersionedMdaControl versionedMdaControl;
-
-        public DeployToCloudForm(IProject project, Func<RevLogItem, bool> checkRevision) {
-            this.project = project;
-            versionedMdaControl = new VersionedMdaControl(project, checkRevision, RaiseControlValuesChanged);
-        }
-
-        public RevLine Branch {
-            get { return versionedMdaControl.Branch; }
-        }
-
-        public RevLogItem Revision {
-            get { return versionedMdaControl.Revision; }
-        }
-        
-        public Version NewVersion {
-            get { return versionedMdaControl.Version; }
-        }
-
-        public string Description {
-            get { return versionedMdaControl.Description; }
-        }
-
-        public bool ShowDialog() {
-            // If Init fails, the dialog is never shown and the call returns false.
-            if (!versionedMdaControl.Init(AddExtraSteps)) {
-                return false;
-            }
-            var form = new FormsForm("Deploy to the Zenranix Cloud", this, new PropertiesFormConfig {
-                ShownAction = OnShown,
-                HelpPageName = "Deploy+To+The+Cloud+Dialog",
-                OKCaption = "Deploy",
-                NoMargin = true
-            });
-            // Unlike GettingStartedForm, this width is not scaled for DPI.
-            form.Width = 640;
-            using (form) {
-                return form.ShowDialog() == DialogResult.OK;
-            }
-        }
-
-        private void OnShown() {
-            versionedMdaControl.OnShown();
-        }
-
-        /// <summary>
-        /// Runs as part of Init, so appInfo is filled in before the Destination boxes read it.
-        /// </summary>
-        private void AddExtraSteps(Process process) {
-            process.AddStep("Retrieve app info", false, info => {
-                appInfo = Deployer.GetAppInfo(info, project.RevLocation.SprintrProject.ProjectID);
-            });
-        }
-
-        public override void CollectControls(FormSpec form) {
-            form.AddUserControl(() => new DeployToCloudHeaderControl(), null, null, null);
-            TableSpec table = form.AddTable(0);
-            table.AddColumn(6);
-            ColumnSpec column = table.AddColumn(10, false);
-            table.AddColumn(6);
-            versionedMdaControl.CollectControls(column);
-
-            GroupBoxSpec box = column.AddGroupBox("Destination");
-            // Reads appInfo, which is set only by the extra step added during Init.
-            box.AddTextBox("App").Get(() => appInfo.AppName);
-            box.AddTextBox("Licensee").Get(() => appInfo.LicenseeName);
         }
     }
 }
