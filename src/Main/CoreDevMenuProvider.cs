@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.Projects.ConversionWizard;
-using Zenranix.Modeler.Runtime.ModelGeneration;
+using Zenranix.Modeler.Runtime;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Storage.Caches;
 using Zenranix.Modeler.Utility;
