@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility;
-using DoubleBufferedPictureBox = Zenranix.Modeler.Utility.Gui.DoubleBufferedPictureBox;
 
 namespace Zenranix.Modeler.Common
 {

@@ -12,7 +12,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.XPathConstraints;
 using Zenranix.Modeler.Security;
-using ApplicationException = Zenranix.Modeler.Utility.Exceptions.ApplicationException;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.Utility.Trees;

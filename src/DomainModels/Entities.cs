@@ -33,7 +33,6 @@ using Zenranix.Modeler.VersionControl;
 using Newtonsoft.Json;
 using Zenranix.Modeler.Dependencies;
 using Image = System.Drawing.Image;
-using Abort = Zenranix.Modeler.Operations.Abort;
 using Point = System.Drawing.Point;
 using Zenranix.Modeler.Utility.Images.NewLocation;
 using Zenranix.Modeler.Common.Undo;

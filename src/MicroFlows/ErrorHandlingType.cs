@@ -38,11 +38,9 @@ using Zenranix.Modeler.Utility.Gui.Forms.Checking;
 using Zenranix.Modeler.Utility.Images;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Visitors;
-using Color = Zenranix.Modeler.Utility.Color;
 using Zenranix.Modeler.Oql.Ast;
 using MicroflowAction = Zenranix.Modeler.MicroFlows.Actions.MicroflowAction;
 using Zenranix.Modeler.OverlayComponents;
-using Text = Zenranix.Modeler.OverlayComponents.Common.Basic.Text;
 using Zenranix.Modeler.Templates;
 using System.Drawing.Drawing2D;
 

@@ -11,7 +11,6 @@ using Zenranix.Modeler.Utility.IO;
 using System.Windows.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Images;
-using Color = Zenranix.Modeler.Utility.Color;
 using Zenranix.Modeler.Main;
 // ReSharper disable PossibleNullReferenceException
 

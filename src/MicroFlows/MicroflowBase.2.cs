@@ -39,13 +39,11 @@ using Zenranix.Modeler.MicroFlows.Microflows.EndMicroflowReturnValue;
 using Zenranix.Modeler.MicroFlows.Microflows.StartMicroflowTimeInput;
 using Zenranix.Modeler.OverlayComponents;
 using Zenranix.Modeler.Oql;
-using Text = Zenranix.Modeler.OverlayComponents.Common.Basic.Text;
 using Zenranix.Modeler.DataActions;
 using Zenranix.Modeler.Pages.Controls;
 using Zenranix.Modeler.Templates;
 using Zenranix.Modeler.UI_Extensions;
 using Image = System.Drawing.Image;
-using Pointer = Zenranix.Modeler.Utility.Pointer;
 using Zenranix.Modeler.MicroFlows.Actions.Java;
 using Zenranix.Modeler.MicroFlows.Actions.Workflows;
 

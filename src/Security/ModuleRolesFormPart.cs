@@ -14,7 +14,6 @@ namespace Zenranix.Modeler.Security
   using Zenranix.Modeler.Utility;
   using Zenranix.Modeler.Utility.Forms;
   using Zenranix.Modeler.Utility.Grids;
-  using Settings = Zenranix.Modeler.Properties.Settings;
 
   #endregion
 

@@ -13,11 +13,9 @@ using Zenranix.Modeler.Utility.Forms.Trees;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms.SmartDropDowns;
 using Zenranix.Modeler.Utility.Trees;
-using Pointer = Zenranix.Modeler.Utility.Pointer;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.OverlayComponents;
 using System.Reflection;
-using Text = Zenranix.Modeler.OverlayComponents.Common.Basic.Text;
 
 namespace Zenranix.Modeler.Oql.Ast
 {

@@ -22,7 +22,6 @@ using Zenranix.Modeler.MicroFlows.Actions.List.AggregateActions;
 using Zenranix.Modeler.MicroFlows.Actions.List;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve.Limits;
 using Zenranix.Modeler.Main;
-using Pointer = Zenranix.Modeler.Utility.Pointer;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
 {
