@@ -1,13 +1,11 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Export;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.Common;
 using System.Drawing;
 using Zenranix.Modeler.Plugins;
-using Zenranix.Modeler.Microflows.Edit;
 namespace Zenranix.Modeler
 {
     static class ImportExport

@@ -8,9 +8,7 @@ using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.BufferManagement;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Diagnostics;
 using Zenranix.Modeler.Utility.Undo;
 
 namespace Zenranix.Modeler

@@ -20,7 +20,6 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Main.FileSystems;
-using Zenranix.Modeler.Main.WindowsShell;
 using Zenranix.Modeler.Utility.Gui;
 using Zenranix.Modeler.Runners;
 using Zenranix.Modeler.Settings;

@@ -1,7 +1,6 @@
 using System;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Extensions;
 using System.ComponentModel.Composition;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.MicroFlows;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenranix.Modeler.Breadcrumb;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.DomainModels.Paths;
 using Zenranix.Modeler.Images;

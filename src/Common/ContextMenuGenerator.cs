@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common.Tasks;
-using Zenranix.Modeler.Components.Enumerations;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Images;

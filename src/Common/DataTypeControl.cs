@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Zenranix.Modeler.Modules;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;

@@ -1,7 +1,6 @@
 namespace Zenranix.Modeler.Common
 {
     using Zenranix.Modeler.Core;
-    using Zenranix.Modeler.Domain;
     using System;
     using System.ComponentModel;
 

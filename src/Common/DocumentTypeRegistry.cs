@@ -5,7 +5,6 @@ using Zenranix.Modeler.Utility;
 using System.ComponentModel.Composition;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Utility.Extensions;
 
 namespace Zenranix.Modeler.Common
 {

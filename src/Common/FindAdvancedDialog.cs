@@ -1,6 +1,5 @@
 using System.Linq;
 using Zenranix.Modeler.Plugins;
-using Zenranix.Modeler.UI;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 

@@ -10,7 +10,6 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Grids;
 
 namespace Zenranix.Modeler.Common

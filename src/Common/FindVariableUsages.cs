@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using Zenranix.Modeler.Common.DataTypes;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.UI;
 using Zenranix.Modeler.Core;
 using System.Linq;
 using Zenranix.Modeler.Utility;

@@ -1,5 +1,4 @@
 using Zenranix.Modeler.Common.Editors;
-using Zenranix.Modeler.Helpers;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Controls;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Common
 {

@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.DomainModels.Behavior;
 using Zenranix.Modeler.Oql;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Transformations;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Variables;
 
 namespace Zenranix.Modeler.DataSets
 {

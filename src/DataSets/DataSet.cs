@@ -9,7 +9,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Undo;
 using Zenranix.Modeler.VersionControl;
 using System.ComponentModel;

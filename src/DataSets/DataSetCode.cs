@@ -10,7 +10,6 @@ using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Undo;
 using Zenranix.Modeler.VersionControl;
 

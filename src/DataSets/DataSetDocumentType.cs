@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Expressions;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

@@ -8,9 +8,7 @@ using Zenranix.Modeler.Oql;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.TextEditor;
-using Zenranix.Modeler.Utility.UI;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Java;
 
 namespace Zenranix.Modeler.DataSets {
     public partial class DataSetEditor : TabbedEditorControl {

@@ -6,7 +6,6 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Changes;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.VersionControl;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Core.Exceptions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using NLog;

@@ -13,7 +13,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DataSets;
 using Zenranix.Modeler.JavaActions;
-using Zenranix.Modeler.Modules;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Utility;

@@ -6,7 +6,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.XPathConstraints;
 

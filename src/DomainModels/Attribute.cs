@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using NLog;
-using Zenranix.Modeler.Actions;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Units.Constraints;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Gui;
 

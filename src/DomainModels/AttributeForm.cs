@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Common.Settings;
 using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.MicroFlows;

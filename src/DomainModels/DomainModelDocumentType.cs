@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Helpers;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

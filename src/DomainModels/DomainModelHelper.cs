@@ -3,7 +3,6 @@ using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.DomainModels
 {

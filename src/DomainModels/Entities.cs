@@ -2,32 +2,22 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
-using Zenranix.Modeler.Client;
-using Zenranix.Modeler.Transactions;
-using Zenranix.Modeler.JavaActions.Types;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Images;
 using Zenranix.Modeler.Utility.Trees;
 using SmartFormat;
 using Zenranix.Modeler.Utility.Gui.Forms;
-using Zenranix.Modeler.Utility.HelpfulWindows;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Storage.XPath;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Operations;
-using Zenranix.Modeler.Proxies;
 
 
 using Ionic.Zip;
-using Zenranix.Modeler.DataWidgets;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Security;
-using Zenranix.Modeler.OverlayComponents;
-using Zenranix.Modeler.Main.Commands;
-using Zenranix.Modeler.Main.ProductUpdating;
 using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.VersionControl;
 using Newtonsoft.Json;
@@ -35,18 +25,10 @@ using Zenranix.Modeler.Dependencies;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
 using Zenranix.Modeler.Utility.Images.NewLocation;
-using Zenranix.Modeler.Common.Undo;
-using Zenranix.Modeler.RestServices;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions;
-using Zenranix.Modeler.MicroFlows.Actions.Communication;
-using Zenranix.Modeler.MicroFlows.Paths;
-using Zenranix.Modeler.Projects.Rules.RuleCore;
-using Zenranix.Modeler.Utility.RichTextEditor;
-using Zenranix.Modeler.Visitors;
 using ErrorHandlingType = Zenranix.Modeler.MicroFlows.ErrorHandlingType;
 using Zenranix.Modeler.Utility.Gui.Smart;
-using Zenranix.Modeler.SimpleSettings;
 // ReSharper disable PossibleNullReferenceException
 
 #pragma warning disable 108

@@ -22,7 +22,6 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility.Gui;
 using Zenranix.Modeler.Utility.Gui.Icons;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
 using Zenranix.Modeler.Utility.Undo;

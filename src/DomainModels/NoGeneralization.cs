@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.CrossRefChecker;
-using Zenranix.Modeler.Lex;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Terms.AST;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.DomainModels

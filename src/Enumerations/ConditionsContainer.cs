@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Common.Undo;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility;
 

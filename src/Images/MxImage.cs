@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DockControls;
-using Zenranix.Modeler.Documents;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

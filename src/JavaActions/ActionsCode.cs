@@ -9,7 +9,6 @@ using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Translations;
 using System.IO;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Dependencies;

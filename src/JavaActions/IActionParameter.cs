@@ -1,14 +1,11 @@
 using System;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Common.Undo;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility;
 using System.ComponentModel.Design;
-using Zenranix.Modeler.JavaActions.Widgets;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.JavaActions.Types;
 
 namespace Zenranix.Modeler.JavaActions
 {

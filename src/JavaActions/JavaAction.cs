@@ -8,7 +8,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Dependencies;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Serializers;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.VersionControl;

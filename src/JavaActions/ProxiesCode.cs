@@ -13,7 +13,6 @@ using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Enumerations;
-using Zenranix.Modeler.MicroFlows.Rules;
 using Nustache.Core;
 
 namespace Zenranix.Modeler.JavaActions

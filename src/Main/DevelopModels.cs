@@ -10,8 +10,6 @@ using Zenranix.Modeler.MicroFlows.Actions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 
-using Zenranix.Modeler.Utility.Smart;
-using Zenranix.Modeler.Client;
 
 namespace Zenranix.Modeler.Main
 {

@@ -1,7 +1,6 @@
 using System;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.VersionControl;
 

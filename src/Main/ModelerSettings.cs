@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Newtonsoft.Json;
 
 namespace Zenranix.Modeler.Main

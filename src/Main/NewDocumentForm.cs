@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Main.ConceptualModel.Creation;
-using Zenranix.Modeler.Persistency;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.ProjectExplorers;

@@ -4,11 +4,6 @@ using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions;
-using Zenranix.Modeler.MicroFlows.Actions.EMF;
-using Zenranix.Modeler.Modules.Problems;
-using Zenranix.Modeler.Pages;
-using Zenranix.Modeler.Pages.Actions;
-using Zenranix.Modeler.Pages.Base;
 using Zenranix.Modeler.Projects.Conversions;
 using Zenranix.Modeler.Storage;
 

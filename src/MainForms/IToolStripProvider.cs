@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using Zenranix.Modeler.Client;
-using Zenranix.Modeler.MainForms.ToolStripExtensions;
 using Zenranix.Modeler.MicroFlows.Actions;
 
 namespace Zenranix.Modeler.MainForms

@@ -13,9 +13,7 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
 using Zenranix.Modeler.DockControls;
-using Zenranix.Modeler.Export;
 using Zenranix.Modeler.MicroFlows.Actions;
-using Zenranix.Modeler.Mpr3;
 using Zenranix.Modeler.Projects;
 
 namespace Zenranix.Modeler.MicroFlows

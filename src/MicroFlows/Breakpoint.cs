@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.MicroFlows.Debugger;
-using Zenranix.Modeler.MicroFlows.Execution;
 using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility;

@@ -9,9 +9,7 @@ using Zenranix.Modeler.Utility;
 using Mx = Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Serialization;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Microflows.Actions;
 
 namespace Zenranix.Modeler.MicroFlows
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.MicroFlows.Paths;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility.Gui.Forms;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.MicroFlows.Flows.Actions;
 using Zenranix.Modeler.MicroFlows.Flows.Splits;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

@@ -1,20 +1,14 @@
 using System.Windows.Forms;
-using Zenranix.Modeler.Client;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.JavaActions;
-using Zenranix.Modeler.JavaActions.Types;
 using Zenranix.Modeler.MicroFlows.Actions;
-using Zenranix.Modeler.MicroFlows.Paths;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Transactions;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
 using Zenranix.Modeler.Utility.Images;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
-using Zenranix.Modeler.Common.Undo;
 using Zenranix.Modeler.Main;
 
 

@@ -12,7 +12,6 @@ using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.ArrowRenderer;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
 using NLog;

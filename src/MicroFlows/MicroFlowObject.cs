@@ -12,7 +12,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.MicroFlows.Actions;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.MicroFlows
 {

@@ -5,17 +5,14 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using Zenranix.Modeler.Branding;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DockControls;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.Operations;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Gui;
 
 

@@ -6,7 +6,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Conversions;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using System.Collections;
 
 namespace Zenranix.Modeler.MicroFlows

@@ -5,7 +5,6 @@ using Zenranix.Modeler.MicroFlows.Actions;
 using Zenranix.Modeler.MicroFlows.Actions.Calls.MicroflowCallActions;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Views;
 
 
 namespace Zenranix.Modeler.MicroFlows

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Zenranix.Modeler.MicroFlows.Flows.Actions;
 using Zenranix.Modeler.MicroFlows.Flows.Splits;
 using Zenranix.Modeler.Utility;
 

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.ExtensionClasses;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Images;
 using Zenranix.Modeler.Storage;

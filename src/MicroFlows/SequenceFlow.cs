@@ -6,14 +6,12 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.MicroFlows.Activities;
 using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.MicroFlows.Flows.Splits;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.MicroFlows.Flows;
-using Zenranix.Modeler.MessageServices;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Properties;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Zenranix.Modeler.Projects.Storage;
-using Zenranix.Modeler.Core.Storage;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

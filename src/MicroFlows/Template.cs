@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Core.Storage;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;

@@ -3,8 +3,6 @@ using System.Linq;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Core.Extensions;
-using Zenranix.Modeler.Core.Storage;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.MicroFlows.Expressions;

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Projects.Microflows;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.MicroFlows

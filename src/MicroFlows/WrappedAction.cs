@@ -2,12 +2,9 @@ using System;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.MicroFlows.Actions;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Core.Storage;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.MicroFlows
 {

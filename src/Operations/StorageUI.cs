@@ -1,6 +1,5 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.Operations;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 using NLog;

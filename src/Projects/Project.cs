@@ -15,11 +15,9 @@ using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
-using Zenranix.Modeler.Tips;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.VersionControl;
 using Zenranix.Modeler.VersionControl.Status;
-using Zenranix.Modeler.VersionControl.Repositories;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Projects.Security;
 

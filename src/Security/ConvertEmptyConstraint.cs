@@ -3,7 +3,6 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DataSets;
 using Zenranix.Modeler.Projects.Conversions;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Security
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Security
 {

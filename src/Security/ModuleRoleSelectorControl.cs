@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Common;
 using System.Collections.Generic;
 using System.Linq;

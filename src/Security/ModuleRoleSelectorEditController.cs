@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Projects.Documents;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 

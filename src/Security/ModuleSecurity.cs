@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.OCL;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Security
 {

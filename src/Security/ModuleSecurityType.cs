@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.PropertiesEditor;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 

@@ -7,7 +7,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.Trees;

@@ -11,7 +11,6 @@ using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Settings
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Aga.Controls.Tree;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Properties;
 
 namespace Zenranix.Modeler.Sprintr

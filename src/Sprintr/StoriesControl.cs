@@ -11,7 +11,6 @@ using NLog;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Plugins;
 using System.Windows.Threading;
-using Zenranix.Modeler.Utility.Collections;
 using Result = Zenranix.Modeler.Utility.Result;
 using Aga.Controls.Tree;
 

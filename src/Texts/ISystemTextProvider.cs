@@ -1,5 +1,4 @@
 using System;
-using Zenranix.Modeler.Projects.ElementSelectors;
 
 namespace Zenranix.Modeler.Texts
 {

@@ -11,17 +11,13 @@ using Zenranix.Modeler.Utility.UIFramework.Forms;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.Progress;
-using Zenranix.Modeler.Test.Core;
 using NLog;
 
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.DataStructures;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.Project;
-using Zenranix.Modeler.Utility.OpenFileUtil;
 
 namespace Zenranix.Modeler.Texts
 {

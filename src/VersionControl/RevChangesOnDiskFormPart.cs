@@ -10,7 +10,6 @@ using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Grids;
-using Zenranix.Modeler.Utility.Serialization;
 using Zenranix.Modeler.VersionControl.Status;
 using SharpSvn;
 

@@ -7,18 +7,14 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.CrossThread;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Logging;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.Utility.Units;
-using Zenranix.Modeler.Impl.ProjectDB;
 using System.Collections.ObjectModel;
 using SharpSvn;
 using Zenranix.Modeler.Storage.Mpr;
-using Zenranix.Modeler.MergeLib;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.ProjectFiles;
 using Zenranix.Modeler.SprintrConnector;
 
 namespace Zenranix.Modeler.VersionControl

@@ -2,10 +2,8 @@ using System.IO;
 using System.Windows.Forms;
 using Ionic.Zip;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Main.BasicForms;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.IconLib;
 
 namespace Zenranix.Modeler.VersionControl
 {

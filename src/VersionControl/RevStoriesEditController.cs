@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Documents;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Sprintr;
 using Zenranix.Modeler.Utility;

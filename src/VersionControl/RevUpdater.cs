@@ -6,7 +6,6 @@ using SharpSvn;
 using System.Linq;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Main;
-using Zenranix.Modeler.MergeLib.UnitsAlgorithm;
 using Zenranix.Modeler.Main.FileSystems;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Storage.Mpr;

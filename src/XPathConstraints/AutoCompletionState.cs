@@ -3,13 +3,8 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.TextEditor;
-using Zenranix.Modeler.XPathConstraints.Presentation;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.MicroflowExpressions;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.DomainModels;
-using Zenranix.Modeler.Projects.Enumerations;
-using Zenranix.Modeler.Projects.Modules;
 
 namespace Zenranix.Modeler.XPathConstraints
 {

@@ -4,8 +4,6 @@ using System.Text;
 using Antlr.Runtime;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Microflows;
-using Zenranix.Modeler.UserInterface;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.TextEditor;
 using Zenranix.Modeler.XPathConstraints.Ast;
@@ -14,7 +12,6 @@ using Zenranix.Modeler.Projects;
 using System;
 namespace Zenranix.Modeler.XPathConstraints
 {
-    using Zenranix.Modeler.Common.UndoRedo;
     using Zenranix.Modeler.Storage;
 
 

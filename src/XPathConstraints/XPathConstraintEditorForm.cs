@@ -2,7 +2,6 @@ namespace Zenranix.Modeler.XPathConstraints
 {
     using System;
     using System.Windows.Forms;
-    using Zenranix.Modeler.Files;
     using Zenranix.Modeler.Utility;
     using Zenranix.Modeler.Utility.TextEditor;
     using Zenranix.Modeler.Common;

@@ -8,7 +8,6 @@ namespace Zenranix.Modeler.XPathConstraints
     using Zenranix.Modeler.Common;
     using Zenranix.Modeler.Utility;
     using Zenranix.Modeler.Projects;
-    using Zenranix.Modeler.Files;
 
     // a UITypeEditor for editing an XPathConstraint in the properties page
     public class XPathConstraintUITypeEditor : UITypeEditor

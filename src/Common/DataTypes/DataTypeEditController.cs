@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.UI;
 using Zenranix.Modeler.Utility.Forms;
 
 namespace Zenranix.Modeler.Common.DataTypes

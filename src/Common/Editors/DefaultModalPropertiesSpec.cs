@@ -1,5 +1,4 @@
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.QualityAssurance;
 using Zenranix.Modeler.Common.Editors;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Controls;

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Zenranix.Modeler.Media;
-using Zenranix.Modeler.Microflows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Infrastructure;
-using Zenranix.Modeler.Pages;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Modules;
 using Zenranix.Modeler.Enumerations;
 using Wintellect.PowerCollections;
 

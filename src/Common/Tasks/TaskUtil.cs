@@ -1,17 +1,12 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Forms;
-using Zenranix.Modeler.Common.Xpath;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.DomainModels.Synchronization;
 using Zenranix.Modeler.MicroFlows;
-using Zenranix.Modeler.Models;
-using Zenranix.Modeler.Pages;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Restrictions.Gui;
 using Zenranix.Modeler.Utility;
 using Application = System.Windows.Forms.Application;
 using DataType = Zenranix.Modeler.Common.DataType;

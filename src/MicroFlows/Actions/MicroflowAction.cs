@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.MicroFlows.Parsing.Common;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

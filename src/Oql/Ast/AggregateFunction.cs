@@ -1,8 +1,6 @@
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Oql.Ast.Visitors;
-using Zenranix.Modeler.Oql.ModelValidation;
 
 namespace Zenranix.Modeler.Oql.Ast
 {

@@ -1,7 +1,6 @@
 using Antlr.Runtime;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Localization;
 using Zenranix.Modeler.Utility.TextEditor;
 
 namespace Zenranix.Modeler.Oql.Ast

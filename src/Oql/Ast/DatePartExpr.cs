@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Antlr.Runtime;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Localization;
 using Zenranix.Modeler.Utility.TextEditor;
 using Zenranix.Modeler.DomainModels;
 

@@ -2,12 +2,8 @@ using System;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Localization;
 using Antlr.Runtime;
-using Zenranix.Modeler.Core.Storage;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Storage;
-using Zenranix.Modeler.ErrorMessages;
 using Zenranix.Modeler.Utility.TextEditor;
 using Zenranix.Modeler.Core;
 

@@ -4,7 +4,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DataSets;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.TextEditor;
 
 namespace Zenranix.Modeler.Oql.Ast

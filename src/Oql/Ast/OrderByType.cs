@@ -3,9 +3,6 @@ using Antlr.Runtime.Tree;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.HandyForms;
-using Zenranix.Modeler.Oql.Ast.Visitors;
-using Zenranix.Modeler.Oql.ModelValidation;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
@@ -14,7 +11,6 @@ using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms.SmartDropDowns;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Main;
-using Zenranix.Modeler.OverlayComponents;
 using System.Reflection;
 
 namespace Zenranix.Modeler.Oql.Ast

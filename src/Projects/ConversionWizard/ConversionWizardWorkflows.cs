@@ -1,11 +1,7 @@
 using System.ComponentModel.Composition;
-using Zenranix.Modeler.AnonymousUsage;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Main.ErrorListView;
-using Zenranix.Modeler.Main.ProjectTree;
 using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.SprintrConnector;
-using Zenranix.Modeler.TeamServer;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Forms;

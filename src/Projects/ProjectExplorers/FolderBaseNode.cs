@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Core.JavaActions;
 using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Properties;

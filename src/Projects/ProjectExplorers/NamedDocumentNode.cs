@@ -1,6 +1,5 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Core.JavaActions;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.Plugins;

@@ -1,6 +1,5 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Helpers.Html;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
@@ -9,7 +8,6 @@ using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

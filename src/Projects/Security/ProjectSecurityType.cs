@@ -5,7 +5,6 @@ using System.Drawing;
 using Zenranix.Modeler.Properties;
 using System.Windows.Forms;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.Projects.Security
 {

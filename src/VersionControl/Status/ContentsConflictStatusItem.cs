@@ -4,15 +4,12 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.ProjectFiles;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using SharpSvn;
 using System.Windows.Forms;
 using System.Drawing;
 using Zenranix.Modeler.Storage.Mpr;
-using Zenranix.Modeler.Utility.CrossThread;
-using Zenranix.Modeler.Storage.Util;
 
 namespace Zenranix.Modeler.VersionControl.Status
 {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage.Mpr;
-using Zenranix.Modeler.Breadcrumb;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.Common;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.DataTypes;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Forms;
 

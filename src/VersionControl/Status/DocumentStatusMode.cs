@@ -5,7 +5,6 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.VersionControl;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.DataTypes;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Forms;
 

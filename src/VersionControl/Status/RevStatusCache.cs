@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.MergeLib.UnitsAlgorithm;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.MergeLib.ContentsAlgorithm.Diff;
 using Zenranix.Modeler.Storage.Mpr;

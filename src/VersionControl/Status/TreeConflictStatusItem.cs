@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.Computed;
 using Zenranix.Modeler.Properties;
 
 namespace Zenranix.Modeler.VersionControl.Status

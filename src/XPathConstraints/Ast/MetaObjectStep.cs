@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Modules;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.TextEditor;
 

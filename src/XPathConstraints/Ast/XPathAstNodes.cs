@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Antlr.Runtime;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.MicroflowExpressions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.TextEditor;

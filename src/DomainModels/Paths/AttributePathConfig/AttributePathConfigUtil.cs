@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 
 namespace Zenranix.Modeler.DomainModels.Paths.AttributePathConfig
 {

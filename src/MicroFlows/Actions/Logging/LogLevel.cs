@@ -1,5 +1,4 @@
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Common.MxDataTypes;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
@@ -8,8 +7,6 @@ using Zenranix.Modeler.Utility.Forms.FormParts.DataTypes;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
-using Zenranix.Modeler.Common.Undo;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Logging
 {

@@ -5,10 +5,7 @@ using Antlr.Runtime;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.DomainModels.DataTypes;
-using Zenranix.Modeler.Modules;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.TextEditor;
 
 namespace Zenranix.Modeler.MicroFlows.Expressions.Ast

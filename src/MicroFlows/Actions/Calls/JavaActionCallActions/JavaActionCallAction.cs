@@ -8,9 +8,7 @@ using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Math;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
 

@@ -5,7 +5,6 @@ using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Debug;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Calls.JavaActionCallActions
 {

@@ -8,12 +8,10 @@ using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Forms.FormParts;
 using Zenranix.Modeler.Utility.Forms.FormParts.DomainModels;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
 using Zenranix.Modeler.Utility.IO;
 using Zenranix.Modeler.Utility.Images;
 using Zenranix.Modeler.MicroFlows.Actions.List;
 using System.Windows.Forms;
-using Zenranix.Modeler.Common.Undo;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Main;
 

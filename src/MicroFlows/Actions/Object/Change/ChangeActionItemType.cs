@@ -4,7 +4,6 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows.Actions.List.ChangeListActions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Server.Connectors;
 using Zenranix.Modeler.Storage;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change

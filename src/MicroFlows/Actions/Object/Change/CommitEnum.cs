@@ -8,10 +8,8 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.Utility.Gui.SimpleActionLists;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Common.Undo;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change
 {

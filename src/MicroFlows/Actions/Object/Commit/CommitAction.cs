@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Common.Tasks;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.DomainModels.Emf;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Icons;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Commit
 {

@@ -1,5 +1,4 @@
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.CustomControls;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows.Actions.Object.ChangeItemsActions;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;

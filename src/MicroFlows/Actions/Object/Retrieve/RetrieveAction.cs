@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.MicroFlows.Actions.Call;
-using Zenranix.Modeler.MicroFlows.Variables;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;

@@ -6,12 +6,10 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.DomainModels.Paths;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.Utility.UIFramework.Specs.GridSpecs;
-using Zenranix.Modeler.Utility.WordWrap;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
 {

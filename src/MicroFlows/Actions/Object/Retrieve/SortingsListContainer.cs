@@ -1,10 +1,8 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Server.Connectors;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using System.Windows.Forms;
-using Zenranix.Modeler.Common.Undo;
 using Zenranix.Modeler.Projects;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve

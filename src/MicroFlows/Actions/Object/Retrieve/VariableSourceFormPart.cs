@@ -1,7 +1,6 @@
 using System;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MicroFlows;
-using Zenranix.Modeler.Projects.Documents.Forms;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 

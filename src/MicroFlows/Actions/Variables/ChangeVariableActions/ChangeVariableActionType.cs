@@ -2,10 +2,8 @@ using System.ComponentModel.Composition;
 using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Projects.Documents;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Projects.Microflows;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Variables.ChangeVariableActions
 {
