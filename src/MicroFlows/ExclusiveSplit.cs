@@ -14,7 +14,6 @@ using System;
 using Zenranix.Modeler.Utility.Forms;
 using System.Windows.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
-using MxForms.Shared;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
 using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 
