@@ -28,7 +28,7 @@ namespace Zenranix.Modeler.Projects.ConversionWizard
 		public UpdateAppstoreModulesForm(ConversionWizard wizard)
 			: base (wizard)
 		{
-			var token = new AppStoreService.authentication()
+			var token = new WindowsShell.AppStoreService.authentication()
 			            	{
 			            		username = WindowsModeler.Container.MxID.UserName,
 			            		password = WindowsModeler.Container.MxID.Password,
