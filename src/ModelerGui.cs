@@ -20,7 +20,6 @@ using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Main.FileSystems;
-using Zenranix.Modeler.Main.WindowsShell;
 using Zenranix.Modeler.Utility.Gui;
 using Zenranix.Modeler.Runners;
 using Zenranix.Modeler.Settings;
@@ -816,12 +815,12 @@ namespace Zenranix.Modeler
 			var activeTab = mainForm.GetActiveTab();
 			var activeEditor = mainForm.GetActiveTabbedEditorControl();
 			mainForm.UpdateButtons(
-				projectOpened: Project != null,
-				canSaveAll: GetModifiedDocumentEditors().Count > 0,
-				canSave: (activeTab != null),
-				canClose: mainForm.GetTabbedControls().Count > 0,
-				canUpdateProject: Project != null && Project.IsVersioned,
-				canCommitProject: Project != null && Project.IsVersioned && Project.RevLocation.Line.Type == RevLineType.Trunk);
+				projectItemsEnabled: Project != null,
+				saveAllEnabled: GetModifiedDocumentEditors().Count > 0,
+				closeEnabled: (activeTab != null),
+				closeAllEnabled: mainForm.GetTabbedControls().Count > 0,
+				isVersionedProject: Project != null && Project.IsVersioned,
+				isTrunk: Project != null && Project.IsVersioned && Project.RevLocation.Line.Type == RevLineType.Trunk);
 
 			mainForm.UpdateUndoButtons(activeEditor);
 			UpdateCopyPasteButtons();

@@ -3,15 +3,12 @@ using System.Drawing;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Geometry;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.IO;
 using System.Windows.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Images;
-using Color = Zenranix.Modeler.Utility.Color;
 using Zenranix.Modeler.Main;
 // ReSharper disable PossibleNullReferenceException
 
