@@ -1,0 +1,376 @@
+// Stand-in written for this project for the manager of the SandDock docking library (TD.SandDock): it owns the
+// dock containers on the sides of the main form and the document area (a Windows Forms TabControl filling the
+// rest of the form), raises the docking events, and writes and restores the layout as an XML string.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
+using TD.SandDock.Rendering;
+
+namespace TD.SandDock
+{
+    public class SandDockManager : Component
+    {
+        private readonly List<DockControl> dockControls = new List<DockControl>();
+        private readonly List<DockContainer> containers = new List<DockContainer>();
+        private Control dockSystemContainer;
+        private Panel documentArea;
+        private DockTabControl documentTabs;
+        private Panel documentStrip;
+        private Button listButton;
+        private Button closeButton;
+        private RendererBase renderer = new Office2007Renderer();
+        private DocumentOverflowMode documentOverflow;
+        private bool integralClose;
+        private DockControl activeControl;
+        private int updating;
+
+        public event DockControlEventHandler DockControlActivated;
+        public event DockControlClosingEventHandler DockControlClosing;
+        public event ShowControlContextMenuEventHandler ShowControlContextMenu;
+        public event ActiveFilesListEventHandler ShowActiveFilesList;
+
+        /// <summary>This stand-in has no licence of its own: there is nothing to activate and no key is checked.</summary>
+        public static void ActivateProduct(string licenseKey)
+        {
+        }
+
+        /// <summary>The control (the main form) whose remaining space shows the document tabs.</summary>
+        public Control DockSystemContainer
+        {
+            get { return dockSystemContainer; }
+            set
+            {
+                dockSystemContainer = value;
+                CreateDocumentArea();
+            }
+        }
+
+        /// <summary>Owner of the floating windows.</summary>
+        public Form OwnerForm { get; set; }
+
+        public RendererBase Renderer
+        {
+            get { return renderer; }
+            set
+            {
+                renderer = value;
+                foreach (var container in containers)
+                    container.Rebuild();
+                UpdateDocumentStrip();
+            }
+        }
+
+        public DocumentOverflowMode DocumentOverflow
+        {
+            get { return documentOverflow; }
+            set
+            {
+                documentOverflow = value;
+                UpdateDocumentStrip();
+            }
+        }
+
+        /// <summary>True: every document tab has its own close button. False: one close button on the document
+        /// strip closes the selected document.</summary>
+        public bool IntegralClose
+        {
+            get { return integralClose; }
+            set
+            {
+                integralClose = value;
+                UpdateDocumentStrip();
+            }
+        }
+
+        public int MaximumDockContainerSize { get; set; } = 500;
+
+        public DockControl[] GetDockControls()
+        {
+            return dockControls.Where(c => !c.IsDisposed).ToArray();
+        }
+
+        /// <summary>Documents come in the order of their tabs.</summary>
+        public DockControl[] GetDockControls(DockSituation dockSituation)
+        {
+            if (dockSituation == DockSituation.Document)
+                return documentTabs == null ? new DockControl[0] : documentTabs.TabPages.Cast<TabPage>().Select(p => (DockControl) p.Tag).ToArray();
+            return GetDockControls().Where(c => c.DockSituation == dockSituation).ToArray();
+        }
+
+        /// <summary>Writes the sizes of the dock containers and where each dockable window is (docked, floating,
+        /// document or closed). Tabbed documents are not part of the layout.</summary>
+        public string GetLayout()
+        {
+            var root = new XElement("Layout");
+            foreach (var container in containers)
+            {
+                root.Add(new XElement("Container",
+                                      new XAttribute("Dock", container.Dock),
+                                      new XAttribute("ContentSize", container.ContentSize),
+                                      new XAttribute("Collapsed", container.Collapsed)));
+            }
+            foreach (var window in GetDockControls().OfType<DockableWindow>())
+            {
+                var b = window.FloatBounds;
+                root.Add(new XElement("Window",
+                                      new XAttribute("Guid", window.Guid),
+                                      new XAttribute("Situation", window.DockSituation),
+                                      new XAttribute("Last", window.LastSituation),
+                                      new XAttribute("Selected", window.Group != null && window.Group.SelectedControl == window),
+                                      new XAttribute("Float", string.Join(",", b.X, b.Y, b.Width, b.Height))));
+            }
+            return root.ToString(SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>Restores a layout from GetLayout. Open documents stay open; windows the layout does not name
+        /// stay where they are. A string that is not such a layout changes nothing.</summary>
+        public void SetLayout(string layout)
+        {
+            XElement root;
+            try
+            {
+                root = XElement.Parse(layout ?? "");
+            }
+            catch (XmlException)
+            {
+                return;
+            }
+            if (root.Name != "Layout")
+                return;
+
+            updating++;
+            try
+            {
+                foreach (var element in root.Elements("Container"))
+                {
+                    DockStyle dock;
+                    var container = Enum.TryParse((string) element.Attribute("Dock"), out dock) ? containers.FirstOrDefault(c => c.Dock == dock) : null;
+                    if (container == null)
+                        continue;
+                    int size;
+                    if (int.TryParse((string) element.Attribute("ContentSize"), NumberStyles.Integer, CultureInfo.InvariantCulture, out size) && size > 0)
+                        container.ContentSize = Math.Min(size, MaximumDockContainerSize);
+                    container.Collapsed = (string) element.Attribute("Collapsed") == "true";
+                }
+                foreach (var element in root.Elements("Window"))
+                {
+                    Guid guid;
+                    DockSituation situation, last;
+                    if (!Guid.TryParse((string) element.Attribute("Guid"), out guid)
+                        || !Enum.TryParse((string) element.Attribute("Situation"), out situation)
+                        || !Enum.TryParse((string) element.Attribute("Last"), out last))
+                        continue;
+                    var window = GetDockControls().OfType<DockableWindow>().FirstOrDefault(w => w.Guid == guid);
+                    if (window == null)
+                        continue;
+                    var bounds = ((string) element.Attribute("Float") ?? "").Split(',')
+                        .Select(s => { int v; return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0; }).ToArray();
+                    if (bounds.Length == 4)
+                        window.FloatBounds = new Rectangle(bounds[0], bounds[1], bounds[2], bounds[3]);
+                    if ((string) element.Attribute("Selected") == "true" && window.Group != null)
+                        window.Group.SelectedControl = window;
+                    window.MoveTo(situation);
+                    window.LastSituation = last;
+                }
+            }
+            finally
+            {
+                updating--;
+            }
+            foreach (var container in containers)
+                container.Rebuild();
+        }
+
+        /// <summary>True while SetLayout applies a layout: containers are rebuilt once at the end and no events
+        /// are raised.</summary>
+        internal bool Updating
+        {
+            get { return updating > 0; }
+        }
+
+        internal void Register(DockControl control)
+        {
+            if (!dockControls.Contains(control))
+                dockControls.Add(control);
+        }
+
+        internal void Unregister(DockControl control)
+        {
+            dockControls.Remove(control);
+            if (activeControl == control)
+                activeControl = null;
+        }
+
+        internal void AddContainer(DockContainer container)
+        {
+            if (!containers.Contains(container))
+                containers.Add(container);
+        }
+
+        /// <summary>A dockable window with no tab group of its own docks into the first group there is.</summary>
+        internal void AdoptIntoGroup(DockControl control)
+        {
+            var group = containers.SelectMany(c => c.Groups).FirstOrDefault();
+            if (group == null)
+                throw new InvalidOperationException("There is no dock container to dock '" + control.Text + "' in.");
+            group.Controls.Add(control);
+            control.Group = group;
+        }
+
+        internal bool RaiseClosing(DockControl control)
+        {
+            var e = new DockControlClosingEventArgs(control);
+            DockControlClosing?.Invoke(this, e);
+            return !e.Cancel;
+        }
+
+        internal void Closed(DockControl control)
+        {
+            if (activeControl == control)
+                activeControl = null;
+        }
+
+        internal void SetActive(DockControl control)
+        {
+            if (Updating || control == activeControl || control.DockSituation == DockSituation.None)
+                return;
+            activeControl = control;
+            DockControlActivated?.Invoke(this, new DockControlEventArgs(control));
+        }
+
+        internal void RaiseContextMenu(DockControl control, Point position)
+        {
+            ShowControlContextMenu?.Invoke(this, new ShowControlContextMenuEventArgs(control, position));
+        }
+
+        internal void ShowDocument(DockControl control)
+        {
+            if (documentTabs == null)
+                throw new InvalidOperationException("The SandDockManager has no DockSystemContainer to show documents in.");
+            documentTabs.TabPages.Add(control.HostPage());
+            documentArea.Visible = true;
+            documentArea.BringToFront();
+        }
+
+        internal void HideDocument(DockControl control)
+        {
+            documentTabs.TabPages.Remove(control.HostPage());
+            documentArea.Visible = documentTabs.TabPages.Count > 0;
+        }
+
+        private void CreateDocumentArea()
+        {
+            documentArea?.Dispose();
+            documentArea = new Panel { Dock = DockStyle.Fill, Visible = false };
+            documentTabs = new DockTabControl(this, true) { Dock = DockStyle.Fill };
+            documentTabs.SelectedIndexChanged += (s, e) =>
+                                                 {
+                                                     var selected = documentTabs.SelectedTab?.Tag as DockControl;
+                                                     if (selected != null)
+                                                         SetActive(selected);
+                                                 };
+            documentStrip = new Panel { Dock = DockStyle.Top, Height = 20 };
+            listButton = StripButton("\u25be");
+            listButton.Click += (s, e) => ShowActiveFilesList?.Invoke(this, new ActiveFilesListEventArgs(GetDockControls(DockSituation.Document), listButton, new Point(0, listButton.Height)));
+            closeButton = StripButton("\u00d7");
+            closeButton.Click += (s, e) => (documentTabs.SelectedTab?.Tag as DockControl)?.Close();
+            documentStrip.Controls.Add(listButton);
+            documentStrip.Controls.Add(closeButton);
+            documentArea.Controls.Add(documentTabs);
+            documentArea.Controls.Add(documentStrip);
+            dockSystemContainer.Controls.Add(documentArea);
+            UpdateDocumentStrip();
+        }
+
+        private static Button StripButton(string text)
+        {
+            var button = new Button { Text = text, Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat, TabStop = false };
+            button.FlatAppearance.BorderSize = 0;
+            return button;
+        }
+
+        private void UpdateDocumentStrip()
+        {
+            if (documentArea == null)
+                return;
+            documentStrip.BackColor = renderer.StripColor;
+            listButton.Visible = documentOverflow == DocumentOverflowMode.DropDown;
+            closeButton.Visible = !integralClose;
+            documentStrip.Visible = listButton.Visible || closeButton.Visible;
+            documentTabs.Invalidate();
+        }
+    }
+
+    /// <summary>The tabs of a tab group or of the document area: each tab shows the window's image and tab text,
+    /// in the document area with a close button when IntegralClose is on. A right click on a tab raises
+    /// ShowControlContextMenu.</summary>
+    internal class DockTabControl : TabControl
+    {
+        private readonly SandDockManager manager;
+        private readonly bool documents;
+
+        public DockTabControl(SandDockManager manager, bool documents)
+        {
+            this.manager = manager;
+            this.documents = documents;
+            DrawMode = TabDrawMode.OwnerDrawFixed;
+            Padding = new Point(documents ? 18 : 12, 3);
+        }
+
+        private bool CloseButtons
+        {
+            get { return documents && manager != null && manager.IntegralClose; }
+        }
+
+        private static Rectangle CloseRectangle(Rectangle tab)
+        {
+            return new Rectangle(tab.Right - 16, tab.Y, 14, tab.Height);
+        }
+
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            base.OnDrawItem(e);
+            var page = TabPages[e.Index];
+            var window = page.Tag as DockControl;
+            var bounds = e.Bounds;
+            var back = e.Index == SelectedIndex ? SystemColors.Window : manager?.Renderer.StripColor ?? SystemColors.Control;
+            using (var brush = new SolidBrush(back))
+                e.Graphics.FillRectangle(brush, bounds);
+            int x = bounds.X + 3;
+            if (window?.TabImage != null)
+            {
+                e.Graphics.DrawImage(window.TabImage, x, bounds.Y + (bounds.Height - 16) / 2, 16, 16);
+                x += 18;
+            }
+            var textBounds = Rectangle.FromLTRB(x, bounds.Y, bounds.Right - (CloseButtons ? 16 : 2), bounds.Bottom);
+            const TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis;
+            TextRenderer.DrawText(e.Graphics, page.Text, Font, textBounds, SystemColors.ControlText, flags);
+            if (CloseButtons)
+                TextRenderer.DrawText(e.Graphics, "\u00d7", Font, CloseRectangle(bounds), SystemColors.ControlDarkDark, flags | TextFormatFlags.HorizontalCenter);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            int index = Enumerable.Range(0, TabCount).Where(i => GetTabRect(i).Contains(e.Location)).DefaultIfEmpty(-1).First();
+            if (index < 0)
+                return;
+            var window = TabPages[index].Tag as DockControl;
+            if (window == null || manager == null)
+                return;
+            if (e.Button == MouseButtons.Right)
+            {
+                SelectedIndex = index;
+                manager.RaiseContextMenu(window, window.PointToClient(PointToScreen(e.Location)));
+            }
+            else if (e.Button == MouseButtons.Left && CloseButtons && CloseRectangle(GetTabRect(index)).Contains(e.Location))
+                window.Close();
+        }
+    }
+}
