@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Zenranix.Modeler.Core.Gui;
 using Zenranix.Modeler.Main;
-using NDesk.Options;
+using Mono.Options;
 
 namespace Zenranix.Modeler
 {

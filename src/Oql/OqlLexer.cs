@@ -1229,13 +1229,12 @@ namespace Zenranix.Modeler.Oql {
 		}
 		
 		void InitializeCyclicDFAs() {
-			this.dfa7 = new DFA7(this);
-			this.dfa7.specialStateTransitionHandler = DFA7_SpecialStateTransition;
+			this.dfa7 = new DFA7(this, DFA7_SpecialStateTransition);
 		}
 		#region DFA7
 		
 		protected class DFA7 : DFA {
-			public DFA7(BaseRecognizer recognizer) {
+			public DFA7(BaseRecognizer recognizer, SpecialStateTransitionHandler specialStateTransition) : base(specialStateTransition) {
 				this.recognizer = recognizer;
 				this.decisionNumber = 7;
 				this.eot = DFA7_eot;
@@ -1627,7 +1626,7 @@ namespace Zenranix.Modeler.Oql {
 		static readonly char[] DFA7_max = DFA.UnpackEncodedStringToUnsignedChars(DFA7_maxS);
 		static readonly short[] DFA7_accept = DFA.UnpackEncodedString(DFA7_acceptS);
 		static readonly short[] DFA7_special = DFA.UnpackEncodedString(DFA7_specialS);
-		static readonly short[][] DFA7_transition = DFA.UnpackEncodedStringArray(DFA7_transitionS);
+		static readonly short[][] DFA7_transition = System.Array.ConvertAll(DFA7_transitionS, DFA.UnpackEncodedString);
 		
 		protected internal int DFA7_SpecialStateTransition(DFA dfa, int s, IIntStream _input) {
 			IIntStream input = _input;

@@ -10,8 +10,8 @@ using Zenranix.Modeler.Oql.Ast;
 using Zenranix.Modeler.Oql;
 using Zenranix.Modeler.Oql.Metadata;
 using Zenranix.Modeler.Utility.TextEditor;
-using ScopeStack = Antlr.Runtime.Stack<System.Collections.Generic.IDictionary<string, Zenranix.Modeler.Oql.Metadata.OqlMetadataType>>;
-using AutoCompletionStack = Antlr.Runtime.Stack<Zenranix.Modeler.Oql.AutoCompletion.AutoCompletionState>;
+using ScopeStack = System.Collections.Generic.Stack<System.Collections.Generic.IDictionary<string, Zenranix.Modeler.Oql.Metadata.OqlMetadataType>>;
+using AutoCompletionStack = System.Collections.Generic.Stack<Zenranix.Modeler.Oql.AutoCompletion.AutoCompletionState>;
 
 
 using System.Collections;
@@ -46,7 +46,7 @@ public partial class OqlParser : Parser
             {
             	PushFollow(FOLLOW_unionQuery_in_oqlQuery81);
             	unionQuery1 = unionQuery(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:72:23: ( SEMICOLON )?
             	int alt1 = 2;
@@ -114,7 +114,7 @@ public partial class OqlParser : Parser
             	// Every branch of the union is parsed in the outer scope, so branches do not see
             	// each other's names.
             	selectQuery2 = selectQuery(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	retval.result = new Zenranix.Modeler.Oql.Ast.UnionQuery((selectQuery2 != null) ? selectQuery2.result : null);
             	                        // Scope bookkeeping runs only when completion is on; with
@@ -165,7 +165,7 @@ public partial class OqlParser : Parser
 
             			    	PushFollow(FOLLOW_selectQuery_in_unionQuery140);
             			    	selectQuery3 = selectQuery(scope);
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	// Later branches are only appended; they add nothing to the ORDER
             			    	// BY scope.
@@ -200,7 +200,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_orderByClause_in_unionQuery152);
             	        	orderByClause4 = orderByClause(innerScope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	retval.result.OrderBy = (orderByClause4 != null) ? orderByClause4.result : null;
 
@@ -229,7 +229,7 @@ public partial class OqlParser : Parser
             	        	// LIMIT and OFFSET write straight into the union node, so they apply
             	        	// to the whole union, not to one branch.
             	        	limitClause(retval.result);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
 
             	        }
@@ -255,7 +255,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_offsetClause_in_unionQuery174);
             	        	offsetClause(retval.result);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
 
             	        }
@@ -327,14 +327,14 @@ public partial class OqlParser : Parser
                     {
                     	PushFollow(FOLLOW_selectClause_in_selectQuery205);
                     	selectClause5 = selectClause(innerScope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	// The result node must exist before the select clause is parsed; this
                     	// branch assigns into it without creating it.
                     	retval.result.Select = (selectClause5 != null) ? selectClause5.result : null;
                     	PushFollow(FOLLOW_tableExpression_in_selectQuery212);
                     	tableExpression(retval.result, scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
 
                     }
@@ -344,7 +344,7 @@ public partial class OqlParser : Parser
                     {
                     	PushFollow(FOLLOW_tableExpression_in_selectQuery218);
                     	tableExpression(retval.result, scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	// When FROM comes first its names are added to the select scope before the
                     	// select list is parsed, so completion in the list can offer them.
@@ -355,7 +355,7 @@ public partial class OqlParser : Parser
                     	}
                     	PushFollow(FOLLOW_selectClause_in_selectQuery227);
                     	selectClause6 = selectClause(innerScope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result.Select = (selectClause6 != null) ? selectClause6.result : null;
 
@@ -396,7 +396,7 @@ public partial class OqlParser : Parser
             {
             	PushFollow(FOLLOW_fromClause_in_tableExpression248);
             	fromClause7 = fromClause(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	query.From = (fromClause7 != null) ? fromClause7.result : null;
             	            if (autoCompletionEnabled)
@@ -425,7 +425,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_whereClause_in_tableExpression259);
             	        	whereClause8 = whereClause(innerScope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	query.Where = (whereClause8 != null) ? whereClause8.result : null;
 
@@ -452,7 +452,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_groupByClause_in_tableExpression271);
             	        	groupByClause9 = groupByClause(innerScope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	query.GroupBy = (groupByClause9 != null) ? groupByClause9.result : null;
 
@@ -562,7 +562,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_selectColumn_in_selectClause338);
             	        	selectColumn11 = selectColumn(scope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	retval.result.Columns.Add((selectColumn11 != null) ? selectColumn11.result : null);
             	        	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:290:5: ( COMMA selectColumn[scope] )*
@@ -585,7 +585,7 @@ public partial class OqlParser : Parser
             	        			    	Match(input,COMMA,FOLLOW_COMMA_in_selectClause348); 
             	        			    	PushFollow(FOLLOW_selectColumn_in_selectClause354);
             	        			    	selectColumn12 = selectColumn(scope);
-            	        			    	state.followingStackPointer--;
+            	        			    	PopFollow();
 
             	        			    	retval.result.Columns.Add((selectColumn12 != null) ? selectColumn12.result : null);
 
@@ -644,7 +644,7 @@ public partial class OqlParser : Parser
             {
             	PushFollow(FOLLOW_arithmeticExpr_in_selectColumn386);
             	arithmeticExpr14 = arithmeticExpr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	retval.result = new SelectColumn((arithmeticExpr14 != null) ? arithmeticExpr14.result : null);
             	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:327:5: ( ( AS )? IDENTIFIER )?
@@ -739,7 +739,7 @@ public partial class OqlParser : Parser
             			}
             	PushFollow(FOLLOW_fromElement_in_fromClause441);
             	fromElement15 = fromElement(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	retval.result = new FromClause((fromElement15 != null) ? fromElement15.result : null);
             			if (autoCompletionEnabled)
@@ -771,7 +771,7 @@ public partial class OqlParser : Parser
             			    {
             			    	PushFollow(FOLLOW_join_in_fromClause455);
             			    	join16 = join(fromScope);
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	retval.result.Joins.Add((join16 != null) ? join16.result : null);
             			    				((join16 != null) ? join16.result : null).FromElement.AddToScope(context, innerScope);
@@ -914,7 +914,7 @@ public partial class OqlParser : Parser
                     {
                     	PushFollow(FOLLOW_table_in_fromElement493);
                     	table19 = table(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (table19 != null) ? table19.result : null;
                     	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:395:4: ( ( AS )? IDENTIFIER )?
@@ -972,7 +972,7 @@ public partial class OqlParser : Parser
                     {
                     	PushFollow(FOLLOW_subQuery_in_fromElement521);
                     	subQuery20 = subQuery(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (subQuery20 != null) ? subQuery20.result : null;
                     	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:401:4: ( ( AS )? IDENTIFIER )?
@@ -1053,7 +1053,7 @@ public partial class OqlParser : Parser
             {
             	PushFollow(FOLLOW_pathIdentifier_in_table569);
             	pathIdentifier21 = pathIdentifier(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	// A table is just a path identifier resolved in the given scope, wrapped so it can
             	// carry an alias.
@@ -1116,7 +1116,7 @@ public partial class OqlParser : Parser
                     	Match(input,LPAREN,FOLLOW_LPAREN_in_subQuery594); 
                     	PushFollow(FOLLOW_unionQuery_in_subQuery596);
                     	unionQuery22 = unionQuery(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	Match(input,RPAREN,FOLLOW_RPAREN_in_subQuery599); 
                     	// The nested union query is returned as the subquery itself, with no extra
@@ -1130,7 +1130,7 @@ public partial class OqlParser : Parser
                     {
                     	PushFollow(FOLLOW_oqlQueryCall_in_subQuery606);
                     	oqlQueryCall23 = oqlQueryCall(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (oqlQueryCall23 != null) ? oqlQueryCall23.result : null;
 
@@ -1222,7 +1222,7 @@ public partial class OqlParser : Parser
             	        {
             	        	PushFollow(FOLLOW_arithmeticExpr_in_oqlQueryCall678);
             	        	arithmeticExpr24 = arithmeticExpr(scope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	retval.result.Arguments.Add((arithmeticExpr24 != null) ? arithmeticExpr24.result : null);
             	        	// D:\\Sources\\Antlr2\\Controls\\OperationLogicParser\\Grammar\\oql.g:455:7: ( COMMA arithmeticExpr[scope] )*
@@ -1245,7 +1245,7 @@ public partial class OqlParser : Parser
             	        			    	Match(input,COMMA,FOLLOW_COMMA_in_oqlQueryCall688); 
             	        			    	PushFollow(FOLLOW_arithmeticExpr_in_oqlQueryCall694);
             	        			    	arithmeticExpr25 = arithmeticExpr(scope);
-            	        			    	state.followingStackPointer--;
+            	        			    	PopFollow();
 
             	        			    	retval.result.Arguments.Add((arithmeticExpr25 != null) ? arithmeticExpr25.result : null);
 

@@ -60,7 +60,7 @@ public partial class OqlParser : Parser
 				}
 				PushFollow(FOLLOW_fromElement_in_join748);
 				fromElement54 = fromElement(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 // A comma-separated source has no ON part and is always recorded as a cross join.
 				 ret.result = new JoinElement(JoinType.Cross, (fromElement54!=null?fromElement54.result:default(FromElement))); 
@@ -74,7 +74,7 @@ public partial class OqlParser : Parser
 				{
 				PushFollow(FOLLOW_joinType_in_join758);
 				joinType55 = joinType();
-				state.followingStackPointer--;
+				PopFollow();
 
 				if (autoCompletionEnabled)
 				{
@@ -82,7 +82,7 @@ public partial class OqlParser : Parser
 				}
 				PushFollow(FOLLOW_fromElement_in_join770);
 				fromElement56 = fromElement(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result = new JoinElement(joinType55.Value, (fromElement56!=null?fromElement56.result:default(FromElement))); 
 				if (autoCompletionEnabled)
@@ -110,7 +110,7 @@ public partial class OqlParser : Parser
 					}
 					PushFollow(FOLLOW_expr_in_join794);
 					expr58 = expr(joinScope);
-					state.followingStackPointer--;
+					PopFollow();
 
 					 ret.result.Condition = (expr58!=null?expr58.result:default(Expr)); 
 					if (autoCompletionEnabled)
@@ -343,7 +343,7 @@ public partial class OqlParser : Parser
 			}
 			PushFollow(FOLLOW_expr_in_whereClause896);
 			expr72 = expr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = new WhereClause((expr72!=null?expr72.result:default(Expr))); 
 
@@ -382,7 +382,7 @@ public partial class OqlParser : Parser
 			}
 			PushFollow(FOLLOW_arithmeticExpr_in_groupByClause939);
 			arithmeticExpr73 = arithmeticExpr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 // At least one grouping expression is required; further ones follow commas in source
 			 // order.
@@ -405,7 +405,7 @@ public partial class OqlParser : Parser
 				Match(input,COMMA,FOLLOW_COMMA_in_groupByClause948); 
 				PushFollow(FOLLOW_arithmeticExpr_in_groupByClause954);
 				arithmeticExpr74 = arithmeticExpr(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result.Expressions.Add((arithmeticExpr74!=null?arithmeticExpr74.result:default(Expr))); 
 			}
@@ -425,7 +425,7 @@ public partial class OqlParser : Parser
 				{
 				PushFollow(FOLLOW_havingClause_in_groupByClause966);
 				havingClause75 = havingClause(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result.Having = (havingClause75!=null?havingClause75.result:default(HavingClause)); 
 
@@ -467,7 +467,7 @@ public partial class OqlParser : Parser
 			}
 			PushFollow(FOLLOW_expr_in_havingClause1002);
 			expr77 = expr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = new HavingClause((expr77!=null?expr77.result:default(Expr))); 
 
@@ -508,7 +508,7 @@ public partial class OqlParser : Parser
 			}
 			PushFollow(FOLLOW_orderByElement_in_orderByClause1044);
 			orderByElement78 = orderByElement(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 // At least one ordering element is required; more follow commas and keep source
 			 // order.
@@ -532,7 +532,7 @@ public partial class OqlParser : Parser
 
 				PushFollow(FOLLOW_orderByElement_in_orderByClause1059);
 				orderByElement79 = orderByElement(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result.Elements.Add((orderByElement79!=null?orderByElement79.result:default(OrderByElement))); 
 			}
@@ -566,7 +566,7 @@ public partial class OqlParser : Parser
 		{
 			PushFollow(FOLLOW_columnExpr_in_orderByElement1087);
 			columnExpr83 = columnExpr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = new OrderByElement((columnExpr83!=null?columnExpr83.result:default(Expr))); 
 			int alt25 = 2;
@@ -583,7 +583,7 @@ public partial class OqlParser : Parser
 				{
 				PushFollow(FOLLOW_orderByType_in_orderByElement1096);
 				orderByType84 = orderByType();
-				state.followingStackPointer--;
+				PopFollow();
 
 				 // Type is set only when ASC or DESC is written; otherwise the element keeps its
 				 // default ordering.
@@ -725,7 +725,7 @@ public partial class OqlParser : Parser
 		{
 			PushFollow(FOLLOW_andOrExpr_in_expr1192);
 			andOrExpr89 = andOrExpr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = (andOrExpr89!=null?andOrExpr89.result:default(Expr)); 
 
@@ -759,7 +759,7 @@ public partial class OqlParser : Parser
 		{
 			PushFollow(FOLLOW_notExpr_in_andOrExpr1221);
 			notExpr90 = notExpr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = (notExpr90!=null?notExpr90.result:default(Expr)); 
 			while (true)
@@ -780,11 +780,11 @@ public partial class OqlParser : Parser
 
 				PushFollow(FOLLOW_andOrOperator_in_andOrExpr1234);
 				andOrOperator91 = andOrOperator();
-				state.followingStackPointer--;
+				PopFollow();
 
 				PushFollow(FOLLOW_notExpr_in_andOrExpr1240);
 				notExpr92 = notExpr(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 // AND and OR share one level and fold left: "a OR b AND c" becomes ((a OR b) AND
 				 // c). The operator is kept as its source text, in the case the user typed.
@@ -839,7 +839,7 @@ public partial class OqlParser : Parser
 
 			PushFollow(FOLLOW_predicateExpr_in_notExpr1289);
 			predicateExpr94 = predicateExpr(scope);
-			state.followingStackPointer--;
+			PopFollow();
 
 			 ret.result = (predicateExpr94!=null?predicateExpr94.result:default(Expr)); 
 			// The NOT is wrapped around the predicate after it is parsed, and the range below
@@ -903,7 +903,7 @@ public partial class OqlParser : Parser
 				{
 				PushFollow(FOLLOW_comparisonExpr_in_predicateExpr1320);
 				comparisonExpr95 = comparisonExpr(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result = (comparisonExpr95!=null?comparisonExpr95.result:default(Expr)); 
 				int alt29 = 4;
@@ -951,7 +951,7 @@ public partial class OqlParser : Parser
 					// The comparison already parsed becomes the left operand of the LIKE, IN or IS
 					// NULL node, which replaces it as this rule's result.
 					likeClause96 = likeClause((comparisonExpr95!=null?comparisonExpr95.result:default(Expr)));
-					state.followingStackPointer--;
+					PopFollow();
 
 					 ret.result = likeClause96; 
 
@@ -961,7 +961,7 @@ public partial class OqlParser : Parser
 					{
 					PushFollow(FOLLOW_inClause_in_predicateExpr1350);
 					inClause97 = inClause((comparisonExpr95!=null?comparisonExpr95.result:default(Expr)), scope);
-					state.followingStackPointer--;
+					PopFollow();
 
 					 ret.result = inClause97; 
 
@@ -971,7 +971,7 @@ public partial class OqlParser : Parser
 					{
 					PushFollow(FOLLOW_isNullClause_in_predicateExpr1364);
 					isNullClause98 = isNullClause((comparisonExpr95!=null?comparisonExpr95.result:default(Expr)));
-					state.followingStackPointer--;
+					PopFollow();
 
 					 ret.result = isNullClause98; 
 
@@ -986,7 +986,7 @@ public partial class OqlParser : Parser
 				{
 				PushFollow(FOLLOW_existsExpr_in_predicateExpr1382);
 				existsExpr99 = existsExpr(scope);
-				state.followingStackPointer--;
+				PopFollow();
 
 				 ret.result = existsExpr99; 
 
@@ -1045,7 +1045,7 @@ public partial class OqlParser : Parser
 			Match(input,LIKE,FOLLOW_LIKE_in_likeClause1411); 
 			PushFollow(FOLLOW_likePattern_in_likeClause1413);
 			likePattern102 = likePattern();
-			state.followingStackPointer--;
+			PopFollow();
 
 			 // Pattern stays unset if the pattern rule fails and recovers.
 			 ret.Pattern = (likePattern102!=null?likePattern102.result:default(Expr)); 

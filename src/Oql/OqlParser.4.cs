@@ -6,7 +6,7 @@ using Hashtable = System.Collections.Hashtable;
 using IList = System.Collections.IList;
 using ArrayList = System.Collections.ArrayList;
 
-using Stack = Antlr.Runtime.Collections.StackList;
+using Stack = System.Collections.Generic.Stack<object>;
 using Zenranix.Modeler.Utility.TextEditor;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Oql.Ast;
@@ -42,7 +42,7 @@ namespace  Zenranix.Modeler.Oql
 				        	// Each call to a subrule is enclosed by a push of its follow set and a
 				        	// matching decrement, so that error recovery knows which tokens may
 				        	// legally come next. The two must stay paired.
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	retval.result = e != null ? e.result : null;
 				        	 
 				        	for ( ; ; ) 
@@ -60,7 +60,7 @@ namespace  Zenranix.Modeler.Oql
 				        	    Match(input, PLUS, FOLLOW_PLUS_in_likePattern1447);
 				        	    PushFollow(FOLLOW_literalOrVariableExpr_in_likePattern1453);
 				        	    tmp = literalOrVariableExpr();
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    // Each further piece joined by PLUS wraps the result so far, so
 				        	    // 'a' + @v + 'b' becomes (('a' + @v) + 'b'). This is the same
 				        	    // left-leaning shape that arithmeticExpr builds.
@@ -188,7 +188,7 @@ namespace  Zenranix.Modeler.Oql
 				        	        {
 				        	        	PushFollow(FOLLOW_subQuery_in_inClause1493);
 				        	        	subquery = subQuery(scope);
-				        	        	state.followingStackPointer--;
+				        	        	PopFollow();
 				        	        	retval.SubQuery = subquery != null ? subquery.result : null;
 				        	
 				        	        }
@@ -199,7 +199,7 @@ namespace  Zenranix.Modeler.Oql
 				        	        		Match(input, LPAREN, FOLLOW_LPAREN_in_inClause1502);
 				        	        		PushFollow(FOLLOW_literalOrVariableExpr_in_inClause1511);
 				        	        		arg = literalOrVariableExpr();
-				        	        		state.followingStackPointer--;
+				        	        		PopFollow();
 				        	        		// Constants are added in source order, and duplicates
 				        	        		// are kept as written.
 				        	        		retval.Constants.Add(arg != null ? arg.result : null);
@@ -219,7 +219,7 @@ namespace  Zenranix.Modeler.Oql
 				        	        		    Match(input, COMMA, FOLLOW_COMMA_in_inClause1520);
 				        	        		    PushFollow(FOLLOW_literalOrVariableExpr_in_inClause1526);
 				        	        		    arg1 = literalOrVariableExpr();
-				        	        		    state.followingStackPointer--;
+				        	        		    PopFollow();
 				        	        		    retval.Constants.Add(arg1 != null ? arg1.result : null);
 				        	        		}
 				        	        		
@@ -235,7 +235,7 @@ namespace  Zenranix.Modeler.Oql
 				        	        {
 				        	        	PushFollow(FOLLOW_variableExpr_in_inClause1542);
 				        	        	varArg = variableExpr();
-				        	        	state.followingStackPointer--;
+				        	        	PopFollow();
 				        	        	// A single variable may stand for the whole list, so IN @v
 				        	        	// is accepted without parentheses.
 				        	        	retval.Variable = varArg != null ? varArg.result : null;
@@ -333,7 +333,7 @@ namespace  Zenranix.Modeler.Oql
 				        	Match(input, EXISTS, FOLLOW_EXISTS_in_existsExpr1593);
 				        	PushFollow(FOLLOW_subQuery_in_existsExpr1595);
 				        	subquery = subQuery(scope);
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	// The subquery is wrapped so that it can be used as a boolean operand
 				        	// of the enclosing condition.
 				        	retval = new ExistsExpr(subquery != null ? subquery.result : null);
@@ -379,7 +379,7 @@ namespace  Zenranix.Modeler.Oql
 				        {
 				        	PushFollow(FOLLOW_arithmeticExpr_in_comparisonExpr1625);
 				        	expr1 = arithmeticExpr(scope);
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	retval.result = expr1 != null ? expr1.result : null;
 				        	int alt46 = 2;
 				        	int LA46_0 = input.LA(1);
@@ -394,7 +394,7 @@ namespace  Zenranix.Modeler.Oql
 				        	{
 				        	    PushFollow(FOLLOW_comparisonOperator_in_comparisonExpr1641);
 				        	    comparisonOperator2 = comparisonOperator();
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    // The right-hand side state is pushed before the second operand is
 				        	    // parsed, so that completion at the cursor can offer values that
 				        	    // fit the left operand. It is popped again only when the cursor
@@ -403,7 +403,7 @@ namespace  Zenranix.Modeler.Oql
 				        	    if (autoCompletionEnabled) { autoCompletion.Push(new RhsState(context, scope, expr1 != null ? expr1.result : null)); }
 				        	    PushFollow(FOLLOW_arithmeticExpr_in_comparisonExpr1655);
 				        	    expr2 = arithmeticExpr(scope);
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    // The operator is kept as its source text, for example "<=", taken
 				        	    // from the operator rule's first to last token, and not as a token
 				        	    // type.
@@ -460,7 +460,7 @@ namespace  Zenranix.Modeler.Oql
 				        {
 				        	PushFollow(FOLLOW_unaryExpr_in_arithmeticExpr1692);
 				        	expr1 = unaryExpr(scope);
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	retval.result = expr1 != null ? expr1.result : null;
 				        	 
 				        	for ( ; ; ) 
@@ -480,10 +480,10 @@ namespace  Zenranix.Modeler.Oql
 				        	    }
 				        	    PushFollow(FOLLOW_arithmeticOperator_in_arithmeticExpr1705);
 				        	    op = arithmeticOperator();
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    PushFollow(FOLLOW_unaryExpr_in_arithmeticExpr1711);
 				        	    expr2 = unaryExpr(scope);
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    // Operands are joined from left to right into a left-leaning tree,
 				        	    // so a - b + c becomes (a - b) + c. All arithmetic operators are
 				        	    // handled at one level, so this rule itself gives no operator a
@@ -549,7 +549,7 @@ namespace  Zenranix.Modeler.Oql
 				        	{
 				        	    PushFollow(FOLLOW_unaryOperator_in_unaryExpr1750);
 				        	    op = unaryOperator();
-				        	    state.followingStackPointer--;
+				        	    PopFollow();
 				        	    // The operator text is the source text of the sign token, "+" or
 				        	    // "-".
 				        	    oper =  op != null ? input.ToString((IToken)op.Start, (IToken)op.Stop) : null;
@@ -557,7 +557,7 @@ namespace  Zenranix.Modeler.Oql
 				        	
 				        	PushFollow(FOLLOW_primaryExpr_in_unaryExpr1763);
 				        	subexpr = primaryExpr(scope);
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	retval.result = subexpr != null ? subexpr.result : null;
 				        	if ( oper != "" )
 				        	{
@@ -629,7 +629,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_literalOrVariableExpr_in_primaryExpr1790);
 				    	        	constant = literalOrVariableExpr();
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = constant != null ? constant.result : null;
 				    	
 				    	        }
@@ -638,7 +638,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_columnExpr_in_primaryExpr1798);
 				    	        	column = columnExpr(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = column != null ? column.result : null;
 				    	
 				    	        }
@@ -647,7 +647,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_aggregateColumn_in_primaryExpr1808);
 				    	        	aggregateColumn = this.aggregateColumn(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = aggregateColumn != null ? aggregateColumn.result : null;
 				    	
 				    	        }
@@ -656,7 +656,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_functionCall_in_primaryExpr1817);
 				    	        	functionCall = this.functionCall(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = functionCall != null ? functionCall.result : null;
 				    	
 				    	        }
@@ -665,7 +665,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_subQuery_in_primaryExpr1827);
 				    	        	subQuery = this.subQuery(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	// A subquery in an operand position is wrapped in SubQueryExpr
 				    	        	// so that it can appear where an expression is expected.
 				    	        	// EXISTS and IN store the bare subquery result instead.
@@ -677,7 +677,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_caseExpr_in_primaryExpr1838);
 				    	        	caseExpression = caseExpr(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = caseExpression != null ? caseExpression.result : null;
 				    	
 				    	        }
@@ -687,7 +687,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        	Match(input, LPAREN, FOLLOW_LPAREN_in_primaryExpr1849);
 				    	        	PushFollow(FOLLOW_expr_in_primaryExpr1851);
 				    	        	expression = expr(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	Match(input, RPAREN, FOLLOW_RPAREN_in_primaryExpr1854);
 				    	        	// A parenthesized expression returns the inner node itself and
 				    	        	// adds no grouping node. Its range is then widened below so
@@ -756,7 +756,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_literalExpr_in_literalOrVariableExpr1876);
 				    	        	literalExpr1 = literalExpr();
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = literalExpr1 != null ? literalExpr1.result : null;
 				    	
 				    	        }
@@ -765,7 +765,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_variableExpr_in_literalOrVariableExpr1887);
 				    	        	variable = variableExpr();
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	retval.result = variable != null ? variable.result : null;
 				    	
 				    	        }
@@ -943,7 +943,7 @@ namespace  Zenranix.Modeler.Oql
 				        {
 				        	PushFollow(FOLLOW_pathIdentifier_in_columnExpr2001);
 				        	columnPath = pathIdentifier(scope);
-				        	state.followingStackPointer--;
+				        	PopFollow();
 				        	// The path rule resolves the identifier against the scope, and this
 				        	// rule only wraps the result as a column reference.
 				        	retval.result = new ColumnExpr(columnPath != null ? columnPath.result : null);
@@ -1051,7 +1051,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        {
 				    	        	PushFollow(FOLLOW_aggregateFunction_in_aggregateColumn2039);
 				    	        	function = aggregateFunction();
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	Match(input, LPAREN, FOLLOW_LPAREN_in_aggregateColumn2041);
 				    	        	int alt52 = 2;
 				    	        	int LA52_0 = input.LA(1);
@@ -1068,7 +1068,7 @@ namespace  Zenranix.Modeler.Oql
 				    	        	
 				    	        	PushFollow(FOLLOW_arithmeticExpr_in_aggregateColumn2046);
 				    	        	expr = arithmeticExpr(scope);
-				    	        	state.followingStackPointer--;
+				    	        	PopFollow();
 				    	        	Match(input, RPAREN, FOLLOW_RPAREN_in_aggregateColumn2049);
 				    	        	// The aggregate function rule is expected to return a value
 				    	        	// whenever it consumes a token; when it returns no value,

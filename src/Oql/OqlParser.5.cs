@@ -211,7 +211,7 @@ namespace  Zenranix.Modeler.Oql {
                     	// dropping either one misaligns recovery for every enclosing rule.
                     	PushFollow(FOLLOW_castExpr_in_functionCall2125);
                     	castExpr3 = castExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (castExpr3 != null ? castExpr3.result : null);
 
@@ -222,7 +222,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_coalesceExpr_in_functionCall2135);
                     	coalesceExpr4 = coalesceExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (coalesceExpr4 != null ? coalesceExpr4.result : null);
 
@@ -233,7 +233,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_dateDiffExpr_in_functionCall2144);
                     	dateDiffExpr5 = dateDiffExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (dateDiffExpr5 != null ? dateDiffExpr5.result : null);
 
@@ -244,7 +244,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_datePartExpr_in_functionCall2153);
                     	datePartExpr6 = datePartExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (datePartExpr6 != null ? datePartExpr6.result : null);
 
@@ -255,7 +255,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_roundExpr_in_functionCall2162);
                     	roundExpr7 = roundExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (roundExpr7 != null ? roundExpr7.result : null);
 
@@ -266,7 +266,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_rangeExpr_in_functionCall2173);
                     	rangeExpr8 = rangeExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (rangeExpr8 != null ? rangeExpr8.result : null);
 
@@ -277,7 +277,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_functionCallExpr_in_functionCall2184);
                     	functionCallExpr9 = functionCallExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (functionCallExpr9 != null ? functionCallExpr9.result : null);
 
@@ -330,7 +330,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_castExpr2211); 
             	PushFollow(FOLLOW_expr_in_castExpr2213);
             	expr11 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,AS,FOLLOW_AS_in_castExpr2216); 
             	// The cast-target state is pushed before the data type is read, so a completion
@@ -339,7 +339,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new CastAsState()); }
             	PushFollow(FOLLOW_dataType_in_castExpr2224);
             	dataType10 = dataType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The state is popped only when the type token lies after the completion point.
@@ -524,7 +524,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_coalesceExpr2315); 
             	PushFollow(FOLLOW_expr_in_coalesceExpr2321);
             	expr12 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	// The first argument goes into the constructor, and each further argument is
             	// appended in source order. COALESCE(a, b, c) therefore holds a, b, c, and an
@@ -553,7 +553,7 @@ namespace  Zenranix.Modeler.Oql {
             	    Match(input,COMMA,FOLLOW_COMMA_in_coalesceExpr2330); 
             	    PushFollow(FOLLOW_expr_in_coalesceExpr2336);
             	    expr13 = expr(scope);
-            	    state.followingStackPointer--;
+            	    PopFollow();
 
             	    // A repeated argument is appended again, so duplicates are kept.
             	    retval.result.Arguments.Add(expr13!=null?expr13.result:null);
@@ -606,7 +606,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new DatePartState()); }
             	PushFollow(FOLLOW_datePartType_in_datePartExpr2377);
             	datePartType14 = datePartType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The pop depends on where the part keyword's Stop token lies relative to the
@@ -617,7 +617,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,COMMA,FOLLOW_COMMA_in_datePartExpr2385); 
             	PushFollow(FOLLOW_expr_in_datePartExpr2387);
             	expr15 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_datePartExpr2390); 
             	retval.result = new DatePartExpr((datePartType14!=null?datePartType14.result:null).Value, expr15!=null?expr15.result:null);
@@ -667,7 +667,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new DatePartState()); }
             	PushFollow(FOLLOW_datePartType_in_dateDiffExpr2424);
             	datePartType18 = datePartType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The state is popped only past the part keyword. The two date arguments after it
@@ -677,12 +677,12 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,COMMA,FOLLOW_COMMA_in_dateDiffExpr2432); 
             	PushFollow(FOLLOW_expr_in_dateDiffExpr2438);
             	expr16 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,COMMA,FOLLOW_COMMA_in_dateDiffExpr2441); 
             	PushFollow(FOLLOW_expr_in_dateDiffExpr2447);
             	expr17 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_dateDiffExpr2450); 
             	// The argument order is the part, then the first expression, then the second, as
@@ -926,7 +926,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_roundExpr2584); 
             	PushFollow(FOLLOW_expr_in_roundExpr2586);
             	expr19 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,COMMA,FOLLOW_COMMA_in_roundExpr2589); 
             	t = (IToken)Match(input,NATURAL,FOLLOW_NATURAL_in_roundExpr2591); 
@@ -999,7 +999,7 @@ namespace  Zenranix.Modeler.Oql {
             	// receives no scope.
             	PushFollow(FOLLOW_variableExpr_in_rangeExpr2633);
             	variableExpr20 = variableExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_rangeExpr2635); 
             	retval.result = new RangeExpr(t, variableExpr20!=null?variableExpr20.result:null);
@@ -1048,7 +1048,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_functionCallExpr2665); 
             	PushFollow(FOLLOW_expr_in_functionCallExpr2667);
             	expr21 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_functionCallExpr2670); 
             	// The function name is kept as the identifier text, exactly as typed.

@@ -42,7 +42,7 @@ namespace  Zenranix.Modeler.Oql
             	        {
             	        	PushFollow(FOLLOW_expr_in_caseExpr2706);
             	        	expr_return = expr(scope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
 
             	        	// The switch expression is stored both on the result and in a local,
@@ -84,7 +84,7 @@ namespace  Zenranix.Modeler.Oql
             			    	  
             			    	PushFollow(FOLLOW_expr_in_caseExpr2735);
             			    	expr_return = expr(scope);
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
 
             			    	
@@ -100,7 +100,7 @@ namespace  Zenranix.Modeler.Oql
             			    	Match(input,THEN,FOLLOW_THEN_in_caseExpr2746); 
             			    	PushFollow(FOLLOW_expr_in_caseExpr2752);
             			    	thenReturn = expr(scope);
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	// Conditions and results are added in source order, so the first
             			    	// WHEN stays first. A failed sub-parse can pass null for either
@@ -137,7 +137,7 @@ namespace  Zenranix.Modeler.Oql
             	        	// The ELSE branch reuses the same return variable as the WHEN
             	        	// conditions, so it must be read right after this call.
             	        	expr_return = expr(scope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
 
             	        	retval.result.ElseExpr = (expr_return != null ? expr_return.result : default(Expr));
@@ -219,7 +219,7 @@ namespace  Zenranix.Modeler.Oql
             	        {
             	        	PushFollow(FOLLOW_pathIdentifierPart_in_pathIdentifier2827);
             	        	pathIdentifierPart(retval.result, scope);
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
 
             	        }
@@ -352,7 +352,7 @@ namespace  Zenranix.Modeler.Oql
                     	        	// Each further separator recurses, so "a.b/c" adds the tokens
                     	        	// a, ., b, /, c to the same path in order.
                     	        	pathIdentifierPart(result, scope);
-                    	        	state.followingStackPointer--;
+                    	        	PopFollow();
 
 
                     	        }

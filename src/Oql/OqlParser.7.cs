@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Antlr.Runtime;
 using IList 	= System.Collections.IList;
 using ArrayList = System.Collections.ArrayList;
-using Stack 	= Antlr.Runtime.Collections.StackList;
+using Stack 	= System.Collections.Generic.Stack<object>;
 
 using IDictionary	= System.Collections.IDictionary;
 using Hashtable 	= System.Collections.Hashtable;
@@ -25,7 +25,7 @@ public partial class OqlParser : Parser {
 		DFA49_max = DFA.UnpackEncodedStringToUnsignedChars( DFA49_maxS );
 		DFA49_accept = DFA.UnpackEncodedString( DFA49_acceptS );
 		DFA49_special = DFA.UnpackEncodedString( DFA49_specialS );
-		DFA49_transition = DFA.UnpackEncodedStringArray( DFA49_transitionS );
+		DFA49_transition = System.Array.ConvertAll( DFA49_transitionS, DFA.UnpackEncodedString );
 		ulong[] mask_vector = new ulong[1];
 		mask_vector[0] = 16UL;
 FOLLOW_unionQuery_in_oqlQuery81 = new BitSet( mask_vector );

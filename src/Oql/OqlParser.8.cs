@@ -14,7 +14,7 @@ namespace Zenranix.Modeler.Oql
 
     public partial class OqlParser : Antlr.Runtime.Parser
     {
-        public partial class unionQuery_return : ParserRuleReturnScope
+        public partial class unionQuery_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Result holder for the unionQuery rule; result stays null until the rule's action
@@ -25,7 +25,7 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class selectQuery_return : ParserRuleReturnScope
+        public partial class selectQuery_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Pre-created so the rule's actions can add to the select query as it is parsed
@@ -36,7 +36,7 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class selectClause_return : ParserRuleReturnScope
+        public partial class selectClause_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Pre-created so each parsed column can be appended while the select clause is
@@ -47,63 +47,63 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class selectColumn_return : ParserRuleReturnScope
+        public partial class selectColumn_return : ParserRuleReturnScope<IToken>
         {
             public SelectColumn result;
             public selectColumn_return() {}
         };
 
 
-        public partial class fromClause_return : ParserRuleReturnScope
+        public partial class fromClause_return : ParserRuleReturnScope<IToken>
         {
             public FromClause result;
             public fromClause_return() {}
         };
 
 
-        public partial class fromElement_return : ParserRuleReturnScope
+        public partial class fromElement_return : ParserRuleReturnScope<IToken>
         {
             public FromElement result;
             public fromElement_return() {}
         };
 
 
-        public partial class table_return : ParserRuleReturnScope
+        public partial class table_return : ParserRuleReturnScope<IToken>
         {
             public Table result;
             public table_return() {}
         };
 
 
-        public partial class subQuery_return : ParserRuleReturnScope
+        public partial class subQuery_return : ParserRuleReturnScope<IToken>
         {
             public SubQuery result;
             public subQuery_return() {}
         };
 
 
-        public partial class oqlQueryCall_return : ParserRuleReturnScope
+        public partial class oqlQueryCall_return : ParserRuleReturnScope<IToken>
         {
             public OqlQueryCall result;
             public oqlQueryCall_return() {}
         };
 
 
-        public partial class join_return : ParserRuleReturnScope
+        public partial class join_return : ParserRuleReturnScope<IToken>
         {
             public JoinElement result;
             public join_return() {}
         };
 
 
-        public partial class whereClause_return : ParserRuleReturnScope
+        public partial class whereClause_return : ParserRuleReturnScope<IToken>
         {
             public WhereClause result;
             public whereClause_return() {}
         };
 
 
-        public partial class groupByClause_return : ParserRuleReturnScope
+        public partial class groupByClause_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Pre-created so grouping expressions can be appended as they are matched.
@@ -113,14 +113,14 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class havingClause_return : ParserRuleReturnScope
+        public partial class havingClause_return : ParserRuleReturnScope<IToken>
         {
             public HavingClause result;
             public havingClause_return() {}
         };
 
 
-        public partial class orderByClause_return : ParserRuleReturnScope
+        public partial class orderByClause_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Pre-created so each order-by element can be appended as it is matched.
@@ -130,126 +130,126 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class orderByElement_return : ParserRuleReturnScope
+        public partial class orderByElement_return : ParserRuleReturnScope<IToken>
         {
             public OrderByElement result;
             public orderByElement_return() {}
         };
 
 
-        public partial class expr_return : ParserRuleReturnScope
+        public partial class expr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public expr_return() {}
         };
 
 
-        public partial class andOrExpr_return : ParserRuleReturnScope
+        public partial class andOrExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public andOrExpr_return() {}
         };
 
 
-        public partial class notExpr_return : ParserRuleReturnScope
+        public partial class notExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public notExpr_return() {}
         };
 
 
-        public partial class predicateExpr_return : ParserRuleReturnScope
+        public partial class predicateExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public predicateExpr_return() {}
         };
 
 
-        public partial class likePattern_return : ParserRuleReturnScope
+        public partial class likePattern_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public likePattern_return() {}
         };
 
 
-        public partial class comparisonExpr_return : ParserRuleReturnScope
+        public partial class comparisonExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public comparisonExpr_return() {}
         };
 
 
-        public partial class arithmeticExpr_return : ParserRuleReturnScope
+        public partial class arithmeticExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public arithmeticExpr_return() {}
         };
 
 
-        public partial class unaryExpr_return : ParserRuleReturnScope
+        public partial class unaryExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public unaryExpr_return() {}
         };
 
 
-        public partial class primaryExpr_return : ParserRuleReturnScope
+        public partial class primaryExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public primaryExpr_return() {}
         };
 
 
-        public partial class literalOrVariableExpr_return : ParserRuleReturnScope
+        public partial class literalOrVariableExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public literalOrVariableExpr_return() {}
         };
 
 
-        public partial class literalExpr_return : ParserRuleReturnScope
+        public partial class literalExpr_return : ParserRuleReturnScope<IToken>
         {
             public LiteralExpr result;
             public literalExpr_return() {}
         };
 
 
-        public partial class variableExpr_return : ParserRuleReturnScope
+        public partial class variableExpr_return : ParserRuleReturnScope<IToken>
         {
             public VariableExpr result;
             public variableExpr_return() {}
         };
 
 
-        public partial class columnExpr_return : ParserRuleReturnScope
+        public partial class columnExpr_return : ParserRuleReturnScope<IToken>
         {
             public ColumnExpr result;
             public columnExpr_return() {}
         };
 
 
-        public partial class aggregateColumn_return : ParserRuleReturnScope
+        public partial class aggregateColumn_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public aggregateColumn_return() {}
         };
 
 
-        public partial class functionCall_return : ParserRuleReturnScope
+        public partial class functionCall_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public functionCall_return() {}
         };
 
 
-        public partial class castExpr_return : ParserRuleReturnScope
+        public partial class castExpr_return : ParserRuleReturnScope<IToken>
         {
             public Expr result;
             public castExpr_return() {}
         };
 
 
-        public partial class dataType_return : ParserRuleReturnScope
+        public partial class dataType_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Nullable, so a data type that was not recognised is left as null rather than a
@@ -260,28 +260,28 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class coalesceExpr_return : ParserRuleReturnScope
+        public partial class coalesceExpr_return : ParserRuleReturnScope<IToken>
         {
             public CoalesceExpr result;
             public coalesceExpr_return() {}
         };
 
 
-        public partial class datePartExpr_return : ParserRuleReturnScope
+        public partial class datePartExpr_return : ParserRuleReturnScope<IToken>
         {
             public DatePartExpr result;
             public datePartExpr_return() {}
         };
 
 
-        public partial class dateDiffExpr_return : ParserRuleReturnScope
+        public partial class dateDiffExpr_return : ParserRuleReturnScope<IToken>
         {
             public DateDiffExpr result;
             public dateDiffExpr_return() {}
         };
 
 
-        public partial class datePartType_return : ParserRuleReturnScope
+        public partial class datePartType_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Nullable for the same reason as the data type result: no match leaves it null.
@@ -291,28 +291,28 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class roundExpr_return : ParserRuleReturnScope
+        public partial class roundExpr_return : ParserRuleReturnScope<IToken>
         {
             public RoundExpr result;
             public roundExpr_return() {}
         };
 
 
-        public partial class rangeExpr_return : ParserRuleReturnScope
+        public partial class rangeExpr_return : ParserRuleReturnScope<IToken>
         {
             public RangeExpr result;
             public rangeExpr_return() {}
         };
 
 
-        public partial class functionCallExpr_return : ParserRuleReturnScope
+        public partial class functionCallExpr_return : ParserRuleReturnScope<IToken>
         {
             public FunctionCallExpr result;
             public functionCallExpr_return() {}
         };
 
 
-        public partial class caseExpr_return : ParserRuleReturnScope
+        public partial class caseExpr_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Pre-created so WHEN branches can be added one at a time while the case expression is
@@ -323,14 +323,14 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class pathIdentifier_return : ParserRuleReturnScope
+        public partial class pathIdentifier_return : ParserRuleReturnScope<IToken>
         {
             public PathIdentifier result;
             public pathIdentifier_return() {}
         };
 
 
-        public partial class andOrOperator_return : ParserRuleReturnScope
+        public partial class andOrOperator_return : ParserRuleReturnScope<IToken>
         {
             /// <summary>
             /// Operator rules carry no typed result; callers read the matched token from the base
@@ -340,19 +340,19 @@ namespace Zenranix.Modeler.Oql
         };
 
 
-        public partial class comparisonOperator_return : ParserRuleReturnScope
+        public partial class comparisonOperator_return : ParserRuleReturnScope<IToken>
         {
             public comparisonOperator_return() {}
         };
 
 
-        public partial class arithmeticOperator_return : ParserRuleReturnScope
+        public partial class arithmeticOperator_return : ParserRuleReturnScope<IToken>
         {
             public arithmeticOperator_return() {}
         };
 
 
-        public partial class unaryOperator_return : ParserRuleReturnScope
+        public partial class unaryOperator_return : ParserRuleReturnScope<IToken>
         {
             public unaryOperator_return() {}
         };

@@ -189,7 +189,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        			    {
     	        			    	PushFollow(FOLLOW_predicate_in_xPathConstraint79);
     	        			    	predicate1 = predicate();
-    	        			    	state.followingStackPointer--;
+    	        			    	PopFollow();
 
     	        			    	result.Predicates.Add(((predicate1 != null) ? predicate1.result : null));
 
@@ -224,7 +224,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	    return result ;
     	}
 
-    	public class predicate_return : ParserRuleReturnScope {
+    	public class predicate_return : ParserRuleReturnScope<IToken> {
     		public XPathPredicate result;
     	};
 
@@ -250,7 +250,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	}
     	        	PushFollow(FOLLOW_expr_in_predicate114);
     	        	expr2 = expr();
-    	        	state.followingStackPointer--;
+    	        	PopFollow();
 
     	        	// If the closing bracket is missing, this throws, and the state pushed above
     	        	// stays on top for completion.
@@ -281,7 +281,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class expr_return : ParserRuleReturnScope {
+    	public class expr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -300,7 +300,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        {
     	        	PushFollow(FOLLOW_orExpr_in_expr142);
     	        	orExpr3 = orExpr();
-    	        	state.followingStackPointer--;
+    	        	PopFollow();
 
     	        	retval.result = ((orExpr3 != null) ? orExpr3.result : null);
 
@@ -319,7 +319,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class orExpr_return : ParserRuleReturnScope {
+    	public class orExpr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -344,7 +344,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	{
     	        		PushFollow(FOLLOW_andExpr_in_orExpr166);
     	        		left = andExpr();
-    	        		state.followingStackPointer--;
+    	        		PopFollow();
 
     	        		retval.result = ((left != null) ? left.result : null);
 
@@ -367,7 +367,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        			    	orOp4=(IToken)Match(input,OR,FOLLOW_OR_in_orExpr174); 
     	        			    	PushFollow(FOLLOW_andExpr_in_orExpr178);
     	        			    	right = andExpr();
-    	        			    	state.followingStackPointer--;
+    	        			    	PopFollow();
 
     	        			    			// The operator token text is stored as is.
     	        			    			retval.result = new BinaryExpr(((orOp4 != null) ? orOp4.Text : null), retval.result, ((right != null) ? right.result : null));
@@ -400,7 +400,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class andExpr_return : ParserRuleReturnScope {
+    	public class andExpr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -425,7 +425,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	{
     	        		PushFollow(FOLLOW_comparisonExpr_in_andExpr205);
     	        		left = comparisonExpr();
-    	        		state.followingStackPointer--;
+    	        		PopFollow();
 
     	        		retval.result = ((left != null) ? left.result : null);
 
@@ -448,7 +448,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        			    	andOp5=(IToken)Match(input,AND,FOLLOW_AND_in_andExpr212); 
     	        			    	PushFollow(FOLLOW_comparisonExpr_in_andExpr216);
     	        			    	right = comparisonExpr();
-    	        			    	state.followingStackPointer--;
+    	        			    	PopFollow();
 
     	        			    			retval.result = new BinaryExpr(((andOp5 != null) ? andOp5.Text : null), retval.result, ((right != null) ? right.result : null));
     	        			    			
@@ -480,7 +480,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class comparisonExpr_return : ParserRuleReturnScope {
+    	public class comparisonExpr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -502,7 +502,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        {
     	        	PushFollow(FOLLOW_primaryExpr_in_comparisonExpr243);
     	        	left = primaryExpr();
-    	        	state.followingStackPointer--;
+    	        	PopFollow();
 
     	        	retval.result = ((left != null) ? left.result : null);
     	        	// C:\\Source\\5\\modeler\\Modeler\\XPathConstraints\\Parser\\XPathConstraint.g:118:4: ( OPERATOR right= primaryExpr )?
@@ -525,7 +525,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        	}
     	        	        	PushFollow(FOLLOW_primaryExpr_in_comparisonExpr266);
     	        	        	right = primaryExpr();
-    	        	        	state.followingStackPointer--;
+    	        	        	PopFollow();
 
     	        	        			retval.result = new BinaryExpr(((OPERATOR6 != null) ? OPERATOR6.Text : null), retval.result, ((right != null) ? right.result : null));
     	        	        			if (autoCompletionEnabled) {
@@ -558,7 +558,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class primaryExpr_return : ParserRuleReturnScope {
+    	public class primaryExpr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -641,7 +641,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_literalExpr_in_primaryExpr296);
     	                	literalExpr7 = literalExpr();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	retval.result = ((literalExpr7 != null) ? literalExpr7.result : null);
 
@@ -652,7 +652,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_variableExpr_in_primaryExpr303);
     	                	variableExpr8 = variableExpr();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	retval.result = ((variableExpr8 != null) ? variableExpr8.result : null);
 
@@ -663,7 +663,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_functionCall_in_primaryExpr310);
     	                	functionCall9 = functionCall();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	retval.result = ((functionCall9 != null) ? functionCall9.result : null);
 
@@ -674,7 +674,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_locationPath_in_primaryExpr317);
     	                	locationPath10 = locationPath();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	retval.result = ((locationPath10 != null) ? locationPath10.result : null);
 
@@ -689,7 +689,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                	Match(input,PAREN_OPEN,FOLLOW_PAREN_OPEN_in_primaryExpr326); 
     	                	PushFollow(FOLLOW_expr_in_primaryExpr328);
     	                	expr11 = expr();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	Match(input,PAREN_CLOSE,FOLLOW_PAREN_CLOSE_in_primaryExpr330); 
     	                	retval.result = ((expr11 != null) ? expr11.result : null);
@@ -711,7 +711,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class literalExpr_return : ParserRuleReturnScope {
+    	public class literalExpr_return : ParserRuleReturnScope<IToken> {
     		public Expr result;
     	};
 
@@ -808,7 +808,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class variableExpr_return : ParserRuleReturnScope {
+    	public class variableExpr_return : ParserRuleReturnScope<IToken> {
     		public VariableExpr result;
     	};
 
@@ -869,7 +869,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        	        {
     	        	        	        	PushFollow(FOLLOW_attributeStep_in_variableExpr422);
     	        	        	        	attributeStep16 = attributeStep();
-    	        	        	        	state.followingStackPointer--;
+    	        	        	        	PopFollow();
 
     	        	        	        	retval.result.Member = ((attributeStep16 != null) ? attributeStep16.result : null);
     	        	        	        	if (autoCompletionEnabled) {
@@ -884,7 +884,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        	        {
     	        	        	        	PushFollow(FOLLOW_associationStep_in_variableExpr435);
     	        	        	        	associationStep17 = associationStep();
-    	        	        	        	state.followingStackPointer--;
+    	        	        	        	PopFollow();
 
     	        	        	        	retval.result.Member = ((associationStep17 != null) ? associationStep17.result : null);
     	        	        	        	((AssociationStep)retval.result.Member).IsVariableMember = true;
@@ -919,7 +919,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class functionCall_return : ParserRuleReturnScope {
+    	public class functionCall_return : ParserRuleReturnScope<IToken> {
     		public FunctionCallExpr result;
     	};
 
@@ -959,7 +959,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        {
     	        	        	PushFollow(FOLLOW_expr_in_functionCall487);
     	        	        	firstArgument = expr();
-    	        	        	state.followingStackPointer--;
+    	        	        	PopFollow();
 
     	        	        	retval.result.Arguments.Add(((firstArgument != null) ? firstArgument.result : null));
     	        	        	// C:\\Source\\5\\modeler\\Modeler\\XPathConstraints\\Parser\\XPathConstraint.g:171:4: ( COMMA argument= expr )*
@@ -979,7 +979,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        			    	Match(input,COMMA,FOLLOW_COMMA_in_functionCall496); 
     	        	        			    	PushFollow(FOLLOW_expr_in_functionCall500);
     	        	        			    	argument = expr();
-    	        	        			    	state.followingStackPointer--;
+    	        	        			    	PopFollow();
 
     	        	        			    	retval.result.Arguments.Add(((argument != null) ? argument.result : null));
 
@@ -1017,7 +1017,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class locationPath_return : ParserRuleReturnScope {
+    	public class locationPath_return : ParserRuleReturnScope<IToken> {
     		public LocationPath result;
     	};
 
@@ -1036,7 +1036,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        {
     	        	PushFollow(FOLLOW_path_in_locationPath534);
     	        	path19 = path();
-    	        	state.followingStackPointer--;
+    	        	PopFollow();
 
     	        	// Wraps the first step. Later steps hang off it through each association's
     	        	// MetaObjectStep.Step.
@@ -1057,7 +1057,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class path_return : ParserRuleReturnScope {
+    	public class path_return : ParserRuleReturnScope<IToken> {
     		public XPathStep result;
     	};
 
@@ -1100,7 +1100,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_attributeStep_in_path556);
     	                	attributeStep21 = attributeStep();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	retval.result = ((attributeStep21 != null) ? attributeStep21.result : null);
 
@@ -1111,7 +1111,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                {
     	                	PushFollow(FOLLOW_associationStep_in_path563);
     	                	associationStep22 = associationStep();
-    	                	state.followingStackPointer--;
+    	                	PopFollow();
 
     	                	  AssociationStep assoc = ((associationStep22 != null) ? associationStep22.result : null);
     	                	// C:\\Source\\5\\modeler\\Modeler\\XPathConstraints\\Parser\\XPathConstraint.g:196:4: ( SLASH metaObjectStep ( SLASH path )? )?
@@ -1134,7 +1134,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                	        	}
     	                	        	PushFollow(FOLLOW_metaObjectStep_in_path584);
     	                	        	metaObjectStep23 = metaObjectStep();
-    	                	        	state.followingStackPointer--;
+    	                	        	PopFollow();
 
     	                	        	assoc.MetaObjectStep = ((metaObjectStep23 != null) ? metaObjectStep23.result : null);
     	                	        	if (autoCompletionEnabled) {
@@ -1163,7 +1163,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	                	        	        	}
     	                	        	        	PushFollow(FOLLOW_path_in_path617);
     	                	        	        	path20 = path();
-    	                	        	        	state.followingStackPointer--;
+    	                	        	        	PopFollow();
 
     	                	        	        	// Attaches the nested path under the meta-object
     	                	        	        	// step. Both exist at this point because
@@ -1214,7 +1214,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class attributeStep_return : ParserRuleReturnScope {
+    	public class attributeStep_return : ParserRuleReturnScope<IToken> {
     		public AttributeStep result;
     	};
 
@@ -1248,7 +1248,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class associationStep_return : ParserRuleReturnScope {
+    	public class associationStep_return : ParserRuleReturnScope<IToken> {
     		public AssociationStep result;
     	};
 
@@ -1281,7 +1281,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        	        {
     	        	        	PushFollow(FOLLOW_predicate_in_associationStep693);
     	        	        	predicate26 = predicate();
-    	        	        	state.followingStackPointer--;
+    	        	        	PopFollow();
 
     	        	        	retval.result.Predicate = ((predicate26 != null) ? predicate26.result : null);
 
@@ -1305,7 +1305,7 @@ namespace Zenranix.Modeler.XPathConstraints {
         return retval;
     	}
 
-    	public class metaObjectStep_return : ParserRuleReturnScope {
+    	public class metaObjectStep_return : ParserRuleReturnScope<IToken> {
     		public MetaObjectStep result;
     	};
 
@@ -1346,7 +1346,7 @@ namespace Zenranix.Modeler.XPathConstraints {
     	        			    {
     	        			    	PushFollow(FOLLOW_predicate_in_metaObjectStep728);
     	        			    	predicate28 = predicate();
-    	        			    	state.followingStackPointer--;
+    	        			    	PopFollow();
 
     	        			    	retval.result.Predicates.Add(((predicate28 != null) ? predicate28.result : null));
 

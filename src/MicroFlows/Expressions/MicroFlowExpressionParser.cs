@@ -177,12 +177,12 @@ public class MicroFlowExpressionParser : Parser {
             // D:/source/modeler2-trunk/Modeler/MicroFlows/Expressions/Parser/MicroFlowExpression.g:72:5: ( expr EOF )
             // D:/source/modeler2-trunk/Modeler/MicroFlows/Expressions/Parser/MicroFlowExpression.g:72:8: expr EOF
             {
-            	// Every PushFollow must be matched by a decrement of followingStackPointer once
+            	// Every PushFollow must be matched by a PopFollow once
             	// the sub-rule returns, or the follow stack used in error recovery drifts out of
             	// step.
             	PushFollow(FOLLOW_expr_in_microFlowExpression79);
             	expr1 = expr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	// Requiring EOF makes trailing input an error instead of being silently ignored,
             	// for example "1 2".
@@ -249,7 +249,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_ifExpr_in_expr103);
                     	ifExpr2 = ifExpr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (ifExpr2 != null ? ifExpr2.result : default(Expr));
 
@@ -260,7 +260,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_orExpr_in_expr110);
                     	orExpr3 = orExpr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (orExpr3 != null ? orExpr3.result : default(Expr));
 
@@ -312,17 +312,17 @@ public class MicroFlowExpressionParser : Parser {
             	Match(input,IF,FOLLOW_IF_in_ifExpr132); 
             	PushFollow(FOLLOW_orExpr_in_ifExpr138);
             	c = orExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,THEN,FOLLOW_THEN_in_ifExpr140); 
             	PushFollow(FOLLOW_expr_in_ifExpr146);
             	t = expr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,ELSE,FOLLOW_ELSE_in_ifExpr148); 
             	PushFollow(FOLLOW_expr_in_ifExpr154);
             	e = expr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	    // All three parts are required by the matches above. A missing THEN or ELSE
             	    // throws before this node is built.
@@ -365,7 +365,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_andExpr_in_orExpr182);
             	first = andExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // The loop folds operands to the left: "a or b or c" becomes or(or(a, b), c).
             	 // Range is set only after the loop, so it covers the whole chain.
@@ -390,7 +390,7 @@ public class MicroFlowExpressionParser : Parser {
             			    	Match(input,OR,FOLLOW_OR_in_orExpr190); 
             			    	PushFollow(FOLLOW_andExpr_in_orExpr196);
             			    	second = andExpr();
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	 // The first operand's node becomes the left child; its own Range
             			    	 // was already set by andExpr.
@@ -446,7 +446,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_equalityExpr_in_andExpr225);
             	first = equalityExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // Same left fold as orExpr. Because and sits below or, "a or b and c" groups as a
             	 // or (b and c).
@@ -471,7 +471,7 @@ public class MicroFlowExpressionParser : Parser {
             			    	Match(input,AND,FOLLOW_AND_in_andExpr233); 
             			    	PushFollow(FOLLOW_equalityExpr_in_andExpr239);
             			    	second = equalityExpr();
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	 // Left-associative: "a and b and c" gives and(and(a, b), c).
             			    	 retval.result = new BinaryExpr("and", retval.result, (second != null ? second.result : default(Expr))); 
@@ -527,7 +527,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_relationalExpr_in_equalityExpr268);
             	first = relationalExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // At most one equality operator is taken. "a = b = c" leaves the second '='
             	 // unconsumed, and the caller then fails on it.
@@ -565,7 +565,7 @@ public class MicroFlowExpressionParser : Parser {
 
             	        	PushFollow(FOLLOW_relationalExpr_in_equalityExpr294);
             	        	second = relationalExpr();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	 
             	        	    // The operator is stored by its token text, not its type. Changing
@@ -618,7 +618,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_additiveExpr_in_relationalExpr323);
             	first = additiveExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // Optional and single, like equality: "a < b < c" cannot be written without
             	 // parentheses.
@@ -652,7 +652,7 @@ public class MicroFlowExpressionParser : Parser {
 
             	        	PushFollow(FOLLOW_additiveExpr_in_relationalExpr357);
             	        	second = additiveExpr();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	 
             	        	    // Operator text is used as is: "<", ">", "<=" or ">=".
@@ -704,7 +704,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_multiplicativeExpr_in_additiveExpr386);
             	first = multiplicativeExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // Left fold, so "5 - 2 - 1" is (5 - 2) - 1.
             	 retval.result = (first != null ? first.result : default(Expr)); 
@@ -741,7 +741,7 @@ public class MicroFlowExpressionParser : Parser {
 
             			    	PushFollow(FOLLOW_multiplicativeExpr_in_additiveExpr412);
             			    	second = multiplicativeExpr();
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	 
             			    	    // Each iteration wraps the result so far as the left operand.
@@ -799,7 +799,7 @@ public class MicroFlowExpressionParser : Parser {
             {
             	PushFollow(FOLLOW_unaryExpr_in_multiplicativeExpr441);
             	first = unaryExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 // Left fold over the multiplicative operators, binding tighter than + and -: "1 +
             	 // 2 * 3" is 1 + (2 * 3).
@@ -840,7 +840,7 @@ public class MicroFlowExpressionParser : Parser {
 
             			    	PushFollow(FOLLOW_unaryExpr_in_multiplicativeExpr475);
             			    	second = unaryExpr();
-            			    	state.followingStackPointer--;
+            			    	PopFollow();
 
             			    	 
             			    	    // For DIV and MOD the operator string is the keyword text as
@@ -922,7 +922,7 @@ public class MicroFlowExpressionParser : Parser {
 
             	PushFollow(FOLLOW_primaryExpr_in_unaryExpr516);
             	primaryExpr4 = primaryExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	 retval.result = (primaryExpr4 != null ? primaryExpr4.result : default(Expr)); 
             	    if (hasMinus)
@@ -1034,7 +1034,7 @@ public class MicroFlowExpressionParser : Parser {
                     	Match(input,44,FOLLOW_44_in_primaryExpr540); 
                     	PushFollow(FOLLOW_expr_in_primaryExpr542);
                     	e = expr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	// 45 is ')'.
                     	Match(input,45,FOLLOW_45_in_primaryExpr544); 
@@ -1047,7 +1047,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_literalExpr_in_primaryExpr552);
                     	literalExpr5 = literalExpr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (literalExpr5 != null ? literalExpr5.result : default(Expr)); 
 
@@ -1058,7 +1058,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_enumerationValue_in_primaryExpr561);
                     	enumerationValue6 = enumerationValue();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (enumerationValue6 != null ? enumerationValue6.result : default(Expr)); 
 
@@ -1069,7 +1069,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_constantExpr_in_primaryExpr568);
                     	constantExpr7 = constantExpr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (constantExpr7 != null ? constantExpr7.result : default(Expr)); 
 
@@ -1080,7 +1080,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_xasTokenExpr_in_primaryExpr576);
                     	xasTokenExpr8 = xasTokenExpr();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (xasTokenExpr8 != null ? xasTokenExpr8.result : default(Expr)); 
 
@@ -1091,7 +1091,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_functionCall_in_primaryExpr584);
                     	functionCall9 = functionCall();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (functionCall9 != null ? functionCall9.result : default(Expr)); 
 
@@ -1102,7 +1102,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_variableReference_in_primaryExpr592);
                     	variableReference10 = variableReference();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	 retval.result = (variableReference10 != null ? variableReference10.result : default(Expr)); 
 
@@ -1410,7 +1410,7 @@ public class MicroFlowExpressionParser : Parser {
             	        {
             	        	PushFollow(FOLLOW_expr_in_functionCall774);
             	        	e = expr();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	 // Arguments are added in source order; each already carries its own
             	        	 // Range.
@@ -1437,7 +1437,7 @@ public class MicroFlowExpressionParser : Parser {
             	        			    	Match(input,46,FOLLOW_46_in_functionCall783); 
             	        			    	PushFollow(FOLLOW_expr_in_functionCall789);
             	        			    	expr18 = expr();
-            	        			    	state.followingStackPointer--;
+            	        			    	PopFollow();
 
             	        			    	 retval.result.Arguments.Add((expr18 != null ? expr18.result : default(Expr))); 
 
@@ -1526,7 +1526,7 @@ public class MicroFlowExpressionParser : Parser {
             	        	
             	        	PushFollow(FOLLOW_member_in_variableReference845);
             	        	member20 = member();
-            	        	state.followingStackPointer--;
+            	        	PopFollow();
 
             	        	 
             	        	    // A VariableExpr without '/' keeps its Member unset.
@@ -1609,7 +1609,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_attribute_in_member870);
                     	attribute21 = attribute();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (attribute21 != null ? attribute21.result : default(AttributeStep));
 
@@ -1620,7 +1620,7 @@ public class MicroFlowExpressionParser : Parser {
                     {
                     	PushFollow(FOLLOW_association_in_member877);
                     	association22 = association();
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (association22 != null ? association22.result : default(AssociationStep));
 
@@ -1726,72 +1726,72 @@ public class MicroFlowExpressionParser : Parser {
     /// Return scopes carry each rule's node together with the Start and Stop tokens from
     /// ParserRuleReturnScope. Each result is null when the rule throws.
     /// </summary>
-    public class expr_return : ParserRuleReturnScope
+    public class expr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class ifExpr_return : ParserRuleReturnScope
+    public class ifExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class orExpr_return : ParserRuleReturnScope
+    public class orExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class andExpr_return : ParserRuleReturnScope
+    public class andExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class equalityExpr_return : ParserRuleReturnScope
+    public class equalityExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class relationalExpr_return : ParserRuleReturnScope
+    public class relationalExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class additiveExpr_return : ParserRuleReturnScope
+    public class additiveExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class multiplicativeExpr_return : ParserRuleReturnScope
+    public class multiplicativeExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class unaryExpr_return : ParserRuleReturnScope
+    public class unaryExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class primaryExpr_return : ParserRuleReturnScope
+    public class primaryExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class literalExpr_return : ParserRuleReturnScope
+    public class literalExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class enumerationValue_return : ParserRuleReturnScope
+    public class enumerationValue_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class constantExpr_return : ParserRuleReturnScope
+    public class constantExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
 
-    public class xasTokenExpr_return : ParserRuleReturnScope
+    public class xasTokenExpr_return : ParserRuleReturnScope<IToken>
     {
         public Expr result;
     };
@@ -1799,7 +1799,7 @@ public class MicroFlowExpressionParser : Parser {
     /// <summary>
     /// Typed as FunctionCallExpr so functionCall can add to Arguments directly.
     /// </summary>
-    public class functionCall_return : ParserRuleReturnScope
+    public class functionCall_return : ParserRuleReturnScope<IToken>
     {
         public FunctionCallExpr result;
     };
@@ -1807,7 +1807,7 @@ public class MicroFlowExpressionParser : Parser {
     /// <summary>
     /// Typed as VariableExpr so variableReference can set Member.
     /// </summary>
-    public class variableReference_return : ParserRuleReturnScope
+    public class variableReference_return : ParserRuleReturnScope<IToken>
     {
         public VariableExpr result;
     };
@@ -1815,17 +1815,17 @@ public class MicroFlowExpressionParser : Parser {
     /// <summary>
     /// Holds either an AttributeStep or an AssociationStep.
     /// </summary>
-    public class member_return : ParserRuleReturnScope
+    public class member_return : ParserRuleReturnScope<IToken>
     {
         public PathStep result;
     };
 
-    public class attribute_return : ParserRuleReturnScope
+    public class attribute_return : ParserRuleReturnScope<IToken>
     {
         public AttributeStep result;
     };
 
-    public class association_return : ParserRuleReturnScope
+    public class association_return : ParserRuleReturnScope<IToken>
     {
         public AssociationStep result;
     };
