@@ -8,6 +8,7 @@ using SmartFormat;
 using SmartFormat.Core.Extensions;
 using SmartFormat.Core.Output;
 using SmartFormat.Core.Parsing;
+using SmartFormat.Core.Settings;
 using SmartFormat.Extensions;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
@@ -245,22 +246,24 @@ namespace Zenranix.Modeler.Deployment
 	    {
 			// ThrowError makes any unresolved placeholder abort the deployment instead of
 			// rendering an empty value.
-			var format = new SmartFormatter(SmartFormat.Core.ErrorAction.ThrowError);
+			var format = new SmartFormatter(new SmartSettings { StringFormatCompatibility = false, Formatter = { ErrorAction = FormatErrorAction.ThrowError } });
 
 			format.AddExtensions(
-				new ListFormatter(format),
-				new PluralLocalizationFormatter("en"),
+				new ListFormatter(),
+				new PluralLocalizationFormatter(),
 				new ConditionalFormatter(),
-				new TimeFormatter("en"),
-				new ReflectionSource(format),
-				new DictionarySource(format),
-				new HtmlEncodeFormatter(),
-				new JavaPropertiesFormatter(),
-				new DefaultSource(format),
+				new TimeFormatter(),
 				new DefaultFormatter());
+			format.AddExtensions(
+				new ReflectionSource(),
+				new DictionarySource(),
+				new DefaultSource());
+			// Formatters of its own are put after DefaultFormatter, which takes any value, so these go first.
+			format.InsertExtension(0, new HtmlEncodeFormatter());
+			format.InsertExtension(1, new JavaPropertiesFormatter());
 			
-			// Backslash escapes braces inside templates, for example "\{" produces a literal "{".
-			format.Parser.UseAlternativeEscapeChar('\\');
+			// Backslash escapes braces inside templates (StringFormatCompatibility = false above), for
+			// example "\{" produces a literal "{".
 
 			return format;
 	    }
@@ -270,30 +273,35 @@ namespace Zenranix.Modeler.Deployment
 		/// </summary>
 		class HtmlEncodeFormatter : IFormatter
 		{
-			public void EvaluateFormat(object current, Format format, ref bool handled, IOutput output, FormatDetails formatDetails)
+			public string Name { get; set; } = "html";
+
+			public bool CanAutoDetect { get; set; } = true;
+
+			public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
 			{
-				var valueString = current as string;
-				// Non-string values and unknown format names leave handled false, so the later
+				var format = formattingInfo.Format;
+				var valueString = formattingInfo.CurrentValue as string;
+				// Non-string values and unknown format names return false, so the later
 				// formatters still get a chance.
 				if (valueString == null || format  == null)
-					return;
+					return false;
 				
-				switch (format.Text)
+				switch (format.ToString())
 				{
 					case "HtmlEncode":
-						output.Write(HttpUtility.HtmlEncode(valueString), formatDetails);
+						formattingInfo.Write(HttpUtility.HtmlEncode(valueString));
 						break;
 					case "HtmlAttributeEncode":
-						output.Write(HttpUtility.HtmlAttributeEncode(valueString), formatDetails);
+						formattingInfo.Write(HttpUtility.HtmlAttributeEncode(valueString));
 						break;
 					case "HtmlAttributeEncodeTwice":
-						output.Write(HttpUtility.HtmlAttributeEncode(HttpUtility.HtmlAttributeEncode(valueString)), formatDetails);
+						formattingInfo.Write(HttpUtility.HtmlAttributeEncode(HttpUtility.HtmlAttributeEncode(valueString)));
 						break;
 					default:
-						return;
+						return false;
 				}
 
-				handled = true;
+				return true;
 			}
 		}
 
@@ -302,25 +310,30 @@ namespace Zenranix.Modeler.Deployment
 		/// </summary>
 		class JavaPropertiesFormatter : IFormatter
 		{
-			public void EvaluateFormat(object current, Format format, ref bool handled, IOutput output, FormatDetails formatDetails)
+			public string Name { get; set; } = "properties";
+
+			public bool CanAutoDetect { get; set; } = true;
+
+			public bool TryEvaluateFormat(IFormattingInfo formattingInfo)
 			{
-				var valueString = current as string;
+				var format = formattingInfo.Format;
+				var valueString = formattingInfo.CurrentValue as string;
 				if (valueString == null || format  == null)
-					return;
+					return false;
 				
-				switch (format.Text)
+				switch (format.ToString())
 				{
 					case "PropertiesEscapeKey":
-						output.Write(JavaPropertiesUtil.EscapeKey(valueString), formatDetails);
+						formattingInfo.Write(JavaPropertiesUtil.EscapeKey(valueString));
 						break;
 					case "PropertiesEscapeValue":
-						output.Write(JavaPropertiesUtil.EscapeValue(valueString), formatDetails);
+						formattingInfo.Write(JavaPropertiesUtil.EscapeValue(valueString));
 						break;
 					default:
-						return;
+						return false;
 				}
 
-				handled = true;
+				return true;
 			}
 		}
 	}
