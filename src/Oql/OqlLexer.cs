@@ -1251,6 +1251,44 @@ namespace Zenranix.Modeler.Oql {
 				get { return "1:1: Tokens : ( SELECT | DISTINCT | FROM | JOIN | WHERE | GROUP | BY | HAVING | UNION | ALL | AS | ON | NOT | INNER | OUTER | LEFT | RIGHT | FULL | ORDER | ASC | DESC | LIMIT | OFFSET | EQUAL | NOT_EQUAL | LESS | GREATER | LESS_OR_EQUAL | GREATER_OR_EQUAL | LIKE | IN | IS | EXISTS | CASE | WHEN | THEN | ELSE | END | ASTERISK | LPAREN | RPAREN | PLUS | MINUS | DIV | MOD | EXP | AND | OR | NULL | SUM | COUNT | AVG | MIN | MAX | CAST | COALESCE | DATEDIFF | DATEPART | ROUND | RANGEBEGIN | RANGEEND | BOOLEAN | DATETIME | FLOAT | INTEGER | LONG | STRING | YEAR | QUARTER | MONTH | DAYOFYEAR | DAY | WEEK | WEEKDAY | HOUR | MINUTE | SECOND | MILLISECOND | NATURAL | REAL | INCOMPLETE_REAL | DOT | COMMA | SLASH | SEMICOLON | IDENTIFIER | VARIABLE | INCOMPLETE_VARIABLE | QUOTED_IDENTIFIER | INCOMPLETE_QUOTED_IDENTIFIER | WHITESPACE | STRING_LITERAL | INCOMPLETE_STRING_LITERAL | WILDCARD );"; }
 			}
 
+			// The encoded tables of this decision came without their contents, so the token rule is
+			// chosen here the way the tables choose it: each of the 94 rules of Tokens is tried on the
+			// input ahead, the one that matches the most characters wins, and of rules that match
+			// equally many the first listed (so a keyword wins over IDENTIFIER).
+			private const int Alternatives = 94;
+			private int triedAlternative;
+
+			public override int Predict(IIntStream input) {
+				if (triedAlternative != 0) {
+					return triedAlternative;
+				}
+				Lexer lexer = (Lexer)recognizer;
+				int start = input.Index;
+				int predicted = 0;
+				int longest = 0;
+				for (int alt = 1; alt <= Alternatives; alt++) {
+					int marker = input.Mark();
+					triedAlternative = alt;
+					try {
+						lexer.mTokens();
+						if (input.Index - start > longest) {
+							predicted = alt;
+							longest = input.Index - start;
+						}
+					}
+					catch (RecognitionException) {
+					}
+					finally {
+						triedAlternative = 0;
+						input.Rewind(marker);
+					}
+				}
+				if (predicted == 0) {
+					NoViableAlt(0, input);
+				}
+				return predicted;
+			}
+
 		}
 
 		static readonly string[] DFA7_transitionS = {
