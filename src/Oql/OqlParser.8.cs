@@ -388,6 +388,55 @@ namespace Zenranix.Modeler.Oql
             /// </summary>
             public override string Description { get { return "583:1: primaryExpr[ OqlScope scope ] returns [ Expr result ] : ( literalOrVariableExpr | columnExpr[scope] | aggregateColumn[scope] | functionCall[scope] | subQuery[scope] | caseExpr[scope] | LPAREN expr[scope] RPAREN );"; } }
 
+            /// <summary>
+            /// The encoded tables above came without their contents, so the alternative is chosen
+            /// here from the tokens ahead, as far as the rules of the alternatives need: a left
+            /// parenthesis opens a subquery when SELECT or FROM follows and a bracketed expression
+            /// otherwise; an identifier begins a stored-query call (Service.Method(...)), a custom
+            /// function call (name(...)) or else a column path.
+            /// </summary>
+            public override int Predict(IIntStream input)
+            {
+                int la1 = input.LA(1);
+                int la2 = input.LA(2);
+                switch (la1)
+                {
+                    case OqlParser.NATURAL:
+                    case OqlParser.NULL:
+                    case OqlParser.REAL:
+                    case OqlParser.STRING_LITERAL:
+                    case OqlParser.VARIABLE:
+                        return 1;
+                    case OqlParser.IDENTIFIER:
+                    case OqlParser.QUOTED_IDENTIFIER:
+                        if (la2 == OqlParser.DOT && (input.LA(3) == OqlParser.IDENTIFIER || input.LA(3) == OqlParser.QUOTED_IDENTIFIER) && input.LA(4) == OqlParser.LPAREN)
+                            return 5;
+                        if (la1 == OqlParser.IDENTIFIER && la2 == OqlParser.LPAREN)
+                            return 4;
+                        return 2;
+                    case OqlParser.COUNT:
+                    case OqlParser.SUM:
+                    case OqlParser.AVG:
+                    case OqlParser.MIN:
+                    case OqlParser.MAX:
+                        return 3;
+                    case OqlParser.CAST:
+                    case OqlParser.COALESCE:
+                    case OqlParser.DATEDIFF:
+                    case OqlParser.DATEPART:
+                    case OqlParser.ROUND:
+                    case OqlParser.RANGEBEGIN:
+                    case OqlParser.RANGEEND:
+                        return 4;
+                    case OqlParser.LPAREN:
+                        return la2 == OqlParser.SELECT || la2 == OqlParser.FROM ? 5 : 7;
+                    case OqlParser.CASE:
+                        return 6;
+                }
+                NoViableAlt(0, input);
+                return 0;
+            }
+
         }
     }
 }
