@@ -122,11 +122,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "aggregateFunction"
 
-    public class functionCall_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.FunctionCallExpr result;
-    };
-
     // $ANTLR start "functionCall"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:785:1: functionCall[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.FunctionCallExpr result] : ( castExpr[scope] | coalesceExpr[scope] | dateDiffExpr[scope] | datePartExpr[scope] | roundExpr[scope] | rangeExpr[scope] | functionCallExpr[scope] );
     public OqlParser.functionCall_return functionCall(OqlScope scope) // throws RecognitionException [1]
@@ -211,7 +206,7 @@ namespace  Zenranix.Modeler.Oql {
                     	// dropping either one misaligns recovery for every enclosing rule.
                     	PushFollow(FOLLOW_castExpr_in_functionCall2125);
                     	castExpr3 = castExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (castExpr3 != null ? castExpr3.result : null);
 
@@ -222,7 +217,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_coalesceExpr_in_functionCall2135);
                     	coalesceExpr4 = coalesceExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (coalesceExpr4 != null ? coalesceExpr4.result : null);
 
@@ -233,7 +228,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_dateDiffExpr_in_functionCall2144);
                     	dateDiffExpr5 = dateDiffExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (dateDiffExpr5 != null ? dateDiffExpr5.result : null);
 
@@ -244,7 +239,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_datePartExpr_in_functionCall2153);
                     	datePartExpr6 = datePartExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (datePartExpr6 != null ? datePartExpr6.result : null);
 
@@ -255,7 +250,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_roundExpr_in_functionCall2162);
                     	roundExpr7 = roundExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (roundExpr7 != null ? roundExpr7.result : null);
 
@@ -266,7 +261,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_rangeExpr_in_functionCall2173);
                     	rangeExpr8 = rangeExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (rangeExpr8 != null ? rangeExpr8.result : null);
 
@@ -277,7 +272,7 @@ namespace  Zenranix.Modeler.Oql {
                     {
                     	PushFollow(FOLLOW_functionCallExpr_in_functionCall2184);
                     	functionCallExpr9 = functionCallExpr(scope);
-                    	state.followingStackPointer--;
+                    	PopFollow();
 
                     	retval.result = (functionCallExpr9 != null ? functionCallExpr9.result : null);
 
@@ -305,11 +300,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "functionCall"
 
-    public class castExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.CastExpr result;
-    };
-
     // $ANTLR start "castExpr"
     public OqlParser.castExpr_return castExpr(OqlScope scope) // throws RecognitionException [1]
     {   
@@ -330,7 +320,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_castExpr2211); 
             	PushFollow(FOLLOW_expr_in_castExpr2213);
             	expr11 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,AS,FOLLOW_AS_in_castExpr2216); 
             	// The cast-target state is pushed before the data type is read, so a completion
@@ -339,7 +329,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new CastAsState()); }
             	PushFollow(FOLLOW_dataType_in_castExpr2224);
             	dataType10 = dataType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The state is popped only when the type token lies after the completion point.
@@ -372,11 +362,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "castExpr"
-
-    public class dataType_return : ParserRuleReturnScope
-    {
-        public DomainModels.AttributeType? result;
-    };
 
     // $ANTLR start "dataType"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:806:1: dataType returns [DomainModels.AttributeType? result] : ( K_BOOLEAN | K_DATETIME | K_FLOAT | K_INTEGER | K_LONG | K_STRING );
@@ -498,11 +483,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "dataType"
 
-    public class coalesceExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.CoalesceExpr result;
-    };
-
     // $ANTLR start "coalesceExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:815:1: coalesceExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.CoalesceExpr result] : K_COALESCE LPAREN expr[scope] ( COMMA expr[scope] )* RPAREN ;
     public OqlParser.coalesceExpr_return coalesceExpr(OqlScope scope) // throws RecognitionException [1]
@@ -524,7 +504,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_coalesceExpr2315); 
             	PushFollow(FOLLOW_expr_in_coalesceExpr2321);
             	expr12 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	// The first argument goes into the constructor, and each further argument is
             	// appended in source order. COALESCE(a, b, c) therefore holds a, b, c, and an
@@ -553,7 +533,7 @@ namespace  Zenranix.Modeler.Oql {
             	    Match(input,COMMA,FOLLOW_COMMA_in_coalesceExpr2330); 
             	    PushFollow(FOLLOW_expr_in_coalesceExpr2336);
             	    expr13 = expr(scope);
-            	    state.followingStackPointer--;
+            	    PopFollow();
 
             	    // A repeated argument is appended again, so duplicates are kept.
             	    retval.result.Arguments.Add(expr13!=null?expr13.result:null);
@@ -578,11 +558,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "coalesceExpr"
 
-    public class datePartExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.DatePartExpr result;
-    };
-
     // $ANTLR start "datePartExpr"
     public OqlParser.datePartExpr_return datePartExpr(OqlScope scope) // throws RecognitionException [1]
     {   
@@ -606,7 +581,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new DatePartState()); }
             	PushFollow(FOLLOW_datePartType_in_datePartExpr2377);
             	datePartType14 = datePartType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The pop depends on where the part keyword's Stop token lies relative to the
@@ -617,7 +592,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,COMMA,FOLLOW_COMMA_in_datePartExpr2385); 
             	PushFollow(FOLLOW_expr_in_datePartExpr2387);
             	expr15 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_datePartExpr2390); 
             	retval.result = new DatePartExpr((datePartType14!=null?datePartType14.result:null).Value, expr15!=null?expr15.result:null);
@@ -638,11 +613,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "datePartExpr"
-
-    public class dateDiffExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.DateDiffExpr result;
-    };
 
     // $ANTLR start "dateDiffExpr"
     public OqlParser.dateDiffExpr_return dateDiffExpr(OqlScope scope) // throws RecognitionException [1]
@@ -667,7 +637,7 @@ namespace  Zenranix.Modeler.Oql {
             	if (this.autoCompletionEnabled) { this.autoCompletion.Push(new DatePartState()); }
             	PushFollow(FOLLOW_datePartType_in_dateDiffExpr2424);
             	datePartType18 = datePartType();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	if ( this.autoCompletionEnabled ) { 
             	// The state is popped only past the part keyword. The two date arguments after it
@@ -677,12 +647,12 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,COMMA,FOLLOW_COMMA_in_dateDiffExpr2432); 
             	PushFollow(FOLLOW_expr_in_dateDiffExpr2438);
             	expr16 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,COMMA,FOLLOW_COMMA_in_dateDiffExpr2441); 
             	PushFollow(FOLLOW_expr_in_dateDiffExpr2447);
             	expr17 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_dateDiffExpr2450); 
             	// The argument order is the part, then the first expression, then the second, as
@@ -706,11 +676,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "dateDiffExpr"
-
-    public class datePartType_return : ParserRuleReturnScope
-    {
-        public DatePartType? result;
-    };
 
     // $ANTLR start "datePartType"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:831:1: datePartType returns [DatePartType? result] : ( K_YEAR | K_QUARTER | K_MONTH | K_DAYOFYEAR | K_DAY | K_WEEK | K_WEEKDAY | K_HOUR | K_MINUTE | K_SECOND | K_MILLISECOND );
@@ -899,11 +864,6 @@ namespace  Zenranix.Modeler.Oql {
     }
     // $ANTLR end "datePartType"
 
-    public class roundExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.RoundExpr result;
-    };
-
     // $ANTLR start "roundExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:845:1: roundExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.RoundExpr result] : K_ROUND LPAREN expr[scope] COMMA t= K_NATURAL RPAREN ;
     public OqlParser.roundExpr_return roundExpr(OqlScope scope) // throws RecognitionException [1]
@@ -926,7 +886,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_roundExpr2584); 
             	PushFollow(FOLLOW_expr_in_roundExpr2586);
             	expr19 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,COMMA,FOLLOW_COMMA_in_roundExpr2589); 
             	t = (IToken)Match(input,NATURAL,FOLLOW_NATURAL_in_roundExpr2591); 
@@ -952,11 +912,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "roundExpr"
-
-    public class rangeExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.RangeExpr result;
-    };
 
     // $ANTLR start "rangeExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:849:1: rangeExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.RangeExpr result] : t= ( RANGEBEGIN | RANGEEND ) LPAREN variableExpr RPAREN ;
@@ -999,7 +954,7 @@ namespace  Zenranix.Modeler.Oql {
             	// receives no scope.
             	PushFollow(FOLLOW_variableExpr_in_rangeExpr2633);
             	variableExpr20 = variableExpr();
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_rangeExpr2635); 
             	retval.result = new RangeExpr(t, variableExpr20!=null?variableExpr20.result:null);
@@ -1020,11 +975,6 @@ namespace  Zenranix.Modeler.Oql {
         return retval;
     }
     // $ANTLR end "rangeExpr"
-
-    public class functionCallExpr_return : ParserRuleReturnScope
-    {
-        public Zenranix.Modeler.Oql.Ast.FunctionCallExpr result;
-    };
 
     // $ANTLR start "functionCallExpr"
     // F:\\dev\\projects\\NET\\ZenranixModeler\\Modeler\\Gui\\Oql\\OqlParser.g:853:1: functionCallExpr[OqlScope scope] returns [Zenranix.Modeler.Oql.Ast.FunctionCallExpr result] : t= IDENTIFIER LPAREN expr[scope] RPAREN ;
@@ -1048,7 +998,7 @@ namespace  Zenranix.Modeler.Oql {
             	Match(input,LPAREN,FOLLOW_LPAREN_in_functionCallExpr2665); 
             	PushFollow(FOLLOW_expr_in_functionCallExpr2667);
             	expr21 = expr(scope);
-            	state.followingStackPointer--;
+            	PopFollow();
 
             	Match(input,RPAREN,FOLLOW_RPAREN_in_functionCallExpr2670); 
             	// The function name is kept as the identifier text, exactly as typed.

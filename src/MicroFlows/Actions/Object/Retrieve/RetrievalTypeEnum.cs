@@ -1,28 +1,22 @@
 using System;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.MicroFlows.Paths;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Forms.Checking;
 using Zenranix.Modeler.Utility.Forms.FormParts.DomainModels;
-using Zenranix.Modeler.Utility.Graphics;
-using Zenranix.Modeler.Client;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Storage.XPath;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Images;
 using System.Windows.Forms;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
-using Zenranix.Modeler.Common.Undo;
 using System.ComponentModel;
 using Zenranix.Modeler.MicroFlows.Actions.List.AggregateActions;
 using Zenranix.Modeler.MicroFlows.Actions.List;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve.Limits;
 using Zenranix.Modeler.Main;
-using Pointer = Zenranix.Modeler.Utility.Pointer;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
 {
