@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Wintellect.PowerCollections;
 
 namespace Zenranix.Modeler.Utility
 {
@@ -70,6 +71,17 @@ namespace Zenranix.Modeler.Utility
             return items.GroupBy(keySelector, actualComparer)
                 .Where(g => g.Count() > 1)
                 .ToDictionary(g => g.Key, g => (IEnumerable<T>)g.ToList(), actualComparer);
+        }
+
+        /// <summary>
+        /// The items grouped by key; every item is kept.
+        /// </summary>
+        public static MultiDictionary<TKey, T> ToMultiDictionary<T, TKey>(this IEnumerable<T> items, Func<T, TKey> keySelector)
+        {
+            var result = new MultiDictionary<TKey, T>(true);
+            foreach (var item in items)
+                result.Add(keySelector(item), item);
+            return result;
         }
 
         /// <summary>

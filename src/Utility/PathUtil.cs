@@ -29,6 +29,14 @@ namespace Zenranix.Modeler.Utility
         }
 
         /// <summary>
+        /// Whether the path is the root directory or lies inside it (after ".." and the like are resolved).
+        /// </summary>
+        public static bool IsInRootPath(this string path, string rootDirectory)
+        {
+            return ToRelativePath(path, rootDirectory) != null;
+        }
+
+        /// <summary>
         /// Whether the path names an existing directory.
         /// </summary>
         public static bool IsDirectory(this string path)
