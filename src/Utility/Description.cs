@@ -105,9 +105,12 @@ namespace Zenranix.Modeler.Utility
             return nameProperty != null ? (string)nameProperty.GetValue(obj, null) : obj.ToString();
         }
 
+        /// <summary>
+        /// "an" before a, e, i and o ("an entity", "an image"), "a" otherwise ("a microflow", "a user role").
+        /// </summary>
         private static string IndefiniteArticle(string word)
         {
-            return word.Length > 0 && "aeiouAEIOU".IndexOf(word[0]) >= 0 ? "an" : "a";
+            return word.Length > 0 && "aeioAEIO".IndexOf(word[0]) >= 0 ? "an" : "a";
         }
     }
 }
