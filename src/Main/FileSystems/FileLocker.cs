@@ -5,7 +5,7 @@ namespace Zenranix.Modeler.Main.FileSystems
 {
     /// <summary>
     /// Marks a project file as open in this instance of the Modeler: a lock file next to it
-    /// ("(project file).lock") is held open without sharing until the lock is released.
+    /// ("(project file).lock") is held open and locked until the lock is released, which removes it.
     /// </summary>
     public static class FileLocker
     {
@@ -19,14 +19,14 @@ namespace Zenranix.Modeler.Main.FileSystems
         /// </summary>
         public static bool AcquireLock(string filePath)
         {
-            var key = Key(filePath);
+            var key = Path.GetFullPath(filePath);
             if (locks.ContainsKey(key))
                 return false;
+
+            FileStream stream;
             try
             {
-                var stream = new FileStream(key + LOCK_FILE_EXTENSION, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None, 1, FileOptions.DeleteOnClose);
-                locks.Add(key, stream);
-                return true;
+                stream = new FileStream(key + LOCK_FILE_EXTENSION, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
             }
             catch (IOException)
             {
@@ -36,25 +36,37 @@ namespace Zenranix.Modeler.Main.FileSystems
             {
                 return false;
             }
+
+            try
+            {
+                // Where the sharing mode does not keep other processes out (Mono on Linux), the
+                // record lock does.
+                stream.Lock(0, 1);
+            }
+            catch (IOException)
+            {
+                stream.Dispose();
+                return false;
+            }
+
+            locks.Add(key, stream);
+            return true;
         }
 
         /// <summary>
-        /// Gives the lock of the file back (which removes the lock file); nothing happens when this
+        /// Gives the lock of the file back and removes the lock file; nothing happens when this
         /// instance does not hold it.
         /// </summary>
         public static void ReleaseLock(string filePath)
         {
-            var key = Key(filePath);
+            var key = Path.GetFullPath(filePath);
             FileStream stream;
             if (!locks.TryGetValue(key, out stream))
                 return;
             locks.Remove(key);
+            stream.Unlock(0, 1);
             stream.Dispose();
-        }
-
-        private static string Key(string filePath)
-        {
-            return Path.GetFullPath(filePath);
+            File.Delete(key + LOCK_FILE_EXTENSION);
         }
     }
 }
