@@ -159,12 +159,13 @@ namespace SharpSvn
 
     /// <summary>
     /// How far an operation has got. The command-line client reports items, not bytes: Progress counts the
-    /// items handled so far and TotalProgress is -1 (unknown).
+    /// items handled so far and TotalProgress is -1 (unknown). Both are ints, the type of the progress
+    /// reporting the callers hand them to.
     /// </summary>
     public class SvnProgressEventArgs : EventArgs
     {
-        public long Progress { get; internal set; }
-        public long TotalProgress { get; internal set; }
+        public int Progress { get; internal set; }
+        public int TotalProgress { get; internal set; }
     }
 
     /// <summary>
