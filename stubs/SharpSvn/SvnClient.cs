@@ -394,8 +394,10 @@ namespace SharpSvn
             var notOnDisk = statuses.Where(s => s.NodeKind == SvnNodeKind.None).ToList();
             if (notOnDisk.Count > 0)
             {
+                // Items only in the repository are not found; svn still writes the others.
                 var info = Svn("info", null, new[] { "--xml" }.Concat(notOnDisk.Select(s => Arg(s.FullPath))).ToArray());
-                var kinds = XDocument.Parse(info.Output).Root.Elements("entry").Select(ReadInfo).ToDictionary(i => i.FullPath, i => i.NodeKind);
+                var entries = info.Output.Trim().Length > 0 ? XDocument.Parse(info.Output).Root.Elements("entry") : Enumerable.Empty<XElement>();
+                var kinds = entries.Select(ReadInfo).ToDictionary(i => i.FullPath, i => i.NodeKind);
                 foreach (var status in notOnDisk)
                 {
                     SvnNodeKind kind;
@@ -592,7 +594,12 @@ namespace SharpSvn
                 if (userName != null)
                 {
                     all.AddRange(new[] { "--username", userName, "--password-from-stdin" });
-                    if (!saveCredentials) all.Add("--no-auth-cache");
+                    // Saved credentials go to the configuration directory's auth area; svn keeps a password there
+                    // in plain text only when told so.
+                    if (saveCredentials)
+                        all.AddRange(new[] { "--config-option", "servers:global:store-plaintext-passwords=yes" });
+                    else
+                        all.Add("--no-auth-cache");
                     input = password ?? "";
                 }
                 all.AddRange(arguments);
