@@ -133,12 +133,8 @@ namespace SharpSvn
             long revision = -1;
             Check(Svn("update", RealmSource(path), line =>
             {
-                var change = ChangeLine.Match(line);
-                if (change.Success && change.Value.Substring(0, 4).Trim() != "")
-                {
-                    changes.Add(new KeyValuePair<string, string>(line.Substring(0, 4), SvnCommandLine.FullPathOf(change.Groups[5].Value)));
+                if (ReadChangeLine(line, changes))
                     args.OnProgress(this, new SvnProgressEventArgs { Progress = changes.Count, TotalProgress = -1 });
-                }
 
                 var done = Regex.Match(line, @"^(?:Updated to|At) revision (\d+)\.$");
                 if (done.Success)
@@ -174,12 +170,8 @@ namespace SharpSvn
             var changes = new List<KeyValuePair<string, string>>();
             Check(Svn("merge", RealmSource(source), line =>
             {
-                var change = ChangeLine.Match(line);
-                if (change.Success && change.Value.Substring(0, 4).Trim() != "")
-                {
-                    changes.Add(new KeyValuePair<string, string>(line.Substring(0, 4), SvnCommandLine.FullPathOf(change.Groups[5].Value)));
+                if (ReadChangeLine(line, changes))
                     args.OnProgress(this, new SvnProgressEventArgs { Progress = changes.Count, TotalProgress = -1 });
-                }
             }, arguments.ToArray()));
 
             RaiseConflicts(changes, args.OnConflict);
@@ -666,6 +658,19 @@ namespace SharpSvn
             if (run.ExitCode != 0)
                 return new Dictionary<string, SvnInfoEventArgs>();
             return XDocument.Parse(run.Output).Root.Elements("entry").Select(ReadInfo).ToDictionary(i => i.FullPath);
+        }
+
+        /// <summary>
+        /// Adds the status columns and full path of a line that reports a touched item; false for other lines.
+        /// </summary>
+        private static bool ReadChangeLine(string line, List<KeyValuePair<string, string>> changes)
+        {
+            var change = ChangeLine.Match(line);
+            if (!change.Success || line.Substring(0, 4).Trim() == "")
+                return false;
+
+            changes.Add(new KeyValuePair<string, string>(line.Substring(0, 4), SvnCommandLine.FullPathOf(change.Groups[5].Value)));
+            return true;
         }
 
         /// <summary>
