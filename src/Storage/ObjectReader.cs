@@ -238,7 +238,7 @@ namespace Zenranix.Modeler.Storage
             var type = property.ElementType;
             if (IsObjectType(type) && stored is string)
                 return new PendingReference(new Guid((string)stored), property, owner);
-            return ReadPrimitive(stored, type, typeCache);
+            return ReadPrimitive(stored, type, typeCache, owner);
         }
 
         private bool IsObjectType(Type type)
@@ -258,7 +258,7 @@ namespace Zenranix.Modeler.Storage
             return null;
         }
 
-        internal static object ReadPrimitive(object stored, Type type, TypeCache typeCache)
+        internal static object ReadPrimitive(object stored, Type type, TypeCache typeCache, object container)
         {
             var nullable = Nullable.GetUnderlyingType(type);
             if (nullable != null)
@@ -278,7 +278,7 @@ namespace Zenranix.Modeler.Storage
                 return Convert.FromBase64String(text);
             var converter = text != null ? typeCache.FindConverter(type) : null;
             if (converter != null)
-                return converter.FromStorage(text);
+                return converter.FromStorage(text, container);
             if (type.IsPrimitive || type == typeof(decimal))
                 return Convert.ChangeType(stored, type, CultureInfo.InvariantCulture);
             throw new StorageException(string.Format("Stored value '{0}' cannot be read as {1}.", stored, type.FullName));

@@ -10,10 +10,10 @@ namespace Zenranix.Modeler.Storage
     /// </summary>
     public class StorageTypeConverter
     {
-        private readonly Func<string, object> fromStorage;
+        private readonly Func<string, object, object> fromStorage;
         private readonly Func<object, string> toStorage;
 
-        private StorageTypeConverter(Type type, Func<string, object> fromStorage, Func<object, string> toStorage)
+        private StorageTypeConverter(Type type, Func<string, object, object> fromStorage, Func<object, string> toStorage)
         {
             Type = type;
             this.fromStorage = fromStorage;
@@ -25,9 +25,13 @@ namespace Zenranix.Modeler.Storage
 
         public ConversionType ConversionType { get; private set; }
 
-        public object FromStorage(string text)
+        /// <summary>
+        /// The value of the stored text; container is the object whose property holds the value
+        /// (some types need it as their context).
+        /// </summary>
+        public object FromStorage(string text, object container)
         {
-            return fromStorage(text);
+            return fromStorage(text, container);
         }
 
         public string ToStorage(object value)
@@ -37,25 +41,27 @@ namespace Zenranix.Modeler.Storage
 
         /// <summary>
         /// A converter through the type's own methods: the static method marked [FromStorage]
-        /// reads the string, the instance method marked [ToStorage] (or else ToString) writes it.
+        /// reads the string (a second parameter gets the object holding the value), the instance
+        /// method marked [ToStorage] (or else ToString) writes it.
         /// </summary>
         public static StorageTypeConverter Create<T>()
         {
             var type = typeof(T);
             var fromMethod = FindFromStorageMethod(type);
             if (fromMethod == null)
-                throw new InvalidOperationException(string.Format("Type {0} has no static [FromStorage] method taking a string.", type.FullName));
+                throw new InvalidOperationException(string.Format("Type {0} has no static [FromStorage] method taking a string (and the container).", type.FullName));
             var toMethod = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.GetParameters().Length == 0 && m.ReturnType == typeof(string) && m.IsDefined(typeof(ToStorageAttribute), true));
             Func<object, string> to = toMethod != null
                 ? (Func<object, string>)(v => (string)toMethod.Invoke(v, null))
                 : (v => v.ToString());
-            return new StorageTypeConverter(type, s => Invoke(fromMethod, s), to);
+            var withContainer = fromMethod.GetParameters().Length == 2;
+            return new StorageTypeConverter(type, (s, c) => Invoke(fromMethod, withContainer ? new[] { s, c } : new object[] { s }), to);
         }
 
         public static StorageTypeConverter Create<T>(Func<string, T> fromStorage, Func<T, string> toStorage)
         {
-            return new StorageTypeConverter(typeof(T), s => fromStorage(s), v => toStorage((T)v));
+            return new StorageTypeConverter(typeof(T), (s, c) => fromStorage(s), v => toStorage((T)v));
         }
 
         // The type's own declaration wins over one inherited from a base type.
@@ -65,7 +71,7 @@ namespace Zenranix.Modeler.Storage
             {
                 var method = t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.IsDefined(typeof(FromStorageAttribute), false)
-                                         && m.GetParameters().Length == 1
+                                         && (m.GetParameters().Length == 1 || (m.GetParameters().Length == 2 && m.GetParameters()[1].ParameterType == typeof(object)))
                                          && m.GetParameters()[0].ParameterType == typeof(string)
                                          && type.IsAssignableFrom(m.ReturnType));
                 if (method != null)
@@ -74,11 +80,11 @@ namespace Zenranix.Modeler.Storage
             return null;
         }
 
-        private static object Invoke(MethodInfo method, string text)
+        private static object Invoke(MethodInfo method, object[] args)
         {
             try
             {
-                return method.Invoke(null, new object[] { text });
+                return method.Invoke(null, args);
             }
             catch (TargetInvocationException e)
             {

@@ -87,7 +87,7 @@ namespace Zenranix.Modeler.Tests.Storage
         {
             var converter = StorageTypeConverter.Create<Code>();
             Assert.Equal("#abc", converter.ToStorage(new Code("abc")));
-            Assert.Equal("abc", ((Code)converter.FromStorage("#abc")).Text);
+            Assert.Equal("abc", ((Code)converter.FromStorage("#abc", null)).Text);
         }
     }
 }
