@@ -401,13 +401,15 @@ namespace Zenranix.Modeler.Utility.Forms
     public class DirectoryPickerEditController : NormalEditController<string>
     {
         private readonly string description;
+        private readonly string defaultDirectory;
         private readonly bool showNewFolderButton;
         private TextBox textBox;
 
-        public DirectoryPickerEditController(bool showLabel, string description, bool showNewFolderButton)
-            : base(showLabel)
+        public DirectoryPickerEditController(string description, string defaultDirectory, bool showNewFolderButton)
+            : base(true)
         {
             this.description = description;
+            this.defaultDirectory = defaultDirectory;
             this.showNewFolderButton = showNewFolderButton;
         }
 
@@ -418,7 +420,7 @@ namespace Zenranix.Modeler.Utility.Forms
             var button = new Button { Text = "Browse...", Width = 75, Dock = DockStyle.Right };
             button.Click += (s, e) =>
             {
-                using (var dialog = new FolderBrowserDialog { Description = description, ShowNewFolderButton = showNewFolderButton, SelectedPath = textBox.Text })
+                using (var dialog = new FolderBrowserDialog { Description = description, ShowNewFolderButton = showNewFolderButton, SelectedPath = textBox.Text.Length > 0 ? textBox.Text : (defaultDirectory ?? "") })
                 {
                     if (dialog.ShowDialog(textBox.FindForm()) == DialogResult.OK)
                     {

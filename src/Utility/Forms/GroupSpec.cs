@@ -147,7 +147,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public TypedControlSpec<string> AddDirectoryPicker(string name, string description)
         {
-            return Add(new TypedControlSpec<string>(name, new DirectoryPickerEditController(true, description, true)));
+            return Add(new TypedControlSpec<string>(name, new DirectoryPickerEditController(description, null, true)));
         }
 
         public TypedControlSpec<string> AddComboBoxString(string name, IEnumerable<string> values, bool editable = false)
