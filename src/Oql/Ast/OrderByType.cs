@@ -3,9 +3,6 @@ using Antlr.Runtime.Tree;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.HandyForms;
-using Zenranix.Modeler.Oql.Ast.Visitors;
-using Zenranix.Modeler.Oql.ModelValidation;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Projects;
@@ -13,11 +10,8 @@ using Zenranix.Modeler.Utility.Forms.Trees;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms.SmartDropDowns;
 using Zenranix.Modeler.Utility.Trees;
-using Pointer = Zenranix.Modeler.Utility.Pointer;
 using Zenranix.Modeler.Main;
-using Zenranix.Modeler.OverlayComponents;
 using System.Reflection;
-using Text = Zenranix.Modeler.OverlayComponents.Common.Basic.Text;
 
 namespace Zenranix.Modeler.Oql.Ast
 {
