@@ -918,7 +918,7 @@ namespace Zenranix.Modeler
 		{
 			try
 			{
-				Process.Start(Project.ProjectDir);
+				System.Diagnostics.Process.Start(Project.ProjectDir);
 			}
 			catch (Exception error)
 			{

@@ -1,4 +1,3 @@
-using Zenranix.Modeler.Utility.UIFramework.Actions;
 
 namespace Zenranix.Modeler.Common
 {

@@ -11,6 +11,7 @@ using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Nustache.Core;
+using Template = Nustache.Core.Template;
 using Description = Zenranix.Modeler.Utility.Description;
 
 namespace Zenranix.Modeler.Documentation

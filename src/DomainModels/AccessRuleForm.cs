@@ -14,7 +14,6 @@ using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.Utility.Trees;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Utility.Forms.Controls.Specifics;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Controls;
 using Zenranix.Modeler.Utility.TextEditor;

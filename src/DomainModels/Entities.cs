@@ -24,11 +24,9 @@ using Newtonsoft.Json;
 using Zenranix.Modeler.Dependencies;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
-using Zenranix.Modeler.Utility.Images.NewLocation;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions;
 using ErrorHandlingType = Zenranix.Modeler.MicroFlows.ErrorHandlingType;
-using Zenranix.Modeler.Utility.Gui.Smart;
 // ReSharper disable PossibleNullReferenceException
 
 #pragma warning disable 108

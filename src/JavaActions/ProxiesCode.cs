@@ -14,6 +14,7 @@ using Zenranix.Modeler.Main;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Enumerations;
 using Nustache.Core;
+using Template = Nustache.Core.Template;
 
 namespace Zenranix.Modeler.JavaActions
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Utility.UIFramework.Menu;
 using System.Windows.Forms;
 using Zenranix.Modeler.Utility.UIFramework;
 using Zenranix.Modeler.MicroFlows.Actions;

@@ -44,7 +44,7 @@ namespace Zenranix.Modeler.MicroFlows
 
 		public override string Title { get { return "Edit Loop"; } }
 
-		public override void CollectControls(Forms.IGroup grp, IUIFrameworkForm uiForm)
+		public override void CollectControls(Utility.Forms.IGroup grp, IUIFrameworkForm uiForm)
 		{
 			inputVariableFormPart.CollectControls(grp.AddGroupBox("Input"), "Iterate over");
 			variableSourceFormPart.CollectControls(grp.AddGroupBox("Action"));

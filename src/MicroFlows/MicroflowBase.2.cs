@@ -12,7 +12,6 @@ using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
-using Zenranix.Modeler.Utility.Gui.Forms.SmartDropDowns;
 using Zenranix.Modeler.Utility.Images;
 using System.Windows.Forms;
 using Zenranix.Modeler.MicroFlows.Actions;

@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.MicroFlows
 		{
 		}
 
-		public override void CollectControls(Forms.IGroup grp, IUIFrameworkForm uiForm)
+		public override void CollectControls(Utility.Forms.IGroup grp, IUIFrameworkForm uiForm)
 		{
 			base.CollectControls(grp, uiForm);
 			// Unset documents show the radio default of false.
@@ -37,7 +37,7 @@ namespace Zenranix.Modeler.MicroFlows
 		/// <summary>
 		/// Overridden by subclasses to append extra security controls after entity access.
 		/// </summary>
-		protected virtual void AddSecurityControls(Forms.GroupBoxSpec securityGrp)
+		protected virtual void AddSecurityControls(Utility.Forms.GroupBoxSpec securityGrp)
 		{
 			securityGrp
 				.AddRadioButtonsBool("Apply entity access")

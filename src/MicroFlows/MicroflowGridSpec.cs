@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.MicroFlows
 	{
 		public MicroflowGridSpec(Microflow microflow) : base(microflow) { }
 
-		public override void CollectControls(Forms.IGroup grp, IUIFrameworkForm uiForm)
+		public override void CollectControls(Utility.Forms.IGroup grp, IUIFrameworkForm uiForm)
 		{
 			base.CollectControls(grp, uiForm);
 
@@ -39,7 +39,7 @@ namespace Zenranix.Modeler.MicroFlows
 		/// <summary>
 		/// Calls the base first so "Apply entity access" stays above "Allowed roles".
 		/// </summary>
-		protected override void AddSecurityControls(Forms.GroupBoxSpec securityGrp)
+		protected override void AddSecurityControls(Utility.Forms.GroupBoxSpec securityGrp)
 		{
 			base.AddSecurityControls(securityGrp);
 

@@ -11,9 +11,7 @@ using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.Utility.UIFramework;
 using Zenranix.Modeler.Utility.UIFramework.Specs;
-using Zenranix.Modeler.Utility.UIFramework.Specs.FormSpecs;
 using Zenranix.Modeler.Utility.UIFramework.Specs.GridSpecs;
-using Zenranix.Modeler.Utility.UIFramework.TabPages;
 
 namespace Zenranix.Modeler.Security
 {

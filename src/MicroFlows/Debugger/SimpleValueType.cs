@@ -9,7 +9,6 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
-using Zenranix.Modeler.Utility.Gui.Toolbars;
 using Zenranix.Modeler.Storage;
 using System.IO.Pipes;
 using Zenranix.Modeler.Utility.Forms;

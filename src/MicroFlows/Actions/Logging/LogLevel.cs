@@ -2,8 +2,6 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Forms.FormParts;
-using Zenranix.Modeler.Utility.Forms.FormParts.DataTypes;
 using Zenranix.Modeler.Utility.Gui.Forms.Checking;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Storage;

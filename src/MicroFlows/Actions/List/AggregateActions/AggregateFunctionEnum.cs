@@ -5,8 +5,6 @@ using Zenranix.Modeler.MicroFlows.Actions.List.AggregateActions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Forms.FormParts;
-using Zenranix.Modeler.Utility.Forms.FormParts.DomainModels;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility.IO;
 using Zenranix.Modeler.Utility.Images;

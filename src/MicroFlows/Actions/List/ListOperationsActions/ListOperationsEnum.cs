@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Zenranix.Modeler.Utility.Forms.FormParts;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Forms.FormParts.DomainModels;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.MicroFlows.Actions.List;

@@ -4,8 +4,6 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Forms.Checking;
-using Zenranix.Modeler.Utility.Forms.FormParts.DomainModels;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility.Gui.Forms;
 using Zenranix.Modeler.Utility.Images;

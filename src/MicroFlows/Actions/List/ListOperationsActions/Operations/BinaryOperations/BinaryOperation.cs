@@ -6,8 +6,6 @@ using System.Linq;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.UIFramework.Specs.Automatic;
-using Zenranix.Modeler.Utility.UIFramework.Specs.Atoms;
 using Zenranix.Modeler.Utility.UIFramework.Specs;
 using Zenranix.Modeler.Utility.UIFramework.Specs.GridSpecs;
 

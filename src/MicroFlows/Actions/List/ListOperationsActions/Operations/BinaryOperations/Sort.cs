@@ -6,7 +6,6 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.UIFramework.Specs.Atoms;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operations.BinaryOperations
 {
