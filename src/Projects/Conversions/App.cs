@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Zenranix.Modeler.CloudPortal;
-using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.Progress;
-using Zenranix.Modeler.VersionControl;
 
 namespace Zenranix.Modeler.Main {
     public class GettingStartedForm : FormObject {
