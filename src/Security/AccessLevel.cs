@@ -3,7 +3,6 @@
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Forms;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Forms;
 
 #endregion
 

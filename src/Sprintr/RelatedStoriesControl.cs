@@ -116,7 +116,7 @@ namespace Zenranix.Modeler.Sprintr
 					? new List<Story>()
 					: ModelerGui.Instance.Settings.ShowCompletedStories
 					  ? sprint.Stories
-					  : sprint.Stories.Where(s => s.Status != StoryStatus.Completed);
+					  : sprint.Stories.Where(s => s.Status != StoryStatus.Done);
 			}
 
 			return ((Story)treePath.LastNode).Stories;

@@ -267,9 +267,9 @@ namespace Zenranix.Modeler.Sprintr
 			switch (storyType)
 			{
 				case GetStoriesResponseItemsStoryType.Feature:
-					return StoryType.FEATURE;
+					return StoryType.Feature;
 				case GetStoriesResponseItemsStoryType.Bug:
-					return StoryType.BUG;
+					return StoryType.Bug;
 			}
 			// Any story type other than feature or bug throws, which makes the whole sprint fetch
 			// fail.
@@ -308,11 +308,11 @@ namespace Zenranix.Modeler.Sprintr
 			switch (state)
 			{
 				case GetStoriesResponseItemsState.Open:
-					return StoryStatus.OPEN;
+					return StoryStatus.Open;
 				case GetStoriesResponseItemsState.Started:
-					return StoryStatus.STARTED;
+					return StoryStatus.Running;
 				case GetStoriesResponseItemsState.Done:
-					return StoryStatus.DONE;
+					return StoryStatus.Done;
 			}
 			throw new ArgumentOutOfRangeException("state");
 		}
@@ -352,11 +352,11 @@ namespace Zenranix.Modeler.Sprintr
 		{
 			switch (status)
 			{
-				case StoryStatus.OPEN:
+				case StoryStatus.Open:
 					return SetStoryStatusStatus.Open;
-				case StoryStatus.STARTED:
+				case StoryStatus.Running:
 					return SetStoryStatusStatus.Started;
-				case StoryStatus.DONE:
+				case StoryStatus.Done:
 					return SetStoryStatusStatus.Done;
 			}
 			throw new ArgumentOutOfRangeException("status");

@@ -11,9 +11,9 @@ namespace Zenranix.Modeler.Projects.ConversionWizard
         {
             var conversionState = project.Settings.ConversionState;
 
-            // The wizard only starts automatically for the Needed state; any other state opens the
+            // The wizard only starts automatically for the Start state; any other state opens the
             // project without it.
-            if (conversionState == ConversionState.Needed)
+            if (conversionState == ConversionState.Start)
                 ConversionWizardStarter.Start(project, conversionState, true);
         }
     }

@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Forms;
 using Zenranix.Modeler.Utility;
 
 #endregion

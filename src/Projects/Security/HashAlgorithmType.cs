@@ -6,7 +6,6 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Forms;
 
 #endregion
 

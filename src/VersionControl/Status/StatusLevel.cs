@@ -7,7 +7,6 @@ using Zenranix.Modeler.VersionControl;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Forms;
 
 #endregion
 
