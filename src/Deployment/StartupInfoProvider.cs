@@ -44,7 +44,7 @@ namespace Zenranix.Modeler.Deployment
         AskToSyncDatabase               = true,
         AutoSubscribeLogLevel           = logLevel,
         ShowBrowseBuiltInDatabaseButton = isHsqlDb,
-        AdminPassword = security.SecurityLevel == SecurityLevel.Off ? null : security.AdminPassword
+        AdminPassword = security.SecurityLevel == SecurityLevel.CheckNothing ? null : security.AdminPassword
       };
       // Dictionary.Add throws on a duplicate key, so these fixed keys go in first; the custom
       // settings below use the indexer and may overwrite them.

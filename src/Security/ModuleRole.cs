@@ -66,7 +66,7 @@ namespace Zenranix.Modeler.Security
         {
             problems.CheckName(nameConfig, this, Name);
             // If security is enabled, check that module roles are member of a user role
-            if (GetProject().Security.SecurityLevel != SecurityLevel.Off)
+            if (GetProject().Security.SecurityLevel != SecurityLevel.CheckNothing)
             {
                 if (!GetProject().Security.UserRoles.Any(r => r.ModuleRoleIds.Contains(Identifier)))
                     problems.AddWarning("Module role is not part of any user role.").At(this);

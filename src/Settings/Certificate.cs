@@ -166,7 +166,7 @@ namespace Zenranix.Modeler.Settings
             // Deferred query: each enumeration builds new Certificate objects and exports again. A
             // .cer file yields Authority entries, a .pfx or .p12 file Service entries.
             return from certData in certDatas
-                   select new Certificate(container) { Type = (contentTypeResult.Value == X509ContentType.Cert) ? CertificateType.Authority : CertificateType.Service, Data = certData.Export(contentTypeResult.Value, DEFAULT_PASSWORD) };
+                   select new Certificate(container) { Type = (contentTypeResult.Value == X509ContentType.Cert) ? CertificateType.Authority : CertificateType.Client, Data = certData.Export(contentTypeResult.Value, DEFAULT_PASSWORD) };
         }
 
         private static string ShowOpenFileDialog()

@@ -161,7 +161,7 @@ namespace Zenranix.Modeler.Settings
             foreach (var config in settings.Configurations)
             {
                 // HSql configurations keep no URL, user name or password.
-                if (config.DatabaseType == DatabaseType.HSql)
+                if (config.DatabaseType == DatabaseType.Hsqldb)
                     config.DatabaseUrl = config.DatabaseUserName = config.DatabasePassword = "";
 
                 // Integrated security is kept only for SqlServer.

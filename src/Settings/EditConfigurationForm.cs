@@ -86,7 +86,7 @@ namespace Zenranix.Modeler.Settings
 				{
 					// Only HyperSql names are checked against the database name rules; other types
 					// accept any name.
-					if (Element.DatabaseType == DatabaseType.HyperSql)
+					if (Element.DatabaseType == DatabaseType.Hsqldb)
 					{
 						Result validDatabaseName = NameUtil.IsValidName(ServerConfiguration.DatabaseNameConfig, Element.DatabaseName);
 						if (!validDatabaseName.Successful)
@@ -106,7 +106,7 @@ namespace Zenranix.Modeler.Settings
 			
 			// No credentials are needed for HyperSql or for SqlServer with integrated security, so
 			// user name and password are greyed out.
-			bool credentialsDisabled = Element.DatabaseType == DatabaseType.HyperSql
+			bool credentialsDisabled = Element.DatabaseType == DatabaseType.Hsqldb
 				|| enableIntegratedSecurity && Element.DatabaseUseIntegratedSecurity;
 			group.AddTextBox("User name")
 				.Get(() => Element.DatabaseUserName)

@@ -54,7 +54,7 @@ namespace Zenranix.Modeler.Projects.ProjectExplorers
             {
                 // Conflict in any child, direct or inherited, wins over plain changes; this relies
                 // on the enum order placing conflict values above change values.
-                if (children.Any(c => c.Status >= ProjectStatusKind.CommittedConflict || c.InheritedStatus >= InheritedStatus.Conflict))
+                if (children.Any(c => c.Status >= ProjectStatusKind.TreeConflicted || c.InheritedStatus >= InheritedStatus.Conflict))
                     result = InheritedStatus.Conflict;
                 else if (children.Any(c => c.Status > ProjectStatusKind.Normal || c.InheritedStatus > InheritedStatus.Normal))
                     result = InheritedStatus.Change;

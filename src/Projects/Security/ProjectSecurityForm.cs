@@ -55,7 +55,7 @@ namespace Zenranix.Modeler.Projects.Security
                 .Set(v => Element.SecurityLevel = v);
 			// The text follows the level read at layout time, so it changes only once the form
 			// lays out again.
-			var description = Element.SecurityLevel == SecurityLevel.Off ? "No security is applied; users do not have to sign in and can access everything." :
+			var description = Element.SecurityLevel == SecurityLevel.CheckNothing ? "No security is applied; users do not have to sign in and can access everything." :
 				(Element.SecurityLevel == SecurityLevel.CheckFormsAndMicroflows ? "Security is applied to signing in, forms, and microflows. " +
 																				  "Configure administrator and anonymous access and define user roles and security for forms and microflows." :
 																				   "Full security is applied. Configure administrator and anonymous access and define user roles and security for forms, microflows, entities, and reports.");
@@ -71,7 +71,7 @@ namespace Zenranix.Modeler.Projects.Security
 				"two or more roles to access functionality in your application.").IndentControlMargin();
 			}
 
-			if (Element.SecurityLevel != SecurityLevel.Off)
+			if (Element.SecurityLevel != SecurityLevel.CheckNothing)
 			{
 			    typeGroup.AddFormControl("Project status", new SecurityStatusEditController()).Get(() => Element.IsComplete());
 			    var tab = form.AddTabControl();

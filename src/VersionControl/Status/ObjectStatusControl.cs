@@ -71,7 +71,7 @@ namespace Zenranix.Modeler.VersionControl.Status
 				headCaption = "Theirs";
 			}
 
-			if (mode == DocumentStatusMode.Base)
+			if (mode == DocumentStatusMode.Conflicts)
 			{
 				RevStatusControl.SetObjectBreadCrumb(Item.Object.GetSummary(false), true);
 			}
@@ -97,9 +97,9 @@ namespace Zenranix.Modeler.VersionControl.Status
 						.WrapContents(true)
 						.ForeColor(r => Color.Gray);
 
-					if (mode == DocumentStatusMode.Base)
+					if (mode == DocumentStatusMode.Conflicts)
 					{
-						// Item is dereferenced here, so Init needs a non-null item in Base mode;
+						// Item is dereferenced here, so Init needs a non-null item in Conflicts mode;
 						// each side's column appears only when that side is Modified.
 						if (Item.HeadStatus == DocumentStatusKind.Modified)
 						{
