@@ -436,15 +436,15 @@ namespace Zenranix.Modeler.DomainModels
                 // box. Only a 2 px coloured border remains visible around the name.
                 Rectangle textBoxDeleteBehavior = MicroFlows.Util.GetRectangle(MicroFlows.Util.GetMiddlePoint(textBox), new Size(textBox.Width + 4, textBox.Height + 4));
 
-                // "Delete if no references" on either side takes precedence over "Error" for the
+                // "Delete if no references" on either side takes precedence over "delete as well" for the
                 // border colour. Any other behaviour draws no border.
                 if (deleteBehavior.ParentDeleteBehavior == DeletingBehavior.DeleteMeIfNoReferences ||
                     deleteBehavior.ChildDeleteBehavior == DeletingBehavior.DeleteMeIfNoReferences)
                 {
                     graphics.FillRectangle(Brushes.Blue, textBoxDeleteBehavior);
                 }
-                else if (deleteBehavior.ParentDeleteBehavior == DeletingBehavior.Error ||
-                         deleteBehavior.ChildDeleteBehavior == DeletingBehavior.Error)
+                else if (deleteBehavior.ParentDeleteBehavior == DeletingBehavior.DeleteMeAndReferences ||
+                         deleteBehavior.ChildDeleteBehavior == DeletingBehavior.DeleteMeAndReferences)
                 {
                     graphics.FillRectangle(Brushes.Red, textBoxDeleteBehavior);
                 }

@@ -741,7 +741,7 @@ namespace Zenranix.Modeler.DomainModels
             if ( followedAReferenceSet && !config.AllowArbitraryAssociations )
                 return result;
 
-            if ( config.AllowedAssociationTypes != AssociationType.None ) {
+            if ( config.AllowedAssociationTypes != 0 ) {
                 AssociationDirection direction = AssociationDirection.Normal;
                 if ( config.AllowArbitraryAssociations ) {
                     direction = AssociationDirection.Both;

@@ -168,7 +168,7 @@ namespace Zenranix.Modeler.DomainModels
         // owner; the owner and changedBy associations built here have Container as parent, so they
         // count as direct.
         bool isReverse = association.Parent != Container && association.Owner == AssociationOwner.Default;
-        if (isReverse && direction == AssociationDirection.Direct)
+        if (isReverse && direction == AssociationDirection.Normal)
           continue;
         if (!isReverse && direction == AssociationDirection.Reversed)
           continue;

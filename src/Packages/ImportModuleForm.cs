@@ -33,7 +33,7 @@ namespace Zenranix.Modeler.Packages
       IModule existingModule = project.UserModules.FirstOrDefault(m => m.Name == nameOfModuleToImport);
       // Defaults to replacing when a user module already has the imported name, otherwise to
       // importing as a new module.
-      action = existingModule == null ? ImportModuleAction.Import : ImportModuleAction.Replace; 
+      action = existingModule == null ? ImportModuleAction.Add : ImportModuleAction.Replace; 
       // Precomputed free name, used when the user chooses to import beside an existing module of
       // the same name.
       newModuleName = GetNewModuleName(project, nameOfModuleToImport);
@@ -100,7 +100,7 @@ namespace Zenranix.Modeler.Packages
 
       // The new-name box only appears when importing would clash; otherwise the imported name is
       // used as is.
-      if (action == ImportModuleAction.Import && project.UserModules.Any(m => m.Name == nameOfModuleToImport))
+      if (action == ImportModuleAction.Add && project.UserModules.Any(m => m.Name == nameOfModuleToImport))
       {
         where.AddLabel("A module with this name already exists in the project. Please enter a new name for the module.");
 

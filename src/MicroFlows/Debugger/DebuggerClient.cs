@@ -317,7 +317,7 @@ namespace Zenranix.Modeler.MicroFlows.Debugger
             // values are tagged as object members or variables.
             var valueType = (string)valueObj["type"];
             var value = valueObj["value"];
-            var simpleValueType = inObject ? SimpleValueType.ObjectMember : SimpleValueType.Variable;
+            var simpleValueType = inObject ? SimpleValueType.Attribute : SimpleValueType.Variable;
             switch (valueType)
             {
                 case "null":

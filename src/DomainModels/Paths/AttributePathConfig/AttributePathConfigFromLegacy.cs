@@ -30,7 +30,7 @@ namespace Zenranix.Modeler.DomainModels.Paths.AttributePathConfig
 				ForbidSteps = config.ForbidSteps,
 				RequireSteps = config.RequireSteps,
 				PathType = config.PathType,
-				AssociationDirection = config.PathType == PathAssociationType.Arbitrary ? AssociationDirection.Both : AssociationDirection.Default
+				AssociationDirection = config.PathType == PathAssociationType.Arbitrary ? AssociationDirection.Both : AssociationDirection.Normal
 			};
 		}
 

@@ -136,7 +136,7 @@ namespace Zenranix.Modeler.DomainModels.Paths.EntityPathConfig
 			var entity = entityPath.EndPoint;
 			// Default direction: the association must start on the end point's entity or one of
 			// its generalizations, unless it is owned by both sides.
-			Func<Result> checkAssociationForbidden = () => Result.CheckIf(config.AssociationDirection == AssociationDirection.Default && 
+			Func<Result> checkAssociationForbidden = () => Result.CheckIf(config.AssociationDirection == AssociationDirection.Normal && 
 				!entity.IsSpecializationOf(association.Parent) &&
 				association.Owner != AssociationOwner.Both, 
 				() => EntityDoesNotHaveAssociation(association, entity));

@@ -69,7 +69,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operati
 				return new MemberTreeConfig
 				{
 					IncludeAttributes = true,
-					AllowedAssociationTypes = AssociationType.None
+					AllowedAssociationTypes = 0
 				};
 			} 
 		}
