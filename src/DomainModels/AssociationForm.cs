@@ -175,11 +175,11 @@ namespace Zenranix.Modeler.DomainModels
 		private void SetMultiplicity(MultiplicityType v)
 		{
 			multiplicity = v;
-			// Choosing many-to-many replaces a NotSet child behavior with
-			// DeleteMeButKeepReferences, because NotSet is not among the offered choices. This
+			// Choosing many-to-many replaces a cascading child behavior (DeleteMeAndReferences) with
+			// DeleteMeButKeepReferences. This
 			// write goes to the element at once, not at OK.
 			if (multiplicity == MultiplicityType.ManyToMany
-				&& Element.DeleteBehavior.ChildDeleteBehavior == DeletingBehavior.NotSet)
+				&& Element.DeleteBehavior.ChildDeleteBehavior == DeletingBehavior.DeleteMeAndReferences)
 				Element.DeleteBehavior.ChildDeleteBehavior = DeletingBehavior.DeleteMeButKeepReferences;
 		}
 
