@@ -176,8 +176,7 @@ namespace Zenranix.Modeler.DomainModels
 		{
 			multiplicity = v;
 			// Choosing many-to-many replaces a cascading child behavior (DeleteMeAndReferences) with
-			// DeleteMeButKeepReferences. This
-			// write goes to the element at once, not at OK.
+			// DeleteMeButKeepReferences. This write goes to the element at once, not at OK.
 			if (multiplicity == MultiplicityType.ManyToMany
 				&& Element.DeleteBehavior.ChildDeleteBehavior == DeletingBehavior.DeleteMeAndReferences)
 				Element.DeleteBehavior.ChildDeleteBehavior = DeletingBehavior.DeleteMeButKeepReferences;
