@@ -147,6 +147,11 @@ namespace TD.SandDock
                 return;
             SuspendLayout();
             var old = content;
+            if (old != null)
+            {
+                foreach (var tabs in Descendants(old).OfType<TabControl>())
+                    SandDockManager.ParkFocus(tabs);
+            }
             content = Build(layoutSystem);
             if (old != null)
                 Release(old);
@@ -209,11 +214,12 @@ namespace TD.SandDock
                 layout.WorkingSize.Width = extent;
         }
 
-        /// <summary>Takes the tab pages out of the old tab controls before disposing those, so the windows live on.</summary>
+        /// <summary>Takes the windows that were not placed again out of the old pages before disposing those, so
+        /// the windows live on.</summary>
         private void Release(Control old)
         {
-            foreach (var tabs in Descendants(old).OfType<TabControl>().ToList())
-                tabs.TabPages.Clear();
+            foreach (var page in Descendants(old).OfType<TabControl>().SelectMany(t => t.TabPages.Cast<TabPage>()).ToList())
+                ((DockControl) page.Tag).ReleasePage(page);
             Controls.Remove(old);
             old.Dispose();
         }
@@ -365,7 +371,7 @@ namespace TD.SandDock
                 tabs.TabPages.Add(window.HostPage());
             if (group.SelectedControl == null || !windows.Contains(group.SelectedControl))
                 group.SelectedControl = windows[0];
-            tabs.SelectedTab = group.SelectedControl.HostPage();
+            tabs.SelectedTab = group.SelectedControl.CurrentPage;
             tabs.SelectedIndexChanged += (s, e) =>
                                          {
                                              var selected = Selected;

@@ -128,6 +128,7 @@ namespace TD.SandDock
             var old = DockSituation;
             if (old == situation)
                 return;
+            SandDockManager.ParkFocus(hostPage?.Parent);
             DockSituation = situation;
             if (situation != DockSituation.None)
                 LastSituation = situation;
@@ -161,19 +162,30 @@ namespace TD.SandDock
             }
         }
 
-        /// <summary>The tab page that shows this control in a tab group or the document strip.</summary>
+        /// <summary>A new tab page that shows this control, for a tab group or the document strip. (Under Mono a
+        /// page moved to another TabControl no longer draws its contents, so each placing gets a page of its own.)</summary>
         internal TabPage HostPage()
         {
-            if (hostPage == null)
-                hostPage = new TabPage { Tag = this };
-            hostPage.Text = TabText;
-            if (Parent != hostPage)
-            {
-                Dock = DockStyle.Fill;
-                Visible = true;
-                hostPage.Controls.Add(this);
-            }
+            hostPage = new TabPage(TabText) { Tag = this };
+            Dock = DockStyle.Fill;
+            Visible = true;
+            hostPage.Controls.Add(this);
             return hostPage;
+        }
+
+        /// <summary>The page this control is shown in now, if any.</summary>
+        internal TabPage CurrentPage
+        {
+            get { return hostPage; }
+        }
+
+        /// <summary>Takes this control out of a page that is about to be disposed.</summary>
+        internal void ReleasePage(TabPage page)
+        {
+            if (Parent == page)
+                page.Controls.Remove(this);
+            if (hostPage == page)
+                hostPage = null;
         }
 
         private void ShowFloating()
@@ -221,9 +233,19 @@ namespace TD.SandDock
             if (disposing)
             {
                 manager?.Unregister(this);
-                Parent = null;
-                hostPage?.Dispose();
-                floatForm?.Dispose();
+                // The page and the floating form go too, unless they are being disposed already and dispose this.
+                var page = hostPage;
+                if (page != null && !page.Disposing && !page.IsDisposed)
+                {
+                    ReleasePage(page);
+                    page.Dispose();
+                }
+                if (floatForm != null && !floatForm.Disposing && !floatForm.IsDisposed)
+                {
+                    if (Parent == floatForm)
+                        floatForm.Controls.Remove(this);
+                    floatForm.Dispose();
+                }
             }
             base.Dispose(disposing);
         }

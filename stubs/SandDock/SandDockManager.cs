@@ -22,8 +22,8 @@ namespace TD.SandDock
         private Panel documentArea;
         private DockTabControl documentTabs;
         private Panel documentStrip;
-        private Button listButton;
-        private Button closeButton;
+        private Label listButton;
+        private Label closeButton;
         private RendererBase renderer = new Office2007Renderer();
         private DocumentOverflowMode documentOverflow;
         private bool integralClose;
@@ -260,8 +260,30 @@ namespace TD.SandDock
 
         internal void HideDocument(DockControl control)
         {
-            documentTabs.TabPages.Remove(control.HostPage());
+            ParkFocus(documentTabs);
+            var page = control.CurrentPage;
+            documentTabs.TabPages.Remove(page);
+            control.ReleasePage(page);
+            page.Dispose();
             documentArea.Visible = documentTabs.TabPages.Count > 0;
+        }
+
+        /// <summary>Makes the tab control itself the active control where a page of it was, before pages are taken
+        /// out: Mono's TabControl fails when the page it is removing holds the active control.</summary>
+        internal static void ParkFocus(Control tabs)
+        {
+            if (tabs == null)
+                return;
+            for (var parent = tabs.Parent; parent != null; parent = parent.Parent)
+            {
+                var container = parent as ContainerControl;
+                var active = container?.ActiveControl;
+                if (active != null && active != tabs && tabs.Contains(active))
+                {
+                    tabs.Select();
+                    return;
+                }
+            }
         }
 
         private void CreateDocumentArea()
@@ -276,7 +298,7 @@ namespace TD.SandDock
                                                          SetActive(selected);
                                                  };
             documentStrip = new Panel { Dock = DockStyle.Top, Height = 20 };
-            listButton = StripButton("\u25be");
+            listButton = StripButton("\u25bc");
             listButton.Click += (s, e) => ShowActiveFilesList?.Invoke(this, new ActiveFilesListEventArgs(GetDockControls(DockSituation.Document), listButton, new Point(0, listButton.Height)));
             closeButton = StripButton("\u00d7");
             closeButton.Click += (s, e) => (documentTabs.SelectedTab?.Tag as DockControl)?.Close();
@@ -288,11 +310,9 @@ namespace TD.SandDock
             UpdateDocumentStrip();
         }
 
-        private static Button StripButton(string text)
+        private static Label StripButton(string text)
         {
-            var button = new Button { Text = text, Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat, TabStop = false };
-            button.FlatAppearance.BorderSize = 0;
-            return button;
+            return new Label { Text = text, Dock = DockStyle.Right, Width = 20, TextAlign = ContentAlignment.MiddleCenter, Cursor = Cursors.Hand };
         }
 
         private void UpdateDocumentStrip()
@@ -302,7 +322,7 @@ namespace TD.SandDock
             documentStrip.BackColor = renderer.StripColor;
             listButton.Visible = documentOverflow == DocumentOverflowMode.DropDown;
             closeButton.Visible = !integralClose;
-            documentStrip.Visible = listButton.Visible || closeButton.Visible;
+            documentStrip.Visible = documentOverflow == DocumentOverflowMode.DropDown || !integralClose;
             documentTabs.Invalidate();
         }
     }
