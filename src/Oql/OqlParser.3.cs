@@ -568,7 +568,7 @@ public partial class OqlParser : Parser
 			columnExpr83 = columnExpr(scope);
 			PopFollow();
 
-			 ret.result = new OrderByElement((columnExpr83!=null?columnExpr83.result:default(Expr))); 
+			 ret.result = new OrderByElement((columnExpr83!=null?columnExpr83.result:default(ColumnExpr))); 
 			int alt25 = 2;
 			int LA25_0 = input.LA(1);
 
