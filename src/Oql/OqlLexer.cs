@@ -1254,8 +1254,12 @@ namespace Zenranix.Modeler.Oql {
 			// The encoded tables of this decision came without their contents, so the token rule is
 			// chosen here the way the tables choose it: each of the 94 rules of Tokens is tried on the
 			// input ahead, the one that matches the most characters wins, and of rules that match
-			// equally many the first listed (so a keyword wins over IDENTIFIER).
+			// equally many the first listed (so a keyword wins over IDENTIFIER). Every rule decides on
+			// its first character alone, so the rules that fail there are remembered per character
+			// and not tried again for a token that starts with it.
 			private const int Alternatives = 94;
+			private static readonly System.Collections.Generic.Dictionary<int, int[]> candidatesByFirstChar =
+				new System.Collections.Generic.Dictionary<int, int[]>();
 			private int triedAlternative;
 
 			public override int Predict(IIntStream input) {
@@ -1264,23 +1268,39 @@ namespace Zenranix.Modeler.Oql {
 				}
 				Lexer lexer = (Lexer)recognizer;
 				int start = input.Index;
+				int first = input.LA(1);
+				int[] candidates;
+				lock (candidatesByFirstChar) {
+					candidatesByFirstChar.TryGetValue(first, out candidates);
+				}
+				var startingWithFirst = new System.Collections.Generic.List<int>();
 				int predicted = 0;
 				int longest = 0;
-				for (int alt = 1; alt <= Alternatives; alt++) {
+				for (int i = 0; i < (candidates != null ? candidates.Length : Alternatives); i++) {
+					int alt = candidates != null ? candidates[i] : i + 1;
 					int marker = input.Mark();
 					triedAlternative = alt;
 					try {
 						lexer.mTokens();
+						startingWithFirst.Add(alt);
 						if (input.Index - start > longest) {
 							predicted = alt;
 							longest = input.Index - start;
 						}
 					}
-					catch (RecognitionException) {
+					catch (RecognitionException e) {
+						if (e.Index != start) {
+							startingWithFirst.Add(alt);
+						}
 					}
 					finally {
 						triedAlternative = 0;
 						input.Rewind(marker);
+					}
+				}
+				if (candidates == null) {
+					lock (candidatesByFirstChar) {
+						candidatesByFirstChar[first] = startingWithFirst.ToArray();
 					}
 				}
 				if (predicted == 0) {
