@@ -9,10 +9,7 @@ using Zenranix.Modeler.Utility;
 using Mx = Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Common;
-using Zenranix.Modeler.Serialization;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Microflows.Actions;
-using Zenranix.Modeler.Validation;
 
 namespace Zenranix.Modeler.MicroFlows
 {

@@ -1,15 +1,13 @@
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
-using Zenranix.Modeler.Helpers.Html;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Security;
-using Zenranix.Modeler.Security.Modules;
+using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Collections;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -316,7 +314,7 @@ namespace Zenranix.Modeler.Projects.Security
 			if (SecurityLevel == SecurityLevel.CheckNothing) {
 				return true;
 			}
-			UsagesCache usagesCache = GetProject().CollectUsages();
+			IUsages usagesCache = GetProject().CollectUsages();
 			HashSet<IIdentifier> fromOtherModule = usagesCache.IdsThatNeedModuleRoles;
 			foreach (IModuleSecurityPlugin plugin in ModuleSecurityPluginRegistry.Instance.Plugins) {
 				foreach (IModule module in GetProject().UserModules) {
