@@ -305,7 +305,7 @@ public partial class OqlParser : Parser
 	private static readonly char[] DFA49_max = DFA.UnpackEncodedStringToUnsignedChars("");
 	private static readonly short[] DFA49_accept = DFA.UnpackEncodedString("");
 	private static readonly short[] DFA49_special = DFA.UnpackEncodedString("\r\uFFFF}>");
-	private static readonly short[][] DFA49_transition = DFA.UnpackEncodedStringArray(DFA49_transitionS);
+	private static readonly short[][] DFA49_transition = System.Array.ConvertAll(DFA49_transitionS, DFA.UnpackEncodedString);
 	#endregion
 	#region Follow sets
 	public static readonly BitSet FOLLOW_unionQuery_in_oqlQuery81 = new BitSet(new ulong[]{0x10UL, 0x0UL});
