@@ -164,7 +164,7 @@ namespace Zenranix.Modeler.Oql
 			OqlQuery query = null;
 			
 			OqlLexer lexer = CreateLexer(text);
-			CommonTokenStream tokens = new CommonTokenStream(lexer);
+			CommonTokenStream tokens = new Utility.FilledTokenStream(lexer);
 			OqlParser parser = new OqlParser(tokens);
 			try
 			{

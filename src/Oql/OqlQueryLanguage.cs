@@ -56,7 +56,7 @@ namespace Zenranix.Modeler.Oql
 
 			// The full text is lexed again to find the token under the cursor, because the first
 			// pass ended at the cursor.
-			tokens = new CommonTokenStream(OqlQuery.CreateLexer(text));
+			tokens = new Utility.FilledTokenStream(OqlQuery.CreateLexer(text));
 			int offset = 0;
 			foreach (IToken token in tokens.GetTokens())
 			{
@@ -118,7 +118,7 @@ namespace Zenranix.Modeler.Oql
 		{
 			SyntaxColoringString syntaxText = new SyntaxColoringString();
 			OqlLexer lexer = OqlQuery.CreateLexer(text);
-			CommonTokenStream tokens = new CommonTokenStream(lexer);
+			CommonTokenStream tokens = new Utility.FilledTokenStream(lexer);
 			int offset = 0;
 			foreach (IToken token in tokens.GetTokens())
 			{

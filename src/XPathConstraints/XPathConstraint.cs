@@ -210,7 +210,7 @@ namespace Zenranix.Modeler.XPathConstraints
             // the context parameter is ignored as of now, in this context we
             // just want the tokens.
             XPathConstraintLexer lexer = XPathConstraint.CreateLexer(text);
-            CommonTokenStream tokens = new CommonTokenStream(lexer);
+            CommonTokenStream tokens = new Utility.FilledTokenStream(lexer);
             XPathConstraintParser parser = new XPathConstraintParser(tokens);
             try
             {

@@ -131,7 +131,7 @@ namespace Zenranix.Modeler.XPathConstraints
         {
             SyntaxColoringString result = new SyntaxColoringString();
             XPathConstraintLexer lexer = XPathConstraint.CreateLexer(text);
-            CommonTokenStream tokens = new CommonTokenStream(lexer);
+            CommonTokenStream tokens = new Utility.FilledTokenStream(lexer);
             int parsedLength = 0;
 
             foreach (IToken token in tokens.GetTokens())

@@ -229,7 +229,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions
 				return null;
 
 			MicroFlowExpressionLexer lexer = CreateLexer(text);
-			Antlr.Runtime.CommonTokenStream tokens = new Antlr.Runtime.CommonTokenStream(lexer);
+			Antlr.Runtime.CommonTokenStream tokens = new Utility.FilledTokenStream(lexer);
 			MicroFlowExpressionParser parser = new MicroFlowExpressionParser(tokens);
 			try
 			{

@@ -102,7 +102,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions
 			SyntaxColoringString syntaxColoringString = new SyntaxColoringString();
 
 			MicroFlowExpressionLexer lexer = MicroFlowExpression.CreateLexer(text);
-			CommonTokenStream stream = new CommonTokenStream(lexer);
+			CommonTokenStream stream = new Utility.FilledTokenStream(lexer);
 			int total = 0;
 			// Lengths are summed on the assumption that tokens cover the text contiguously from
 			// the start.
