@@ -25,6 +25,9 @@ namespace Zenranix.Modeler.Utility.Grids
 
         public event Action SelectionChanged;
 
+        /// <summary>Raised after a button or a cell edit has changed the rows' objects.</summary>
+        internal event Action Changed;
+
         public Grid()
         {
             toolStrip = new ToolStripEx
@@ -150,6 +153,21 @@ namespace Zenranix.Modeler.Utility.Grids
         internal void RaiseSelectionChanged()
         {
             SelectionChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// Tells the owner that the objects changed. From inside a DataGridView event the owner is
+        /// told afterwards, because its refresh rebuilds the rows, which the DataGridView does not
+        /// allow while it handles the event.
+        /// </summary>
+        internal void RaiseChanged(bool fromViewEvent)
+        {
+            if (Changed == null)
+                return;
+            if (fromViewEvent && IsHandleCreated)
+                BeginInvoke((Action)(() => Changed?.Invoke()));
+            else
+                Changed();
         }
 
         private int CurrentRowIndex()

@@ -23,6 +23,7 @@ namespace Zenranix.Modeler.Utility.Grids
         private DataGridView view;
         private bool filling;
         private bool attached;
+        private bool readOnly;
         private List<T> lastSelection = new List<T>();
 
         internal GridConfig(Grid grid, Func<IEnumerable<T>> getItems)
@@ -60,6 +61,12 @@ namespace Zenranix.Modeler.Utility.Grids
         public Grid GetUnderlyingGrid()
         {
             return grid;
+        }
+
+        /// <summary>No cell can be edited and only the edit buttons work (for forms that are not editable).</summary>
+        internal void MakeReadOnly()
+        {
+            readOnly = true;
         }
 
         #region Columns
@@ -150,11 +157,13 @@ namespace Zenranix.Modeler.Utility.Grids
         /// <summary>Edits the single selected row; an edit button is the default button.</summary>
         public GridToolButton<T> AddToolEditButton(Action<T> edit, string caption, Image image)
         {
-            return AddButton(caption, image, RequireSingle, selection =>
+            var button = AddButton(caption, image, RequireSingle, selection =>
             {
                 edit(selection[0]);
                 grid.Rebuild();
             }).DefaultButton();
+            button.ChangesRows = false;
+            return button;
         }
 
         public GridToolButton<T> AddToolDeleteButton(Action<T> delete)
@@ -406,13 +415,13 @@ namespace Zenranix.Modeler.Utility.Grids
 
         private void FillRow(DataGridViewRow row, T item)
         {
-            bool markReadOnly = ReadOnlyCellMarkMode != ReadOnlyCellMarkMode.None && columns.Any(c => c.HasSetter);
+            bool markReadOnly = !readOnly && ReadOnlyCellMarkMode != ReadOnlyCellMarkMode.None && columns.Any(c => c.HasSetter);
             for (int i = 0; i < columns.Count; i++)
             {
                 var column = columns[i];
                 var cell = row.Cells[i];
                 cell.Value = column.GetCellValue(item);
-                var editable = column.IsEditable(item);
+                var editable = !readOnly && column.IsEditable(item);
                 cell.ReadOnly = !editable;
 
                 var backColor = column.BackColorGetter == null ? Color.Empty : column.BackColorGetter(item);
@@ -521,7 +530,7 @@ namespace Zenranix.Modeler.Utility.Grids
         {
             var selection = GetSelection();
             foreach (var button in buttons.Where(b => b != null))
-                button.UpdateEnabled(selection);
+                button.UpdateEnabled(selection, readOnly);
             if (selection.SequenceEqual(lastSelection))
                 return;
             lastSelection = selection;
@@ -555,11 +564,12 @@ namespace Zenranix.Modeler.Utility.Grids
             var row = view.Rows[e.RowIndex];
             var item = (T)row.Tag;
             var column = columns[e.ColumnIndex];
-            if (!column.IsEditable(item))
+            if (readOnly || !column.IsEditable(item))
                 return;
             column.SetFromCell(item, row.Cells[e.ColumnIndex].Value);
             RefreshRows();
             OnSelectionChanged();
+            grid.RaiseChanged(true);
         }
 
         private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)
@@ -573,9 +583,10 @@ namespace Zenranix.Modeler.Utility.Grids
         {
             grid.CommitEdit();
             var selection = GetSelection();
-            if (button.GetDisabledReason(selection) != null)
+            if (button.GetDisabledReason(selection, readOnly) != null)
                 return;
             button.Execute(selection);
+            grid.RaiseChanged(false);
         }
 
         void IGridConfig.PressDefaultButton()
@@ -598,7 +609,7 @@ namespace Zenranix.Modeler.Utility.Grids
         {
             if (e.RowIndex < 0)
                 return;
-            if (e.ColumnIndex >= 0 && e.ColumnIndex < columns.Count && columns[e.ColumnIndex].IsEditable((T)view.Rows[e.RowIndex].Tag))
+            if (!readOnly && e.ColumnIndex >= 0 && e.ColumnIndex < columns.Count && columns[e.ColumnIndex].IsEditable((T)view.Rows[e.RowIndex].Tag))
                 return;
             ActivateRows();
         }

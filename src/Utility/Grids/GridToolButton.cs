@@ -28,6 +28,9 @@ namespace Zenranix.Modeler.Utility.Grids
 
         internal bool IsDefault { get; private set; }
 
+        /// <summary>False for buttons that only open or show a row (edit buttons): those stay in a read-only grid.</summary>
+        internal bool ChangesRows { get; set; } = true;
+
         internal ToolStripButton Item { get; private set; }
 
         public GridToolButton<T> Caption(string text)
@@ -65,19 +68,21 @@ namespace Zenranix.Modeler.Utility.Grids
         }
 
         /// <summary>Null if the button can work on the selection, otherwise the reason why not.</summary>
-        internal string GetDisabledReason(List<T> selection)
+        internal string GetDisabledReason(List<T> selection, bool readOnly)
         {
+            if (readOnly && ChangesRows)
+                return "read-only";
             var reason = selectionRule == null ? null : selectionRule(selection);
             if (reason == null && condition != null)
                 reason = condition(selection);
             return reason;
         }
 
-        internal void UpdateEnabled(List<T> selection)
+        internal void UpdateEnabled(List<T> selection, bool readOnly)
         {
             if (Item == null)
                 return;
-            var reason = GetDisabledReason(selection);
+            var reason = GetDisabledReason(selection, readOnly);
             Item.Enabled = reason == null;
             Item.ToolTipText = reason ?? caption;
         }
