@@ -8,10 +8,7 @@ using System.Text.RegularExpressions;
 using Antlr.Runtime.Tree;
 using Zenranix.Modeler.Oql.Ast;
 using Zenranix.Modeler.Oql;
-using Zenranix.Modeler.Oql.Metadata;
 using Zenranix.Modeler.Utility.TextEditor;
-using ScopeStack = System.Collections.Generic.Stack<System.Collections.Generic.IDictionary<string, Zenranix.Modeler.Oql.Metadata.OqlMetadataType>>;
-using AutoCompletionStack = System.Collections.Generic.Stack<Zenranix.Modeler.Oql.AutoCompletion.AutoCompletionState>;
 
 
 using System.Collections;
