@@ -391,7 +391,13 @@ namespace TD.SandDock
                                        manager.RaiseContextMenu(Selected, Selected.PointToClient(caption.PointToScreen(e.Location)));
                                };
             var close = new Label { Dock = DockStyle.Right, Width = 18, Text = "\u00d7", TextAlign = ContentAlignment.MiddleCenter, Cursor = Cursors.Hand };
-            close.Click += (s, e) => Selected?.Close();
+            // Closing rebuilds the container and disposes this group, so it runs after the click is handled.
+            close.Click += (s, e) =>
+                           {
+                               var selected = Selected;
+                               if (selected != null)
+                                   group.Container.BeginInvoke(new Action(selected.Close));
+                           };
             captionBar.Controls.Add(caption);
             captionBar.Controls.Add(close);
             Controls.Add(tabs);

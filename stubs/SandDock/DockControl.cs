@@ -98,7 +98,7 @@ namespace TD.SandDock
                 tabs.SelectedTab = hostPage;
             if (!ContainsFocus)
                 SelectNextControl(null, true, true, true, false);
-            manager.SetActive(this);
+            manager?.SetActive(this);
         }
 
         /// <summary>Raises the manager's DockControlClosing; unless cancelled, takes the control off the screen
@@ -160,6 +160,12 @@ namespace TD.SandDock
                     ShowFloating();
                     break;
             }
+        }
+
+        /// <summary>Where the floating window is, or was when it last floated.</summary>
+        internal Rectangle CurrentFloatBounds
+        {
+            get { return DockSituation == DockSituation.Floating ? floatForm.Bounds : FloatBounds; }
         }
 
         /// <summary>A new tab page that shows this control, for a tab group or the document strip. (Under Mono a

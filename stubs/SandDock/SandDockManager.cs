@@ -117,7 +117,7 @@ namespace TD.SandDock
             }
             foreach (var window in GetDockControls().OfType<DockableWindow>())
             {
-                var b = window.FloatBounds;
+                var b = window.CurrentFloatBounds;
                 root.Add(new XElement("Window",
                                       new XAttribute("Guid", window.Guid),
                                       new XAttribute("Situation", window.DockSituation),
