@@ -37,7 +37,7 @@ namespace TD.SandDock
 
     public class DockControlEventArgs : EventArgs
     {
-        public DockControlEventArgs(DockControl dockControl)
+        internal DockControlEventArgs(DockControl dockControl)
         {
             DockControl = dockControl;
         }
@@ -47,7 +47,7 @@ namespace TD.SandDock
 
     public class DockControlClosingEventArgs : CancelEventArgs
     {
-        public DockControlClosingEventArgs(DockControl dockControl)
+        internal DockControlClosingEventArgs(DockControl dockControl)
         {
             DockControl = dockControl;
         }
@@ -58,7 +58,7 @@ namespace TD.SandDock
     /// <summary>Position is in client coordinates of DockControl.</summary>
     public class ShowControlContextMenuEventArgs : DockControlEventArgs
     {
-        public ShowControlContextMenuEventArgs(DockControl dockControl, Point position) : base(dockControl)
+        internal ShowControlContextMenuEventArgs(DockControl dockControl, Point position) : base(dockControl)
         {
             Position = position;
         }
@@ -69,7 +69,7 @@ namespace TD.SandDock
     /// <summary>Windows are the open documents; Position is in client coordinates of Control.</summary>
     public class ActiveFilesListEventArgs : EventArgs
     {
-        public ActiveFilesListEventArgs(DockControl[] windows, Control control, Point position)
+        internal ActiveFilesListEventArgs(DockControl[] windows, Control control, Point position)
         {
             Windows = windows;
             Control = control;

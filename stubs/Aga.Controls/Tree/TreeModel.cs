@@ -36,12 +36,12 @@ namespace Aga.Controls.Tree
     /// <summary>The model objects from the top of the tree down to one node; empty for the (invisible) root.</summary>
     public class TreePath
     {
-        public TreePath()
+        internal TreePath()
         {
             FullPath = new object[0];
         }
 
-        public TreePath(TreePath parent, object node)
+        internal TreePath(TreePath parent, object node)
         {
             FullPath = parent.FullPath.Concat(new[] { node }).ToArray();
         }
