@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 using Zenranix.Modeler.Main.FileSystems;
 
-namespace Zenranix.Modeler.Tests.Main
+namespace Zenranix.Modeler.Tests.Utility
 {
     // A project file is opened by one Modeler at a time: the lock is "(project).mpr.lock" beside it.
     public class FileLockerTests
