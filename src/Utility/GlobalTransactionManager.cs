@@ -13,6 +13,7 @@ namespace Zenranix.Modeler.Utility
         private static int depth;
         private static string description;
         private static readonly List<UndoManager> changedUndoManagers = new List<UndoManager>();
+        private static readonly Dictionary<UndoManager, int> marks = new Dictionary<UndoManager, int>();
 
         /// <summary>
         /// Whether a global transaction is running.
@@ -35,7 +36,7 @@ namespace Zenranix.Modeler.Utility
             if (!InTransaction || undoManager == null || changedUndoManagers.Contains(undoManager))
                 return;
             changedUndoManagers.Add(undoManager);
-            undoManager.JoinTransaction(description);
+            marks[undoManager] = undoManager.JoinTransaction(description);
         }
 
         public void Do(string actionDescription, Action action)
@@ -68,10 +69,12 @@ namespace Zenranix.Modeler.Utility
                 depth--;
                 var undoManagers = new HashSet<UndoManager>(changedUndoManagers);
                 var ordered = new List<UndoManager>(changedUndoManagers);
+                var startMarks = new Dictionary<UndoManager, int>(marks);
                 changedUndoManagers.Clear();
+                marks.Clear();
                 description = null;
                 foreach (var undoManager in ordered)
-                    undoManager.EndStep(result);
+                    undoManager.EndStep(result, startMarks[undoManager]);
                 if (result && undoManagers.Count > 0)
                     AfterCommit?.Invoke(undoManagers);
             }

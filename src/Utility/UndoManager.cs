@@ -246,7 +246,7 @@ namespace Zenranix.Modeler.Utility
         /// <summary>
         /// Opens a step (or joins the open one) that only ends with the matching EndStep.
         /// </summary>
-        internal void BeginStep(string description)
+        private void BeginStep(string description)
         {
             if (depth == 0)
                 currentStep = new Step(description);
@@ -256,22 +256,24 @@ namespace Zenranix.Modeler.Utility
         /// <summary>
         /// Used by a global transaction to group the changes of this manager: like BeginStep, but
         /// an action that is already running gets the transaction's description, which encloses it.
+        /// Returns where the transaction's changes start in the step, for EndStep.
         /// </summary>
-        internal void JoinTransaction(string description)
+        internal int JoinTransaction(string description)
         {
             if (currentStep != null)
                 currentStep.Description = description;
             BeginStep(description);
+            return currentStep.Changes.Count;
         }
 
         /// <summary>
-        /// Closes what BeginStep opened; the outermost one records the step, or rolls it back when
-        /// commit is false.
+        /// Closes what BeginStep (or JoinTransaction) opened; when commit is false the changes from
+        /// the mark on are rolled back. The outermost one records the step.
         /// </summary>
-        internal void EndStep(bool commit)
+        internal void EndStep(bool commit, int mark)
         {
             if (!commit)
-                RollBack(0);
+                RollBack(mark);
             depth--;
             if (depth == 0)
                 Finish();
@@ -288,17 +290,10 @@ namespace Zenranix.Modeler.Utility
             }
             catch
             {
-                RollBack(mark);
-                depth--;
-                if (depth == 0)
-                    Finish();
+                EndStep(false, mark);
                 throw;
             }
-            if (!result)
-                RollBack(mark);
-            depth--;
-            if (depth == 0)
-                Finish();
+            EndStep(result, mark);
             return result;
         }
 
