@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Zenranix.Modeler.Operations.History.Diffs;
 
 namespace Zenranix.Modeler.Utility
