@@ -11,7 +11,7 @@ namespace Zenranix.Modeler.Packages
 		/// <summary>
 		/// Returns a new stream in with carriage return + new lines have been replaced by new lines ('\r\n' => '\n').
 		/// </summary>
-		public static Stream FilterNewLines(Stream stream)
+		public static Stream FilterNewLines(this Stream stream)
 		{
 			var builder = new StringBuilder();
 			var reader = new StreamReader(stream);
