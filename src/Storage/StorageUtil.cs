@@ -67,7 +67,7 @@ namespace Zenranix.Modeler.Storage
         /// <summary>
         /// Whether obj is in the tree of root; with includeRoot the root itself counts.
         /// </summary>
-        public static bool Contains<T>(IStorageObject root, T obj, bool includeRoot) where T : IStorageObject
+        public static bool Contains<T>(this IStorageObject root, T obj, bool includeRoot) where T : IStorageObject
         {
             if (ReferenceEquals(root, obj))
                 return includeRoot;
