@@ -222,7 +222,7 @@ namespace Zenranix.Modeler.Storage
             {
                 log.Add(e.Message);
             }
-            catch (FormatException e)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
             {
                 log.Add(string.Format("Value of property '{0}' of {1} could not be read: {2}", property.Name, owner.DebuggerDisplay, e.Message));
             }
