@@ -37,6 +37,7 @@ namespace Zenranix.Modeler.Storage.Caches
         private readonly Dictionary<Type, CachedType> byType = new Dictionary<Type, CachedType>();
         private readonly Dictionary<string, CachedType> byName = new Dictionary<string, CachedType>();
         private readonly Dictionary<Type, StorageTypeConverter> converters = new Dictionary<Type, StorageTypeConverter>();
+        private string schemaHash;
 
         public TypeCache(IEnumerable<Assembly> assemblies, IEnumerable<StorageTypeConverter> converters)
         {
@@ -203,6 +204,13 @@ namespace Zenranix.Modeler.Storage.Caches
         /// and write the same file schema.
         /// </summary>
         public string GetSchemaHash()
+        {
+            if (schemaHash == null)
+                schemaHash = ComputeSchemaHash();
+            return schemaHash;
+        }
+
+        private string ComputeSchemaHash()
         {
             var lines = byType.Values
                 .SelectMany(t => t.GetProperties(StoragePropertyType.Persistent, StorageMoment.Design, true)

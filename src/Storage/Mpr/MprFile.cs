@@ -27,6 +27,9 @@ namespace Zenranix.Modeler.Storage.Mpr
         {
             if (!create && !File.Exists(filePath))
                 throw new StorageException("File " + filePath + " does not exist.");
+            // A new project file replaces whatever file was there.
+            if (create && File.Exists(filePath))
+                File.Delete(filePath);
             var connection = new SqliteConnection("Data Source=" + filePath + ";Version=3;");
             try
             {
@@ -46,8 +49,6 @@ namespace Zenranix.Modeler.Storage.Mpr
 
         private static void CreateSchema(SqliteConnection connection)
         {
-            Execute(connection, null, "DROP TABLE IF EXISTS _MetaData;");
-            Execute(connection, null, "DROP TABLE IF EXISTS Unit;");
             Execute(connection, null, "CREATE TABLE _MetaData (_ProductVersion TEXT, _BuildVersion TEXT, _SchemaHash TEXT);");
             Execute(connection, null, "CREATE TABLE Unit (UnitID TEXT PRIMARY KEY, ContainerID TEXT, ContainmentName TEXT, " +
                                       "TreeConflict INTEGER, ContentsHash TEXT, ContentsConflicts TEXT, Contents TEXT);");
