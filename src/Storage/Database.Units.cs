@@ -57,6 +57,7 @@ namespace Zenranix.Modeler.Storage
                 info.ReportProgress(done++, units.Count);
                 return true;
             };
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
             IStorageObject result = null;
             bool converted = false;
             // Setting the stored values is no change of the model: nothing is recorded for undo.
@@ -74,6 +75,8 @@ namespace Zenranix.Modeler.Storage
                 }
             });
             conversionNeeded = converted;
+            if (Profiling.Enabled)
+                Log.Add(string.Format("Loaded {0} units ({1} objects) in {2} ms.", units.Count, reader.Created.Count, stopwatch.ElapsedMilliseconds));
             if (result == null && reader.Cancelled)
                 return null;
             var typed = result as T;
@@ -108,7 +111,10 @@ namespace Zenranix.Modeler.Storage
             string containmentName;
             FindPlace(unit, out containerID, out containmentName);
             isNew = !MprFile.UnitExists(connection, transaction, unit.ID);
+            var stopwatch = System.Diagnostics.Stopwatch.StartNew();
             WriteUnits(unit, containerID, containmentName, info, true);
+            if (Profiling.Enabled)
+                Log.Add(string.Format("Saved {0} in {1} ms.", unit.DebuggerDisplay, stopwatch.ElapsedMilliseconds));
         }
 
         /// <summary>
