@@ -6,7 +6,6 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using Zenranix.Modeler.Utility.UIFramework.Specs.Atoms;
 
 namespace Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operations.BinaryOperations
 {
@@ -70,7 +69,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operati
 				return new MemberTreeConfig
 				{
 					IncludeAttributes = true,
-					AllowedAssociationTypes = AssociationType.None
+					AllowedAssociationTypes = 0
 				};
 			} 
 		}
