@@ -31,8 +31,7 @@ namespace Zenranix.Modeler.Storage
         public string[] OldQualifiedNames { get; set; }
 
         /// <summary>
-        /// The stored properties of a class with independent properties are not compared as one
-        /// block when merging; each property merges on its own.
+        /// The class's stored properties change independently of each other (for merging).
         /// </summary>
         public bool IndependentProperties { get; set; }
 
@@ -97,7 +96,7 @@ namespace Zenranix.Modeler.Storage
         public StorageType StorageType { get; set; }
 
         /// <summary>
-        /// List properties marked mergeable merge element by element.
+        /// The elements of the list may be merged one by one.
         /// </summary>
         public bool Mergeable { get; set; }
 
