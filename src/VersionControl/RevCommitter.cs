@@ -123,7 +123,7 @@ namespace Zenranix.Modeler.VersionControl {
             result.ModelChanges.AddRange(project.RevStatusCache.Items.Select(item => new ModelChange() {
                     Status = item.Status.ToString(),
                     UnitID = item.UnitID,
-                    UnitType = TypeCache.FindCachedType(item.UnitType).Attribute.QualifiedName,
+                    UnitType = Storage.Database.TypeCache.FindCachedType(item.UnitType).Attribute.QualifiedName,
                     UnitName = item.UnitName,
                     Module = item.ModuleName
             }));

@@ -217,7 +217,7 @@ namespace Zenranix.Modeler.VersionControl
         public static Image GetIcon(this MprObject mprObject)
         {
             Image icon = RevIcons.GenericObjectIcon;
-            var cachedType = TypeCache.GetCachedType(mprObject.Type);
+            var cachedType = Database.TypeCache.GetCachedType(mprObject.Type);
             Type type = cachedType.Type;
             if (ImageRegistry.Has(type))
                 icon = ImageRegistry.Get(type);

@@ -270,7 +270,7 @@ namespace Zenranix.Modeler.VersionControl.Status
         private static void ExtractUnitInfo(MprUnit mprUnit, 
             out Type unitType, out string unitName, out Guid containerID)
         {
-            unitType = TypeCache.GetCachedType(mprUnit.Contents.Type).Type;
+            unitType = Database.TypeCache.GetCachedType(mprUnit.Contents.Type).Type;
             // A unit with no Name gets an empty string rather than null.
             unitName = (string) mprUnit.Contents["Name"] ?? "";
             containerID = mprUnit.ContainerID;

@@ -332,7 +332,7 @@ namespace Zenranix.Modeler.VersionControl.Status
 
         private static bool IsFocusObject(MprObject obj)
         {
-            CachedType cachedType = TypeCache.GetCachedType(obj.Type);
+            CachedType cachedType = Storage.Database.TypeCache.GetCachedType(obj.Type);
             return cachedType.CustomAttributes.Any(a => a is FocusObjectAttribute);
         }
 
