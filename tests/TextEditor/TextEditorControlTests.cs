@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Utility.TextEditor;
@@ -11,23 +12,27 @@ namespace Zenranix.Modeler.Tests.TextEditor
     {
         /// <summary>
         /// A language whose only error is the word "bad", reported at its line, column and length as
-        /// the parsers report their errors.
+        /// the parsers report their errors, and that completes variables: '$' opens the list, a
+        /// space accepts the chosen item in place of the word typed so far.
         /// </summary>
-        private class BadWordLanguage : ITextEditorLanguage
+        private class TestLanguage : ITextEditorLanguage
         {
             public AutoCompletionInfo GetAutoCompletionInfo(string text, int cursor, int selectionLength)
             {
-                return new AutoCompletionInfo(new AutoCompletionItem[0], "", TextRange.FromCursor(text, cursor, selectionLength));
+                int start = text.LastIndexOf('$', Math.Max(0, cursor - 1));
+                string prefix = start < 0 ? "" : text.Substring(start, cursor - start);
+                var items = new[] { new AutoCompletionItem("$Order"), new AutoCompletionItem("$Amount", "$Amount (Integer)"), new AutoCompletionItem("$Other") };
+                return new AutoCompletionInfo(items, prefix, TextRange.FromCursor(text, cursor - prefix.Length, prefix.Length));
             }
 
             public bool IsTriggerChar(char c, string text, int cursor)
             {
-                return false;
+                return c == '$';
             }
 
             public bool IsConfirmChar(char c, string text, int cursor)
             {
-                return false;
+                return c == ' ';
             }
 
             public SyntaxColoringString GetSyntaxColoringString(string text)
@@ -62,7 +67,7 @@ namespace Zenranix.Modeler.Tests.TextEditor
             {
                 var editor = new TextEditorControl();
                 form.Controls.Add(editor);
-                editor.SetLanguage(new BadWordLanguage());
+                editor.SetLanguage(new TestLanguage());
                 string changed = null;
                 editor.TextChangedEvent += text => changed = text;
                 form.Show();
@@ -78,6 +83,57 @@ namespace Zenranix.Modeler.Tests.TextEditor
                 Assert.Equal("1 +\n2 + 3", changed);
                 Assert.Empty(MarkedCharacters(box));
             }
+        }
+
+        /// <summary>
+        /// Typing "$O" shows the items that start with it; Down and a confirm character put the
+        /// second one in place of "$O", followed by the character.
+        /// </summary>
+        [Fact]
+        public void CompletionListReplacesTheTypedWord()
+        {
+            using (var form = new Form())
+            {
+                var editor = new TextEditorControl();
+                form.Controls.Add(editor);
+                editor.SetLanguage(new TestLanguage());
+                form.Show();
+                RichTextBox box = editor.Controls.OfType<RichTextBox>().Single();
+                ListBox list = editor.Controls.OfType<ListBox>().Single();
+
+                editor.Text = "1 +\n";
+                box.Select(box.TextLength, 0);
+                Type(box, "$O");
+                Assert.True(list.Visible);
+                Assert.Equal(new[] { "$Order", "$Other" }, list.Items.Cast<AutoCompletionItem>().Select(i => i.Text));
+
+                Press(box, Keys.Down);
+                Type(box, " ");
+                Assert.False(list.Visible);
+                Assert.Equal("1 +\n$Other ", editor.Text);
+            }
+        }
+
+        /// <summary>
+        /// Feeds characters to the box as typing does: key down, key press, then the character.
+        /// </summary>
+        private static void Type(RichTextBox box, string text)
+        {
+            foreach (char c in text)
+            {
+                Press(box, (Keys)char.ToUpperInvariant(c));
+                var press = new KeyPressEventArgs(c);
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { press });
+                if (!press.Handled)
+                    box.SelectedText = c.ToString();
+                Application.DoEvents();
+            }
+        }
+
+        private static void Press(RichTextBox box, Keys key)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyEventArgs(key) });
+            Application.DoEvents();
         }
 
         private static int[] MarkedCharacters(RichTextBox box)

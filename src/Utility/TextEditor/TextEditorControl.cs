@@ -46,7 +46,6 @@ namespace Zenranix.Modeler.Utility.TextEditor
             textBox.KeyPress += OnTextBoxKeyPress;
             textBox.MouseDown += (s, e) => HideCompletionList();
             textBox.MouseMove += OnTextBoxMouseMove;
-            textBox.Leave += (s, e) => { if (!completionList.Focused) HideCompletionList(); };
 
             completionList = new ListBox
             {
@@ -59,6 +58,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
             completionList.ItemHeight = Math.Max(18, completionList.Font.Height + 2);
             completionList.DrawItem += OnCompletionListDrawItem;
             completionList.DoubleClick += (s, e) => InsertSelectedItem();
+            completionList.KeyDown += OnCompletionListKeyDown;
 
             toolTip = new ToolTip();
 
@@ -98,6 +98,12 @@ namespace Zenranix.Modeler.Utility.TextEditor
         public new bool Focus()
         {
             return textBox.Focus();
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            HideCompletionList();
+            base.OnLeave(e);
         }
 
         protected override void Dispose(bool disposing)
@@ -275,6 +281,23 @@ namespace Zenranix.Modeler.Utility.TextEditor
             }
             e.Handled = true;
             e.SuppressKeyPress = true;
+        }
+
+        /// <summary>
+        /// Once the list has the focus (a click on it), Enter accepts and Escape closes it.
+        /// </summary>
+        private void OnCompletionListKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Tab)
+                InsertSelectedItem();
+            else if (e.KeyCode == Keys.Escape)
+            {
+                HideCompletionList();
+                textBox.Focus();
+            }
+            else
+                return;
+            e.Handled = true;
         }
 
         private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
