@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Zenranix.Modeler.Utility.UIFramework.Controls;
 
 namespace Zenranix.Modeler.Utility.Forms
 {
@@ -66,7 +67,10 @@ namespace Zenranix.Modeler.Utility.Forms
         /// </summary>
         public event Action ValuesChanged;
 
-        public event EventHandler PreferredHeightChanged;
+        /// <summary>
+        /// Raised when the contents were made anew, so that their preferred height may differ.
+        /// </summary>
+        public event Action PreferredHeightChanged;
 
         internal FormSpec Spec { get; private set; }
 
@@ -76,6 +80,25 @@ namespace Zenranix.Modeler.Utility.Forms
             this.labelsAbove = labelsAbove;
             showValidation = alwaysShowValidation;
             RebuildContents();
+        }
+
+        /// <summary>
+        /// Shows the fields of a control specification; a form object behind it may ask for a refresh.
+        /// </summary>
+        public void Init(IFormsControlSpec spec)
+        {
+            var adapter = spec as FromFormObjectAndConfig;
+            if (adapter != null)
+            {
+                adapter.FormObject.ControlValuesChanged += OnValueChanged;
+            }
+            FormsControlConfig config = spec.Config ?? new FormsControlConfig();
+            Init(() =>
+            {
+                var form = new FormSpec();
+                spec.CollectControls(form);
+                return form;
+            }, config.LabelsAboveEditControls, config.AlwaysShowValidationIcons);
         }
 
         /// <summary>
@@ -118,7 +141,7 @@ namespace Zenranix.Modeler.Utility.Forms
             ResumeLayout(true);
             if (PreferredHeightChanged != null)
             {
-                PreferredHeightChanged(this, EventArgs.Empty);
+                PreferredHeightChanged();
             }
         }
 

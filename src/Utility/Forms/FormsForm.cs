@@ -21,6 +21,7 @@ namespace Zenranix.Modeler.Utility.Forms
         private readonly Panel buttonPanel;
         private readonly int margin;
         private readonly Action shown;
+        private readonly IFormSpec spec;
         private string buttonShape;
         private bool committing;
 
@@ -44,6 +45,7 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             this.formObject = formObject;
             this.config = config;
+            this.spec = spec;
             var specObject = formObject as FormSpecObject;
             if (specObject != null)
             {
@@ -137,6 +139,10 @@ namespace Zenranix.Modeler.Utility.Forms
         /// </summary>
         private void UpdateButtons()
         {
+            if (spec != null && Text != spec.Title)
+            {
+                Text = spec.Title;
+            }
             List<ButtonSpec> specs = formObject.GetButtons(config).ToList();
             string shape = string.Join("|", specs.Select(b => b.GetType().Name + b.Caption + b.Enabled + b.IsDefault));
             bool blocked = formsControl.Validate(false).Any(v => v.Type == ValidationType.BlockingError);

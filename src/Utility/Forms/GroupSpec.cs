@@ -82,6 +82,14 @@ namespace Zenranix.Modeler.Utility.Forms
             return spec;
         }
 
+        /// <summary>
+        /// Takes over the entries of another group.
+        /// </summary>
+        public void AddAll(GroupSpec other)
+        {
+            Items.AddRange(other.Items);
+        }
+
         internal void Replace(ControlSpec oldSpec, ControlSpec newSpec)
         {
             int index = Items.IndexOf(oldSpec);
