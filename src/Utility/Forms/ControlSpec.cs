@@ -26,7 +26,7 @@ namespace Zenranix.Modeler.Utility.Forms
     /// A field showing a value of type T: the getter gives the value shown, the setter takes the user's
     /// changes, the validators say what is wrong with the value.
     /// </summary>
-    public class TypedControlSpec<T> : ControlSpec
+    public class TypedControlSpec<T> : ControlSpec, IFieldSpec
     {
         internal readonly List<Func<Validation>> Validators = new List<Func<Validation>>();
 
@@ -174,6 +174,19 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             return new FieldItem<T>(this, context);
         }
+
+        UIFramework.PropertyGrid.IPropertyInfo IFieldSpec.ToPropertyInfo(string category)
+        {
+            return Getter == null ? null : new UIFramework.PropertyGrid.FieldPropertyInfo<T>(this, category);
+        }
+    }
+
+    /// <summary>
+    /// A field as a property of the properties view.
+    /// </summary>
+    internal interface IFieldSpec
+    {
+        UIFramework.PropertyGrid.IPropertyInfo ToPropertyInfo(string category);
     }
 
     /// <summary>

@@ -129,6 +129,16 @@ namespace Zenranix.Modeler.Utility.Forms
 
         protected Func<T, string> Caption { get; private set; }
 
+        internal IEnumerable<T> ChoiceValues
+        {
+            get { return Values ?? Enumerable.Empty<T>(); }
+        }
+
+        internal Func<T, string> ChoiceCaption
+        {
+            get { return Caption; }
+        }
+
         internal void SetChoices(IEnumerable<T> values, Func<T, string> caption)
         {
             Values = values;

@@ -1,5 +1,0 @@
-// Zenranix.Modeler.Utility.UIFramework.PropertyGrid: imported by files whose form types live in Zenranix.Modeler.Utility.Forms and
-// Zenranix.Modeler.Utility.UIFramework.Forms. Declared here so that the using directives resolve.
-namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
-{
-}
