@@ -64,6 +64,8 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal Target TargetKind { get; private set; }
 
+        internal Type EditorType { get; private set; }
+
         internal bool HasDefaultValue { get; private set; }
 
         internal T DefaultValueOf { get; private set; }
@@ -156,6 +158,15 @@ namespace Zenranix.Modeler.Utility.Forms
         public TypedControlSpec<T> MakeDefaultProperty()
         {
             IsDefaultProperty = true;
+            return this;
+        }
+
+        /// <summary>
+        /// The editor (a UITypeEditor) the properties view opens for this field.
+        /// </summary>
+        public TypedControlSpec<T> SetEditorType(Type editorType)
+        {
+            EditorType = editorType;
             return this;
         }
 

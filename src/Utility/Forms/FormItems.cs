@@ -424,10 +424,12 @@ namespace Zenranix.Modeler.Utility.Forms
         private readonly Panel panel = new Panel();
         private readonly List<FormItem> items;
         private readonly GroupSpec spec;
+        private readonly FormContext context;
 
         public StackItem(GroupSpec spec, FormContext context)
         {
             this.spec = spec;
+            this.context = context;
             items = spec.Items.Select(i => i.CreateItem(context)).ToList();
             foreach (FormItem item in items)
             {
@@ -455,6 +457,10 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             get
             {
+                if (context.ControlMargin > 0)
+                {
+                    return context.ControlMargin;
+                }
                 int max = items.Select(i => i.LabelWidth).DefaultIfEmpty(0).Max();
                 return max == 0 ? 0 : Math.Min(Math.Max(max, 100), 220);
             }
@@ -608,12 +614,28 @@ namespace Zenranix.Modeler.Utility.Forms
             };
         }
 
+        private int labelColumn;
+
+        public override void SetLabelColumn(int width)
+        {
+            if (labelColumn != width)
+            {
+                labelColumn = width;
+                panel.PerformLayout();
+            }
+        }
+
+        private int ColumnWidth(ColumnSpec column)
+        {
+            return column.IsMarginColumn ? (labelColumn > 0 ? labelColumn : 100) : column.Width;
+        }
+
         private int[] Widths(int width)
         {
-            int fixedTotal = spec.Columns.Where(c => c.FixedWidth).Sum(c => c.Width);
+            int fixedTotal = spec.Columns.Where(c => c.FixedWidth).Sum(c => ColumnWidth(c));
             int weights = spec.Columns.Where(c => !c.FixedWidth).Sum(c => c.Width);
             int left = Math.Max(width - fixedTotal, 0);
-            return spec.Columns.Select(c => c.FixedWidth ? c.Width : (weights == 0 ? 0 : left * c.Width / weights)).ToArray();
+            return spec.Columns.Select(c => c.FixedWidth ? ColumnWidth(c) : (weights == 0 ? 0 : left * c.Width / weights)).ToArray();
         }
 
         public override Control Control

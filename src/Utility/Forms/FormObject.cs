@@ -42,7 +42,9 @@ namespace Zenranix.Modeler.Utility.Forms
     /// </summary>
     public abstract class FormObject : IFormObject
     {
-        public abstract void CollectControls(FormSpec form);
+        public virtual void CollectControls(FormSpec form)
+        {
+        }
 
         public virtual bool BeforeCommit()
         {

@@ -25,6 +25,11 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public bool Refreshing { get; set; }
 
+        /// <summary>
+        /// The form's label column width; 0 when each group fits its own labels.
+        /// </summary>
+        public int ControlMargin { get; set; }
+
         public bool LabelsAbove { get; private set; }
 
         public bool Editable { get; private set; }
@@ -133,7 +138,7 @@ namespace Zenranix.Modeler.Utility.Forms
                 root.Control.Dispose();
             }
             Spec = spec;
-            context = new FormContext(OnValueChanged, labelsAbove, true);
+            context = new FormContext(OnValueChanged, labelsAbove, true) { ControlMargin = spec.ControlMargin };
             root = spec.CreateItem(context);
             shape = spec.Shape;
             Controls.Add(root.Control);

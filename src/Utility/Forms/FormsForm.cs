@@ -26,7 +26,7 @@ namespace Zenranix.Modeler.Utility.Forms
         private bool committing;
 
         public FormsForm(string title, IFormObject formObject, PropertiesFormConfig config = null)
-            : this(title, formObject, config ?? new PropertiesFormConfig(), null, 8)
+            : this(title, formObject, config ?? new PropertiesFormConfig(), null, 0)
         {
         }
 

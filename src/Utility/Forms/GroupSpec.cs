@@ -32,6 +32,8 @@ namespace Zenranix.Modeler.Utility.Forms
 
         TypedControlSpec<string> AddDirectoryPicker(string name, string description);
 
+        TypedControlSpec<string> AddTextBoxAndButtonSelector(string name, Action select);
+
         TypedControlSpec<string> AddComboBoxString(string name, IEnumerable<string> values, bool editable = false);
 
         TypedControlSpec<bool> AddCheckBox(string text);
@@ -151,6 +153,14 @@ namespace Zenranix.Modeler.Utility.Forms
         public TypedControlSpec<string> AddTextBoxAndButton(string name, string buttonCaption, Action buttonAction, bool readOnly = false)
         {
             return Add(new TypedControlSpec<string>(name, new TextBoxAndButtonEditController(buttonCaption, buttonAction, readOnly)));
+        }
+
+        /// <summary>
+        /// A read-only text with a "..." button that lets the user choose the value.
+        /// </summary>
+        public TypedControlSpec<string> AddTextBoxAndButtonSelector(string name, Action select)
+        {
+            return Add(new TypedControlSpec<string>(name, new TextBoxAndButtonEditController("...", select, true)));
         }
 
         public TypedControlSpec<string> AddDirectoryPicker(string name, string description)
@@ -395,13 +405,8 @@ namespace Zenranix.Modeler.Utility.Forms
     /// </summary>
     public class FormSpec : GroupSpec
     {
-        public FormSpec()
-        {
-            ControlMargin = 8;
-        }
-
         /// <summary>
-        /// Space between the form's edge and its contents.
+        /// Width of the label column, where the edit controls start; 0 to fit the labels.
         /// </summary>
         public int ControlMargin { get; set; }
 
@@ -475,6 +480,11 @@ namespace Zenranix.Modeler.Utility.Forms
             Width = width;
             FixedWidth = fixedWidth;
         }
+
+        /// <summary>
+        /// Whether the column is as wide as the label column of the group around the table.
+        /// </summary>
+        internal bool IsMarginColumn { get; set; }
 
         public int Width { get; private set; }
 
@@ -560,6 +570,17 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             var column = new ColumnSpec(width, fixedWidth);
             Columns.Add(column);
+            return column;
+        }
+
+        /// <summary>
+        /// A column as wide as the labels of the group the table is in, so that the next columns line
+        /// up with the edit controls.
+        /// </summary>
+        public ColumnSpec AddColumnMarginColumn()
+        {
+            ColumnSpec column = AddColumn(0, true);
+            column.IsMarginColumn = true;
             return column;
         }
 

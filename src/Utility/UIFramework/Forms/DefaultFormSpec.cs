@@ -20,9 +20,12 @@ namespace Zenranix.Modeler.Utility.UIFramework.Forms
             get { return 480; }
         }
 
+        /// <summary>
+        /// Width of the label column; 0 to fit the labels.
+        /// </summary>
         public virtual int ControlMargin
         {
-            get { return 8; }
+            get { return 0; }
         }
 
         public abstract void CollectControls(IGroup grp, IUIFrameworkForm uiForm);

@@ -26,6 +26,11 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
         /// </summary>
         TypeConverter Converter { get; }
 
+        /// <summary>
+        /// The UITypeEditor that edits the value; null for the type's own editor.
+        /// </summary>
+        Type EditorType { get; }
+
         object GetValue();
 
         void SetValue(object value);

@@ -70,10 +70,20 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
             private readonly IPropertyInfo info;
 
             public InfoPropertyDescriptor(PropertiesDescriptor owner, IPropertyInfo info)
-                : base(info.PropertyName, new Attribute[] { new CategoryAttribute(info.Category ?? "") })
+                : base(info.PropertyName, Attributes(info))
             {
                 this.owner = owner;
                 this.info = info;
+            }
+
+            private static Attribute[] Attributes(IPropertyInfo info)
+            {
+                var attributes = new List<Attribute> { new CategoryAttribute(info.Category ?? "") };
+                if (info.EditorType != null)
+                {
+                    attributes.Add(new EditorAttribute(info.EditorType, typeof(System.Drawing.Design.UITypeEditor)));
+                }
+                return attributes.ToArray();
             }
 
             public override Type ComponentType
@@ -164,6 +174,11 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
             public TypeConverter Converter
             {
                 get { return property.Converter; }
+            }
+
+            public Type EditorType
+            {
+                get { return null; }
             }
 
             public object GetValue()

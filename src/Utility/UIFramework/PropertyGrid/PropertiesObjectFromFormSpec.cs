@@ -135,6 +135,11 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
 
         public TypeConverter Converter { get; private set; }
 
+        public Type EditorType
+        {
+            get { return spec.EditorType; }
+        }
+
         public object GetValue()
         {
             return spec.Getter();
