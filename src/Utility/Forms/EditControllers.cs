@@ -262,7 +262,9 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 FlowDirection = vertical ? FlowDirection.TopDown : FlowDirection.LeftToRight,
                 WrapContents = !vertical,
-                AutoSize = false
+                AutoSize = false,
+                Margin = Padding.Empty,
+                Padding = Padding.Empty
             };
             foreach (T value in values)
             {

@@ -150,13 +150,51 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public override void SetLabelColumn(int width)
         {
-            labelColumn = width;
-            DoLayout();
+            if (labelColumn != width)
+            {
+                labelColumn = width;
+                DoLayout();
+            }
         }
 
         public override int GetPreferredHeight(int width)
         {
-            return editHeight + (label != null && context.LabelsAbove ? label.Font.Height + 4 : 0);
+            int height = EditHeight;
+            var flow = editControl as FlowLayoutPanel;
+            if (flow != null && flow.FlowDirection == FlowDirection.LeftToRight)
+            {
+                // Side-by-side radio buttons wrap to the width the control gets.
+                int controlWidth = Math.Max(width - Math.Max(spec.IndentWidth, labelColumn) - ICON_SPACE, 10);
+                height = flow.GetPreferredSize(new Size(controlWidth, 0)).Height;
+            }
+            return height + (label != null && context.LabelsAbove ? label.Font.Height + 4 : 0);
+        }
+
+        /// <summary>
+        /// The edit control's height: single-line controls as high as their font needs, the others
+        /// as high as they were made.
+        /// </summary>
+        private int EditHeight
+        {
+            get
+            {
+                var textBox = editControl as TextBoxBase;
+                if (textBox != null && !textBox.Multiline)
+                {
+                    return textBox.PreferredHeight;
+                }
+                var comboBox = editControl as ComboBox;
+                if (comboBox != null)
+                {
+                    return comboBox.PreferredHeight;
+                }
+                var upDown = editControl as UpDownBase;
+                if (upDown != null)
+                {
+                    return upDown.PreferredHeight;
+                }
+                return editHeight;
+            }
         }
 
         private void DoLayout()
@@ -174,7 +212,7 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 if (label != null)
                 {
-                    label.SetBounds(left, 0, Math.Max(labelColumn - left, 0), Math.Min(editHeight, 23));
+                    label.SetBounds(left, 0, Math.Max(labelColumn - left, 0), Math.Min(EditHeight, 23));
                 }
                 left = Math.Max(left, labelColumn);
             }
@@ -472,6 +510,7 @@ namespace Zenranix.Modeler.Utility.Forms
             int height = 0;
             foreach (FormItem item in items)
             {
+                item.SetLabelColumn(labelColumn);
                 int itemWidth = item.IndentToControls ? width - labelColumn : width;
                 height += item.GetPreferredHeight(itemWidth) + SPACING;
             }

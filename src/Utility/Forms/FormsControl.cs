@@ -116,7 +116,15 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public int PreferredHeight
         {
-            get { return root == null ? 0 : root.GetPreferredHeight(Math.Max(ClientSize.Width, 200)); }
+            get { return GetPreferredHeight(ClientSize.Width); }
+        }
+
+        /// <summary>
+        /// The height the fields need at the given width.
+        /// </summary>
+        internal int GetPreferredHeight(int width)
+        {
+            return root == null ? 0 : root.GetPreferredHeight(Math.Max(width, 200));
         }
 
         /// <summary>

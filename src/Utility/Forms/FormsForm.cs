@@ -65,6 +65,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
             formsControl = new FormsControl();
             buttonPanel = new Panel();
+            buttonPanel.Layout += (s, e) => LayoutButtons();
             Controls.Add(formsControl);
             Controls.Add(buttonPanel);
 
@@ -94,7 +95,7 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            int preferred = formsControl.PreferredHeight + 2 * margin + BUTTON_AREA;
+            int preferred = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
             ClientSize = new Size(ClientSize.Width, Math.Min(preferred, max));
             MinimumSize = new Size(Math.Min(Width, 300), Height - ClientSize.Height + Math.Min(preferred, max));
@@ -158,25 +159,11 @@ namespace Zenranix.Modeler.Utility.Forms
             buttonPanel.Controls.Clear();
             AcceptButton = null;
             CancelButton = null;
-            int right = buttonPanel.Width - margin;
-            int left = margin;
             foreach (ButtonSpec spec in specs.AsEnumerable().Reverse())
             {
-                var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+                var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled };
                 button.Size = new Size(Math.Max(75, button.PreferredSize.Width), 23);
                 var ok = spec as OkButton;
-                if (ok != null && ok.AlignLeft)
-                {
-                    button.Location = new Point(left, 10);
-                    button.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-                    left += button.Width + 6;
-                }
-                else
-                {
-                    right -= button.Width;
-                    button.Location = new Point(right, 10);
-                    right -= 6;
-                }
                 ButtonSpec s = spec;
                 button.Click += (o, e) => Press(s);
                 if (ok != null)
@@ -192,6 +179,31 @@ namespace Zenranix.Modeler.Utility.Forms
                 if (cancel != null && cancel.IsCancel)
                 {
                     CancelButton = button;
+                }
+            }
+            LayoutButtons();
+        }
+
+        /// <summary>
+        /// Puts the buttons at the right of the button area, those aligned left at its left.
+        /// </summary>
+        private void LayoutButtons()
+        {
+            int right = buttonPanel.ClientSize.Width - margin;
+            int left = margin;
+            foreach (Button button in buttonPanel.Controls.OfType<Button>())
+            {
+                var ok = button.Tag as OkButton;
+                if (ok != null && ok.AlignLeft)
+                {
+                    button.Location = new Point(left, 10);
+                    left += button.Width + 6;
+                }
+                else
+                {
+                    right -= button.Width;
+                    button.Location = new Point(right, 10);
+                    right -= 6;
                 }
             }
         }

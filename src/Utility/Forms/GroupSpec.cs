@@ -189,7 +189,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public TypedControlSpec<T> AddRadioButtonsEnum<T>(string name, bool vertical = false) where T : struct
         {
-            return AddRadioButtons(name, EnumValues<T>(), EnumCaption, vertical);
+            return AddRadioButtons(name, EnumValues<T>(), EnumCaption, vertical: vertical);
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public TypedControlSpec<T> AddRadioButtons<T>(string name, IEnumerable<T> values, Func<T, string> caption, bool horizontal)
         {
-            return AddRadioButtons(name, values, caption, !horizontal, null);
+            return AddRadioButtons(name, values, caption, vertical: !horizontal);
         }
 
         public TypedControlSpec<T> AddComboBox<T>(string name, IEnumerable<T> values, Func<T, string> caption)
