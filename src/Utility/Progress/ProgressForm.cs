@@ -22,6 +22,7 @@ namespace Zenranix.Modeler.Utility.Progress
         private readonly Button btnCancel;
         private readonly ProgressInfo info;
         private Thread worker;
+        private volatile bool finished;
 
         public ProgressForm(IProcess process)
         {
@@ -160,6 +161,7 @@ namespace Zenranix.Modeler.Utility.Progress
             {
                 Error = e;
             }
+            finished = true;
             OnUI(Close);
         }
 
@@ -208,7 +210,7 @@ namespace Zenranix.Modeler.Utility.Progress
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             // The dialog stays until the worker finished its current step.
-            if (worker != null && worker.IsAlive && Thread.CurrentThread != worker && e.CloseReason == CloseReason.UserClosing)
+            if (!finished && e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
             }
