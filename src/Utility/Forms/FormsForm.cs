@@ -21,11 +21,12 @@ namespace Zenranix.Modeler.Utility.Forms
         private readonly Panel buttonPanel;
         private readonly int margin;
         private readonly Action shown;
+        private readonly IFormSpec spec;
         private string buttonShape;
         private bool committing;
 
         public FormsForm(string title, IFormObject formObject, PropertiesFormConfig config = null)
-            : this(title, formObject, config ?? new PropertiesFormConfig(), null, 8)
+            : this(title, formObject, config ?? new PropertiesFormConfig(), null, 0)
         {
         }
 
@@ -44,6 +45,7 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             this.formObject = formObject;
             this.config = config;
+            this.spec = spec;
             var specObject = formObject as FormSpecObject;
             if (specObject != null)
             {
@@ -63,6 +65,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
             formsControl = new FormsControl();
             buttonPanel = new Panel();
+            buttonPanel.Layout += (s, e) => LayoutButtons();
             Controls.Add(formsControl);
             Controls.Add(buttonPanel);
 
@@ -92,7 +95,7 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            int preferred = formsControl.PreferredHeight + 2 * margin + BUTTON_AREA;
+            int preferred = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
             ClientSize = new Size(ClientSize.Width, Math.Min(preferred, max));
             MinimumSize = new Size(Math.Min(Width, 300), Height - ClientSize.Height + Math.Min(preferred, max));
@@ -137,6 +140,10 @@ namespace Zenranix.Modeler.Utility.Forms
         /// </summary>
         private void UpdateButtons()
         {
+            if (spec != null && Text != spec.Title)
+            {
+                Text = spec.Title;
+            }
             List<ButtonSpec> specs = formObject.GetButtons(config).ToList();
             string shape = string.Join("|", specs.Select(b => b.GetType().Name + b.Caption + b.Enabled + b.IsDefault));
             bool blocked = formsControl.Validate(false).Any(v => v.Type == ValidationType.BlockingError);
@@ -152,25 +159,11 @@ namespace Zenranix.Modeler.Utility.Forms
             buttonPanel.Controls.Clear();
             AcceptButton = null;
             CancelButton = null;
-            int right = buttonPanel.Width - margin;
-            int left = margin;
             foreach (ButtonSpec spec in specs.AsEnumerable().Reverse())
             {
-                var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+                var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled };
                 button.Size = new Size(Math.Max(75, button.PreferredSize.Width), 23);
                 var ok = spec as OkButton;
-                if (ok != null && ok.AlignLeft)
-                {
-                    button.Location = new Point(left, 10);
-                    button.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-                    left += button.Width + 6;
-                }
-                else
-                {
-                    right -= button.Width;
-                    button.Location = new Point(right, 10);
-                    right -= 6;
-                }
                 ButtonSpec s = spec;
                 button.Click += (o, e) => Press(s);
                 if (ok != null)
@@ -186,6 +179,31 @@ namespace Zenranix.Modeler.Utility.Forms
                 if (cancel != null && cancel.IsCancel)
                 {
                     CancelButton = button;
+                }
+            }
+            LayoutButtons();
+        }
+
+        /// <summary>
+        /// Puts the buttons at the right of the button area, those aligned left at its left.
+        /// </summary>
+        private void LayoutButtons()
+        {
+            int right = buttonPanel.ClientSize.Width - margin;
+            int left = margin;
+            foreach (Button button in buttonPanel.Controls.OfType<Button>())
+            {
+                var ok = button.Tag as OkButton;
+                if (ok != null && ok.AlignLeft)
+                {
+                    button.Location = new Point(left, 10);
+                    left += button.Width + 6;
+                }
+                else
+                {
+                    right -= button.Width;
+                    button.Location = new Point(right, 10);
+                    right -= 6;
                 }
             }
         }
