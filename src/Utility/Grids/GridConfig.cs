@@ -102,13 +102,8 @@ namespace Zenranix.Modeler.Utility.Grids
             where TEnum : struct
         {
             var items = Enum.GetValues(typeof(TEnum)).Cast<TEnum>()
-                .Select(v => new KeyValuePair<string, TEnum>(GetEnumCaption(v), v));
+                .Select(v => new KeyValuePair<string, TEnum>(EnumUtil.GetCaption((Enum)(object)v), v));
             return AddDropDownColumn(caption, width, items, getter);
-        }
-
-        private static string GetEnumCaption<TEnum>(TEnum value)
-        {
-            return value.ToString();
         }
 
         private TColumn AddColumn<TColumn>(TColumn column) where TColumn : GridColumn<T>

@@ -120,7 +120,7 @@ namespace Zenranix.Modeler.Utility.OldGrid
             else if (property.PropertyType == typeof(bool))
                 column = new DataGridViewCheckBoxColumn();
             else if (property.PropertyType.IsEnum)
-                column = NewComboBoxColumn(Enum.GetNames(property.PropertyType));
+                column = NewComboBoxColumn(EnumCaptions(property.PropertyType).Keys.ToArray());
             else
                 column = new DataGridViewTextBoxColumn();
             column.HeaderText = attribute.Caption;
@@ -135,6 +135,15 @@ namespace Zenranix.Modeler.Utility.OldGrid
             var column = new DataGridViewComboBoxColumn { DisplayStyle = DataGridViewComboBoxDisplayStyle.DropDownButton, FlatStyle = FlatStyle.Flat };
             column.Items.AddRange(values);
             return column;
+        }
+
+        /// <summary>The enumeration's values by caption, in declaration order.</summary>
+        private static Dictionary<string, Enum> EnumCaptions(Type enumType)
+        {
+            var captions = new Dictionary<string, Enum>();
+            foreach (Enum value in Enum.GetValues(enumType))
+                captions[value.GetCaption()] = value;
+            return captions;
         }
 
         private static bool IsEditable(PropertyInfo property, GridEditorColumnAttribute attribute)
@@ -186,7 +195,7 @@ namespace Zenranix.Modeler.Utility.OldGrid
                 if (property.PropertyType == typeof(bool) && columns[i].Item2.RenderAsDropDown)
                     row.Cells[i].Value = (bool)value ? Yes : No;
                 else if (property.PropertyType.IsEnum)
-                    row.Cells[i].Value = value.ToString();
+                    row.Cells[i].Value = ((Enum)value).GetCaption();
                 else if (property.PropertyType == typeof(bool))
                     row.Cells[i].Value = value;
                 else
@@ -233,7 +242,7 @@ namespace Zenranix.Modeler.Utility.OldGrid
             if (property.PropertyType == typeof(bool) && columns[e.ColumnIndex].Item2.RenderAsDropDown)
                 value = Equals(cellValue, Yes);
             else if (property.PropertyType.IsEnum)
-                value = Enum.Parse(property.PropertyType, (string)cellValue);
+                value = EnumCaptions(property.PropertyType)[(string)cellValue];
             else if (property.PropertyType == typeof(bool))
                 value = cellValue is bool && (bool)cellValue;
             else
