@@ -155,19 +155,10 @@ namespace Zenranix.Modeler.Utility.Grids
             SelectionChanged?.Invoke();
         }
 
-        /// <summary>
-        /// Tells the owner that the objects changed. From inside a DataGridView event the owner is
-        /// told afterwards, because its refresh rebuilds the rows, which the DataGridView does not
-        /// allow while it handles the event.
-        /// </summary>
-        internal void RaiseChanged(bool fromViewEvent)
+        /// <summary>Tells the owner that the objects changed.</summary>
+        internal void RaiseChanged()
         {
-            if (Changed == null)
-                return;
-            if (fromViewEvent && IsHandleCreated)
-                BeginInvoke((Action)(() => Changed?.Invoke()));
-            else
-                Changed();
+            Changed?.Invoke();
         }
 
         private int CurrentRowIndex()

@@ -359,6 +359,10 @@ namespace Zenranix.Modeler.Utility.Grids
             var firstDisplayed = view.FirstDisplayedScrollingRowIndex;
 
             filling = true;
+            // No cell may start editing while the rows are made: an edit started on a row before
+            // its values are in would later write its empty value back.
+            var editMode = view.EditMode;
+            view.EditMode = DataGridViewEditMode.EditProgrammatically;
             try
             {
                 view.Rows.Clear();
@@ -367,8 +371,8 @@ namespace Zenranix.Modeler.Utility.Grids
                     var row = new DataGridViewRow();
                     row.CreateCells(view);
                     row.Tag = item;
-                    view.Rows.Add(row);
                     FillRow(row, item);
+                    view.Rows.Add(row);
                 }
                 ApplySort(sortedColumn, sortOrder);
 
@@ -383,6 +387,7 @@ namespace Zenranix.Modeler.Utility.Grids
             }
             finally
             {
+                view.EditMode = editMode;
                 filling = false;
             }
             OnSelectionChanged();
@@ -437,6 +442,9 @@ namespace Zenranix.Modeler.Utility.Grids
             {
                 foreach (DataGridViewRow row in view.Rows)
                     FillRow(row, (T)row.Tag);
+                // A cell being edited shows the value its setter left.
+                if (view.IsCurrentCellInEditMode)
+                    view.RefreshEdit();
             }
             finally
             {
@@ -561,10 +569,28 @@ namespace Zenranix.Modeler.Utility.Grids
             var column = columns[e.ColumnIndex];
             if (readOnly || !column.IsEditable(item))
                 return;
-            column.SetFromCell(item, row.Cells[e.ColumnIndex].Value);
+            // Only a changed value goes to the setter (Mono also reports a commit of an unchanged
+            // cell when it is left).
+            var cellValue = row.Cells[e.ColumnIndex].Value;
+            if (Equals(column.GetCellValue(item), cellValue))
+                return;
+            column.SetFromCell(item, cellValue);
+
+            // The rows are shown again once the DataGridView has finished with the edit: changing
+            // cells while it moves the current cell would stop the move.
+            if (grid.IsHandleCreated)
+                grid.BeginInvoke((Action)AfterEdit);
+            else
+                AfterEdit();
+        }
+
+        private void AfterEdit()
+        {
+            if (!attached || grid.IsDisposed)
+                return;
             RefreshRows();
             OnSelectionChanged();
-            grid.RaiseChanged(true);
+            grid.RaiseChanged();
         }
 
         private void View_DataError(object sender, DataGridViewDataErrorEventArgs e)
@@ -581,7 +607,7 @@ namespace Zenranix.Modeler.Utility.Grids
             if (button.GetDisabledReason(selection, readOnly) != null)
                 return;
             button.Execute(selection);
-            grid.RaiseChanged(false);
+            grid.RaiseChanged();
         }
 
         void IGridConfig.PressDefaultButton()
