@@ -247,9 +247,24 @@ namespace Zenranix.Modeler.Utility.OldGrid
                 value = cellValue is bool && (bool)cellValue;
             else
                 value = Convert.ChangeType(cellValue ?? "", property.PropertyType);
+            // Only a changed value goes to the property (Mono also reports a commit of an
+            // unchanged cell when it is left).
+            if (Equals(property.GetValue(row.Tag, null), value))
+                return;
             property.SetValue(row.Tag, value, null);
 
-            // The setter may refuse or adjust the value, so every row shows the properties again.
+            // The setter may refuse or adjust the value, so every row shows the properties again,
+            // once the DataGridView has finished with the edit.
+            if (IsHandleCreated)
+                BeginInvoke((Action)RefreshRows);
+            else
+                RefreshRows();
+        }
+
+        private void RefreshRows()
+        {
+            if (IsDisposed)
+                return;
             filling = true;
             try
             {
