@@ -12,7 +12,7 @@ namespace Zenranix.Modeler.Texts
         private readonly string dutch;
         private readonly string[] parameters;
 
-        public SystemTextInfo(string category, string item, string english, string dutch, string[] parameters)
+        public SystemTextInfo(string category, string item, string english, string dutch, params string[] parameters)
         {
             this.category = category;
             this.item = item;

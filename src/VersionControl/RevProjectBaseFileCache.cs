@@ -118,7 +118,7 @@ namespace Zenranix.Modeler.VersionControl
       }
       catch (StorageException ex)
       {
-        return Zenranix.Modeler.Utility.Result.Failure<string>(ex);
+        return Zenranix.Modeler.Utility.Result.Failure<string>(ex.Message).WithException(ex);
       }
     }
 

@@ -21,7 +21,7 @@ namespace Zenranix.Modeler.XPathConstraints
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             XPathConstraint xpathString = (XPathConstraint)value;
-            XPathConstraintContext xpathConstraintContext = context.ExtractDocumentObject<IXPathConstraintContextProvider>().GetXPathConstraintContext();
+            XPathConstraintContext xpathConstraintContext = UITypeEditorUtil.ExtractDocumentObject<IXPathConstraintContextProvider>(context).GetXPathConstraintContext();
             using (XPathConstraintEditorForm form = new XPathConstraintEditorForm(xpathString, xpathConstraintContext))
             {
                 if (form.ShowDialog() == DialogResult.OK)

@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.Common.Tasks
             }
         }
 
-        public void RegisterAction(string name, Action action, string categoryName = "", Result? isEnabled = null, Image image = null,
+        public void RegisterAction(string name, Action action, string categoryName = "", Result isEnabled = null, Image image = null,
             Keys shortcutKeys = Keys.None, bool checkMark = false)
         {
             // A null isEnabled means the action is enabled.

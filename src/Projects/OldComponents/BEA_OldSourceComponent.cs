@@ -87,12 +87,12 @@ namespace Zenranix.Modeler.Projects.OldComponents
 		/// Settings documents hang off a component, not a module or project, so asking for either
 		/// has no valid answer and throws.
 		/// </summary>
-		public override Module GetModule()
+		public override Core.IModule GetModule()
 		{
 			throw new System.InvalidOperationException();
 		}
 
-		public override Project GetProject()
+		public override Core.IProject GetProject()
 		{
 			throw new System.InvalidOperationException();
 		}
