@@ -93,7 +93,7 @@ namespace Zenranix.Modeler.VersionControl
         return false;
 
       LoadResult loadResult = Loader30.DoLoad(info, BaseFilePath);
-      if (loadResult.Status != LoadStatus.Ok)
+      if (loadResult.Status != LoadResultStatus.Success)
         return false;
 
       // Overwrites the fetched base file in place with the converted project.
