@@ -31,12 +31,12 @@ namespace Zenranix.Modeler.Settings
 
         public void CollectControls(IGroup group)
         {
-            GroupBaseUtil.AddLabel(group,
+            Utility.Forms.GroupBaseUtil.AddLabel(group,
                 "Configurations contain database and server settings. Any number of configurations can be defined. "
                 + "The active configuration is user specific and can also be changed through the Run menu. A configuration is used "
                 + "when running locally from the Modeler or from Eclipse.", 0);
 
-            GroupBaseUtil.AddGrid<IServerConfiguration>(group, "Configurations", () => settings.Configurations, InitGrid, 160)
+            Utility.Forms.GroupBaseUtil.AddGrid<IServerConfiguration>(group, "Configurations", () => settings.Configurations, InitGrid, 160)
                 .Resizable(true);
         }
 
