@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
 using System.ComponentModel.Composition;
@@ -24,13 +25,13 @@ namespace Zenranix.Modeler.Common
 
         /// <summary>
         /// Only documents directly in each user module are visited, because subfolders are excluded
-        /// in the GetDocuments call.
+        /// by reading the module's own Documents.
         /// </summary>
         public override void PerformQuery(Action<IDocumentObject, String> match)
         {
             foreach (var module in ModelerGui.Instance.Project.UserModules)
             {
-                foreach (var microflow in module.GetDocuments<MicroflowBase>(includeSubFolders: false))
+                foreach (var microflow in module.Documents.OfType<MicroflowBase>())
                 {
                     microflow.ForeachObjectDo(null, mfo =>
                     {
@@ -131,7 +132,7 @@ namespace Zenranix.Modeler.Common
         {
             foreach (var module in ModelerGui.Instance.Project.UserModules)
             {
-                foreach (var microflow in module.GetDocuments<MicroflowBase>(includeSubFolders: false))
+                foreach (var microflow in module.Documents.OfType<MicroflowBase>())
                 {
                     HandleMicroflow(match, microflow);
                 }
@@ -164,7 +165,7 @@ namespace Zenranix.Modeler.Common
         {
             foreach (var module in ModelerGui.Instance.Project.UserModules)
             {
-                foreach (var dataSet in module.GetDocuments<DataSet>(includeSubFolders: false))
+                foreach (var dataSet in module.Documents.OfType<DataSet>())
                 {
                     HandleDataSet(match, dataSet);
                 }
@@ -200,7 +201,7 @@ namespace Zenranix.Modeler.Common
                 HandleDocument(match, module.DomainModel);
                 // All named documents are scanned, not only data sets, since any of them may hold
                 // XPath constraints.
-                foreach (var dataSet in module.GetDocuments<NamedDocument>(includeSubFolders: false))
+                foreach (var dataSet in module.Documents.OfType<NamedDocument>())
                 {
                     HandleDocument(match, dataSet);
                 }

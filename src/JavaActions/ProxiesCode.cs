@@ -67,7 +67,7 @@ namespace Zenranix.Modeler.JavaActions
 			Directory.CreateDirectory(constantsDirectory);
 
 			var generatedFiles = new List<string>();
-			foreach (Enumeration enumeration in module.GetDocuments<Enumeration>(recursive: false))
+			foreach (Enumeration enumeration in module.Documents.OfType<Enumeration>())
 				Enumeration(enumeration, path, generatedFiles);
 
 			DomainModel(module.DomainModel, path, generatedFiles);
@@ -187,13 +187,13 @@ namespace Zenranix.Modeler.JavaActions
 		
 		internal static IEnumerable<Microflow> GetMicroflows(IModule module)
 		{
-			return module.GetDocuments<Microflow>(recursive: false)
+			return module.Documents.OfType<Microflow>()
 						 .Where(microflow => microflow.ReturnType.Kind != DataTypeKind.Binary);
 		}
 		
 		internal static IEnumerable<Constant> GetConstants(IModule module)
 		{
-			return module.GetDocuments<Constant>(recursive: false);
+			return module.Documents.OfType<Constant>();
 		}
 		
 		private static string GetJavaDataType(DataType type, bool elementType = false, bool castType = false)

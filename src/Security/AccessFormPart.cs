@@ -133,7 +133,7 @@ namespace Zenranix.Modeler.Security
 				return Enumerable.Empty<Usage>();
 			var document = this.selectedAccessRow.Document;
 			// Only public uses count, including usages through generalizations and nested usages.
-			return this.usages.FindUsagesOf(null, document.Identifier, onlyTopLevel: false, includeGeneralization: true).Where(usage => usage.IsPublicUse);
+			return this.usages.FindUsagesOf(null, document.Identifier, skipContainedReferences: false, onlyRelevantReferences: false).Where(usage => usage.IsPublicUse);
 		}
 
 		public virtual void DeleteModuleRole(ModuleRole role)
