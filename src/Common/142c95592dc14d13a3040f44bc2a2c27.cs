@@ -233,8 +233,8 @@ namespace Zenranix.Modeler.Common
 
         public override void PerformQuery(Action<IDocumentObject, String> match)
         {
-            // showAll asks for every text occurrence in the project, not a filtered subset.
-            TextOccurrences textOccurrences = ModelerGui.Instance.Project.CollectTexts(showAll: true);
+            // Including the system module asks for every text occurrence in the project, not a filtered subset.
+            TextOccurrences textOccurrences = ModelerGui.Instance.Project.CollectTexts(includeSystemModule: true);
             foreach (TextOccurrence textOccurrence in textOccurrences.Occurrences)
             {
                 // The match goes to the occurrence's focus object so a hit leads to an element

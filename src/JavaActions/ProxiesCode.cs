@@ -383,7 +383,7 @@ namespace Zenranix.Modeler.JavaActions
 			foreach (Attr attribute in entity.Attributes.Cast<Zenranix.Modeler.DomainModels.Attr>())
 				Attribute(sb, attribute);
 
-			foreach (var association in entity.GetAssociations(reverse: false, direction: AssociationDirection.Normal, types: AssociationType.Reference | AssociationType.ReferenceSet))
+			foreach (var association in entity.GetAssociations(includeInherited: false, direction: AssociationDirection.Normal, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet))
 				if (association.Parent == entity || association.Owner == AssociationOwner.Both) // only add reverse for 'Both' owned
 					Association(sb, entity, association);
 
@@ -903,7 +903,7 @@ namespace Zenranix.Modeler.JavaActions
 		{
 			string qualifiedName = module.Name + "." + entity.Name;
 
-			var associations = entity.GetAssociations(reverse: false, direction: AssociationDirection.Normal, types: AssociationType.Reference | AssociationType.ReferenceSet);
+			var associations = entity.GetAssociations(includeInherited: false, direction: AssociationDirection.Normal, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet);
 			var attributes = entity.Attributes.ToList();
 
 			var attributesCount = attributes.Count;

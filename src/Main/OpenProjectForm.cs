@@ -155,7 +155,7 @@ namespace Zenranix.Modeler.Main
 				sp => sp.Name,
 				new ComboBoxAndButtonEditController<ISprintrProject>(
 					"Refresh",
-					() => ModelerGui.Instance.SprintrConnector.RefreshProjects(force: true)))
+					() => ModelerGui.Instance.SprintrConnector.RefreshProjects(showErrorDialog: true)))
 				.Get(() => sprintrProject)
 				.Set(v => SetSprintrProject(v))
 				.Validate(() => sprintrProject == null ? new Validation(ValidationType.Error, "Please select a Team Server project.") : null);

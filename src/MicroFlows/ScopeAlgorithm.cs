@@ -26,8 +26,8 @@ namespace Zenranix.Modeler.MicroFlows
         /// </summary>
         internal void CalculateScopeVariables()
         {
-            this.microflow.ForeachObjectDo(processMicroflow: null, 
-                processMicroflowObject: obj => obj.ScopeVariables.Clear());
+            this.microflow.ForeachObjectDo(stepIntoCallCode: null, 
+                code: obj => obj.ScopeVariables.Clear());
             CollectSequenceFlows();
             var infos = CollectInformation();
             // Predefined variables come first, then input variables; scopes are matched by name

@@ -77,7 +77,7 @@ namespace Zenranix.Modeler.Common.DataTypes
 
         private Option<DomainModels.IEntity> SelectEntity(DomainModels.IEntity currentEntity)
         {
-            return CommonSelectors.SelectEntity(getContext(), currentEntity, showNullOption: false);
+            return CommonSelectors.SelectEntity(getContext(), currentEntity, hasNoneButton: false);
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Zenranix.Modeler.DomainModels.Model
                 mapping[oldEntity] = newEntity;
             }
 
-            IEnumerable<IAssociation> associations = oldEntity.GetAssociations(includeSystem: false, direction: AssociationDirection.Both, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet, includeGeneralizations: false);
+            IEnumerable<IAssociation> associations = oldEntity.GetAssociations(includeSystem: false, direction: AssociationDirection.Both, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet, includeInherited: false);
             foreach (IAssociation genericAssociation in associations)
             {
                 var crossAssociation = genericAssociation as CrossAssociation;

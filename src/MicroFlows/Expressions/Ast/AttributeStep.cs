@@ -44,7 +44,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions.Ast
             {
                 // note: as we cannot know whether the sub-path is ends with an attribute, we search for the
                 // attribute by name belonging to the given entity
-                return entity.GetAttributes(virt: true, unreachable: true, inherited: true).Find(a => a.Name == attributeToken.Text);
+                return entity.GetAttributes(includeInherited: true, includeSelf: true, includeSystem: true).Find(a => a.Name == attributeToken.Text);
             }
             else
                 return null;
