@@ -198,7 +198,7 @@ namespace Zenranix.Modeler.Deployment
             if (!runner.Stop())
                 return;
 
-            IProcess process = processFactory.CreateWithExceptionHandling("Deploy for Eclipse", canCancel:true);
+            IProcess process = processFactory.CreateWithExceptionHandling("Deploy for Eclipse", allowCancel:true);
             processFactory.CreateProcessBuilder(project, Locations.GetJavaHomeDir(modelerGui), Locations.GetJavaExePath(modelerGui), false).
                 AddDeploySteps(process);
             
@@ -233,7 +233,7 @@ namespace Zenranix.Modeler.Deployment
                     return;
             }
 
-            IProcess process = processFactory.CreateWithExceptionHandling(updateRunningProject ? "Update Running Project" : "Run Project", canCancel:true);
+            IProcess process = processFactory.CreateWithExceptionHandling(updateRunningProject ? "Update Running Project" : "Run Project", allowCancel:true);
             IDeploymentProcessBuilder builder = processFactory.CreateProcessBuilder(project, Locations.GetJavaHomeDir(modelerGui), Locations.GetJavaExePath(modelerGui), updateRunningProject);
             builder.AddRunSteps(process);
 

@@ -145,7 +145,7 @@ namespace Zenranix.Modeler.Main
             {
                 // No sign-in prompt is shown here, so a user who is not signed in cannot commit
                 // with the team server enabled.
-                if (!ModelerGui.Instance.MxIDConnector.EnsureSignedIn(askIfNotSignedIn: false))
+                if (!ModelerGui.Instance.MxIDConnector.IsUserSignedIn)
                     return false;
                 // An existing repository must have an empty trunk.
                 if (!CreateNewSprintrProject && !ImportLocation.CheckRemoteDirectoryEmpty())
