@@ -22,8 +22,8 @@ namespace Zenranix.Modeler.Main {
             form.AddUserControl<Control>(CreateControl, null, null, null);
             form.AddTable(3);
             form.AddCheckBox("Show this dialog every time I start the Zenranix Business Modeler")
-                .Get(() => ModelerGui.Instance.Settings.ShowGettingStartedPane)
-                .Set(v => ModelerGui.Instance.Settings.ShowGettingStartedPane = v)
+                .Get(() => ModelerGui.Instance.Settings.ShowGettingStartedTab)
+                .Set(v => ModelerGui.Instance.Settings.ShowGettingStartedTab = v)
                 .Indent(6);
             form.AddTable(3);
         }
@@ -32,10 +32,10 @@ namespace Zenranix.Modeler.Main {
             UserControl result = new UserControl();
             result.BackgroundImage = Resources.first_time;
             result.BackgroundImageLayout = ImageLayout.Stretch;
-            // Clicking anywhere on the image opens the example category in the main form and then
+            // Clicking anywhere on the image opens the App Store in the main form and then
             // closes the dialog as OK.
             result.Click += (s, e) => {
-                ModelerGui.Instance.MainForm.ShowAppStoreExampleCategory();
+                ModelerGui.Instance.MainForm.ShowAppStore();
                 RaiseOKPressed();
             };
             result.Cursor = Cursors.Hand;
