@@ -67,7 +67,7 @@ namespace Zenranix.Modeler.JavaActions
 			Directory.CreateDirectory(constantsDirectory);
 
 			var generatedFiles = new List<string>();
-			foreach (Enumeration enumeration in module.GetDocuments<Enumeration>(recursive: false))
+			foreach (Enumeration enumeration in module.Documents.OfType<Enumeration>())
 				Enumeration(enumeration, path, generatedFiles);
 
 			DomainModel(module.DomainModel, path, generatedFiles);
@@ -187,13 +187,13 @@ namespace Zenranix.Modeler.JavaActions
 		
 		internal static IEnumerable<Microflow> GetMicroflows(IModule module)
 		{
-			return module.GetDocuments<Microflow>(recursive: false)
+			return module.Documents.OfType<Microflow>()
 						 .Where(microflow => microflow.ReturnType.Kind != DataTypeKind.Binary);
 		}
 		
 		internal static IEnumerable<Constant> GetConstants(IModule module)
 		{
-			return module.GetDocuments<Constant>(recursive: false);
+			return module.Documents.OfType<Constant>();
 		}
 		
 		private static string GetJavaDataType(DataType type, bool elementType = false, bool castType = false)
@@ -383,7 +383,7 @@ namespace Zenranix.Modeler.JavaActions
 			foreach (Attr attribute in entity.Attributes.Cast<Zenranix.Modeler.DomainModels.Attr>())
 				Attribute(sb, attribute);
 
-			foreach (var association in entity.GetAssociations(reverse: false, direction: AssociationDirection.Normal, types: AssociationType.Reference | AssociationType.ReferenceSet))
+			foreach (var association in entity.GetAssociations(includeInherited: false, direction: AssociationDirection.Normal, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet))
 				if (association.Parent == entity || association.Owner == AssociationOwner.Both) // only add reverse for 'Both' owned
 					Association(sb, entity, association);
 
@@ -903,7 +903,7 @@ namespace Zenranix.Modeler.JavaActions
 		{
 			string qualifiedName = module.Name + "." + entity.Name;
 
-			var associations = entity.GetAssociations(reverse: false, direction: AssociationDirection.Normal, types: AssociationType.Reference | AssociationType.ReferenceSet);
+			var associations = entity.GetAssociations(includeInherited: false, direction: AssociationDirection.Normal, allowedTypes: AssociationType.Reference | AssociationType.ReferenceSet);
 			var attributes = entity.Attributes.ToList();
 
 			var attributesCount = attributes.Count;
