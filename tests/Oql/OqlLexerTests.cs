@@ -15,12 +15,13 @@ namespace Zenranix.Modeler.Tests.Oql
         }
 
         [Fact]
-        public void KeywordsInAnyCaseLongestMatchAndUnterminatedString()
+        public void AllTokensOfTheTextKeywordsInAnyCaseLongestMatchAndUnterminatedString()
         {
-            var tokens = new CommonTokenStream(Lexer("select Selected from M.E where a >= 1.5 or b = 'x"));
-            tokens.Fill();
-            var visible = tokens.GetTokens().Where(t => t.Channel != BaseRecognizer.Hidden && t.Type != TokenTypes.EndOfFile)
-                .Select(t => t.Type + ":" + t.Text).ToArray();
+            const string text = "select Selected from M.E where a >= 1.5 or b = 'x";
+            var all = new FilledTokenStream(Lexer(text)).GetTokens();
+            Assert.Equal(text, string.Concat(all.Select(t => t.Text)));
+
+            var visible = all.Where(t => t.Channel != BaseRecognizer.Hidden).Select(t => t.Type + ":" + t.Text).ToArray();
 
             Assert.Equal(new[]
             {
