@@ -121,6 +121,14 @@ namespace Zenranix.Modeler.Oql {
 				return "C:\\source\\platform\\4-cbd-modeler\\modeler\\Modeler\\Oql\\Parser\\Oql.g";
 			}
 		}
+
+		// The end of the text as a token without text, which the callers take as an error of no
+		// characters (OqlQuery.FromString); it keeps its place in the text.
+		public override IToken GetEndOfFileToken() {
+			return new CommonToken(TokenTypes.EndOfFile) {
+				Line = Line, CharPositionInLine = CharPositionInLine, StartIndex = CharIndex, StopIndex = CharIndex - 1
+			};
+		}
 		public void mSELECT() {
 			int _type = OqlLexer.SELECT;
 			int _channel = 0;

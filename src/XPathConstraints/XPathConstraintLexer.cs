@@ -56,6 +56,18 @@ namespace Zenranix.Modeler.XPathConstraints
             get { return "XPathConstraint.g"; }
         }
 
+        /// <summary>
+        /// The end of the text as a token without text, which the callers take as an error of no characters
+        /// (FromString); it keeps its place in the text.
+        /// </summary>
+        public override IToken GetEndOfFileToken()
+        {
+            return new CommonToken(TokenTypes.EndOfFile)
+            {
+                Line = Line, CharPositionInLine = CharPositionInLine, StartIndex = CharIndex, StopIndex = CharIndex - 1
+            };
+        }
+
         public override void mTokens()
         {
             int c = input.LA(1);
