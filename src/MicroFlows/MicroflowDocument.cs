@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.MicroFlows
 	}
 
 	[UIName("Parameter")]
-	public interface IMicroflowParameter : IMicroflowObject
+	public interface IMicroflowParameter : IMicroflowObject, INamedObject
 	{
 		DataType Type { get; }
 	}
