@@ -3,7 +3,7 @@ namespace Zenranix.Modeler.SprintrService {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.18060")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://sprintr.com/modeler")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://planner.example/modeler")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public class GetProjectsV2ResponseProjectsProject_Image : object, System.ComponentModel.INotifyPropertyChanged {
@@ -33,7 +33,7 @@ namespace Zenranix.Modeler.SprintrService {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.18060")]
     [System.SerializableAttribute()]
-    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://sprintr.com/modeler")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://planner.example/modeler")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public class GetProjectsV2ResponseProjectsProject_ImageImage : object, System.ComponentModel.INotifyPropertyChanged {
@@ -67,10 +67,10 @@ namespace Zenranix.Modeler.SprintrService {
     [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
     public class GetProjectsV2Request {
         
-        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://sprintr.com/modeler")]
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://planner.example/modeler")]
         public authentication authentication;
         
-        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://sprintr.com/modeler", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://planner.example/modeler", Order=0)]
         public GetProjectsV2 GetProjectsV2;
         
         public GetProjectsV2Request() {
@@ -88,7 +88,7 @@ namespace Zenranix.Modeler.SprintrService {
     [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
     public class GetProjectsV2Response {
         [System.Xml.Serialization.XmlArrayItemAttribute("Projects", Form=System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable=false)]
-        [System.ServiceModel.MessageBodyMemberAttribute(Name="GetProjectsV2Response", Namespace="http://sprintr.com/modeler", Order=0)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="GetProjectsV2Response", Namespace="http://planner.example/modeler", Order=0)]
         public GetProjectsV2ResponseProjects[] GetProjectsV2Response1;
         
         public GetProjectsV2Response() {
