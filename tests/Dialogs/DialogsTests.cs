@@ -42,11 +42,11 @@ namespace Zenranix.Modeler.Tests.Dialogs
         {
             using (Press("Sign up"))
             {
-                Assert.Equal(Answer.SignUp, Utility.Dialogs.AskInfo("Do you wish to sign up now?", Answer.Cancel));
+                Assert.Equal(Answer.SignUp, Modeler.Utility.Dialogs.AskInfo("Do you wish to sign up now?", Answer.Cancel));
             }
             using (Press("Cancel"))
             {
-                Assert.Equal(Answer.Cancel, Utility.Dialogs.AskWarning("Delete it?", Answer.SignUp));
+                Assert.Equal(Answer.Cancel, Modeler.Utility.Dialogs.AskWarning("Delete it?", Answer.SignUp));
             }
         }
 
@@ -55,11 +55,11 @@ namespace Zenranix.Modeler.Tests.Dialogs
         {
             using (Press("No"))
             {
-                Assert.False(Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
+                Assert.False(Modeler.Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
             }
             using (Press("Yes"))
             {
-                Assert.True(Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
+                Assert.True(Modeler.Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
             }
         }
     }
