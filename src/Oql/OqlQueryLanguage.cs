@@ -68,7 +68,7 @@ namespace Zenranix.Modeler.Oql
 					{
 						// A token of another type is only used as a prefix if it forms a valid
 						// name; otherwise the prefix stays empty.
-						Result result = NameUtil.IsValidName(NameConfig.AllowReservedWordsConfig, token.Text);
+						NameCheckResult result = NameUtil.IsValidName(NameConfig.AllowReservedWordsConfig, token.Text);
 						if (!result.Successful)
 						{
 							break;
