@@ -129,6 +129,16 @@ namespace Zenranix.Modeler.Utility.Forms
 
         protected Func<T, string> Caption { get; private set; }
 
+        internal IEnumerable<T> ChoiceValues
+        {
+            get { return Values ?? Enumerable.Empty<T>(); }
+        }
+
+        internal Func<T, string> ChoiceCaption
+        {
+            get { return Caption; }
+        }
+
         internal void SetChoices(IEnumerable<T> values, Func<T, string> caption)
         {
             Values = values;
@@ -252,7 +262,9 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 FlowDirection = vertical ? FlowDirection.TopDown : FlowDirection.LeftToRight,
                 WrapContents = !vertical,
-                AutoSize = false
+                AutoSize = false,
+                Margin = Padding.Empty,
+                Padding = Padding.Empty
             };
             foreach (T value in values)
             {

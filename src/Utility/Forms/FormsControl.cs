@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Zenranix.Modeler.Utility.UIFramework.Controls;
 
 namespace Zenranix.Modeler.Utility.Forms
 {
@@ -23,6 +24,11 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         public bool Refreshing { get; set; }
+
+        /// <summary>
+        /// The form's label column width; 0 when each group fits its own labels.
+        /// </summary>
+        public int ControlMargin { get; set; }
 
         public bool LabelsAbove { get; private set; }
 
@@ -66,7 +72,10 @@ namespace Zenranix.Modeler.Utility.Forms
         /// </summary>
         public event Action ValuesChanged;
 
-        public event EventHandler PreferredHeightChanged;
+        /// <summary>
+        /// Raised when the contents were made anew, so that their preferred height may differ.
+        /// </summary>
+        public event Action PreferredHeightChanged;
 
         internal FormSpec Spec { get; private set; }
 
@@ -79,6 +88,25 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
+        /// Shows the fields of a control specification; a form object behind it may ask for a refresh.
+        /// </summary>
+        public void Init(IFormsControlSpec spec)
+        {
+            var adapter = spec as FromFormObjectAndConfig;
+            if (adapter != null)
+            {
+                adapter.FormObject.ControlValuesChanged += OnValueChanged;
+            }
+            FormsControlConfig config = spec.Config ?? new FormsControlConfig();
+            Init(() =>
+            {
+                var form = new FormSpec();
+                spec.CollectControls(form);
+                return form;
+            }, config.LabelsAboveEditControls, config.AlwaysShowValidationIcons);
+        }
+
+        /// <summary>
         /// Whether the form may grow in height (it holds a multi-line or resizable field).
         /// </summary>
         public bool IsResizable
@@ -88,7 +116,15 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public int PreferredHeight
         {
-            get { return root == null ? 0 : root.GetPreferredHeight(Math.Max(ClientSize.Width, 200)); }
+            get { return GetPreferredHeight(ClientSize.Width); }
+        }
+
+        /// <summary>
+        /// The height the fields need at the given width.
+        /// </summary>
+        internal int GetPreferredHeight(int width)
+        {
+            return root == null ? 0 : root.GetPreferredHeight(Math.Max(width, 200));
         }
 
         /// <summary>
@@ -110,7 +146,7 @@ namespace Zenranix.Modeler.Utility.Forms
                 root.Control.Dispose();
             }
             Spec = spec;
-            context = new FormContext(OnValueChanged, labelsAbove, true);
+            context = new FormContext(OnValueChanged, labelsAbove, true) { ControlMargin = spec.ControlMargin };
             root = spec.CreateItem(context);
             shape = spec.Shape;
             Controls.Add(root.Control);
@@ -118,7 +154,7 @@ namespace Zenranix.Modeler.Utility.Forms
             ResumeLayout(true);
             if (PreferredHeightChanged != null)
             {
-                PreferredHeightChanged(this, EventArgs.Empty);
+                PreferredHeightChanged();
             }
         }
 

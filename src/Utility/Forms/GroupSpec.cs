@@ -32,6 +32,8 @@ namespace Zenranix.Modeler.Utility.Forms
 
         TypedControlSpec<string> AddDirectoryPicker(string name, string description);
 
+        TypedControlSpec<string> AddTextBoxAndButtonSelector(string name, Action select);
+
         TypedControlSpec<string> AddComboBoxString(string name, IEnumerable<string> values, bool editable = false);
 
         TypedControlSpec<bool> AddCheckBox(string text);
@@ -80,6 +82,14 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             Items.Add(spec);
             return spec;
+        }
+
+        /// <summary>
+        /// Takes over the entries of another group.
+        /// </summary>
+        public void AddAll(GroupSpec other)
+        {
+            Items.AddRange(other.Items);
         }
 
         internal void Replace(ControlSpec oldSpec, ControlSpec newSpec)
@@ -145,6 +155,14 @@ namespace Zenranix.Modeler.Utility.Forms
             return Add(new TypedControlSpec<string>(name, new TextBoxAndButtonEditController(buttonCaption, buttonAction, readOnly)));
         }
 
+        /// <summary>
+        /// A read-only text with a "..." button that lets the user choose the value.
+        /// </summary>
+        public TypedControlSpec<string> AddTextBoxAndButtonSelector(string name, Action select)
+        {
+            return Add(new TypedControlSpec<string>(name, new TextBoxAndButtonEditController("...", select, true)));
+        }
+
         public TypedControlSpec<string> AddDirectoryPicker(string name, string description)
         {
             return Add(new TypedControlSpec<string>(name, new DirectoryPickerEditController(description, null, true)));
@@ -171,7 +189,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public TypedControlSpec<T> AddRadioButtonsEnum<T>(string name, bool vertical = false) where T : struct
         {
-            return AddRadioButtons(name, EnumValues<T>(), EnumCaption, vertical);
+            return AddRadioButtons(name, EnumValues<T>(), EnumCaption, vertical: vertical);
         }
 
         /// <summary>
@@ -191,7 +209,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         public TypedControlSpec<T> AddRadioButtons<T>(string name, IEnumerable<T> values, Func<T, string> caption, bool horizontal)
         {
-            return AddRadioButtons(name, values, caption, !horizontal, null);
+            return AddRadioButtons(name, values, caption, vertical: !horizontal);
         }
 
         public TypedControlSpec<T> AddComboBox<T>(string name, IEnumerable<T> values, Func<T, string> caption)
@@ -387,13 +405,8 @@ namespace Zenranix.Modeler.Utility.Forms
     /// </summary>
     public class FormSpec : GroupSpec
     {
-        public FormSpec()
-        {
-            ControlMargin = 8;
-        }
-
         /// <summary>
-        /// Space between the form's edge and its contents.
+        /// Width of the label column, where the edit controls start; 0 to fit the labels.
         /// </summary>
         public int ControlMargin { get; set; }
 
@@ -467,6 +480,11 @@ namespace Zenranix.Modeler.Utility.Forms
             Width = width;
             FixedWidth = fixedWidth;
         }
+
+        /// <summary>
+        /// Whether the column is as wide as the label column of the group around the table.
+        /// </summary>
+        internal bool IsMarginColumn { get; set; }
 
         public int Width { get; private set; }
 
@@ -552,6 +570,17 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             var column = new ColumnSpec(width, fixedWidth);
             Columns.Add(column);
+            return column;
+        }
+
+        /// <summary>
+        /// A column as wide as the labels of the group the table is in, so that the next columns line
+        /// up with the edit controls.
+        /// </summary>
+        public ColumnSpec AddColumnMarginColumn()
+        {
+            ColumnSpec column = AddColumn(0, true);
+            column.IsMarginColumn = true;
             return column;
         }
 
