@@ -2,9 +2,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using Zenranix.Modeler.Utility;
+using ModelerDialogs = Zenranix.Modeler.Utility.Dialogs;
 
-namespace Zenranix.Modeler.Tests.Dialogs
+namespace Zenranix.Modeler.Tests.MessageBoxes
 {
     public class DialogsTests
     {
@@ -42,11 +42,11 @@ namespace Zenranix.Modeler.Tests.Dialogs
         {
             using (Press("Sign up"))
             {
-                Assert.Equal(Answer.SignUp, Utility.Dialogs.AskInfo("Do you wish to sign up now?", Answer.Cancel));
+                Assert.Equal(Answer.SignUp, ModelerDialogs.AskInfo("Do you wish to sign up now?", Answer.Cancel));
             }
             using (Press("Cancel"))
             {
-                Assert.Equal(Answer.Cancel, Utility.Dialogs.AskWarning("Delete it?", Answer.SignUp));
+                Assert.Equal(Answer.Cancel, ModelerDialogs.AskWarning("Delete it?", Answer.SignUp));
             }
         }
 
@@ -55,11 +55,11 @@ namespace Zenranix.Modeler.Tests.Dialogs
         {
             using (Press("No"))
             {
-                Assert.False(Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
+                Assert.False(ModelerDialogs.AskWarning("Do you really want to reset the layout?"));
             }
             using (Press("Yes"))
             {
-                Assert.True(Utility.Dialogs.AskWarning("Do you really want to reset the layout?"));
+                Assert.True(ModelerDialogs.AskWarning("Do you really want to reset the layout?"));
             }
         }
     }

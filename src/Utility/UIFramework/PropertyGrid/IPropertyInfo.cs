@@ -31,6 +31,14 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
         /// </summary>
         Type EditorType { get; }
 
+        /// <summary>
+        /// Whether the property has a default value (a new element's value); the view then shows
+        /// other values in bold.
+        /// </summary>
+        bool HasDefaultValue { get; }
+
+        object DefaultValue { get; }
+
         object GetValue();
 
         void SetValue(object value);

@@ -126,9 +126,12 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
                 OnValueChanged(component, EventArgs.Empty);
             }
 
+            /// <summary>
+            /// True for a value other than the default, which the property grid shows in bold.
+            /// </summary>
             public override bool ShouldSerializeValue(object component)
             {
-                return false;
+                return info.HasDefaultValue && !Equals(info.GetValue(), info.DefaultValue);
             }
         }
 
@@ -177,6 +180,16 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
             }
 
             public Type EditorType
+            {
+                get { return null; }
+            }
+
+            public bool HasDefaultValue
+            {
+                get { return false; }
+            }
+
+            public object DefaultValue
             {
                 get { return null; }
             }

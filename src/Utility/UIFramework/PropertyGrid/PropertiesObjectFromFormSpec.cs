@@ -140,6 +140,16 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
             get { return spec.EditorType; }
         }
 
+        public bool HasDefaultValue
+        {
+            get { return spec.HasDefaultValue; }
+        }
+
+        public object DefaultValue
+        {
+            get { return spec.DefaultValueOf; }
+        }
+
         public object GetValue()
         {
             return spec.Getter();
