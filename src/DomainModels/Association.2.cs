@@ -41,7 +41,7 @@ namespace Zenranix.Modeler.DomainModels
 		Both
 	}
 
-	public interface IAssociation : IDocumentedObject, INamedDocumentObject
+	public interface IAssociation : IDocumentedObject, INamedDocumentObject, IIdentifiable
 	{
 		Guid Guid { get; set; }
 
