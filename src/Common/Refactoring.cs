@@ -6,6 +6,7 @@ using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
+using Zenranix.Modeler.Storage;
 
 namespace Zenranix.Modeler.Common
 { /// <summary>
