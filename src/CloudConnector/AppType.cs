@@ -1,0 +1,9 @@
+namespace Zenranix.Modeler.CloudConnector
+{
+    public enum AppType
+    {
+        Licensed,
+        Trial,
+        Sandbox
+    }
+}

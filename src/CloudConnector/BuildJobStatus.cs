@@ -1,0 +1,10 @@
+namespace Zenranix.Modeler.CloudConnector
+{
+    public enum BuildJobStatus
+    {
+        Queued,
+        Running,
+        Finished,
+        Failed
+    }
+}
