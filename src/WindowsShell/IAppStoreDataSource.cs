@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Zenranix.Modeler.WindowsShell
+{
+    /// <summary>A paged App Store listing.</summary>
+    public interface IAppStoreDataSource<T>
+    {
+        int GetNumberOfPages();
+        IEnumerable<T> GetObjects(int page);
+    }
+}
