@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using Zenranix.Modeler.Utility;
@@ -64,7 +65,7 @@ namespace Zenranix.Modeler.Main
 
 			var parameters = GetRequestData(out contentType);
 
-			var webRequest = (HttpWebRequest)WebRequest.Create("https://tracker.example/submitissue/");
+			var webRequest = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["FeedbackUrl"]);
 			webRequest.Timeout = TEN_MINUTES;
 			webRequest.ReadWriteTimeout = TEN_MINUTES;
 			webRequest.Method = "POST";
