@@ -53,6 +53,30 @@ namespace Zenranix.Modeler
 
 		public event Action<IDocument> ActiveDocumentChanged;
 
+		/// <summary>
+		/// The core composes the plug-ins and loads the System module; then the settings, the
+		/// online connectors, the runner and the deployers are made, and the GUI plug-ins are
+		/// started with this GUI.
+		/// </summary>
+		public ModelerGui()
+			: base(new ModelerAssemblySource())
+		{
+			settings = ModelerSettingsManager.LoadSettings();
+			// Developer mode: the preference, or Ctrl+Shift held down while the modeler starts.
+			includeExperimentalFeatures = settings.StartInDevMode || KeysUtil.CtrlShiftPressed();
+			applicationTitle = "Zenranix Business Modeler " + ModelerVersion.GetDisplayVersion();
+
+			mxid = new MxID(DtapEnvironment);
+			sprintrConnector = new Zenranix.Modeler.Sprintr.SprintrConnectorImpl(mxid, DtapEnvironment);
+			cloudService = new CloudService(GetCloudServiceUrl());
+			runner = new Runner(this);
+			Deployer = new Deployer(this, runner, new ProcessFactory(), new ProcessRunnerFactory());
+			cloudDeployer = CloudDeployerFactory.CreateCloudDeployer(this, RunProjectPlugin.Instance, cloudService);
+
+			PluginBase<GuiPluginManager>.Instance.InitGuiPlugins(this);
+			globalTransactionManager.AfterCommit += AfterGlobalTransactionCommit;
+		}
+
 		public void SetMainForm(IMainForm _mainForm)
 		{
 			this.mainForm = _mainForm;
