@@ -34,7 +34,15 @@ namespace Zenranix.Modeler
             SandDockManager.ActivateProduct("<SANDDOCK_LICENSE_KEY>");
 
             InitWindowsForms();
-            InitWPF();
+            try
+            {
+                InitWPF();
+            }
+            catch (FileNotFoundException e)
+            {
+                // No WPF here (Mono): the start goes on with Windows Forms only.
+                logger.Warn("WPF cannot be loaded: " + e.Message);
+            }
 
             // Culture, exception handlers and the WPF application must all exist before the
             // message loop starts.

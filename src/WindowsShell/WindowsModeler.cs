@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using NLog;
 using Zenranix.Modeler.WindowsGui;
@@ -32,7 +31,7 @@ namespace Zenranix.Modeler.WindowsShell
             {
                 ShowSplash(version);
             }
-            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
+            catch (FileNotFoundException e)
             {
                 logger.Info("No splash screen, WPF cannot be loaded: " + e.Message);
             }
