@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Operations;
+using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
 
