@@ -59,7 +59,7 @@ namespace Zenranix.Modeler.Projects
 			// read-only, and MySystemModule stays null otherwise.
 			if (ModelerCore.IsInitalized && ModelerCore.Instance.SystemModule != null)
 			{
-				MySystemModule = ModelerCore.Instance.SystemModule.MakeClone(this);
+				MySystemModule = Replicator.MakeClone(ModelerCore.Instance.SystemModule, this);
 				MySystemModule.IsEditable = false;
 			}
 			ModelVersion = "unversioned";
