@@ -8,7 +8,7 @@ namespace Zenranix.Modeler.Projects
     {
         public void Check(Core.IProject project, Problems problems)
         {
-            project.ForEachObjectDo<IHasCheck>(hasCheck => {
+            NamedDocument.ForEachObjectDo<IHasCheck>(project, hasCheck => {
                 hasCheck.Check(problems);
                 return true;
             });
