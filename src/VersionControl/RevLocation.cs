@@ -65,7 +65,7 @@ namespace Zenranix.Modeler.VersionControl
                 // Falls back to a placeholder project named after the file when the id is not in
                 // the signed-in list.
                 var project = ModelerGui.Instance.SprintrConnector.Projects.FirstOrDefault(sp => sp.ProjectID == projectID)
-                    ?? new Sprintr.SprintrProject(projectID, Path.GetFileNameWithoutExtension(projectFilePath), "", true, branchUrl.ToString(), "");
+                    ?? new Sprintr.SprintrProject(projectID, Path.GetFileNameWithoutExtension(projectFilePath), "", true, branchUrl.ToString(), "", false);
 
                 return project.GetRevLocation(line);
             }
@@ -94,7 +94,7 @@ namespace Zenranix.Modeler.VersionControl
             if (projectID != null)
             {
                 var project = ModelerGui.Instance.SprintrConnector.Projects.FirstOrDefault(sp => sp.ProjectID == projectID)
-                    ?? new Sprintr.SprintrProject(projectID, Path.GetFileNameWithoutExtension(projectFilePath), "", true, repositoryRootUrl.ToString(), "");
+                    ?? new Sprintr.SprintrProject(projectID, Path.GetFileNameWithoutExtension(projectFilePath), "", true, repositoryRootUrl.ToString(), "", false);
 
                 return project.GetRevLocation(line);
             }
