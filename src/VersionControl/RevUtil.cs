@@ -175,7 +175,7 @@ namespace Zenranix.Modeler.VersionControl
             return ProjectStatusKind.Normal;
         }
 
-        public static Image GetIcon(ProjectStatusKind status)
+        public static Image GetIcon(this ProjectStatusKind status)
         {
             switch (status)
             {
