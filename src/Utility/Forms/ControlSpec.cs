@@ -253,7 +253,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal override string Shape
         {
-            get { return "Label(" + Text + ")"; }
+            get { return "Label(" + Size + "," + Style + "," + HasIndentControlMargin + ")"; }
         }
 
         internal override FormItem CreateItem(FormContext context)
@@ -305,18 +305,20 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal override string Shape
         {
-            get { return "Link(" + Text + ")"; }
+            get { return "Link(" + HasIndentControlMargin + ")"; }
         }
 
         internal override FormItem CreateItem(FormContext context)
         {
             var link = new LinkLabel { Text = Text, AutoSize = false, Enabled = IsEditable, UseMnemonic = false };
+            var item = new TextItem(link, HasIndentControlMargin, context);
+            item.Action = Action;
             link.LinkClicked += (s, e) =>
             {
-                Action();
+                item.Action();
                 context.ValueChanged();
             };
-            return new TextItem(link, HasIndentControlMargin, context);
+            return item;
         }
     }
 

@@ -65,6 +65,19 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
+        /// The name of the field this entry shows (null for other entries).
+        /// </summary>
+        public virtual string FieldName
+        {
+            get { return null; }
+        }
+
+        public virtual Control FieldControl
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// Takes over the getters, setters and validators of a specification of the same shape.
         /// </summary>
         public virtual void Rebind(ControlSpec spec)
@@ -265,6 +278,16 @@ namespace Zenranix.Modeler.Utility.Forms
             get { return spec.IsFocused ? editControl : null; }
         }
 
+        public override string FieldName
+        {
+            get { return spec.Name; }
+        }
+
+        public override Control FieldControl
+        {
+            get { return editControl; }
+        }
+
         public override void Rebind(ControlSpec newSpec)
         {
             Bind((TypedControlSpec<T>)newSpec);
@@ -295,10 +318,38 @@ namespace Zenranix.Modeler.Utility.Forms
             get { return indent; }
         }
 
+        /// <summary>
+        /// What a link runs.
+        /// </summary>
+        public Action Action { get; set; }
+
         public override int GetPreferredHeight(int width)
         {
             Size size = TextRenderer.MeasureText(label.Text, label.Font, new Size(Math.Max(width, 10), 0), TextFormatFlags.WordBreak);
             return size.Height + 2;
+        }
+
+        /// <summary>
+        /// Takes over the (possibly changed) text, and for a link its action and whether it is enabled.
+        /// </summary>
+        public override void Rebind(ControlSpec spec)
+        {
+            var labelSpec = spec as LabelSpec;
+            var linkSpec = spec as LinkLabelSpec;
+            string text = labelSpec != null ? labelSpec.Text : linkSpec != null ? linkSpec.Text : label.Text;
+            if (label.Text != text)
+            {
+                label.Text = text;
+                if (label.Parent != null)
+                {
+                    label.Parent.PerformLayout();
+                }
+            }
+            if (linkSpec != null)
+            {
+                Action = linkSpec.Action;
+                label.Enabled = linkSpec.IsEditable;
+            }
         }
     }
 

@@ -202,10 +202,17 @@ namespace Zenranix.Modeler.Utility.Forms
                 }
                 else
                 {
-                    Control focused = FindFocused(this);
+                    // The field that had the focus gets it back in the new controls.
+                    FormItem focused = root.AllItems().FirstOrDefault(i => i.FieldControl != null && i.FieldControl.ContainsFocus);
+                    string focusedName = focused != null ? focused.FieldName : null;
                     Build(spec);
                     RefreshValues();
                     PerformLayout();
+                    FormItem again = focusedName == null ? null : root.AllItems().FirstOrDefault(i => i.FieldName == focusedName);
+                    if (again != null)
+                    {
+                        again.FieldControl.Focus();
+                    }
                 }
             }
             finally
@@ -216,12 +223,6 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 ValuesChanged();
             }
-        }
-
-        private static Control FindFocused(Control control)
-        {
-            var container = control as ContainerControl;
-            return container != null ? container.ActiveControl : null;
         }
 
         private static void Rebind(FormItem item, ControlSpec spec)
