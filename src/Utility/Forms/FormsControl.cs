@@ -120,6 +120,17 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
+        /// Lets the fields keep the height they need and scrolls them when the control is lower.
+        /// </summary>
+        internal void ScrollContents(int contentHeight)
+        {
+            AutoScroll = true;
+            root.Control.Dock = DockStyle.None;
+            root.Control.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            root.Control.SetBounds(0, 0, Math.Max(ClientSize.Width - SystemInformation.VerticalScrollBarWidth, 1), contentHeight);
+        }
+
+        /// <summary>
         /// The height the fields need at the given width.
         /// </summary>
         internal int GetPreferredHeight(int width)

@@ -95,8 +95,13 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            int preferred = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) + 2 * margin + BUTTON_AREA;
+            int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
+            int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
+            if (preferred > max)
+            {
+                formsControl.ScrollContents(formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin - SystemInformation.VerticalScrollBarWidth));
+            }
             ClientSize = new Size(ClientSize.Width, Math.Min(preferred, max));
             MinimumSize = new Size(Math.Min(Width, 300), Height - ClientSize.Height + Math.Min(preferred, max));
             if (!formsControl.IsResizable)

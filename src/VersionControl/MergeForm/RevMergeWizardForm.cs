@@ -81,7 +81,7 @@ namespace Zenranix.Modeler.VersionControl.MergeForm
 
       private RevMergeWizardControl WizardControl
       {
-        get { return EditControl; }
+        get { return (RevMergeWizardControl)EditControl; }
       }
 
       protected override System.Windows.Forms.Control CreateEditControl()
