@@ -253,9 +253,10 @@ namespace Zenranix.Modeler.Utility.Forms
                     failures.Add(validation);
                 }
             }
-            if (show)
+            // Blocking errors are always shown: they keep OK disabled, and the user must see why.
+            List<Validation> shown = show ? failures : failures.Where(f => f.Type == ValidationType.BlockingError).ToList();
             {
-                string message = string.Join(Environment.NewLine, failures.Select(f => f.Message));
+                string message = string.Join(Environment.NewLine, shown.Select(f => f.Message));
                 if (spec.TargetKind == Target.ShowMessagesInTooltip)
                 {
                     context.ToolTip.SetToolTip(editControl, message);

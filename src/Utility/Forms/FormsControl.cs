@@ -186,10 +186,7 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 context.Refreshing = false;
             }
-            if (showValidation)
-            {
-                Validate(true);
-            }
+            Validate(showValidation);
         }
 
         /// <summary>

@@ -283,13 +283,22 @@ namespace Zenranix.Modeler.Utility.Forms
         public void Cancel()
         {
             DialogResult = DialogResult.Cancel;
-            if (config.CancelAction != null)
-            {
-                config.CancelAction();
-            }
             if (!Modal)
             {
                 Close();
+            }
+        }
+
+        /// <summary>
+        /// However the form was closed without OK (Cancel, Escape, the close box), the cancel action
+        /// runs.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (DialogResult != DialogResult.OK && config.CancelAction != null)
+            {
+                config.CancelAction();
             }
         }
 
