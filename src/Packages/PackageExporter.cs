@@ -52,7 +52,7 @@ namespace Zenranix.Modeler.Packages
             var active = project.Settings.ActiveConfiguration;
             // The deployment database and uploaded files are only offered for the built-in
             // database type; other configurations never include them.
-            if (active != null && active.DatabaseType == ModelerDatabaseType.HsqlDb)
+            if (active != null && active.DatabaseType == DatabaseType.Hsqldb)
             {
                 var res = Dialogs.AskQuestion("Do you want to export the built-in deployment database and uploaded files as well?", new[] { "Yes", "No" }, "Yes");
                 if (res == "Yes")

@@ -3,7 +3,7 @@ namespace Zenranix.Modeler.Storage {
     using Zenranix.Modeler.Core;
     using Zenranix.Modeler.Storage.Mpr;
 
-    public interface IStorageUnit : IStorageObject {
+    public interface IStorageUnit : IStorageObject, Projects.IHasContext {
         /// <summary>
         /// A storage unit can always reach its owning project.
         /// </summary>

@@ -26,7 +26,7 @@ namespace Zenranix.Modeler.Storage
             get { return contentsConflicts; }
         }
 
-        IProject IStorageUnit.GetProject()
+        public virtual IProject GetProject()
         {
             // Walks up the containers; the project is its own container.
             IStorageUnit unit = this;
