@@ -520,7 +520,7 @@ namespace Zenranix.Modeler.VersionControl
             LoadResult result = Loader30.DoLoad(info, filePath);
             // The file is overwritten only when the load succeeded; on failure it is left
             // untouched.
-            if (result.Status == LoadStatus.Success)
+            if (result.Status == LoadResultStatus.Success)
                 Saver.DoSave(result.Project, filePath, info);
         }
 
