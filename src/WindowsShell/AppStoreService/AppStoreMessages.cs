@@ -4,7 +4,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     using System.Xml.Serialization;
 
     /// <summary>The platform user's credentials.</summary>
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class authentication
     {
@@ -12,7 +11,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
         public string password { get; set; }
     }
 
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class AppData
     {
@@ -23,7 +21,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
         public string VersionNumber { get; set; }
     }
 
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class VersionData
     {
@@ -34,7 +31,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
         public DateTime PublishDate { get; set; }
     }
 
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class AppPage
     {
@@ -42,7 +38,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
         public AppOverviewData[] Apps { get; set; }
     }
 
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class AppOverviewData
     {
@@ -52,7 +47,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     }
 
     /// <summary>Where a package is downloaded from; Url is empty when the app is paid and not paid for.</summary>
-    [Serializable]
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class DownloadLocation
     {

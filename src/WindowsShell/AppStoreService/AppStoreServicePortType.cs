@@ -7,21 +7,24 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     /// platform user signs every call with the authentication element.
     /// </summary>
     [ServiceContract(Namespace = AppStoreServiceNamespace.Value, ConfigurationName = "AppStoreService.AppStoreServicePortType")]
-    [XmlSerializerFormat(SupportFaults = true)]
     public interface AppStoreServicePortType
     {
         /// <summary>Null when there is no such app.</summary>
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetApp", ReplyAction = "*")]
+        [XmlSerializerFormat(SupportFaults = true)]
         AppData GetApp(authentication authentication, string appId);
 
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetVersions", ReplyAction = "*")]
+        [XmlSerializerFormat(SupportFaults = true)]
         VersionData[] GetVersions(authentication authentication, string appId);
 
         /// <summary>One page of the apps, newest first.</summary>
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetApps", ReplyAction = "*")]
+        [XmlSerializerFormat(SupportFaults = true)]
         AppPage GetApps(authentication authentication, PrivacyType privacy, int page, int pageSize);
 
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetDownloadLocation", ReplyAction = "*")]
+        [XmlSerializerFormat(SupportFaults = true)]
         DownloadLocation GetDownloadLocation(authentication authentication, string downloadId);
     }
 
@@ -34,6 +37,11 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     {
         public AppStoreServicePortTypeClient(string endpointConfigurationName) :
             base(endpointConfigurationName)
+        {
+        }
+
+        public AppStoreServicePortTypeClient(System.ServiceModel.Channels.Binding binding, EndpointAddress remoteAddress) :
+            base(binding, remoteAddress)
         {
         }
 
