@@ -52,7 +52,6 @@ namespace OnlineServices
 
             stop.WaitOne();
             listener.Stop();
-            repositories.Stop();
             return 0;
         }
 

@@ -13,7 +13,6 @@ namespace OnlineServices
     {
         private readonly Settings settings;
         private readonly string root;
-        private Process svnserve;
 
         public Repositories(Settings settings)
         {
@@ -28,17 +27,12 @@ namespace OnlineServices
             WritePasswordFile();
             if (settings.SvnPort == 0)
                 return;
-            svnserve = Process.Start(new ProcessStartInfo("svnserve",
-                string.Format("--daemon --foreground --root \"{0}\" --listen-host 127.0.0.1 --listen-port {1}", root, settings.SvnPort))
-            {
-                UseShellExecute = false
-            });
-        }
-
-        public void Stop()
-        {
-            if (svnserve != null && !svnserve.HasExited)
-                svnserve.Kill();
+            // svnserve runs under a shell that ends it when this program ends, however it ends.
+            var command = string.Format(
+                "svnserve --daemon --foreground --root '{0}' --listen-host 127.0.0.1 --listen-port {1} & s=$!; " +
+                "while kill -0 {2} 2>/dev/null && kill -0 $s 2>/dev/null; do sleep 1; done; kill $s 2>/dev/null",
+                root.Replace("'", "'\\''"), settings.SvnPort, Process.GetCurrentProcess().Id);
+            Process.Start(new ProcessStartInfo("sh", "-c \"" + command + "\"") { UseShellExecute = false });
         }
 
         /// <summary>Creates the repository of a new project; returns its URL.</summary>
