@@ -103,11 +103,11 @@ final class Debugger {
         switch (action) {
             case "poll_events":
                 // Waits for the first event outside the lock, then takes whatever else is queued.
-                List<Object> list = new ArrayList<>();
+                List<Map<String, Object>> list = new ArrayList<>();
                 Map<String, Object> first = sessionEvents.poll(POLL_WAIT_SECONDS, TimeUnit.SECONDS);
                 if (first != null) {
                     list.add(first);
-                    sessionEvents.drainTo((List) list);
+                    sessionEvents.drainTo(list);
                 }
                 result.put("events", list);
                 return result;
