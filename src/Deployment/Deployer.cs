@@ -85,7 +85,7 @@ namespace Zenranix.Modeler.Deployment
                 return false;
             }
 
-            string jdkVersion = FileVersionInfo.GetVersionInfo(javaFilePath).ProductVersion;
+            string jdkVersion = GetJdkVersion(jdkPath, javaFilePath);
 
             // The product version of java.exe must start with "7.", meaning JDK 1.7; any other
             // version, for example "8.0.x", is rejected.
@@ -96,6 +96,22 @@ namespace Zenranix.Modeler.Deployment
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// The product version of java.exe on Windows. Elsewhere the launcher has no version
+        /// resource, so JAVA_VERSION of the JDK's release file is read, in the same form: "1.7.0_80"
+        /// gives "7.0_80", "17.0.21" stays.
+        /// </summary>
+        private static string GetJdkVersion(string jdkPath, string javaFilePath)
+        {
+            if (Path.DirectorySeparatorChar == '\\')
+                return FileVersionInfo.GetVersionInfo(javaFilePath).ProductVersion;
+
+            string releaseFile = Path.Combine(jdkPath, "release");
+            string line = File.Exists(releaseFile) ? File.ReadAllLines(releaseFile).FirstOrDefault(l => l.StartsWith("JAVA_VERSION=")) : null;
+            string version = line == null ? "" : line.Substring("JAVA_VERSION=".Length).Trim('"');
+            return version.StartsWith("1.") ? version.Substring(2) : version;
         }
 
         private static void ShowEditPreferencesDialog(string question)

@@ -78,8 +78,9 @@ namespace Zenranix.Modeler.Deployment
 
 		public static string GetJavaExePath(IModelerGui modelerGui)
 		{
-		    // Points at javaw.exe, the console-less Windows launcher, under the configured JDK.
-		    return Path.Combine(GetJavaHomeDir(modelerGui), "bin", "javaw.exe");
+		    // Points at javaw.exe, the console-less Windows launcher, under the configured JDK; elsewhere
+		    // at its java launcher.
+		    return Path.Combine(GetJavaHomeDir(modelerGui), "bin", Path.DirectorySeparatorChar == '\\' ? "javaw.exe" : "java");
 		}
 
 		public static string GetModuleJavaDirectory([NotNullAttribute] IModule module, bool relativeToProjectDir)

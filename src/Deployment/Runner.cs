@@ -219,10 +219,10 @@ namespace Zenranix.Modeler.Deployment
 
             result.Add("-Djava.net.preferIPv4Stack=true");
             // The native library path joins the runtime's native libraries, chosen by the java.exe
-            // bitness, with the project's userlib, separated by ';'.
+            // bitness, with the project's userlib, separated by the system's path separator (';' on Windows).
             result.Add(String.Format("-Djava.library.path={0}", 
-                QuotedPath(String.Format("{0};{1}", PathUtil.ToUnixStyle(Path.Combine(Locations.RuntimeDir, "lib", GetLibDir(binaryFileType))),
-                                                    PathUtil.ToUnixStyle(Path.Combine(deploymentDir, "model", "lib", "userlib"))), debug)));
+                QuotedPath(String.Format("{0}{2}{1}", PathUtil.ToUnixStyle(Path.Combine(Locations.RuntimeDir, "lib", GetLibDir(binaryFileType))),
+                                                    PathUtil.ToUnixStyle(Path.Combine(deploymentDir, "model", "lib", "userlib")), Path.PathSeparator), debug)));
 
             result.Add("-Dfile.encoding=UTF-8");
             result.Add(String.Format("-Djava.io.tmpdir={0}", QuotedPath(PathUtil.ToUnixStyle(Path.Combine(deploymentDir, "data", "tmp")), debug)));

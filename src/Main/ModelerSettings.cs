@@ -212,6 +212,7 @@ namespace Zenranix.Modeler.Main
                 string programFilesDir32 = Environment.GetEnvironmentVariable("ProgramFiles");
                 return FindJdkLocation(programFilesDir64)
                     ?? FindJdkLocation(programFilesDir32)
+                    ?? FindLinuxJdkLocation()
                     ?? "";
             }
             catch
@@ -231,6 +232,18 @@ namespace Zenranix.Modeler.Main
             // Ordinal-descending name order picks the highest-sorting jdk1.7 folder, e.g.
             // jdk1.7.0_80 ahead of jdk1.7.0_45.
             return subDirs.OrderByDescending(f => f).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Outside Windows the JDKs are folders under /usr/lib/jvm; Debian names a JDK 1.7 folder
+        /// java-7-*.
+        /// </summary>
+        private static string FindLinuxJdkLocation()
+        {
+            const string jvmDir = "/usr/lib/jvm";
+            if (Path.DirectorySeparatorChar == '\\' || !Directory.Exists(jvmDir))
+                return null;
+            return Directory.GetDirectories(jvmDir, "java-7*").OrderByDescending(f => f).FirstOrDefault();
         }
 
         public List<ProjectInfo> GetExistingProjects()
