@@ -84,7 +84,7 @@ namespace Zenranix.Modeler.Utility
         /// <summary>
         /// The text cut to at most the given length.
         /// </summary>
-        public static string Truncate(string text, int maxLength)
+        public static string Truncate(this string text, int maxLength)
         {
             return text.Length <= maxLength ? text : text.Substring(0, maxLength);
         }

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 using Zenranix.M2EE;
+using Zenranix.Modeler.MicroFlows.Debugger;
 
 namespace Zenranix.Modeler.Tests.M2EE
 {
@@ -21,6 +22,7 @@ namespace Zenranix.Modeler.Tests.M2EE
         private readonly string dir;
         private readonly string runtimeDir;
         private readonly string deploymentDir;
+        private readonly Guid projectId = Guid.NewGuid();
         private readonly M2EERunner runner = new M2EERunner();
 
         public M2EERunnerTests(RuntimeStandIn runtime)
@@ -29,7 +31,7 @@ namespace Zenranix.Modeler.Tests.M2EE
             deploymentDir = Path.Combine(dir, "deployment");
             Directory.CreateDirectory(Path.Combine(deploymentDir, "model"));
             File.WriteAllText(Path.Combine(deploymentDir, "model", "metadata.json"),
-                "{\"RuntimeVersion\":\"1.0.0\",\"ProjectID\":\"" + Guid.NewGuid() + "\"}");
+                "{\"RuntimeVersion\":\"1.0.0\",\"ProjectID\":\"" + projectId + "\"}");
 
             runtimeDir = runtime.Dir;
         }
@@ -137,6 +139,36 @@ namespace Zenranix.Modeler.Tests.M2EE
             var wrongPassword = Assert.Throws<M2EEException>(() => new M2EEClient("http://127.0.0.1:" + config.ServerPort, "wrong").ReloadModel());
             Assert.False(wrongPassword.IsServerError);
             Assert.IsType<WebException>(wrongPassword.InnerException);
+        }
+
+        [Fact]
+        public void ADebugSessionAddsAndRemovesBreakpointsUntilItStops()
+        {
+            var config = Config(FreePort());
+            var runtimePort = FreePort();
+            var client = runner.Start(config, () => false);
+            client.UpdateAppContainerConfiguration(runtimePort, "");
+            client.Start(true);
+            var url = "http://127.0.0.1:" + runtimePort + "/debugger/";
+            Assert.Equal(DebuggerExceptionType.NotFound,
+                Assert.Throws<DebuggerException>(() => new DebuggerClient(url, "x", "tests").StartSession(new DebuggerBreakpoint[0])).Type);
+
+            new M2EEClient("http://127.0.0.1:" + config.ServerPort, client.Password).EnableDebugger("secret");
+            var debugger = new DebuggerClient(url, "secret", "tests");
+            var disconnected = (DisconnectedType?)null;
+            debugger.Disconnected += (type, exception) => disconnected = type;
+
+            var session = debugger.StartSession(new[] { new DebuggerBreakpoint("MyModule.Flow", "a1", "") });
+            Assert.Equal(projectId, session.ProjectId);
+            Assert.Empty(session.PausedMicroflows);
+            debugger.StartReceivingEvents();
+            debugger.AddBreakpoint("MyModule.Flow", "b2", "$x > 1");
+            debugger.RemoveBreakpoint("b2");
+            Assert.Equal(DebuggerExceptionType.Client, Assert.Throws<DebuggerException>(() => debugger.RemoveBreakpoint("b2")).Type);
+
+            debugger.StopSession();
+            Assert.True(WaitFor(() => disconnected.HasValue));
+            Assert.Equal(DisconnectedType.Silent, disconnected);
         }
 
         [Fact]
