@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common.Editors;
 using Zenranix.Modeler.Utility.Forms;
+using Zenranix.Modeler.Utility.UIFramework.Controls;
 
 namespace Zenranix.Modeler.Common
 {
