@@ -14,7 +14,7 @@ namespace Zenranix.Modeler.Common
     /// exclusion flag.
     /// </summary>
     [ModelClass("Projects", "Document")]
-    public abstract class NamedDocument : ModuleDocument, INamedDocumentObject
+    public abstract class NamedDocument : ModuleDocument, INamedDocument, INamedDocumentObject
     {
         private static readonly NameConfig nameConfig = NameConfig.Strict;
 

@@ -21,7 +21,7 @@ namespace Zenranix.Modeler.DomainModels
     [UINameAttribute("Association")]
     [ModelClass("DomainModels", "AbstractAssociation")]
     [FocusObject]
-    public abstract class AbstractAssociation : DocumentObject<IDomainModel>, IContextMenu, IDeletable, IHasCheck, ICustomPropertiesProvider, IAssociation
+    public abstract class AbstractAssociation : DocumentObject<IDomainModel>, IContextMenu, IDeletable, IHasCheck, ICustomPropertiesProvider, IAssociation, IIdentifiable
     {
         private static readonly NameConfig nameConfig = NameConfig.StrictMaxLength255;
 

@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.DomainModels
     [FocusObject]
     [ModelClassAttribute("DomainModels", "Attribute")]
     [DebuggerDisplay("Attribute '{name}'")]
-    public class Attr : DocumentObject<IEntity>, IContextMenu, ICopyable, IDeletable, ICustomPropertiesProvider, IAttr
+    public class Attr : DocumentObject<IEntity>, IContextMenu, ICopyable, IDeletable, ICustomPropertiesProvider, IAttr, IIdentifiable
     {
         public const int DEFAULT_LENGTH = 200;
         public const int UNLIMITED_LENGTH = 0;

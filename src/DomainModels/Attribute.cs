@@ -72,7 +72,7 @@ namespace Zenranix.Modeler.DomainModels
 	/// that is a name and a narrow set of types. There are a bunch of implementers depending on the type that is chosen.
 	/// </summary>
 	[UINameAttribute("Attribute")]
-	public interface IAttr : IDocumentedObject, IHasCheck
+	public interface IAttr : IDocumentedObject, IHasCheck, INamedDocumentObject
 	{
 		/// <summary>
 		/// Guid that identifies the attribute.

@@ -12,7 +12,7 @@ namespace Zenranix.Modeler.DomainModels
 	/// interface does not change the stored format.
 	/// </summary>
 	[ModelInterface("DomainModels", "Entity")]
-	public interface IEntity : ICopyable, IDeletable, IContextMenu, IDragDropTarget, ICanSelectImage, IDocumentedObject, IAccessRuleContainer
+	public interface IEntity : ICopyable, IDeletable, IContextMenu, IDragDropTarget, ICanSelectImage, IDocumentedObject, IAccessRuleContainer, INamedDocumentObject
 	{
 		[ModelProperty("Image", RetentionType.Exposed)]
 		ImageIdentifier ImageId { get; set; }

@@ -10,7 +10,7 @@ namespace Zenranix.Modeler.JavaActions
     /// through UndoManager.PropDo so each change can be undone.
     /// </summary>
     [ModelClass("JavaActions", "JavaActionParameter")]
-    public sealed class JavaActionParameter : DocumentObject<JavaAction>, IActionParameter
+    public sealed class JavaActionParameter : DocumentObject<JavaAction>, IActionParameter, IIdentifiable
     {
         private static readonly NameConfig nameConfig = NameConfig.Strict;
 

@@ -19,7 +19,7 @@ namespace Zenranix.Modeler.Security
 	[DebuggerDisplay("User role {Name}")]
 	[ModelClass("Security", "UserRole"), FocusObject]
 	[UINameAttribute("User role")]
-	public class UserRole : DocumentObject<ProjectSecurity>, IUserRole
+	public class UserRole : DocumentObject<ProjectSecurity>, IUserRole, IIdentifiable
 	{
 		private readonly UndoAware<string> _description;
 
