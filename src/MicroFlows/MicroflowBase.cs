@@ -18,7 +18,7 @@ using Zenranix.Modeler.Utility.Images;
 namespace Zenranix.Modeler.MicroFlows
 {
 	[ModelClass("Microflows", "MicroflowBase")]
-	public abstract class MicroflowBase : NamedDocument, IMicroflowOrLoop, ICopyable, IDeletable, IHasTasks, IPostprocess, IDragDropTarget, IDynamicImageProvider
+	public abstract class MicroflowBase : NamedDocument, IMicroflowOrLoop, ICopyable, IDeletable, IHasTasks, IPostprocess, IDragDropTarget, IDynamicImageProvider, IMicroflowBase
 	{
 		private MicroFlowObjectCollection objectCollection;
 		private readonly UndoAwareList<Flow> flows;
