@@ -7,6 +7,7 @@ using Zenranix.Modeler.Operations;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
+using Zenranix.Modeler.Storage;
 
 namespace Zenranix.Modeler.Common
 { /// <summary>
