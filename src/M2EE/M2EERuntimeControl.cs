@@ -163,6 +163,13 @@ namespace Zenranix.M2EE
                 action(current);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // A poller still running would otherwise post log lines to the disposed control.
+            Interlocked.Increment(ref pollerGeneration);
+            base.Dispose(disposing);
+        }
+
         private void StartLogPoller(M2EEClient pollClient, LogLevel level)
         {
             var generation = Interlocked.Increment(ref pollerGeneration);

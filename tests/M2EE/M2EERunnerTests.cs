@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 using Zenranix.M2EE;
-using Zenranix.Modeler.MicroFlows.Debugger;
 
 namespace Zenranix.Modeler.Tests.M2EE
 {
@@ -15,7 +14,7 @@ namespace Zenranix.Modeler.Tests.M2EE
     /// Starts the runtime stand-in (stubs/RuntimeServer, built here with the JDK) through M2EERunner and talks to it
     /// with M2EEClient and the console control.
     /// </summary>
-    public class M2EERunnerTests : IDisposable, IClassFixture<RuntimeStandIn>
+    public partial class M2EERunnerTests : IDisposable, IClassFixture<RuntimeStandIn>
     {
         private const string Java = "/usr/bin/java";
 
@@ -43,7 +42,7 @@ namespace Zenranix.Modeler.Tests.M2EE
             Directory.Delete(dir, true);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -52,7 +51,7 @@ namespace Zenranix.Modeler.Tests.M2EE
             return port;
         }
 
-        private M2EEConfig Config(int adminPort, string runtimeDirectory = null)
+        internal M2EEConfig Config(int adminPort, string runtimeDirectory = null)
         {
             return new M2EEConfig
             {
@@ -84,7 +83,7 @@ namespace Zenranix.Modeler.Tests.M2EE
             public bool SupportsAdvancedActions() { return true; }
         }
 
-        private static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < 15000)
@@ -139,36 +138,6 @@ namespace Zenranix.Modeler.Tests.M2EE
             var wrongPassword = Assert.Throws<M2EEException>(() => new M2EEClient("http://127.0.0.1:" + config.ServerPort, "wrong").ReloadModel());
             Assert.False(wrongPassword.IsServerError);
             Assert.IsType<WebException>(wrongPassword.InnerException);
-        }
-
-        [Fact]
-        public void ADebugSessionAddsAndRemovesBreakpointsUntilItStops()
-        {
-            var config = Config(FreePort());
-            var runtimePort = FreePort();
-            var client = runner.Start(config, () => false);
-            client.UpdateAppContainerConfiguration(runtimePort, "");
-            client.Start(true);
-            var url = "http://127.0.0.1:" + runtimePort + "/debugger/";
-            Assert.Equal(DebuggerExceptionType.NotFound,
-                Assert.Throws<DebuggerException>(() => new DebuggerClient(url, "x", "tests").StartSession(new DebuggerBreakpoint[0])).Type);
-
-            new M2EEClient("http://127.0.0.1:" + config.ServerPort, client.Password).EnableDebugger("secret");
-            var debugger = new DebuggerClient(url, "secret", "tests");
-            var disconnected = (DisconnectedType?)null;
-            debugger.Disconnected += (type, exception) => disconnected = type;
-
-            var session = debugger.StartSession(new[] { new DebuggerBreakpoint("MyModule.Flow", "a1", "") });
-            Assert.Equal(projectId, session.ProjectId);
-            Assert.Empty(session.PausedMicroflows);
-            debugger.StartReceivingEvents();
-            debugger.AddBreakpoint("MyModule.Flow", "b2", "$x > 1");
-            debugger.RemoveBreakpoint("b2");
-            Assert.Equal(DebuggerExceptionType.Client, Assert.Throws<DebuggerException>(() => debugger.RemoveBreakpoint("b2")).Type);
-
-            debugger.StopSession();
-            Assert.True(WaitFor(() => disconnected.HasValue));
-            Assert.Equal(DisconnectedType.Silent, disconnected);
         }
 
         [Fact]
