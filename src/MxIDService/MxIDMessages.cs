@@ -5,7 +5,6 @@ namespace Zenranix.Modeler.MxIDService
     using System.Xml.Schema;
 
     /// <summary>The service credentials sent as the SOAP header of every call.</summary>
-    [Serializable]
     [XmlType(AnonymousType = true, Namespace = "urn:mxid")]
     public class authentication
     {

@@ -1,7 +1,6 @@
 namespace Zenranix.Modeler.SprintrService {
 
     /// <summary>The service credentials sent as the SOAP header of every call.</summary>
-    [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://planner.example/modeler")]
     public class authentication {
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
