@@ -68,9 +68,9 @@ namespace Zenranix.Modeler
 
 			mxid = new MxID(DtapEnvironment);
 			sprintrConnector = new Zenranix.Modeler.Sprintr.SprintrConnectorImpl(mxid, DtapEnvironment);
-			cloudService = new CloudService(GetCloudServiceUrl());
+			cloudService = new CloudService(GetCloudServiceUrl(), mxid);
 			runner = new Runner(this);
-			Deployer = new Deployer(this, runner, new ProcessFactory(), new ProcessRunnerFactory());
+			Deployer = new Deployer(this, runner, new Deployment.ProcessFactory(), new ProcessRunnerFactory());
 			cloudDeployer = CloudDeployerFactory.CreateCloudDeployer(this, RunProjectPlugin.Instance, cloudService);
 
 			PluginBase<GuiPluginManager>.Instance.InitGuiPlugins(this);
