@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace Zenranix.Modeler.Plugins
@@ -18,11 +19,28 @@ namespace Zenranix.Modeler.Plugins
         public System.ComponentModel.Composition.Primitives.ComposablePartCatalog GetCatalog()
         {
             //The main assembly that holds this code
-            var catalog = new AssemblyCatalog(Assembly.GetExecutingAssembly());
+            var catalog = GetAssemblyCatalog(Assembly.GetExecutingAssembly());
             //The plugins directory with plugin assemblies
             var dirCatalog = new DirectoryCatalog(PluginDir);
             //Both
             return new AggregateCatalog(catalog, dirCatalog);
+        }
+
+        /// <summary>
+        /// Where WPF cannot be loaded (Mono) the assembly's WPF windows and controls cannot be loaded
+        /// either; the parts are then taken from the types that can.
+        /// </summary>
+        private static System.ComponentModel.Composition.Primitives.ComposablePartCatalog GetAssemblyCatalog(Assembly assembly)
+        {
+            try
+            {
+                assembly.GetTypes();
+                return new AssemblyCatalog(assembly);
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return new TypeCatalog(e.Types.Where(t => t != null));
+            }
         }
     }
 }
