@@ -120,6 +120,17 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
+        /// Lets the fields keep the height they need and scrolls them when the control is lower.
+        /// </summary>
+        internal void ScrollContents(int contentHeight)
+        {
+            AutoScroll = true;
+            root.Control.Dock = DockStyle.None;
+            root.Control.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            root.Control.SetBounds(0, 0, Math.Max(ClientSize.Width - SystemInformation.VerticalScrollBarWidth, 1), contentHeight);
+        }
+
+        /// <summary>
         /// The height the fields need at the given width.
         /// </summary>
         internal int GetPreferredHeight(int width)
@@ -175,10 +186,7 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 context.Refreshing = false;
             }
-            if (showValidation)
-            {
-                Validate(true);
-            }
+            Validate(showValidation);
         }
 
         /// <summary>
@@ -202,10 +210,17 @@ namespace Zenranix.Modeler.Utility.Forms
                 }
                 else
                 {
-                    Control focused = FindFocused(this);
+                    // The field that had the focus gets it back in the new controls.
+                    FormItem focused = root.AllItems().FirstOrDefault(i => i.FieldControl != null && i.FieldControl.ContainsFocus);
+                    string focusedName = focused != null ? focused.FieldName : null;
                     Build(spec);
                     RefreshValues();
                     PerformLayout();
+                    FormItem again = focusedName == null ? null : root.AllItems().FirstOrDefault(i => i.FieldName == focusedName);
+                    if (again != null)
+                    {
+                        again.FieldControl.Focus();
+                    }
                 }
             }
             finally
@@ -216,12 +231,6 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 ValuesChanged();
             }
-        }
-
-        private static Control FindFocused(Control control)
-        {
-            var container = control as ContainerControl;
-            return container != null ? container.ActiveControl : null;
         }
 
         private static void Rebind(FormItem item, ControlSpec spec)
