@@ -732,8 +732,8 @@ namespace Zenranix.Modeler
 			}
 			else
 			{
-				mainForm.PropertiesControl.SetSelectedObject(null);
-				mainForm.DocumentationControl.SetObject(null);
+				mainForm.PropertiesControl.SetSelectedObject(null, false);
+				mainForm.DocumentationControl.SetObject(null, false);
 				mainForm.ConnectorControl.Disable("Nothing to connect.");
 			}
 		}
