@@ -70,7 +70,7 @@ namespace Zenranix.Modeler
 			sprintrConnector = new Zenranix.Modeler.Sprintr.SprintrConnectorImpl(mxid, DtapEnvironment);
 			cloudService = new CloudService(GetCloudServiceUrl());
 			runner = new Runner(this);
-			Deployer = new Deployer(this, runner, new ProcessFactory(), new ProcessRunnerFactory());
+			Deployer = new Deployer(this, runner, new Deployment.ProcessFactory(), new ProcessRunnerFactory());
 			cloudDeployer = CloudDeployerFactory.CreateCloudDeployer(this, RunProjectPlugin.Instance, cloudService);
 
 			PluginBase<GuiPluginManager>.Instance.InitGuiPlugins(this);
@@ -732,8 +732,8 @@ namespace Zenranix.Modeler
 			}
 			else
 			{
-				mainForm.PropertiesControl.SetSelectedObject(null);
-				mainForm.DocumentationControl.SetObject(null);
+				mainForm.PropertiesControl.SetSelectedObject(null, false);
+				mainForm.DocumentationControl.SetObject(null, false);
 				mainForm.ConnectorControl.Disable("Nothing to connect.");
 			}
 		}
