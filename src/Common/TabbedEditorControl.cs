@@ -209,7 +209,7 @@ namespace Zenranix.Modeler.Common
             if (!IsModified)
                 return true; 	// Quickly escape there's nothing to save or discard...
 
-            switch (SaveChangesDialog.Show(TabTitle))
+            switch (SaveChangesDialog.Show(TabTitle, ""))
             {
                 case SaveChangesResult.Save:
                     // Deregistering first stops Leave events fired while the tab closes from

@@ -244,7 +244,7 @@ namespace Zenranix.Modeler.JavaActions
 			var filePath = System.IO.Path.Combine(modulePath, enumerationName + ".java");
 
 			var sb = new StringBuilder();
-			FileHeader(sb, module, PROXIES_DIRECTORY_NAME);
+			FileHeader(sb, module, PROXIES_DIRECTORY_NAME, false);
 			sb.AppendLine("public enum " + enumerationName);
 			sb.AppendLine("{");
 
@@ -319,7 +319,7 @@ namespace Zenranix.Modeler.JavaActions
 			var module = entity.Container.Container;
 
 			var sb = new StringBuilder();
-			FileHeader(sb, module, PROXIES_DIRECTORY_NAME);
+			FileHeader(sb, module, PROXIES_DIRECTORY_NAME, false);
 			Imports(sb, entity);
 
 			AddDocumentation(entity, sb);
