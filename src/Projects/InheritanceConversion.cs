@@ -1,4 +1,5 @@
 using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.Storage;
 
 namespace Zenranix.Modeler.Projects
 {

@@ -1,5 +1,6 @@
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve.Limits;
+using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Projects

@@ -1,5 +1,6 @@
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Projects.Conversions;
+using Zenranix.Modeler.Storage;
 
 namespace Zenranix.Modeler.Security
 {

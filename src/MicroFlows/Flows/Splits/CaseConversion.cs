@@ -5,6 +5,7 @@ namespace Zenranix.Modeler.MicroFlows.Flows.Splits
 	using Zenranix.Modeler.DomainModels;
 	using Zenranix.Modeler.Projects;
 	using Zenranix.Modeler.Projects.Conversions;
+	using Zenranix.Modeler.Storage;
 
 	class CaseConversion : OneTimeConversionBase
 	{

@@ -6,6 +6,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions
 	using Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operations.BinaryOperations;
 	using Zenranix.Modeler.MicroFlows.Actions.List.ListOperationsActions.Operations.InspectsAttributes;
 	using Zenranix.Modeler.Projects.Conversions;
+	using Zenranix.Modeler.Storage;
 
 	class ListOperationsActionConversion : OneTimeConversionBase
 	{
