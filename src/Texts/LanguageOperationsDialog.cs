@@ -94,7 +94,7 @@ namespace Zenranix.Modeler.Texts
         {
             var project = ModelerGui.Instance.Project;
 
-            rows = ProjectUtil.GetTextContainers(project)
+            rows = ProjectUtil.GetTextContainers(project, false)
                 .Select(tc => new Row(tc))
                 .ToList();
 

@@ -33,7 +33,7 @@ namespace Zenranix.Modeler.Texts
 		{
 			// One record per text container in the project, pre-checked when it is in the given
 			// set.
-			records = ProjectUtil.GetTextContainers(project)
+			records = ProjectUtil.GetTextContainers(project, false)
 				.Select((IProjectLevelTextContainer tc) => CreateSelectionRecord(selectedModules, tc))
 				.ToList();
 		}

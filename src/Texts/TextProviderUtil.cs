@@ -10,7 +10,7 @@ namespace Zenranix.Modeler.Texts
         /// Visits every IHasTexts object under root. Returning true continues the walk, so all of
         /// them are visited.
         /// </summary>
-        public static void CollectTexts(IStorageUnit root, TextOccurrences occurrences)
+        public static void CollectTexts(this IStorageUnit root, TextOccurrences occurrences)
         {
             NamedDocument.ForEachObjectDo<IHasTexts>(root, provider =>
                                                 {
