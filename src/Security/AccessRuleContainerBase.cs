@@ -128,7 +128,7 @@ namespace Zenranix.Modeler.Security
 
 		private static void EditAccessRule(AccessRule accessRule)
 		{
-			accessRule.Edit();
+			accessRule.Edit(false);
 		}
 
 		private void DeleteAccessRules(List<AccessRule> accessRules)

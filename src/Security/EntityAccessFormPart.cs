@@ -66,7 +66,7 @@ namespace Zenranix.Modeler.Security
 
     private void InitGrid(GridConfig<AccessRule> config, bool editable)
     {
-      EntityForm.InitAccessRulesGrid(config, true, this.AddAccessRule, this.EditAccessRule,
+      EntityForm.InitAccessRulesGrid(config, true, this.AddAccessRule, EditAccessRule,
         this.DeleteAccessRules, this.DuplicateAccessRule, editable);
     }
 

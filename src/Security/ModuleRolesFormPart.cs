@@ -71,7 +71,7 @@ namespace Zenranix.Modeler.Security
 
     private IEnumerable<UserRole> GetUserRoles()
     {
-      Project project = document.GetProject();
+      var project = document.GetProject();
       return project.Security.UserRoles;
     }
 
