@@ -78,7 +78,7 @@ namespace Zenranix.Modeler.Common
         /// gets an underscore in front. With <paramref name="removeSpaces"/> spaces are dropped
         /// instead of replaced, so "Java action" gives "Javaaction" rather than "Java_action".
         /// </summary>
-        public static string ReplaceInvalidChars(string text, bool removeSpaces)
+        public static string ReplaceInvalidChars(this string text, bool removeSpaces)
         {
             var builder = new StringBuilder();
             foreach (char c in text ?? "")
