@@ -72,7 +72,7 @@ namespace Zenranix.Modeler.Common.DataTypes
         private Option<Enumeration> SelectEnumeration(Enumeration currentEnumeration)
         {
             // No null option: an enumeration-typed value must always reference one.
-            return CommonSelectors.SelectDocument(getContext(), currentEnumeration, showNullOption: false);
+            return CommonSelectors.SelectDocument(getContext(), currentEnumeration, allowNone: false);
         }
 
         private Option<DomainModels.IEntity> SelectEntity(DomainModels.IEntity currentEntity)

@@ -149,7 +149,7 @@ namespace Zenranix.Modeler.DomainModels.Paths
                 
                 registry.RegisterAction(attrPath.AttributeId.Name, 
                                         () => setAttributePath(attrPath), "",
-                                        icon: isInherited ? inheritedAttrIcon : attrIcon);
+                                        image: isInherited ? inheritedAttrIcon : attrIcon);
             }
         }
         
