@@ -210,7 +210,7 @@ namespace Zenranix.Modeler.DomainModels
 				var action = (ActionActivity)obj;
 				var actAction = action.Action as ChangeAction;
 				// Only change actions that commit can start the commit handler again.
-				if (actAction == null || actAction.Commit != ChangeAction.CommitMode.Yes)
+				if (actAction == null || actAction.Commit != CommitEnum.Yes)
 				{
 					return;
 				}
