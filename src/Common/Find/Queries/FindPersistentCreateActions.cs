@@ -2,6 +2,7 @@ using System.Linq;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Utility;
 using CreateAction = Zenranix.Modeler.MicroFlows.Actions.Object.Create.CreateAction;
 
 namespace Zenranix.Modeler.Common.Find.Queries
