@@ -99,7 +99,7 @@ namespace Zenranix.Modeler.Deployment
                 Dialogs.ProgressDo(statusText, action);
                 success = true;
             }
-            catch (Progress.ProgressException e)
+            catch (Utility.Progress.ProgressException e)
             {
                 doOnError(e.InnerException);
             }

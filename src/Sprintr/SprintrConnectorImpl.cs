@@ -110,7 +110,7 @@ namespace Zenranix.Modeler.Sprintr
 				IEnumerable<SprintrProject> projectList = Dialogs.ProgressDo("Retrieving Team Server projects...", GetProjects);
 				HandleGetProjectsSuccess(projectList);
 			}
-			catch (Progress.ProgressException e)
+			catch (Utility.Progress.ProgressException e)
 			{
 				HandleGetProjectsError(showErrorDialog, e.InnerException);
 			}
