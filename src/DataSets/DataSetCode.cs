@@ -169,7 +169,7 @@ namespace Zenranix.Modeler.DataSets
 				{
 					// Enumeration parameters arrive as strings and are converted with valueOf;
 					// null stays null.
-					FormatLine(sb, 2, "this.{0} = {0} == null ? null : {1}.valueOf({0});", parameter.Name, parameter.Type.EnumerationId.Resolve<Enumeration>(parameter).JavaQualifiedName());
+					FormatLine(sb, 2, "this.{0} = {0} == null ? null : {1}.valueOf({0});", parameter.Name, ProxiesCode.JavaQualifiedName(parameter.Type.EnumerationId.Resolve<Enumeration>(parameter)));
 				}
 				else 
 				{
@@ -202,7 +202,7 @@ namespace Zenranix.Modeler.DataSets
 				case DataTypeKind.DateTime:
 					return "Date.class";
 				case DataTypeKind.Enumeration:
-					return type.EnumerationId.Resolve<Enumeration>(column).JavaQualifiedName() + ".class";
+					return ProxiesCode.JavaQualifiedName(type.EnumerationId.Resolve<Enumeration>(column)) + ".class";
 				case DataTypeKind.Float:
 					return "Double.class";
 				case DataTypeKind.Integer:
@@ -227,7 +227,7 @@ namespace Zenranix.Modeler.DataSets
 				if (parameter.Type.Kind == DataTypeKind.Object)
 				{
 					var entity = parameter.Type.Entity;
-					FormatLine(sb, 2, "this.{0} = __{0} == null ? null : {1}.initialize(this.getContext(), __{0});", parameter.Name, entity.JavaQualifiedName());
+					FormatLine(sb, 2, "this.{0} = __{0} == null ? null : {1}.initialize(this.getContext(), __{0});", parameter.Name, ProxiesCode.JavaQualifiedName(entity));
 					sb.AppendLine();
 				}
 			}
