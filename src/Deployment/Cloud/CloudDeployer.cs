@@ -266,7 +266,7 @@ namespace Zenranix.Modeler.Deployment.Cloud
     private bool BuildMdaInCloud(IApp app, IRevLocation location, long revision, Version newVersion,
       string description)
     {
-      var process = processFactory.Create("Deploy to the Zenranix Cloud");
+      var process = processFactory.CreateProcess("Deploy to the Zenranix Cloud");
       string jobID = null;
       process.AddStep("Deploy to the Zenranix Cloud", false,
         info => jobID = DoBuildMdaInCloud(location, revision, newVersion, description, info));
