@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.Deployment
             Dictionary<Guid, String> unitHashes = null;
             try
             {
-                storageUI.DatabaseDoInForeground(false, db => unitHashes = db.RetrieveUnitHashes());
+                storageUI.DatabaseDoInForeground(project, false, db => unitHashes = db.RetrieveUnitHashes());
             }
             catch (Exception e)
             {
