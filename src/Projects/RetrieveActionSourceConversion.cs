@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.Projects
             {
                 // Only association retrievals become an AssociationRetrieveSource. Every other
                 // OldRetrievalType value falls through to a database source.
-                if (retrieveAction.OldRetrievalType == XPathSourceType.AssociationXPath)
+                if (retrieveAction.OldRetrievalType == RetrievalTypeEnum.Association)
                 {
                     var assocSource = new AssociationRetrieveSource(retrieveAction);
                     assocSource.AssociationId = retrieveAction.OldAssociationId;
