@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.Common
 		/// <summary>
 		/// The copy goes into a container of dstContainer's own runtime type.
 		/// </summary>
-		public static T MakeCopy<T>(T src, IStorageObject dstContainer) where T : IStorageObject, IUndoManagerProvider
+		public static T MakeCopy<T>(this T src, IStorageObject dstContainer) where T : IStorageObject, IUndoManagerProvider
 		{
 			Validate.ArgumentNotNull(src, "src");
 			Validate.ArgumentNotNull(dstContainer, "dstContainer");
