@@ -133,7 +133,7 @@ namespace Zenranix.Modeler.DataSets
 
 			// Access rules are checked per stored parameter-access object found under this
 			// document, not by walking Parameters.
-			var dataSetParameterAccessObjects = GetAllStorageObjects<DataSetParameterAccess>();
+			var dataSetParameterAccessObjects = this.GetAllStorageObjects<DataSetParameterAccess>();
 			foreach (DataSetParameterAccess parameter in dataSetParameterAccessObjects)
 				parameter.Check(problems);
 		}
