@@ -19,7 +19,7 @@ namespace Zenranix.Modeler.DomainModels.Paths.AttributePathConfig
 
 		public static Result Check(this LegacyAttributePathConfig config, AttributePath attributePath, [CanBeNull] IEntity contextEntity)
 		{
-			return attributePath.CheckAttribute(new AttributePathConfigFromLegacy(config), contextEntity);
+			return new AttributePathConfigFromLegacy(config).CheckAttribute(attributePath, contextEntity);
 		}
 
 		public static Result CheckAttribute(this IAttributePathConfig config, AttributePath attributePath, [CanBeNull] IEntity contextEntity)
