@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.MicroFlows
 	}
 
 	[UIName("Parameter")]
-	public interface IMicroflowParameter : IMicroflowObject, INamedObject
+	public interface IMicroflowParameter : IMicroflowObject, IIdentifiable, IDocumentedObject
 	{
 		DataType Type { get; }
 	}

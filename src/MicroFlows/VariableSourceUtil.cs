@@ -9,7 +9,7 @@ namespace Zenranix.Modeler.MicroFlows
 	static class VariableSourceUtil
 	{
 		[CanBeNull]
-		public static VariableDefinition GetVariableDefinition(object obj)
+		public static VariableDefinition GetVariableDefinition(this object obj)
 		{
 			IVariableSource source = obj as IVariableSource;
 			if (source != null)

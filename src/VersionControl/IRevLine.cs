@@ -10,5 +10,10 @@ namespace Zenranix.Modeler.VersionControl
 		string Caption { get; }
 		string ShortCaption { get; }
 		string RelativeUrl { get; }
+
+		/// <summary>
+		/// The icon of the kind of line (main line or branch).
+		/// </summary>
+		System.Drawing.Image GetIcon();
 	}
 }
