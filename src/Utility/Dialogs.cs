@@ -208,7 +208,7 @@ namespace Zenranix.Modeler.Utility
         public static bool ProgressDo(bool reportsProgress, bool supportsCancellation, Action<IProgressInfo> action)
         {
             var process = new Process("Progress", supportsCancellation);
-            process.AddStep("Working...", reportsProgress, action);
+            process.AddStep("Working...", true, action);
             return ProgressUtil.Run(process);
         }
 

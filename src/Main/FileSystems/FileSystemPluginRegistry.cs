@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.Main.FileSystems
 		public static bool Synchronize(IProject project)
 		{
 			// Runs in the foreground. The result is false if the step set Cancelled.
-			var process = new Process("Synchronize With File System", isBackground: false);
+			var process = new Process("Synchronize With File System", allowCancel: false);
 			Instance.AddSynchronizeStep(process, () => project);
 			return ProgressUtil.Run(process);
 		}

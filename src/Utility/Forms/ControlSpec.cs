@@ -186,6 +186,11 @@ namespace Zenranix.Modeler.Utility.Forms
             return new FieldItem<T>(this, context);
         }
 
+        void IFieldSpec.RestrictEditable(bool editable)
+        {
+            IsEditable = IsEditable && editable;
+        }
+
         UIFramework.PropertyGrid.IPropertyInfo IFieldSpec.ToPropertyInfo(string category)
         {
             return Getter == null ? null : new UIFramework.PropertyGrid.FieldPropertyInfo<T>(this, category);
@@ -198,6 +203,11 @@ namespace Zenranix.Modeler.Utility.Forms
     internal interface IFieldSpec
     {
         UIFramework.PropertyGrid.IPropertyInfo ToPropertyInfo(string category);
+
+        /// <summary>
+        /// Makes the field read-only when editable is false (an editable field stays as it is).
+        /// </summary>
+        void RestrictEditable(bool editable);
     }
 
     /// <summary>

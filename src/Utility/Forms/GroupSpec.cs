@@ -85,6 +85,26 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
+        /// Makes the fields added so far (also those in nested groups) read-only when editable is false.
+        /// </summary>
+        public void SetChildrenEditable(bool editable)
+        {
+            foreach (ControlSpec item in Items)
+            {
+                var field = item as IFieldSpec;
+                var group = item as GroupSpec;
+                if (field != null)
+                {
+                    field.RestrictEditable(editable);
+                }
+                else if (group != null)
+                {
+                    group.SetChildrenEditable(editable);
+                }
+            }
+        }
+
+        /// <summary>
         /// Takes over the entries of another group.
         /// </summary>
         public void AddAll(GroupSpec other)

@@ -15,9 +15,9 @@ namespace Zenranix.Modeler.Utility.Progress
         IList<ProcessStep> Steps { get; }
 
         /// <summary>
-        /// Adds a step; reportsProgress says whether the step reports its progress (otherwise the
-        /// dialog shows a running bar).
+        /// Adds a step. A background step runs on a worker thread while the dialog stays responsive; the
+        /// others run on the dialog's thread (steps that show dialogs of their own or touch controls).
         /// </summary>
-        void AddStep(string title, bool reportsProgress, Action<IProgressInfo> action);
+        void AddStep(string title, bool isBackground, Action<IProgressInfo> action);
     }
 }

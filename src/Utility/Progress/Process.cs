@@ -35,9 +35,9 @@ namespace Zenranix.Modeler.Utility.Progress
             get { return steps; }
         }
 
-        public void AddStep(string title, bool reportsProgress, Action<IProgressInfo> action)
+        public void AddStep(string title, bool isBackground, Action<IProgressInfo> action)
         {
-            steps.Add(new ProcessStep(title, reportsProgress, action));
+            steps.Add(new ProcessStep(title, isBackground, action));
         }
     }
 }

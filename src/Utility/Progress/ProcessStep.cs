@@ -7,17 +7,20 @@ namespace Zenranix.Modeler.Utility.Progress
     /// </summary>
     public class ProcessStep
     {
-        public ProcessStep(string title, bool reportsProgress, Action<IProgressInfo> action)
+        public ProcessStep(string title, bool isBackground, Action<IProgressInfo> action)
         {
             Title = title;
-            ReportsProgress = reportsProgress;
+            IsBackground = isBackground;
             Action = action;
             State = StepState.Disabled;
         }
 
         public string Title { get; private set; }
 
-        public bool ReportsProgress { get; private set; }
+        /// <summary>
+        /// Whether the step runs on the worker thread rather than on the dialog's thread.
+        /// </summary>
+        public bool IsBackground { get; private set; }
 
         public Action<IProgressInfo> Action { get; private set; }
 

@@ -31,9 +31,9 @@ namespace Zenranix.Modeler.Utility.Progress
             get { return Process.Steps; }
         }
 
-        public virtual void AddStep(string title, bool reportsProgress, Action<IProgressInfo> action)
+        public virtual void AddStep(string title, bool isBackground, Action<IProgressInfo> action)
         {
-            Process.AddStep(title, reportsProgress, action);
+            Process.AddStep(title, isBackground, action);
         }
     }
 }

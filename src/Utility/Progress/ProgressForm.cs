@@ -147,7 +147,14 @@ namespace Zenranix.Modeler.Utility.Progress
                     ProcessStep step = process.Steps[i];
                     int index = i;
                     OnUI(() => StartStep(index, step));
-                    step.Action(info);
+                    if (step.IsBackground)
+                    {
+                        step.Action(info);
+                    }
+                    else
+                    {
+                        RunOnUI(() => step.Action(info));
+                    }
                     step.State = StepState.Completed;
                     OnUI(() => SetItemState(index, StepState.Completed));
                     if (info.Cancelled || info.CancellationPending)
@@ -170,8 +177,7 @@ namespace Zenranix.Modeler.Utility.Progress
             step.State = StepState.Active;
             SetItemState(index, StepState.Active);
             lblMessage.Text = step.Title;
-            progressBar.Style = step.ReportsProgress ? ProgressBarStyle.Continuous : ProgressBarStyle.Marquee;
-            progressBar.Value = 0;
+            progressBar.Style = ProgressBarStyle.Marquee;
         }
 
         private void SetItemState(int index, StepState state)
@@ -179,6 +185,37 @@ namespace Zenranix.Modeler.Utility.Progress
             if (lstSteps != null)
             {
                 lstSteps.Items[index].ImageKey = state.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Runs a foreground step on the dialog's thread; its exception is thrown on the worker.
+        /// </summary>
+        private void RunOnUI(Action action)
+        {
+            Exception failure = null;
+            Action guarded = () =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            };
+            if (InvokeRequired)
+            {
+                Invoke(guarded);
+            }
+            else
+            {
+                guarded();
+            }
+            if (failure != null)
+            {
+                throw failure;
             }
         }
 

@@ -47,7 +47,7 @@ namespace Zenranix.Modeler.Utility.Progress
         {
             T result = default(T);
             var process = new Process(message, false);
-            process.AddStep(message, false, info => result = func());
+            process.AddStep(message, true, info => result = func());
             Run(process);
             return result;
         }

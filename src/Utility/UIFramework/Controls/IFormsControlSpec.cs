@@ -14,19 +14,6 @@ namespace Zenranix.Modeler.Utility.UIFramework.Controls
     }
 
     /// <summary>
-    /// How a FormsControl lays out and validates its fields.
-    /// </summary>
-    public class FormsControlConfig
-    {
-        public bool LabelsAboveEditControls { get; set; }
-
-        /// <summary>
-        /// Shows the validation icons from the start instead of after the first validation.
-        /// </summary>
-        public bool AlwaysShowValidationIcons { get; set; }
-    }
-
-    /// <summary>
     /// Base of the control specifications: the default configuration.
     /// </summary>
     public abstract class DefaultControlSpec : IFormsControlSpec
