@@ -356,9 +356,20 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal bool IsEditable { get; private set; }
 
+        internal int ButtonWidth { get; private set; }
+
         public ButtonControlSpec Editable(bool editable)
         {
             IsEditable = editable;
+            return this;
+        }
+
+        /// <summary>
+        /// A fixed width for the button (by default it fits its caption).
+        /// </summary>
+        public ButtonControlSpec Width(int width)
+        {
+            ButtonWidth = width;
             return this;
         }
 
@@ -374,13 +385,14 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 button.TextImageRelation = TextImageRelation.ImageBeforeText;
             }
-            button.Width = Math.Max(75, button.PreferredSize.Width);
+            button.Width = ButtonWidth > 0 ? ButtonWidth : Math.Max(75, button.PreferredSize.Width);
+            var item = new ButtonItem(button) { Action = Action };
             button.Click += (s, e) =>
             {
-                Action();
+                item.Action();
                 context.ValueChanged();
             };
-            return new ButtonItem(button);
+            return item;
         }
     }
 

@@ -374,9 +374,24 @@ namespace Zenranix.Modeler.Utility.Forms
             get { return row; }
         }
 
+        /// <summary>
+        /// What the button runs.
+        /// </summary>
+        public Action Action { get; set; }
+
         public override int GetPreferredHeight(int width)
         {
             return button.Height;
+        }
+
+        /// <summary>
+        /// Takes over the action and whether the button is enabled.
+        /// </summary>
+        public override void Rebind(ControlSpec spec)
+        {
+            var buttonSpec = (ButtonControlSpec)spec;
+            Action = buttonSpec.Action;
+            button.Enabled = buttonSpec.IsEditable;
         }
     }
 
