@@ -186,6 +186,11 @@ namespace Zenranix.Modeler.Utility.Forms
             return new FieldItem<T>(this, context);
         }
 
+        void IFieldSpec.RestrictEditable(bool editable)
+        {
+            IsEditable = IsEditable && editable;
+        }
+
         UIFramework.PropertyGrid.IPropertyInfo IFieldSpec.ToPropertyInfo(string category)
         {
             return Getter == null ? null : new UIFramework.PropertyGrid.FieldPropertyInfo<T>(this, category);
@@ -198,6 +203,11 @@ namespace Zenranix.Modeler.Utility.Forms
     internal interface IFieldSpec
     {
         UIFramework.PropertyGrid.IPropertyInfo ToPropertyInfo(string category);
+
+        /// <summary>
+        /// Makes the field read-only when editable is false (an editable field stays as it is).
+        /// </summary>
+        void RestrictEditable(bool editable);
     }
 
     /// <summary>
@@ -346,9 +356,20 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal bool IsEditable { get; private set; }
 
+        internal int ButtonWidth { get; private set; }
+
         public ButtonControlSpec Editable(bool editable)
         {
             IsEditable = editable;
+            return this;
+        }
+
+        /// <summary>
+        /// A fixed width for the button (by default it fits its caption).
+        /// </summary>
+        public ButtonControlSpec Width(int width)
+        {
+            ButtonWidth = width;
             return this;
         }
 
@@ -364,13 +385,14 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 button.TextImageRelation = TextImageRelation.ImageBeforeText;
             }
-            button.Width = Math.Max(75, button.PreferredSize.Width);
+            button.Width = ButtonWidth > 0 ? ButtonWidth : Math.Max(75, button.PreferredSize.Width);
+            var item = new ButtonItem(button) { Action = Action };
             button.Click += (s, e) =>
             {
-                Action();
+                item.Action();
                 context.ValueChanged();
             };
-            return new ButtonItem(button);
+            return item;
         }
     }
 
