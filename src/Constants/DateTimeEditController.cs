@@ -5,7 +5,8 @@ using Zenranix.Modeler.Utility.Forms;
 namespace Zenranix.Modeler.Constants
 {
     /// <summary>
-    /// A date and time picker bound to a DateTime (date and time of day, to the second).
+    /// A date and time picker bound to a DateTime, to the second (the constant stores its value in
+    /// the sortable "s" format).
     /// </summary>
     public class DateTimeEditController : NormalEditController<DateTime>
     {
@@ -18,42 +19,22 @@ namespace Zenranix.Modeler.Constants
 
         protected override Control CreateEditControl()
         {
-            picker = new DateTimePicker
-            {
-                Format = DateTimePickerFormat.Custom,
-                CustomFormat = "yyyy-MM-dd HH:mm:ss",
-                Width = 160
-            };
+            picker = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = "yyyy-MM-dd HH:mm:ss", Width = 160 };
             picker.ValueChanged += (s, e) => Property.SetValue(picker.Value);
             return picker;
         }
 
         protected override void UpdateEditControl()
         {
-            DateTime value = Property.GetValue();
-            if (value < picker.MinDate)
-            {
-                value = picker.MinDate;
-            }
-            else if (value > picker.MaxDate)
-            {
-                value = picker.MaxDate;
-            }
+            // The picker cannot show dates outside its own range; those are shown at its limit.
+            var value = Property.GetValue();
+            if (value < DateTimePicker.MinimumDateTime)
+                value = DateTimePicker.MinimumDateTime;
+            if (value > DateTimePicker.MaximumDateTime)
+                value = DateTimePicker.MaximumDateTime;
             if (picker.Value != value)
-            {
                 picker.Value = value;
-            }
             picker.Enabled = Property.IsEditable;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is DateTimeEditController;
-        }
-
-        public override int GetHashCode()
-        {
-            return typeof(DateTimeEditController).GetHashCode();
         }
     }
 }

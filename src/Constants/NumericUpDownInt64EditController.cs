@@ -5,7 +5,7 @@ using Zenranix.Modeler.Utility.Forms;
 namespace Zenranix.Modeler.Constants
 {
     /// <summary>
-    /// A numeric up-down bound to a long; NumericUpDownEditController does the same for an int.
+    /// A numeric up-down bound to a long (NumericUpDownEditController is for an int).
     /// </summary>
     public class NumericUpDownInt64EditController : NormalEditController<long>
     {
@@ -37,18 +37,6 @@ namespace Zenranix.Modeler.Constants
                 upDown.Value = value;
             }
             upDown.Enabled = Property.IsEditable;
-        }
-
-        public override bool Equals(object obj)
-        {
-            var other = obj as NumericUpDownInt64EditController;
-            return other != null && other.minimum == minimum && other.maximum == maximum && other.increment == increment
-                && other.ShowLabel == ShowLabel;
-        }
-
-        public override int GetHashCode()
-        {
-            return minimum.GetHashCode() ^ maximum.GetHashCode() ^ increment.GetHashCode();
         }
     }
 }
