@@ -309,7 +309,7 @@ namespace Zenranix.Modeler.DomainModels
                 EditProperties(Selection.GetSingle());
                 return;
             }
-            if (IsInNeutralMode && (e.KeyCode == Keys.Apps || e.KeyData == (Keys.Shift | Keys.F10)))
+            if (IsInNeutralMode && KeysUtil.IsContextMenuKey(e.KeyData))
             {
                 state.RightMouseDown(new MouseEventArgs(MouseButtons.Right, 1, mouse.X, mouse.Y, 0));
                 return;
