@@ -120,6 +120,34 @@ namespace Zenranix.Modeler.Storage
         }
 
         /// <summary>
+        /// Replaces every value of type T that a stored property of obj itself holds (list items
+        /// too) by what update gives for it; the objects inside obj are not visited.
+        /// </summary>
+        public static void UpdateEachProperty<T>(this IStorageObject obj, Func<T, T> update)
+        {
+            foreach (var property in TypeCache.FindCachedType(obj.GetType()).GetProperties(StoragePropertyType.Normal, StorageMoment.Design, true))
+            {
+                if (!typeof(T).IsAssignableFrom(property.ElementType) && !property.ElementType.IsAssignableFrom(typeof(T)))
+                    continue;
+                if (!property.CanRead)
+                    continue;
+                var value = property.GetValue(obj);
+                if (property.IsList)
+                {
+                    var list = value as IList;
+                    if (list != null)
+                        for (int i = 0; i < list.Count; i++)
+                            if (list[i] == null || list[i] is T)
+                                list[i] = update((T)list[i]);
+                }
+                else if ((value == null || value is T) && property.CanWrite)
+                {
+                    property.SetValue(obj, update((T)value));
+                }
+            }
+        }
+
+        /// <summary>
         /// A copy of src with new IDs, placed in dstContainer (it is created through the
         /// constructor that takes a dstContainerType). References inside src point into the copy;
         /// references to objects outside it stay.
