@@ -297,10 +297,13 @@ namespace Zenranix.Modeler.Utility
         }
 
         /// <summary>
-        /// Called by undo-aware fields and lists before they change.
+        /// Called by undo-aware fields and lists before they change; changes that are not recorded
+        /// (JustDo, undo and redo themselves) raise nothing.
         /// </summary>
         internal void OnBeforeChange()
         {
+            if (unrecordedDepth > 0)
+                return;
             BeforeChange?.Invoke();
         }
 
