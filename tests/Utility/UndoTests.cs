@@ -233,5 +233,22 @@ namespace Zenranix.Modeler.Tests.Utility
             Assert.Equal("y", secondRole.Description);
             Assert.False(GlobalTransactionManager.InTransaction);
         }
+
+        [Fact]
+        public void ChangesInJustDoRaiseNoBeforeChange()
+        {
+            // A load runs inside JustDo; its changes must not reach Document.BeforeChange (and from
+            // there a running global transaction). Recorded changes still raise it.
+            var document = new TestDocument();
+            var field = new UndoAware<string>(document, "");
+            int beforeChanges = 0;
+            document.UndoManager.BeforeChange += () => beforeChanges++;
+
+            UndoManager.JustDo(null, () => field.Value = "loaded");
+            Assert.Equal(0, beforeChanges);
+
+            UndoManager.Do(document, "edit", () => field.Value = "edited");
+            Assert.Equal(1, beforeChanges);
+        }
     }
 }
