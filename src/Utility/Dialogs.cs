@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -75,9 +76,9 @@ namespace Zenranix.Modeler.Utility
             return Show(question, null, SystemIcons.Question, "Question", new[] { YES, NO }, YES) == YES;
         }
 
-        public static string AskQuestion(string question, string[] buttons, string defaultButton)
+        public static string AskQuestion(string question, IEnumerable<string> buttons, string defaultButton)
         {
-            return Show(question, null, SystemIcons.Question, "Question", buttons, defaultButton);
+            return Show(question, null, SystemIcons.Question, "Question", buttons.ToArray(), defaultButton);
         }
 
         public static TEnum AskQuestion<TEnum>(string question, TEnum defaultButton)
@@ -90,9 +91,9 @@ namespace Zenranix.Modeler.Utility
             return Show(question, null, SystemIcons.Information, "Information", new[] { YES, NO }, YES) == YES;
         }
 
-        public static string AskInfo(string question, string[] buttons, string defaultButton)
+        public static string AskInfo(string question, IEnumerable<string> buttons, string defaultButton)
         {
-            return Show(question, null, SystemIcons.Information, "Information", buttons, defaultButton);
+            return Show(question, null, SystemIcons.Information, "Information", buttons.ToArray(), defaultButton);
         }
 
         public static TEnum AskInfo<TEnum>(string question, TEnum defaultButton)
@@ -108,9 +109,12 @@ namespace Zenranix.Modeler.Utility
             return Show(question, null, SystemIcons.Warning, "Warning", new[] { YES, NO }, NO) == YES;
         }
 
-        public static string AskWarning(string question, string[] buttons, string defaultButton)
+        /// <summary>
+        /// Asks with the given buttons; closing the box answers cancelOption when given, else the default button.
+        /// </summary>
+        public static string AskWarning(string question, IEnumerable<string> buttons, string defaultButton = null, string cancelOption = null)
         {
-            return Show(question, null, SystemIcons.Warning, "Warning", buttons, defaultButton);
+            return Show(question, null, SystemIcons.Warning, "Warning", buttons.ToArray(), defaultButton, cancelOption);
         }
 
         public static TEnum AskWarning<TEnum>(string question, TEnum defaultButton)
@@ -255,9 +259,9 @@ namespace Zenranix.Modeler.Utility
 
         /// <summary>
         /// Shows the message box and returns the caption of the button pressed; closing the box answers the
-        /// default button.
+        /// cancel option when there is one, else the default button.
         /// </summary>
-        private static string Show(string message, string details, Icon icon, string title, string[] buttons, string defaultButton)
+        private static string Show(string message, string details, Icon icon, string title, string[] buttons, string defaultButton, string cancelOption = null)
         {
             return OnUI(() =>
             {
@@ -269,7 +273,7 @@ namespace Zenranix.Modeler.Utility
                         form.StartPosition = FormStartPosition.CenterScreen;
                     }
                     form.ShowDialog(owner);
-                    return form.Answer ?? defaultButton;
+                    return form.Answer ?? cancelOption ?? defaultButton;
                 }
             });
         }
