@@ -1,7 +1,12 @@
 namespace Zenranix.Modeler.Common
 {
     using System;
+    using Zenranix.Modeler.DomainModels;
+    using Zenranix.Modeler.Enumerations;
+    using Zenranix.Modeler.Images;
+    using Zenranix.Modeler.JavaActions;
     using Zenranix.Modeler.MicroFlows;
+    using Zenranix.Modeler.MicroFlows.Actions;
     using Zenranix.Modeler.MicroFlows.Expressions;
     using Zenranix.Modeler.Projects;
     using Zenranix.Modeler.Utility;
@@ -96,6 +101,48 @@ namespace Zenranix.Modeler.Common
             };
 
             return groupBase.AddSelector(name, toId, showObject);
+        }
+
+        // The overloads below are the shapes the forms call without type arguments (a method group or a
+        // lambda cannot fix the type parameters of the generic one).
+
+        public static TypedControlSpec<MicroflowIdentifier> AddIdentifierSelector(this IGroup groupBase, IHasContext context, string name, Func<IMicroflow, Option<IMicroflow>> select)
+        {
+            return groupBase.AddIdentifierSelector<MicroflowIdentifier, IMicroflow>(context, name, select);
+        }
+
+        public static TypedControlSpec<EnumerationIdentifier> AddIdentifierSelector(this IGroup groupBase, IHasContext context, string name, Func<Enumeration, Option<Enumeration>> select)
+        {
+            return groupBase.AddIdentifierSelector<EnumerationIdentifier, Enumeration>(context, name, select);
+        }
+
+        public static TypedControlSpec<JavaActionIdentifier> AddIdentifierSelector(this IGroup groupBase, IHasContext context, string name, Func<JavaAction, Option<JavaAction>> select)
+        {
+            return groupBase.AddIdentifierSelector<JavaActionIdentifier, JavaAction>(context, name, select);
+        }
+
+        /// <summary>
+        /// Adds a selector whose callback picks the identifier itself (an image is no document to open).
+        /// </summary>
+        public static TypedControlSpec<ImageIdentifier> AddIdentifierSelector(this IGroup groupBase, IHasContext context, string name, Func<ImageIdentifier, Option<ImageIdentifier>> select)
+        {
+            return groupBase.AddSelector(name, select);
+        }
+
+        /// <summary>
+        /// Adds a selector for an entity.
+        /// </summary>
+        public static TypedControlSpec<IEntity> AddSelector(this IGroup groupBase, string name, Func<IEntity, Option<IEntity>> select)
+        {
+            return groupBase.AddSelector<IEntity>(name, select);
+        }
+
+        /// <summary>
+        /// Adds a selector for the action of a microflow activity.
+        /// </summary>
+        public static TypedControlSpec<MicroflowAction> AddSelector(this IGroup groupBase, string name, Func<MicroflowAction, Option<MicroflowAction>> select)
+        {
+            return groupBase.AddSelector<MicroflowAction>(name, select);
         }
 
 

@@ -1,5 +1,6 @@
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions;
+using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.Utility.UIFramework.Forms;
