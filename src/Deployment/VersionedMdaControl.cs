@@ -117,7 +117,7 @@ namespace Zenranix.Modeler.Deployment
 					Revision = null;
 					UpdateLatestVersion();
 				});
-			sourceGroup.AddSelector("Revision", SelectRevision, null)
+			sourceGroup.AddSelector<RevLogItem>("Revision", SelectRevision, null)
 				.Get(() => Revision)
 				.Set(v => Revision = v)
 				.Validate(() => Revision != null ? null : new Validation(ValidationType.Error, "Please choose the revision."));

@@ -137,7 +137,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
 
 		public override void CollectControls( IGroup form, GroupBoxSpec retrieveGrp )
 		{
-			retrieveGrp.AddSelector( "Association",
+			retrieveGrp.AddSelector<VariableAndAssociation>( "Association",
 					   SelectAssociation )
 				.Get( () => new VariableAndAssociation( this, StartVariableName, AssociationId ) )
 				.Set( delegate( VariableAndAssociation v )
