@@ -124,7 +124,7 @@ namespace Zenranix.Modeler.DockControls
 		private static void SetValue(IDocumentObject documentObj, IPropertiesObject propertiesObject, IPropertyInfo propertyInfo, object value)
 		{
 			string actionName = string.Format("change property '{0}' of {1}", propertyInfo.PropertyName,
-				Description.TypeAndName(documentObj, firstCapitalized: true));
+				Description.TypeAndName(documentObj, lowerCase: false));
 			Result validation = Result.Success();
 			// Initialized to success so the error dialog appears only when Validate ran and
 			// failed; a transaction refused by BeforeCommit shows nothing here.

@@ -347,7 +347,7 @@ namespace Zenranix.Modeler.Projects
 			if (project == null)
 				return Result.Failure<INamedObject>("context object is not contained by a project");
 			var matches = project.GetModules(ModuleCategory.All).Where(m => m.Name == Name);
-			return VerifySingle(matches);
+			return VerifySingle<INamedObject>(matches);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -5,8 +6,9 @@ namespace Zenranix.Modeler.Utility
 {
     /// <summary>
     /// A read-only view on a list: it follows the changes of the list it wraps, but cannot change it.
+    /// As an IList it refuses every change.
     /// </summary>
-    public class ReadOnlyList<T> : IReadOnlyList<T>
+    public class ReadOnlyList<T> : IReadOnlyList<T>, IList<T>
     {
         private readonly IList<T> list;
 
@@ -43,6 +45,52 @@ namespace Zenranix.Modeler.Utility
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        public void CopyTo(T[] array, int arrayIndex)
+        {
+            list.CopyTo(array, arrayIndex);
+        }
+
+        bool ICollection<T>.IsReadOnly
+        {
+            get { return true; }
+        }
+
+        T IList<T>.this[int index]
+        {
+            get { return list[index]; }
+            set { throw ReadOnlyException(); }
+        }
+
+        void IList<T>.Insert(int index, T item)
+        {
+            throw ReadOnlyException();
+        }
+
+        void IList<T>.RemoveAt(int index)
+        {
+            throw ReadOnlyException();
+        }
+
+        void ICollection<T>.Add(T item)
+        {
+            throw ReadOnlyException();
+        }
+
+        void ICollection<T>.Clear()
+        {
+            throw ReadOnlyException();
+        }
+
+        bool ICollection<T>.Remove(T item)
+        {
+            throw ReadOnlyException();
+        }
+
+        private static NotSupportedException ReadOnlyException()
+        {
+            return new NotSupportedException("The list is read-only.");
         }
     }
 }

@@ -57,6 +57,14 @@ namespace Zenranix.Modeler.Utility
             return new Result<T>(false, false, Format(errorMessage, args), null, default(T));
         }
 
+        /// <summary>
+        /// A failure caused by the given exception (which may be null), with the given message.
+        /// </summary>
+        public static Result<T> Failure<T>(Exception exception, string errorMessage)
+        {
+            return new Result<T>(false, false, errorMessage, exception, default(T));
+        }
+
         public static Result Cancel()
         {
             return new Result(false, true, null, null);
