@@ -141,5 +141,23 @@ namespace Zenranix.Modeler.Utility
             foreach (var item in items.ToList())
                 list.Remove(item);
         }
-    }
+
+        /// <summary>
+        /// The items the function gives for the object, or none when the object is null.
+        /// </summary>
+        public static IEnumerable<TResult> MaybeEnumerable<T, TResult>(this T obj, Func<T, IEnumerable<TResult>> func) where T : class
+        {
+            return obj == null ? Enumerable.Empty<TResult>() : func(obj);
+        }
+
+        /// <summary>
+        /// The endless sequence start, next(start), next(next(start)), ...; each next value is only
+        /// computed when the sequence is read that far.
+        /// </summary>
+        public static IEnumerable<T> Repeat<T>(this T start, Func<T, T> next)
+        {
+            for (var current = start; ; current = next(current))
+                yield return current;
+        }
+}
 }
