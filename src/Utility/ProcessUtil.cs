@@ -1,0 +1,18 @@
+using System;
+using System.Diagnostics;
+
+namespace Zenranix.Modeler.Utility
+{
+    public static class ProcessUtil
+    {
+        /// <summary>
+        /// Starts the process; the action runs (on a pool thread) once the process has exited.
+        /// </summary>
+        public static void Start(Process process, Action onExited)
+        {
+            process.EnableRaisingEvents = true;
+            process.Exited += (sender, e) => onExited();
+            process.Start();
+        }
+    }
+}
