@@ -111,7 +111,7 @@ namespace Zenranix.Modeler.Common
                 return Option<AttributePath>.None;
             }
             // All attribute paths sit under one root node.
-            return GeneralSelector.Select("Select Attribute", ListUtil.New(pathsNode.Value), true, targetPath, true);
+            return GeneralSelector.Select<AttributePath>("Select Attribute", ListUtil.New(pathsNode.Value), true, targetPath, true);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Zenranix.Modeler.Common
             where TObject : class, IIdentifiable
         {
             var initialSelection = GetInitialSelection(identifier, defaultLocation);
-            return GeneralSelector.Select(("Select " + typeName.TitleCase()), nodes, false, initialSelection, hasNoneButton);
+            return GeneralSelector.Select<TObject>(("Select " + typeName.TitleCase()), nodes, false, initialSelection, hasNoneButton);
         }
 
         public static Option<ImageIdentifier> SelectImage(IHasContext context, ImageIdentifier initialSelection)

@@ -262,7 +262,7 @@ namespace Zenranix.Modeler.DomainModels
 			var nodes = new List<Node> { GetEntityNode(Element.Container.GetEntity(), "", true) };
 			// Only nodes whose entity is the system user entity or a specialization of it can be
 			// picked, so the chosen path always ends at a user-type object.
-			Result<EntityAndConstraint> result = GeneralSelector.OldSelect("Select Path to User", nodes, true, null, false, null, ec => ec.Object.IsSpecializationOf(systemUser));
+			Result<EntityAndConstraint> result = GeneralSelector.OldSelect<EntityAndConstraint>("Select Path to User", nodes, true, null, false, null, ec => ec.Object.IsSpecializationOf(systemUser));
 
 			if (result.Successful)
 			{

@@ -283,7 +283,7 @@ namespace Zenranix.Modeler.MicroFlows
 					category.Add(new Node(t.CreateObject, t.Caption, t.Image, false, false, null));
 				nodes.Add(category);
 			}
-			Result<Func<object>> result = GeneralSelector.OldSelect("Select Type of Action", nodes, appendNoneOption: true);
+			Result<Func<object>> result = GeneralSelector.OldSelect<Func<object>>("Select Type of Action", nodes, appendNoneOption: true);
             if (!result.Successful)
                 return new Option<MicroflowAction>();
 		    if (result.Value == null)

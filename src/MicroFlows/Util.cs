@@ -23,7 +23,7 @@ namespace Zenranix.Modeler.MicroFlows
 		/// <summary>
 		/// The rectangle of the given size centred on the middle point.
 		/// </summary>
-		public static Rectangle GetRectangle(Point middlePoint, Size size)
+		public static Rectangle GetRectangle(this Point middlePoint, Size size)
 		{
 			return new Rectangle(middlePoint.X - size.Width / 2, middlePoint.Y - size.Height / 2, size.Width, size.Height);
 		}
