@@ -36,7 +36,7 @@ namespace Zenranix.Modeler.Common
 
             // A null target means no location was accepted. The callback is then skipped and null
             // is returned.
-            var microflow = target?.CreateAndSaveDocument(null, m => InitMicroflow(m, parameters, returnType));
+            var microflow = target?.CreateAndSaveDocument<Microflow>(null, m => InitMicroflow(m, parameters, returnType));
             // The new microflow is opened for editing only when its document type asks for that.
             if (microflow != null && documentType.EditNewDocument)
             {

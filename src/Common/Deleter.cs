@@ -54,7 +54,7 @@ namespace Zenranix.Modeler.Common
             // lists them in a stable order.
             var uses = subjects
                 .Select(subject => new { subject,
-                        result = new {subject, Description = subject.TypeAndName(), Count = usages.FindUsagesOf(subject, subject.Identifier).Count() }})
+                        result = new {subject, Description = subject.TypeAndName(), Count = usages.FindUsagesOf(subject, subject.Identifier, true, true).Count() }})
                 .Where(a => a.result.Count > 0)
                 .OrderBy(a => a.result.Description)
                 .Select(a => a.result)
@@ -154,7 +154,7 @@ namespace Zenranix.Modeler.Common
             }
 
             // Units without an identifier always count as having zero usages.
-            var usages = identifiable == null ? 0 : this.project.CollectUsages().FindUsagesOf(unit, identifiable.Identifier).Count();
+            var usages = identifiable == null ? 0 : this.project.CollectUsages().FindUsagesOf(unit, identifiable.Identifier, true, true).Count();
 
             // For example, 3 usages gives " • There are still 3 usages."; the wording changes only
             // for exactly one.

@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using Zenranix.Modeler.Projects;
 
 namespace Zenranix.Modeler.Common
 {

@@ -155,7 +155,7 @@ namespace Zenranix.Modeler.Deployment
                     if (doc == null)
                         return false;
 
-                    if (!doc.AllowFastDeploy)
+                    if (!doc.AllowUpdateRunningProject)
                         return false;
 
                     changedUnits.Add(doc);

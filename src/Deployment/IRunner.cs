@@ -1,3 +1,4 @@
+using System;
 using Zenranix.Modeler.Core;
 
 namespace Zenranix.Modeler.Deployment
@@ -10,5 +11,7 @@ namespace Zenranix.Modeler.Deployment
         bool Running { get; }
         void Start(IProject project, bool updateRunningProject);
         bool Stop();
+        event Action RuntimeStarted;
+        event Action RuntimeStopped;
     }
 }

@@ -28,9 +28,9 @@ namespace Zenranix.Modeler.DockControls
 			containerDict = new Dictionary<Guid, MicroFlowObject>();
 		}
 
-		public override void Init(IDockControlContainer container)
+		public override void Init(IDockControlContainer dockContainer)
 		{
-			base.Init(container);
+			base.Init(dockContainer);
 
 			// The column getters call GetContainer, so they rely on containerDict being filled
 			// before each grid rebuild.

@@ -83,5 +83,6 @@ namespace Zenranix.Modeler.DomainModels
 		string NameAndType(IEntity from);
 		bool Rename(ActionMode mode, string newName);
 		void Delete();
+		bool Edit();
 	}
 }

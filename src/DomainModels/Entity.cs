@@ -892,7 +892,7 @@ namespace Zenranix.Modeler.DomainModels
 					}),
 
 					new ToolStripMenuItem("Association", associationIcon, (s, e) => {
-					    Option<IEntity> child = CommonSelectors.SelectEntity(GetModule());
+					    Option<IEntity> child = CommonSelectors.SelectEntity(GetModule(), null);
 					    if (child.HasValue)
 					        AddAssociation(child.Value);
 					}),

@@ -167,7 +167,7 @@ namespace Zenranix.Modeler.DomainModels
 				// the usual mismatch.
 				problems.AddError(result).AtProperty(this, "Microflow").At(microflow).AddTasks(registry =>
 				{
-					Result<Action> resultPassEventObject = Result.Success(() =>
+					Result<Action> resultPassEventObject = Result.Success<Action>(() =>
 					{
 						UndoManager.PropDo(this, "pass event object", () => this.PassEventObject = !this.PassEventObject);
 					});

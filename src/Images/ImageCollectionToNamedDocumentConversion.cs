@@ -26,7 +26,7 @@ namespace Zenranix.Modeler.Images
                 // The collection must be renamed before AddDocument so it is added under the fixed
                 // name.
                 c.UnsafeRename(CONVERTED_IMAGE_COLLECTION_NAME);
-                module.AddDocument(c);
+                module.AddDocument(c, false);
             }
         }
     }

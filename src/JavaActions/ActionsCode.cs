@@ -105,7 +105,7 @@ namespace Zenranix.Modeler.JavaActions
             // These three system actions always get fixed code, whatever their files contain.
             if (action.Equals(SystemModule.ActivateLicenseJavaId.Resolve<JavaAction>(action)))
             {
-                return GetActivateLicenseCode();
+                return GetActivateLicenseCode(action);
             }
             if (action.Equals(SystemModule.ResetLicenseJavaId.Resolve<JavaAction>(action)))
             {
@@ -119,12 +119,12 @@ namespace Zenranix.Modeler.JavaActions
             return ManualCode.FromFile(javaActionFilePath);
         }
             
-        private static ManualCode GetActivateLicenseCode()
+        private static ManualCode GetActivateLicenseCode(JavaAction action)
         {
             // The generated lines use UserLimitation, so its proxy class must be imported.
             var imports = new List<string>{
                                 "import com.zenranix.core.Core;",
-                                string.Format("import {0};", ProxiesCode.JavaQualifiedName(SystemModule.UserLimitationId.Resolve<IEntity>()))
+                                string.Format("import {0};", ProxiesCode.JavaQualifiedName(SystemModule.UserLimitationId.Resolve<IEntity>(action)))
                             };
 
             // The two leading tabs put these lines at method-body indentation, because lines are

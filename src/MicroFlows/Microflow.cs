@@ -210,9 +210,9 @@ namespace Zenranix.Modeler.MicroFlows
 
 			var projectType = GetProject().Security.SecurityLevel;
 
-            // This relies on the order of the SecurityLevel values: ModuleRoles and every level
-            // after it count as secured.
-            var isSecured = projectType >= ProjectSecurity.SecurityProblem.ModuleRoles;
+            // This relies on the order of the SecurityLevel values: CheckFormsAndMicroflows and
+            // every level after it count as secured.
+            var isSecured = projectType >= Projects.Security.SecurityLevel.CheckFormsAndMicroflows;
 
 			// Under a secured project, a microflow reached from navigation, a page or a published
 			// app service must list at least one role.

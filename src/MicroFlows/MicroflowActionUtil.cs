@@ -1,5 +1,6 @@
 namespace Zenranix.Modeler.MicroFlows
 {
+	using Zenranix.Modeler.Common;
 	using Zenranix.Modeler.DomainModels;
 	using Zenranix.Modeler.Utility;
 	using System;

@@ -33,9 +33,19 @@ namespace Zenranix.Modeler.MicroFlows
         /// <summary>
         /// Parameters are identified by the called microflow plus the parameter name.
         /// </summary>
-        protected override MicroflowParameterIdentifier CreateParameterIdentifier(MicroflowIdentifier microflowId, string name)
+        protected internal override MicroflowParameterIdentifier CreateParameterIdentifier(MicroflowIdentifier microflowId, string name)
         {
             return new MicroflowParameterIdentifier(microflowId, name);
+        }
+
+        public override MicroflowIdentifier CreateMicroflowIdentifier(string text)
+        {
+            return MicroflowIdentifier.FromString(text);
+        }
+
+        public override MicroflowCallParameterMapping CreateParameterMapping(MicroflowParameterIdentifier parameterId, Expressions.MicroFlowExpression argument)
+        {
+            return new MicroflowCallParameterMapping(this, parameterId, argument);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Conversions;
 using Zenranix.Modeler.Storage;
@@ -28,7 +29,19 @@ namespace Zenranix.Modeler.MicroFlows
         /// Must build an identifier that compares equal to the ParameterId of a mapping for the
         /// same parameter, or CheckParameters reports every call as stale.
         /// </summary>
-        protected abstract TParameterIdentifier CreateParameterIdentifier(TMicroflowIdentifier microflowId, string name);
+        protected internal abstract TParameterIdentifier CreateParameterIdentifier(TMicroflowIdentifier microflowId, string name);
+
+        /// <summary>
+        /// Parses the "Module.Name" text of an identifier; an empty text gives null.
+        /// </summary>
+        public abstract TMicroflowIdentifier CreateMicroflowIdentifier(string text);
+
+        public abstract TParameterMapping CreateParameterMapping(TParameterIdentifier parameterId, MicroFlowExpression argument);
+
+        public TMicroflowIdentifier GetIdentifier(TMicroflow microflow)
+        {
+            return microflow == null ? null : (TMicroflowIdentifier)microflow.Identifier;
+        }
 
         protected MicroflowCallBase(IDocumentObject container, TMicroflowIdentifier microflowId, IEnumerable<TParameterMapping> parameterMappings)
             : base(container)

@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.MicroFlows
     [UINameAttribute("Parameter")]
     [ModelClass("Microflows", "MicroflowParameter")]
 	[DefaultProperty("Name")]
-    public class MicroflowParameter : MicroFlowObject, IVariableSource, IMicroflowParameter
+    public class MicroflowParameter : MicroFlowObject, IVariableSource, IMicroflowParameter, ICopyable, IDeletable
     {
         public const int DEFAULT_WIDTH = 30;
         public const int DEFAULT_HEIGHT = 30;

@@ -42,9 +42,19 @@ namespace Zenranix.Modeler.MicroFlows
 
         #endregion
 
-        protected override RuleParameterIdentifier CreateParameterIdentifier(RuleIdentifier microflowId, string name)
+        protected internal override RuleParameterIdentifier CreateParameterIdentifier(RuleIdentifier microflowId, string name)
         {
             return new RuleParameterIdentifier(microflowId, name);
+        }
+
+        public override RuleIdentifier CreateMicroflowIdentifier(string text)
+        {
+            return RuleIdentifier.FromString(text);
+        }
+
+        public override RuleCallParameterMapping CreateParameterMapping(RuleParameterIdentifier parameterId, Expressions.MicroFlowExpression argument)
+        {
+            return new RuleCallParameterMapping(this, parameterId, argument);
         }
     }
 }

@@ -345,7 +345,7 @@ namespace Zenranix.Modeler.MicroFlows
                                 var entity = DomainModels.Entity.CommonGeneralization(newVar.DataType.Entity, curVar.DataType.Entity);
                                 if (entity != null)
                                 {
-                                    newVar.DataType = DataType.Object(entity);
+                                    newVar.DataType = Common.DataType.Object(entity);
                                 }
                                 else
                                 {

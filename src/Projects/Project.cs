@@ -302,6 +302,14 @@ namespace Zenranix.Modeler.Projects
 				});
 		}
 
+		private void DoRaiseStructureChanged()
+		{
+			if (StructureChanged != null)
+			{
+				StructureChanged.Invoke();
+			}
+		}
+
 		public void RaiseDocumentContentsChanged(IDocument document)
 		{
 			Postprocessor.Postprocess(document);

@@ -6,6 +6,7 @@ namespace Zenranix.Modeler.Security
   using System.Collections.Generic;
   using System.Linq;
   using System.Windows.Forms;
+  using Zenranix.Modeler.Common;
   using Zenranix.Modeler.DataSets;
   using Zenranix.Modeler.Projects;
   using Zenranix.Modeler.Projects.Security;

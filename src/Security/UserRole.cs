@@ -117,7 +117,7 @@ namespace Zenranix.Modeler.Security
 		{
 			// With ManageAllRoles set, the result is a new list of every role in the container,
 			// including this one. Otherwise it is the stored list itself.
-			get { return ManageAllRoles ? Container.UserRoles.Select(u => u.Identifier).ToList() : manageableRoleIds;  }
+			get { return ManageAllRoles ? Container.UserRoles.Select(u => u.Identifier).ToList() : (IList<UserRoleIdentifier>)manageableRoleIds;  }
 		}
 
 		[ModelProperty("IsSystemAdministrator", RetentionType.RuntimeOnly)]

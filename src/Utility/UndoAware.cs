@@ -67,6 +67,15 @@ namespace Zenranix.Modeler.Utility
         {
             return value == null ? "" : value.ToString();
         }
+
+        /// <summary>
+        /// A pointer that reads and writes the field through Value, so writes through it are recorded
+        /// for undo.
+        /// </summary>
+        public static implicit operator Pointer<T>(UndoAware<T> field)
+        {
+            return field == null ? null : new Pointer<T>(() => field.Value, v => field.Value = v);
+        }
     }
 
     internal static class UndoAwareUtil

@@ -39,6 +39,31 @@ namespace SharpSvn
         }
 
         /// <summary>
+        /// Two revisions are equal when they are the same keyword or the same number.
+        /// </summary>
+        public static bool operator ==(SvnRevision left, SvnRevision right)
+        {
+            if (ReferenceEquals(left, right)) return true;
+            if (ReferenceEquals(left, null) || ReferenceEquals(right, null)) return false;
+            return left.RevisionType == right.RevisionType && left.Revision == right.Revision;
+        }
+
+        public static bool operator !=(SvnRevision left, SvnRevision right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return this == obj as SvnRevision;
+        }
+
+        public override int GetHashCode()
+        {
+            return ((int)RevisionType * 397) ^ Revision.GetHashCode();
+        }
+
+        /// <summary>
         /// The revision as svn's -r option takes it; null for no revision.
         /// </summary>
         internal string ToArgument()

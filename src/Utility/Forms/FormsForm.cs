@@ -263,12 +263,12 @@ namespace Zenranix.Modeler.Utility.Forms
                     formsControl.RefreshValues();
                     return;
                 }
+                if (config.OKAction != null && !config.OKAction())
+                {
+                    return;
+                }
                 DialogResult = DialogResult.OK;
                 formObject.AfterCommit();
-                if (config.OKAction != null)
-                {
-                    config.OKAction();
-                }
                 if (!Modal)
                 {
                     Close();

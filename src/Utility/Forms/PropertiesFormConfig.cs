@@ -26,9 +26,9 @@ namespace Zenranix.Modeler.Utility.Forms
         public bool ShowOKButton { get; set; }
 
         /// <summary>
-        /// Runs after the form was confirmed and committed.
+        /// Runs after the form was confirmed and committed; returning false keeps the form open.
         /// </summary>
-        public Action OKAction { get; set; }
+        public Func<bool> OKAction { get; set; }
 
         /// <summary>
         /// Runs after the form was cancelled.

@@ -15,7 +15,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Logging
 {
 	[UIName("Log Message")]
 	[ModelClass("Microflows", "LogMessageAction")]
-	public class LogMessageAction : MicroflowAction, IContextMenu, IUseVariable, ISearchableAction
+	public class LogMessageAction : MicroflowAction, IContextMenu, IUseVariable, ISearchableAction, ITemplateContainer
 	{
 		/// <summary>
 		/// Level, Node and IncludeLatestStackTrace go through UndoManager.PropDo so each change can

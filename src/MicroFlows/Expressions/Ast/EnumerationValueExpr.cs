@@ -37,7 +37,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions.Ast
 		{
 			// The type is the parent enumeration, not the value, so any two values of the same
 			// enumeration compare as one type.
-			return DataType.FromEnumerationId(enumerationValueId.ParentId, context);
+			return DataType.FromEnumerationId((EnumerationIdentifier)enumerationValueId.ParentId, context);
 		}
 
 		internal override void PostProcess(MicroFlowExpressionContext context)

@@ -17,7 +17,7 @@ namespace Zenranix.Modeler.MicroFlows.Flows.Splits
 
 		[UsedImplicitly]
 		protected InheritanceCase(SequenceFlow container)
-			: this(null)
+			: this((EntityIdentifier)null)
 		{ }
 		
 		/// <summary>

@@ -236,7 +236,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Calls.MicroflowCallActions
 
     public override List<Node> GetConnectorNodes()
     {
-      return this.GetDocumentNodes<Microflow>(true, GetModuleCategory());
+      return Trees.GetDocumentNodes<Microflow>(this, true, GetModuleCategory());
     }
     
     public ModuleCategory GetModuleCategory()

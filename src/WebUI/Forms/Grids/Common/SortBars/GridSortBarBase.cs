@@ -16,7 +16,7 @@ namespace Zenranix.Modeler.WebUI.Forms.Grids.Common.SortBars
         }
 
         [UsedImplicitly]
-        internal GridSortBarBase(IDragDropTarget container) : this(null)
+        internal GridSortBarBase(IDragDropTarget container) : this((IEntityContainer)null)
         {
         }
 
