@@ -7,6 +7,7 @@ using System.Linq;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Main.FileSystems;
+using Zenranix.Modeler.MergeLib;
 using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Storage.Mpr;
 using Zenranix.Modeler.Utility;
