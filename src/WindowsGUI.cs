@@ -1539,7 +1539,7 @@ namespace Zenranix.Modeler
             if (OpenAppStoreTab())
             {
                 appStoreTab.OpenSubCategory(subCategory);
-                appStoreTab.SetPrivacyType(privacyType);
+                appStoreTab.SetPrivacyType(privacyType.ToAppStorePrivacyType());
             }
         }
 

@@ -15,7 +15,7 @@ using Wintellect.PowerCollections;
 namespace Zenranix.Modeler.AppStoreIntegration
 {
     [Export(typeof(IPlugin))]
-    public class AppStoreContainer : PluginBase<AppStoreContainer>, IAppStoreContainer
+    public class AppStoreContainer : PluginBase<AppStoreContainer>, IAppStoreContainer, AppStoreConnector.IAppStoreAppImporter
     {
         private readonly MultiDictionary<AppType, string> supportedVersions;
 
@@ -136,6 +136,39 @@ namespace Zenranix.Modeler.AppStoreIntegration
         public string ServiceName
         {
             get { return ModelerGui.Instance.AppStoreServiceName; }
+        }
+        #endregion
+
+        #region IAppStoreAppImporter Members (the App Store views' apps, handled as the shell's)
+
+        Result AppStoreConnector.IAppStoreAppImporter.IsAppCompatible(AppStoreConnector.HandlerInfo info)
+        {
+            return IsAppCompatible(ToHandlerInfo(info));
+        }
+
+        Result AppStoreConnector.IAppStoreAppImporter.CanImportApp(AppStoreConnector.HandlerInfo info)
+        {
+            return CanImportApp(ToHandlerInfo(info));
+        }
+
+        void AppStoreConnector.IAppStoreAppImporter.ImportApp(AppStoreConnector.HandlerInfo info)
+        {
+            ImportApp(ToHandlerInfo(info));
+        }
+
+        private static HandlerInfo ToHandlerInfo(AppStoreConnector.HandlerInfo info)
+        {
+            return new HandlerInfo
+            {
+                Name = info.Name,
+                AppId = info.AppId,
+                VersionId = info.VersionId,
+                DownloadId = info.DownloadId,
+                Type = info.Type.ToString().Parse<AppType>(),
+                FrameworkVersion = info.FrameworkVersion,
+                FilePath = info.FilePath,
+                AppFileName = info.AppFileName
+            };
         }
         #endregion
     }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using NLog;
+using Zenranix.Modeler.AppStoreConnector.DataSources;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsShell.AppStoreService;
 

@@ -14,6 +14,8 @@ namespace Zenranix.Modeler.WindowsShell
         MyFirstApp,
         ExampleApp,
         ExampleProject,
-        ModelerProjectPackage
+        ModelerProjectPackage,
+        /// <summary>An app running in the cloud, which is connected to rather than downloaded.</summary>
+        PublishedEnvironment
     }
 }

@@ -24,6 +24,8 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class VersionData
     {
+        public string AppId { get; set; }
+        public AppType Type { get; set; }
         public string VersionId { get; set; }
         public string Name { get; set; }
         public string Version { get; set; }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenranix.Modeler.WindowsShell
+namespace Zenranix.Modeler.AppStoreConnector.DataSources
 {
     /// <summary>A paged App Store listing.</summary>
     public interface IAppStoreDataSource<T>

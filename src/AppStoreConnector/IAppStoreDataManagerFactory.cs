@@ -1,0 +1,8 @@
+namespace Zenranix.Modeler.AppStoreConnector
+{
+    /// <summary>Makes the data managers through which the App Store views read the store.</summary>
+    public interface IAppStoreDataManagerFactory
+    {
+        AppStoreDataManager Create(AppStoreDataManagerType type);
+    }
+}
