@@ -36,7 +36,7 @@ namespace Zenranix.Modeler.Common
 
             // A null target means no location was accepted. The callback is then skipped and null
             // is returned.
-            var microflow = target?.CreateAndSaveDocument(null, m => InitMicroflow(m, parameters, returnType));
+            var microflow = target?.CreateAndSaveDocument<Microflow>(null, m => InitMicroflow(m, parameters, returnType));
             // The new microflow is opened for editing only when its document type asks for that.
             if (microflow != null && documentType.EditNewDocument)
             {
@@ -111,7 +111,7 @@ namespace Zenranix.Modeler.Common
                 return Option<AttributePath>.None;
             }
             // All attribute paths sit under one root node.
-            return GeneralSelector.Select("Select Attribute", ListUtil.New(pathsNode.Value), true, targetPath, true);
+            return GeneralSelector.Select<AttributePath>("Select Attribute", ListUtil.New(pathsNode.Value), true, targetPath, true);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Zenranix.Modeler.Common
             where TObject : class, IIdentifiable
         {
             var initialSelection = GetInitialSelection(identifier, defaultLocation);
-            return GeneralSelector.Select(("Select " + typeName.TitleCase()), nodes, false, initialSelection, hasNoneButton);
+            return GeneralSelector.Select<TObject>(("Select " + typeName.TitleCase()), nodes, false, initialSelection, hasNoneButton);
         }
 
         public static Option<ImageIdentifier> SelectImage(IHasContext context, ImageIdentifier initialSelection)
