@@ -20,6 +20,11 @@ namespace Zenranix.Modeler.Main
         /// </summary>
         private static readonly MxAppOverview blankLayout = new MxAppOverview { Name = "Blank" };
 
+        /// <summary>
+        /// Apps per App Store request while looking for the layouts among all public apps.
+        /// </summary>
+        private const int LAYOUTS_PAGE_SIZE = 50;
+
         private readonly List<MxAppOverview> layouts;
         private string appName;
         private MxAppOverview selectedLayout;
@@ -117,7 +122,7 @@ namespace Zenranix.Modeler.Main
                 return Enumerable.Empty<MxAppOverview>();
 
             var mx = new authentication { username = mxID.UserName, password = mxID.Password };
-            var appStoreDataManager = new AppStoreDataManager(mx, ModelerGui.Instance.AppStoreServiceName, (int)AppType.MyFirstApp);
+            var appStoreDataManager = new AppStoreDataManager(mx, ModelerGui.Instance.AppStoreServiceName, LAYOUTS_PAGE_SIZE);
             return Dialogs.ProgressDo("Retrieving app layouts...", () =>
             {
                 var source = appStoreDataManager.GetNewAppsDataSource(PrivacyType.Public);
