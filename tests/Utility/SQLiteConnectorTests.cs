@@ -5,8 +5,7 @@ using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Tests.Utility
 {
-    // The preferences are kept as JSON in SQLite, one row per Modeler version
-    // (Main/ModelerSettingsManager.cs, which does not compile yet; these are its statements).
+    // The preferences' store (Main/ModelerSettingsManager.cs; tests/Main holds its tests).
     public class SQLiteConnectorTests : IDisposable
     {
         private readonly string filePath = Path.Combine(Path.GetTempPath(), "core-settings-" + Guid.NewGuid() + ".sqlite");
@@ -14,30 +13,6 @@ namespace Zenranix.Modeler.Tests.Utility
         public void Dispose()
         {
             File.Delete(filePath);
-        }
-
-        [Fact]
-        public void SettingsAreWrittenAndReadBack()
-        {
-            File.Create(filePath).Dispose();
-            SQLiteConnector.Do(filePath, readOnly: true, db =>
-                db.ExecuteNonQuery("CREATE TABLE ModelerSettings (Version TEXT PRIMARY KEY NOT NULL, Settings TEXT NOT NULL);"));
-            SQLiteConnector.Do(filePath, readOnly: true, db =>
-                db.ExecuteNonQuery("INSERT INTO ModelerSettings (Version, Settings) VALUES (?, ?);", "7.5.0", "{\"Zoom\":100}"));
-            SQLiteConnector.Do(filePath, readOnly: true, db =>
-                db.ExecuteNonQuery("UPDATE ModelerSettings SET Settings = ? WHERE Version = ?;", "{\"Zoom\":150}", "7.5.0"));
-
-            string json = null;
-            SQLiteConnector.Do(filePath, readOnly: true, db =>
-            {
-                using (var reader = db.ExecuteReader("SELECT Settings FROM ModelerSettings WHERE Version = ?;", "7.5.0"))
-                {
-                    Assert.True(reader.Read());
-                    json = reader.GetString(0);
-                }
-            });
-
-            Assert.Equal("{\"Zoom\":150}", json);
         }
 
         [Fact]

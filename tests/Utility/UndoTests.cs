@@ -1,237 +1,219 @@
 using System.Linq;
 using Xunit;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Tests.Utility
 {
-    // Edit, Undo and Redo through the undo types, used the way the model classes use them: a
-    // document owns the undo manager, its objects keep their state in UndoAware fields and
-    // UndoAwareLists and change it through UndoManager.PropDo and UndoManager.Do. (The program's
-    // model classes do not compile yet, so these stand-ins follow Common/Document.cs,
-    // Common/DocumentObject.cs and Security/UserRole.cs.)
+    /// <summary>
+    /// Edit, Undo and Redo on the program's model: an entity of a module's domain model changes
+    /// through its own members (UndoManager.PropDo, UndoManager.Do), and the domain model, the
+    /// document, holds the undo history. Its undo manager is enabled as an opened editor enables
+    /// it (TabbedEditorControl); UndoDescription, CanUndo and CanRedo are what the main form's
+    /// undo and redo buttons show (WindowsGUI.UpdateUndoButtons, TabbedEditorControl.CanHandleEditAction).
+    /// </summary>
     public class UndoTests
     {
-        private class TestDocument : IUndoManagerProvider
-        {
-            public readonly UndoManager UndoManager = new UndoManager { Enabled = true };
+        private readonly DomainModel domainModel;
+        private readonly Entity customer;
 
-            public UndoManager GetUndoManager()
-            {
-                return UndoManager;
-            }
+        public UndoTests()
+        {
+            ModelerCoreFixture.Start();
+            var project = new Project();
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false, false);
+            domainModel = module.DomainModel;
+            customer = new Entity(domainModel, "Customer");
+            domainModel.AddEntity(customer);
+            domainModel.UndoManager.Enabled = true;
         }
 
-        private class Role : IUndoManagerProvider
+        private UndoManager Undo
         {
-            private readonly TestDocument document;
-            private readonly UndoAware<string> description;
-            private readonly UndoAwareList<string> moduleRoles;
-
-            public Role(TestDocument document)
-            {
-                this.document = document;
-                description = new UndoAware<string>(this, "");
-                moduleRoles = new UndoAwareList<string>(this);
-            }
-
-            public UndoManager GetUndoManager()
-            {
-                return document.GetUndoManager();
-            }
-
-            public string Description
-            {
-                get { return description.Value; }
-                set { UndoManager.PropDo(this, "description", () => description.Value = value); }
-            }
-
-            public UndoAwareList<string> ModuleRoles
-            {
-                get { return moduleRoles; }
-            }
+            get { return domainModel.UndoManager; }
         }
 
         [Fact]
         public void PropertyChangeIsUndoneAndRedone()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
             int modifiedChanges = 0;
-            document.UndoManager.IsModifiedChanged += () => modifiedChanges++;
+            Undo.IsModifiedChanged += () => modifiedChanges++;
 
-            role.Description = "Administrators";
+            customer.Documentation = "A buyer";
 
-            Assert.True(document.UndoManager.IsModified);
-            Assert.Equal("change description", document.UndoManager.UndoDescription);
+            Assert.True(Undo.IsModified);
+            Assert.Equal("change documentation", Undo.UndoDescription);
 
-            document.UndoManager.Undo();
-            Assert.Equal("", role.Description);
-            Assert.False(document.UndoManager.IsModified);
-            Assert.True(document.UndoManager.CanRedo);
+            Undo.Undo();
+            Assert.Equal("", customer.Documentation);
+            Assert.False(Undo.IsModified);
+            Assert.False(Undo.CanUndo);
+            Assert.Equal("change documentation", Undo.RedoDescription);
 
-            document.UndoManager.Redo();
-            Assert.Equal("Administrators", role.Description);
-            Assert.False(document.UndoManager.CanRedo);
+            Undo.Redo();
+            Assert.Equal("A buyer", customer.Documentation);
+            Assert.False(Undo.CanRedo);
             Assert.Equal(3, modifiedChanges);
         }
 
         [Fact]
-        public void ListChangesOfOneActionAreUndoneAndRedoneTogether()
+        public void ListChangesAreUndoneAndRedone()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            UndoManager.Do(role, "set module roles", () => role.ModuleRoles.AddRange(new[] { "User", "Admin" }));
-            UndoManager.Do(role, "remove module role", () => role.ModuleRoles.Remove("User"));
+            var name = new Attr(customer, "Name");
+            var email = new Attr(customer, "Email");
+            customer.AddAttribute(name);
+            customer.AddAttribute(email);
+            customer.MoveAttributeUp(email);
+            Assert.Equal(new[] { "Email", "Name" }, customer.Attributes.Select(a => a.Name));
 
-            document.UndoManager.Undo();
-            Assert.Equal(new[] { "User", "Admin" }, role.ModuleRoles.ToArray());
+            Undo.Undo();
+            Assert.Equal(new[] { "Name", "Email" }, customer.Attributes.Select(a => a.Name));
+            Undo.Undo();
+            Undo.Undo();
+            Assert.Empty(customer.Attributes);
+            Assert.False(Undo.CanUndo);
 
-            document.UndoManager.Undo();
-            Assert.Empty(role.ModuleRoles);
-            Assert.False(document.UndoManager.CanUndo);
-
-            document.UndoManager.Redo();
-            document.UndoManager.Redo();
-            Assert.Equal(new[] { "Admin" }, role.ModuleRoles.ToArray());
+            Undo.Redo();
+            Undo.Redo();
+            Undo.Redo();
+            Assert.Equal(new[] { "Email", "Name" }, customer.Attributes.Select(a => a.Name));
+            Assert.Same(customer, email.Container);
         }
 
         [Fact]
         public void NewActionAfterUndoDropsTheRedoSteps()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            role.Description = "a";
-            document.UndoManager.Undo();
+            customer.Documentation = "a";
+            Undo.Undo();
 
-            role.Description = "b";
+            customer.Documentation = "b";
 
-            Assert.False(document.UndoManager.CanRedo);
-            document.UndoManager.Undo();
-            Assert.Equal("", role.Description);
+            Assert.False(Undo.CanRedo);
+            Undo.Undo();
+            Assert.Equal("", customer.Documentation);
         }
 
         [Fact]
         public void SaveMarksTheCurrentStepAsUnmodified()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            role.Description = "a";
-            document.UndoManager.MarkAsSaved();
+            customer.Documentation = "a";
+            Undo.MarkAsSaved();
 
-            role.Description = "b";
-            Assert.True(document.UndoManager.IsModified);
+            customer.Documentation = "b";
+            Assert.True(Undo.IsModified);
 
-            document.UndoManager.Undo();
-            Assert.False(document.UndoManager.IsModified);
-            document.UndoManager.Undo();
-            Assert.True(document.UndoManager.IsModified);
+            Undo.Undo();
+            Assert.False(Undo.IsModified);
+            Undo.Undo();
+            Assert.True(Undo.IsModified);
         }
 
         [Fact]
         public void CancelledTransactionRollsItsChangesBack()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            role.Description = "kept";
+            customer.Documentation = "kept";
 
-            bool result = UndoManager.TransactionDo(role, "edit role", () =>
+            bool result = UndoManager.TransactionDo(customer, "edit entity", () =>
             {
-                role.Description = "edited in the dialog";
-                role.ModuleRoles.Add("User");
+                customer.Documentation = "edited in the dialog";
+                customer.AddAttribute(new Attr(customer, "Name"));
                 return false;
             });
 
             Assert.False(result);
-            Assert.Equal("kept", role.Description);
-            Assert.Empty(role.ModuleRoles);
-            Assert.Equal("change description", document.UndoManager.UndoDescription);
+            Assert.Equal("kept", customer.Documentation);
+            Assert.Empty(customer.Attributes);
+            Assert.Equal("change documentation", Undo.UndoDescription);
         }
 
         [Fact]
         public void NestedActionsFormOneStepNamedByTheOutermost()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-
-            UndoManager.TransactionDo(role, "edit role", () =>
+            UndoManager.TransactionDo(customer, "edit entity", () =>
             {
-                role.Description = "a";
-                role.ModuleRoles.Add("User");
+                customer.Documentation = "a";
+                customer.AddAttribute(new Attr(customer, "Name"));
                 return true;
             });
 
-            Assert.Equal("edit role", document.UndoManager.UndoDescription);
-            document.UndoManager.Undo();
-            Assert.Equal("", role.Description);
-            Assert.Empty(role.ModuleRoles);
-            Assert.False(document.UndoManager.CanUndo);
+            Assert.Equal("edit entity", Undo.UndoDescription);
+            Undo.Undo();
+            Assert.Equal("", customer.Documentation);
+            Assert.Empty(customer.Attributes);
+            Assert.False(Undo.CanUndo);
         }
 
         [Fact]
         public void CancelledCommitIsRolledBack()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            document.UndoManager.BeforeCommit += e => e.Cancel = e.ActionDescription == "change description";
+            Undo.BeforeCommit += e => e.Cancel = e.ActionDescription == "change documentation";
 
-            role.Description = "refused";
+            customer.Documentation = "refused";
 
-            Assert.Equal("", role.Description);
-            Assert.False(document.UndoManager.CanUndo);
+            Assert.Equal("", customer.Documentation);
+            Assert.False(Undo.CanUndo);
         }
 
         [Fact]
-        public void DisabledManagerRecordsNothingAndDisablingForgetsTheHistory()
+        public void ClosedEditorRecordsNothingAndForgetsTheHistory()
         {
-            var document = new TestDocument();
-            var role = new Role(document);
-            role.Description = "a";
+            customer.Documentation = "a";
 
-            document.UndoManager.Enabled = false;
-            Assert.False(document.UndoManager.CanUndo);
-            Assert.False(document.UndoManager.IsModified);
+            Undo.Enabled = false;
+            Assert.False(Undo.CanUndo);
+            Assert.False(Undo.IsModified);
 
-            role.Description = "b";
-            Assert.Equal("b", role.Description);
-            Assert.False(document.UndoManager.CanUndo);
+            customer.Documentation = "b";
+            Assert.Equal("b", customer.Documentation);
+            Assert.False(Undo.CanUndo);
         }
 
         [Fact]
         public void GlobalTransactionGroupsTheChangesOfSeveralDocuments()
         {
-            var first = new TestDocument();
-            var second = new TestDocument();
-            var firstRole = new Role(first);
-            var secondRole = new Role(second);
-            var manager = new GlobalTransactionManager();
-            // As Common/Document.cs does: every change first reports its undo manager.
-            first.UndoManager.BeforeChange += () => manager.HandleChange(first.UndoManager);
-            second.UndoManager.BeforeChange += () => manager.HandleChange(second.UndoManager);
+            // The microflow is a second document with an undo history of its own; both report
+            // their changes to the core's global transaction manager (Document.BeforeChange).
+            var microflow = new Microflow(domainModel.GetModule(), "ACT_Customer");
+            microflow.UndoManager.Enabled = true;
+            var manager = ModelerCore.GlobalTransactionManager;
             int committedManagers = 0;
-            manager.AfterCommit += changed => committedManagers = changed.Count;
-
-            manager.Do("rename role", () =>
+            System.Action<System.Collections.Generic.HashSet<UndoManager>> afterCommit = changed => committedManagers = changed.Count;
+            manager.AfterCommit += afterCommit;
+            try
             {
-                firstRole.Description = "x";
-                firstRole.ModuleRoles.Add("User");
-                secondRole.Description = "y";
-            });
+                manager.Do("document customer", () =>
+                {
+                    customer.Documentation = "x";
+                    customer.AddAttribute(new Attr(customer, "Name"));
+                    microflow.Documentation = "y";
+                });
 
-            Assert.Equal(2, committedManagers);
-            Assert.Equal("rename role", first.UndoManager.UndoDescription);
-            first.UndoManager.Undo();
-            Assert.Equal("", firstRole.Description);
-            Assert.Empty(firstRole.ModuleRoles);
-            Assert.False(first.UndoManager.CanUndo);
+                Assert.Equal(2, committedManagers);
+                Assert.Equal("document customer", Undo.UndoDescription);
+                Assert.Equal("document customer", microflow.UndoManager.UndoDescription);
+                Undo.Undo();
+                Assert.Equal("", customer.Documentation);
+                Assert.Empty(customer.Attributes);
+                Assert.False(Undo.CanUndo);
+                Assert.Equal("y", microflow.Documentation);
 
-            bool kept = manager.DoConditionally("edit", () =>
+                bool kept = manager.DoConditionally("edit", () =>
+                {
+                    microflow.Documentation = "z";
+                    return false;
+                });
+                Assert.False(kept);
+                Assert.Equal("y", microflow.Documentation);
+                Assert.False(GlobalTransactionManager.InTransaction);
+            }
+            finally
             {
-                secondRole.Description = "z";
-                return false;
-            });
-            Assert.False(kept);
-            Assert.Equal("y", secondRole.Description);
-            Assert.False(GlobalTransactionManager.InTransaction);
+                manager.AfterCommit -= afterCommit;
+            }
         }
 
         [Fact]
@@ -239,15 +221,13 @@ namespace Zenranix.Modeler.Tests.Utility
         {
             // A load runs inside JustDo; its changes must not reach Document.BeforeChange (and from
             // there a running global transaction). Recorded changes still raise it.
-            var document = new TestDocument();
-            var field = new UndoAware<string>(document, "");
             int beforeChanges = 0;
-            document.UndoManager.BeforeChange += () => beforeChanges++;
+            Undo.BeforeChange += () => beforeChanges++;
 
-            UndoManager.JustDo(null, () => field.Value = "loaded");
+            UndoManager.JustDo(null, () => customer.Documentation = "loaded");
             Assert.Equal(0, beforeChanges);
 
-            UndoManager.Do(document, "edit", () => field.Value = "edited");
+            customer.Documentation = "edited";
             Assert.Equal(1, beforeChanges);
         }
     }
