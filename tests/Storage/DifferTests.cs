@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
+using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MergeLib.ContentsAlgorithm.Diff;
+using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Storage.Mpr;
+using Zenranix.Modeler.Tests.Model;
+using Zenranix.Modeler.VersionControl.Status;
 
 namespace Zenranix.Modeler.Tests.Storage
 {
@@ -66,6 +72,59 @@ namespace Zenranix.Modeler.Tests.Storage
             Assert.IsType<ChangePrimitiveListItem>(diffs.Single(d => d.ID == renamed && d is ChangePrimitiveListItem));
             Assert.IsType<CreateItem>(diffs.Single(d => d.ID == added));
             Assert.IsType<DeleteItem>(diffs.Single(d => d.ID == removed));
+        }
+    
+        /// <summary>
+        /// A project of the program's model classes saved as the base revision, changed and saved
+        /// again, compared as version control compares a working copy with its base: the units by
+        /// RevStatusCache (Differ over the two files' units), the changed document by StatusDiffer
+        /// (Differ over the unit's objects).
+        /// </summary>
+        [Fact]
+        public void ChangesOfASavedProjectAreFoundPerUnitAndPerObject()
+        {
+            ModelerCoreFixture.Start();
+            string basePath = Path.GetTempFileName(), minePath = Path.GetTempFileName();
+            try
+            {
+                var project = new Project();
+                var module = new Module(project, "Sales");
+                project.AddModule(module, false, false);
+                var customer = new Entity(module.DomainModel, "Customer");
+                module.DomainModel.AddEntity(customer);
+                var name = new Attr(customer, "Name", AttributeType.String);
+                name.Length = 100;
+                customer.AddAttribute(name);
+                var unchanged = new Microflow(module, "ACT_Unchanged");
+                module.AddDocument(unchanged, false, false);
+                Database.Create(basePath, project, null);
+
+                name.Length = 200;
+                module.DomainModel.AddEntity(new Entity(module.DomainModel, "Invoice"));
+                var added = new Microflow(module, "ACT_New");
+                module.AddDocument(added, false, false);
+                Database.Create(minePath, project, null);
+
+                var unitDiffs = new Differ(MprLoader.LoadMpr(basePath, null, false), MprLoader.LoadMpr(minePath, null, false)).Diff();
+                Assert.Equal(new[] { "Added:" + added.ID, "Modified:" + module.DomainModel.ID }.OrderBy(d => d),
+                    unitDiffs.Where(d => d.UnitID != project.ID && d.UnitID != module.ID).Select(d => d.Type + ":" + d.UnitID).OrderBy(d => d));
+                Assert.DoesNotContain(unitDiffs, d => d.UnitID == unchanged.ID);
+
+                var items = new StatusDiffer(MprLoader.LoadUnit(basePath, module.DomainModel.ID), MprLoader.LoadUnit(minePath, module.DomainModel.ID)).Run();
+                var addedEntity = items.Single(i => i.NewStatus == DocumentStatusKind.Added);
+                Assert.Equal("Invoice", addedEntity.Object.GetValue("Name"));
+                var changedAttribute = items.Single(i => i.NewStatus == DocumentStatusKind.Modified);
+                Assert.Equal(name.ID, changedAttribute.Object.ID);
+                var change = changedAttribute.ObjectStatusItems.Single();
+                Assert.Equal("Length", change.PropertyName);
+                Assert.Equal("100", change.BaseValue);
+                Assert.Equal("200", change.NewValue);
+            }
+            finally
+            {
+                File.Delete(basePath);
+                File.Delete(minePath);
+            }
         }
     }
 }

@@ -233,6 +233,8 @@ namespace Zenranix.Modeler.Storage.Mpr
                 var list = value as List<object>;
                 bool isList = list != null;
                 bool isPrimitive = isList ? !list.Any(v => v is MprObject) : !(value is MprObject);
+                if (isList && !isPrimitive)
+                    value = list.Cast<MprObject>().ToList();
                 result.Properties.Add(new MprProperty(member.Name, value, isList, isPrimitive));
             }
             return result;

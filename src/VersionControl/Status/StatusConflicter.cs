@@ -253,7 +253,7 @@ namespace Zenranix.Modeler.VersionControl.Status
 			if (mprProperty.IsPrimitive)
 				return mprProperty.IsList
 					? ((List<object>) value).Select(v => v.ToString()).CommaSeparated()
-					: value.ToString();
+					: Convert.ToString(value);
 			return mprProperty.IsList
 				? ShowObjectListValue((List<MprObject>) value, objectNrs)
 				: ShowObjectValue((MprObject) value);

@@ -429,8 +429,8 @@ namespace Zenranix.Modeler.VersionControl.Status
             object value = prop.Value;
             if (!prop.IsList)
             {
-                // Throws if a non-list primitive value is null.
-                return value.ToString();
+                // A null value (an unset reference) shows as empty.
+                return Convert.ToString(value);
             }
             // A primitive list is cast to List<object> and its items are joined with commas.
             return EnumerableUtil.CommaSeparated(((List<object>)value).Select(v => v.ToString()));
