@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.MicroFlows.Actions.Logging;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Model;
+using Zenranix.Modeler.Tests.TextEditor;
+using Zenranix.Modeler.Utility.TextEditor;
+
+namespace Zenranix.Modeler.Tests.MicroFlows
+{
+    /// <summary>
+    /// The expression editor dialog as the log message action's form opens it for the node name:
+    /// the action's context (its scope variables, a String expected) in EditExpressionForm, whose
+    /// MicroflowExpressionEditController puts the expression language into a TextEditorControl.
+    /// </summary>
+    public class EditExpressionFormTests
+    {
+        private readonly LogMessageAction log;
+
+        public EditExpressionFormTests()
+        {
+            ModelerCoreFixture.Start();
+            var project = new Project();
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false, false);
+            var customer = new Entity(module.DomainModel, "Customer");
+            module.DomainModel.AddEntity(customer);
+            customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
+            var microflow = new Microflow(module, "ACT_Log");
+            module.AddDocument(microflow, false, false);
+
+            var objects = microflow.ObjectCollection;
+            objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(100, 0), "customer", DataType.Object(customer)));
+            var start = new StartEvent(objects, new Point(100, 200));
+            var activity = new ActionActivity(objects, new Point(300, 200), "Log");
+            log = new LogMessageAction(activity);
+            activity.Action = log;
+            var end = new EndEvent(objects, new Point(500, 200));
+            foreach (var obj in new MicroFlowObject[] { start, activity, end })
+                objects.AddMicroFlowObject(obj);
+            microflow.AddFlow(new SequenceFlow(microflow, start, 1, activity, 3));
+            microflow.AddFlow(new SequenceFlow(microflow, activity, 1, end, 3));
+            microflow.Postprocess();
+        }
+
+        private static int[] Marks(TextEditorControl editor, string text)
+        {
+            editor.Text = text;
+            Application.DoEvents();
+            return ErrorMarks.Of(AllControls(editor).OfType<RichTextBox>().Single());
+        }
+
+        /// <summary>
+        /// The syntax error (the second '+') is marked on its own character; the valid expression
+        /// has no mark, and OK hands it back parsed.
+        /// </summary>
+        [Fact]
+        public void SyntaxErrorIsMarkedAtItsTokenAndValidExpressionNot()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(new[] { 14 }, Marks(editor, "'Customer ' + + $customer/Name"));
+                Assert.Empty(Marks(editor, "'Customer ' + $customer/Name"));
+
+                form.Commit();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("'Customer ' + $customer/Name", form.Expression.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Errors of a well-formed expression: an unknown member, an unknown variable on the second
+        /// line, and a result of another type than the String the log node needs (all of it).
+        /// </summary>
+        [Fact]
+        public void NamesAndTypeAreCheckedInTheActionsScope()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(new[] { 24, 25, 26 }, Marks(editor, "'Customer ' + $customer/Nme"));
+                Assert.Equal(Enumerable.Range(8, 13), Marks(editor, "'a' +\n  $custmer/Name"));
+                Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Marks(editor, "1 + 2"));
+            }
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                    yield return grandChild;
+            }
+        }
+    }
+}
