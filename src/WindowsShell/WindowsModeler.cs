@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using NLog;
 using Zenranix.Modeler.WindowsGui;
@@ -31,7 +32,7 @@ namespace Zenranix.Modeler.WindowsShell
             {
                 ShowSplash(version);
             }
-            catch (FileNotFoundException e)
+            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
             {
                 logger.Info("No splash screen, WPF cannot be loaded: " + e.Message);
             }
