@@ -39,7 +39,25 @@ namespace Zenranix.Modeler.Plugins
             }
             catch (ReflectionTypeLoadException e)
             {
-                return new TypeCatalog(e.Types.Where(t => t != null));
+                return new TypeCatalog(e.Types.Where(t => t != null && CanReflectMembers(t)));
+            }
+        }
+
+        /// <summary>
+        /// False for a type with a member whose signature names a type that cannot be loaded; MEF
+        /// would fail on it while it looks for exports.
+        /// </summary>
+        private static bool CanReflectMembers(System.Type type)
+        {
+            try
+            {
+                foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
+                    member.IsDefined(typeof(System.Attribute), false);
+                return true;
+            }
+            catch (System.Exception e) when (e is FileNotFoundException || e is System.TypeLoadException)
+            {
+                return false;
             }
         }
     }
