@@ -52,7 +52,10 @@ namespace Zenranix.Modeler.Plugins
             try
             {
                 foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
-                    member.IsDefined(typeof(System.Attribute), false);
+                {
+                    member.IsDefined(typeof(System.ComponentModel.Composition.ExportAttribute), false);
+                    member.IsDefined(typeof(System.ComponentModel.Composition.ImportAttribute), false);
+                }
                 return true;
             }
             catch (System.Exception e) when (e is FileNotFoundException || e is System.TypeLoadException)
