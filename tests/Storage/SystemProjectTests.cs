@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -48,9 +50,13 @@ namespace Zenranix.Modeler.Tests.Storage
             {
                 File.WriteAllBytes(path, MainResources.NewProject);
 
-                var project = Database.Do(path, false, db => db.Load<Project>(null, false));
+                bool conversionNeeded = true;
+                // Loaded as Loader30 loads it: with conversion, which a current template does not need.
+                var project = Database.Do(path, false, db => db.Load<Project>(null, new Dictionary<Guid, IStorageUnit>(), out conversionNeeded, true));
 
+                Assert.False(conversionNeeded);
                 Assert.Equal(new[] { "MyFirstModule" }, project.UserModules.Select(m => m.Name));
+                Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
                 Assert.False(project.IsSystemProject);
                 Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
             }

@@ -84,6 +84,8 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             var project = new Project();
             project.Settings.DefaultLanguageCode = "en_US";
             project.AddModule(new Module(project, "MyFirstModule"), false);
+            // The texts of every registered system text, in English and Dutch, as the conversion of a loaded project adds them.
+            project.SystemTextCollection.FixSystemTexts();
             return project;
         }
 
