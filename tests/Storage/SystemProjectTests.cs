@@ -43,7 +43,7 @@ namespace Zenranix.Modeler.Tests.Storage
         }
 
         [Fact]
-        public void NewProjectTemplateHoldsOneUserModule()
+        public void NewProjectTemplateHoldsOneUserModuleAndNoProblems()
         {
             var path = Path.GetTempFileName();
             try
@@ -59,6 +59,18 @@ namespace Zenranix.Modeler.Tests.Storage
                 Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
                 Assert.False(project.IsSystemProject);
                 Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
+                // Checked as the open project, as the program checks it.
+                var openProject = ModelerCore.Instance.Project;
+                ModelerCore.Instance.Project = project;
+                try
+                {
+                    project.PostprocessProject();
+                    Assert.Empty(project.Check().GetAllProblems().Select(p => p.Message));
+                }
+                finally
+                {
+                    ModelerCore.Instance.Project = openProject;
+                }
             }
             finally
             {

@@ -26,6 +26,7 @@ using Zenranix.Modeler.Images;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Projects.ConversionWizard;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
@@ -84,6 +85,8 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             var project = new Project();
             project.Settings.DefaultLanguageCode = "en_US";
             project.AddModule(new Module(project, "MyFirstModule"), false);
+            // Made by this version: nothing for the Conversion Wizard to do.
+            project.Settings.ConversionState = ConversionState.Finished;
             // The texts of every registered system text, in English and Dutch, as the conversion of a loaded project adds them.
             project.SystemTextCollection.FixSystemTexts();
             return project;
