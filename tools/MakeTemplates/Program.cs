@@ -123,38 +123,38 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
                 Tuple.Create(SystemModule.FileDocumentDeleteAfterDownloadId.Name, AttributeType.Boolean),
                 Tuple.Create(SystemModule.FileDocumentContentsId.Name, AttributeType.Binary),
                 Tuple.Create(SystemModule.FileDocumentHasContentsId.Name, AttributeType.Boolean));
-            var image = AddEntity(domainModel, SystemModule.ImageId.Name, 20, 200,
+            var image = AddEntity(domainModel, SystemModule.ImageId.Name, 20, 220,
                 Tuple.Create(SystemModule.ImagePublicThumbnailPathId.Name, AttributeType.String));
             image.SetGeneralization(fileDocument);
 
-            var user = AddEntity(domainModel, SystemModule.UserId.Name, 250, 20,
+            var user = AddEntity(domainModel, SystemModule.UserId.Name, 320, 20,
                 Tuple.Create("Name", AttributeType.String),
                 Tuple.Create("Password", AttributeType.HashString),
                 Tuple.Create(SystemModule.UserFailedLoginsId.Name, AttributeType.Integer));
-            var userRole = AddEntity(domainModel, SystemModule.UserRoleId.Name, 480, 20,
+            var userRole = AddEntity(domainModel, SystemModule.UserRoleId.Name, 650, 20,
                 Tuple.Create("Name", AttributeType.String),
                 Tuple.Create(SystemModule.UserRoleModelGuidId.Name, AttributeType.String));
-            var language = AddEntity(domainModel, SystemModule.LanguageId.Name, 480, 140,
+            var language = AddEntity(domainModel, SystemModule.LanguageId.Name, 650, 160,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Description", AttributeType.String));
-            var timeZone = AddEntity(domainModel, "TimeZone", 480, 260,
+            var timeZone = AddEntity(domainModel, "TimeZone", 650, 300,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Description", AttributeType.String));
-            AddEntity(domainModel, SystemModule.UserLimitationId.Name, 250, 200);
-            AddEntity(domainModel, "LicenseInformation", 250, 320);
-            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 380,
+            AddEntity(domainModel, SystemModule.UserLimitationId.Name, 320, 220);
+            AddEntity(domainModel, "LicenseInformation", 320, 340);
+            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 400,
                 Tuple.Create("ErrorType", AttributeType.String),
                 Tuple.Create("Message", AttributeType.String),
                 Tuple.Create("Stacktrace", AttributeType.String));
-            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 520,
+            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 560,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Reason", AttributeType.String),
                 Tuple.Create("Detail", AttributeType.String));
             soapFault.SetGeneralization(error);
 
-            AddAssociation(domainModel, SystemModule.UserRolesId.Name, user, userRole, AssociationType.ReferenceSet);
-            AddAssociation(domainModel, SystemModule.UserLanguageId.Name, user, language, AssociationType.Reference);
-            AddAssociation(domainModel, SystemModule.UserTimeZoneId.Name, user, timeZone, AssociationType.Reference);
+            user.AddAssociation(userRole, SystemModule.UserRolesId.Name).Type = AssociationType.ReferenceSet;
+            user.AddAssociation(language, SystemModule.UserLanguageId.Name);
+            user.AddAssociation(timeZone, SystemModule.UserTimeZoneId.Name);
         }
 
         private static Entity AddEntity(DomainModel domainModel, string name, int x, int y, params Tuple<string, AttributeType>[] attributes)
