@@ -27,6 +27,9 @@ namespace Zenranix.Modeler.Tests.Storage
         public void SystemModuleLoadsAndNewProjectsResolveItsEntities()
         {
             Assert.Null(ModelerCoreFixture.SystemModuleError);
+            var systemProject = Load(MainResources.SystemProject, false);
+            Assert.True(systemProject.IsSystemProject);
+            Assert.Equal(new[] { "System" }, systemProject.GetModuleNames());
 
             var module = SystemModule.LoadSystemModule();
 
@@ -45,32 +48,43 @@ namespace Zenranix.Modeler.Tests.Storage
         [Fact]
         public void NewProjectTemplateHoldsOneUserModuleAndNoProblems()
         {
+            bool conversionNeeded = true;
+            // Loaded as Loader30 loads it: with conversion, which a current template does not need.
+            var project = Load(MainResources.NewProject, true, c => conversionNeeded = c);
+
+            Assert.False(conversionNeeded);
+            Assert.Equal(new[] { "MyFirstModule" }, project.UserModules.Select(m => m.Name));
+            Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
+            Assert.False(project.IsSystemProject);
+            Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
+            // Checked as the open project, as the program checks it.
+            var openProject = ModelerCore.Instance.Project;
+            ModelerCore.Instance.Project = project;
+            try
+            {
+                project.PostprocessProject();
+                Assert.Empty(project.Check().GetAllProblems().Select(p => p.Message));
+            }
+            finally
+            {
+                ModelerCore.Instance.Project = openProject;
+            }
+        }
+
+        /// <summary>
+        /// The embedded project, read from a file as the program reads it.
+        /// </summary>
+        private static Project Load(byte[] contents, bool convert, Action<bool> conversionNeeded = null)
+        {
             var path = Path.GetTempFileName();
             try
             {
-                File.WriteAllBytes(path, MainResources.NewProject);
-
-                bool conversionNeeded = true;
-                // Loaded as Loader30 loads it: with conversion, which a current template does not need.
-                var project = Database.Do(path, false, db => db.Load<Project>(null, new Dictionary<Guid, IStorageUnit>(), out conversionNeeded, true));
-
-                Assert.False(conversionNeeded);
-                Assert.Equal(new[] { "MyFirstModule" }, project.UserModules.Select(m => m.Name));
-                Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
-                Assert.False(project.IsSystemProject);
-                Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
-                // Checked as the open project, as the program checks it.
-                var openProject = ModelerCore.Instance.Project;
-                ModelerCore.Instance.Project = project;
-                try
-                {
-                    project.PostprocessProject();
-                    Assert.Empty(project.Check().GetAllProblems().Select(p => p.Message));
-                }
-                finally
-                {
-                    ModelerCore.Instance.Project = openProject;
-                }
+                File.WriteAllBytes(path, contents);
+                bool converted = false;
+                var project = Database.Do(path, false, db => db.Load<Project>(null, new Dictionary<Guid, IStorageUnit>(), out converted, convert));
+                if (conversionNeeded != null)
+                    conversionNeeded(converted);
+                return project;
             }
             finally
             {

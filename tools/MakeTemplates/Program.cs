@@ -126,6 +126,8 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             var image = AddEntity(domainModel, SystemModule.ImageId.Name, 20, 220,
                 Tuple.Create(SystemModule.ImagePublicThumbnailPathId.Name, AttributeType.String));
             image.SetGeneralization(fileDocument);
+            // Named with User, FileDocument and Image in SystemModule's list of System entities that may be specialized.
+            AddEntity(domainModel, "XMLDocument", 20, 320).SetGeneralization(fileDocument);
 
             var user = AddEntity(domainModel, SystemModule.UserId.Name, 320, 20,
                 Tuple.Create("Name", AttributeType.String),
@@ -142,11 +144,11 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
                 Tuple.Create("Description", AttributeType.String));
             AddEntity(domainModel, SystemModule.UserLimitationId.Name, 320, 220);
             AddEntity(domainModel, "LicenseInformation", 320, 340);
-            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 400,
+            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 440,
                 Tuple.Create("ErrorType", AttributeType.String),
                 Tuple.Create("Message", AttributeType.String),
                 Tuple.Create("Stacktrace", AttributeType.String));
-            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 560,
+            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 600,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Reason", AttributeType.String),
                 Tuple.Create("Detail", AttributeType.String));
