@@ -11,13 +11,7 @@
 //
 using System;
 using System.Drawing;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
-using System.ComponentModel.Composition.Primitives;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using Module = Zenranix.Modeler.Projects.Module;
 using Zenranix.Modeler;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
@@ -63,9 +57,11 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
         /// </summary>
         private static void StartCore()
         {
+            // The plug-in folder beside Modeler.exe that ModelerAssemblySource reads.
+            Directory.CreateDirectory(Path.Combine(ModelerCore.ModelerDirectory, "plugins"));
             try
             {
-                new ModelerCore(new ModelerTypes());
+                new ModelerCore(new ModelerAssemblySource());
             }
             catch (Exception e) when (ModelerCore.IsInitalized && Database.TypeCache != null)
             {
@@ -225,44 +221,6 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             verify.Parameters.Add(new JavaActionParameter(verify, "userName", DataType.String));
             verify.Parameters.Add(new JavaActionParameter(verify, "password", DataType.String));
             module.AddDocument(verify, false);
-        }
-    }
-
-    /// <summary>
-    /// The program's plug-ins: the parts of the Modeler assembly that can be loaded here (under Mono its WPF types
-    /// cannot, and MEF fails on a type whose members name one).
-    /// </summary>
-    internal class ModelerTypes : IAssemblySource
-    {
-        public ComposablePartCatalog GetCatalog()
-        {
-            Type[] types;
-            try
-            {
-                types = typeof(ModelerCore).Assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                types = e.Types.Where(t => t != null).ToArray();
-            }
-            return new TypeCatalog(types.Where(CanReflectMembers));
-        }
-
-        private static bool CanReflectMembers(Type type)
-        {
-            try
-            {
-                foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
-                {
-                    member.IsDefined(typeof(ExportAttribute), false);
-                    member.IsDefined(typeof(ImportAttribute), false);
-                }
-                return true;
-            }
-            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
-            {
-                return false;
-            }
         }
     }
 }
