@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -25,6 +27,9 @@ namespace Zenranix.Modeler.Tests.Storage
         public void SystemModuleLoadsAndNewProjectsResolveItsEntities()
         {
             Assert.Null(ModelerCoreFixture.SystemModuleError);
+            var systemProject = Load(MainResources.SystemProject, false);
+            Assert.True(systemProject.IsSystemProject);
+            Assert.Equal(new[] { "System" }, systemProject.GetModuleNames());
 
             var module = SystemModule.LoadSystemModule();
 
@@ -41,18 +46,45 @@ namespace Zenranix.Modeler.Tests.Storage
         }
 
         [Fact]
-        public void NewProjectTemplateHoldsOneUserModule()
+        public void NewProjectTemplateHoldsOneUserModuleAndNoProblems()
+        {
+            bool conversionNeeded = true;
+            // Loaded as Loader30 loads it: with conversion, which a current template does not need.
+            var project = Load(MainResources.NewProject, true, c => conversionNeeded = c);
+
+            Assert.False(conversionNeeded);
+            Assert.Equal(new[] { "MyFirstModule" }, project.UserModules.Select(m => m.Name));
+            Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
+            Assert.False(project.IsSystemProject);
+            Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
+            // Checked as the open project, as the program checks it.
+            var openProject = ModelerCore.Instance.Project;
+            ModelerCore.Instance.Project = project;
+            try
+            {
+                project.PostprocessProject();
+                Assert.Empty(project.Check().GetAllProblems().Select(p => p.Message));
+            }
+            finally
+            {
+                ModelerCore.Instance.Project = openProject;
+            }
+        }
+
+        /// <summary>
+        /// The embedded project, read from a file as the program reads it.
+        /// </summary>
+        private static Project Load(byte[] contents, bool convert, Action<bool> conversionNeeded = null)
         {
             var path = Path.GetTempFileName();
             try
             {
-                File.WriteAllBytes(path, MainResources.NewProject);
-
-                var project = Database.Do(path, false, db => db.Load<Project>(null, false));
-
-                Assert.Equal(new[] { "MyFirstModule" }, project.UserModules.Select(m => m.Name));
-                Assert.False(project.IsSystemProject);
-                Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
+                File.WriteAllBytes(path, contents);
+                bool converted = false;
+                var project = Database.Do(path, false, db => db.Load<Project>(null, new Dictionary<Guid, IStorageUnit>(), out converted, convert));
+                if (conversionNeeded != null)
+                    conversionNeeded(converted);
+                return project;
             }
             finally
             {

@@ -11,13 +11,7 @@
 //
 using System;
 using System.Drawing;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
-using System.ComponentModel.Composition.Primitives;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using Module = Zenranix.Modeler.Projects.Module;
 using Zenranix.Modeler;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
@@ -26,6 +20,7 @@ using Zenranix.Modeler.Images;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Projects.ConversionWizard;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Storage;
@@ -62,9 +57,11 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
         /// </summary>
         private static void StartCore()
         {
+            // The plug-in folder beside Modeler.exe that ModelerAssemblySource reads.
+            Directory.CreateDirectory(Path.Combine(ModelerCore.ModelerDirectory, "plugins"));
             try
             {
-                new ModelerCore(new ModelerTypes());
+                new ModelerCore(new ModelerAssemblySource());
             }
             catch (Exception e) when (ModelerCore.IsInitalized && Database.TypeCache != null)
             {
@@ -84,6 +81,10 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             var project = new Project();
             project.Settings.DefaultLanguageCode = "en_US";
             project.AddModule(new Module(project, "MyFirstModule"), false);
+            // Made by this version: nothing for the Conversion Wizard to do.
+            project.Settings.ConversionState = ConversionState.Finished;
+            // The texts of every registered system text, in English and Dutch, as the conversion of a loaded project adds them.
+            project.SystemTextCollection.FixSystemTexts();
             return project;
         }
 
@@ -118,38 +119,40 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
                 Tuple.Create(SystemModule.FileDocumentDeleteAfterDownloadId.Name, AttributeType.Boolean),
                 Tuple.Create(SystemModule.FileDocumentContentsId.Name, AttributeType.Binary),
                 Tuple.Create(SystemModule.FileDocumentHasContentsId.Name, AttributeType.Boolean));
-            var image = AddEntity(domainModel, SystemModule.ImageId.Name, 20, 200,
+            var image = AddEntity(domainModel, SystemModule.ImageId.Name, 20, 220,
                 Tuple.Create(SystemModule.ImagePublicThumbnailPathId.Name, AttributeType.String));
             image.SetGeneralization(fileDocument);
+            // Named with User, FileDocument and Image in SystemModule's list of System entities that may be specialized.
+            AddEntity(domainModel, "XMLDocument", 20, 320).SetGeneralization(fileDocument);
 
-            var user = AddEntity(domainModel, SystemModule.UserId.Name, 250, 20,
+            var user = AddEntity(domainModel, SystemModule.UserId.Name, 320, 20,
                 Tuple.Create("Name", AttributeType.String),
                 Tuple.Create("Password", AttributeType.HashString),
                 Tuple.Create(SystemModule.UserFailedLoginsId.Name, AttributeType.Integer));
-            var userRole = AddEntity(domainModel, SystemModule.UserRoleId.Name, 480, 20,
+            var userRole = AddEntity(domainModel, SystemModule.UserRoleId.Name, 650, 20,
                 Tuple.Create("Name", AttributeType.String),
                 Tuple.Create(SystemModule.UserRoleModelGuidId.Name, AttributeType.String));
-            var language = AddEntity(domainModel, SystemModule.LanguageId.Name, 480, 140,
+            var language = AddEntity(domainModel, SystemModule.LanguageId.Name, 650, 160,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Description", AttributeType.String));
-            var timeZone = AddEntity(domainModel, "TimeZone", 480, 260,
+            var timeZone = AddEntity(domainModel, "TimeZone", 650, 300,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Description", AttributeType.String));
-            AddEntity(domainModel, SystemModule.UserLimitationId.Name, 250, 200);
-            AddEntity(domainModel, "LicenseInformation", 250, 320);
-            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 380,
+            AddEntity(domainModel, SystemModule.UserLimitationId.Name, 320, 220);
+            AddEntity(domainModel, "LicenseInformation", 320, 340);
+            var error = AddEntity(domainModel, SystemModule.ErrorId.Name, 20, 440,
                 Tuple.Create("ErrorType", AttributeType.String),
                 Tuple.Create("Message", AttributeType.String),
                 Tuple.Create("Stacktrace", AttributeType.String));
-            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 520,
+            var soapFault = AddEntity(domainModel, SystemModule.SoapFaultId.Name, 20, 600,
                 Tuple.Create("Code", AttributeType.String),
                 Tuple.Create("Reason", AttributeType.String),
                 Tuple.Create("Detail", AttributeType.String));
             soapFault.SetGeneralization(error);
 
-            AddAssociation(domainModel, SystemModule.UserRolesId.Name, user, userRole, AssociationType.ReferenceSet);
-            AddAssociation(domainModel, SystemModule.UserLanguageId.Name, user, language, AssociationType.Reference);
-            AddAssociation(domainModel, SystemModule.UserTimeZoneId.Name, user, timeZone, AssociationType.Reference);
+            user.AddAssociation(userRole, SystemModule.UserRolesId.Name).Type = AssociationType.ReferenceSet;
+            user.AddAssociation(language, SystemModule.UserLanguageId.Name);
+            user.AddAssociation(timeZone, SystemModule.UserTimeZoneId.Name);
         }
 
         private static Entity AddEntity(DomainModel domainModel, string name, int x, int y, params Tuple<string, AttributeType>[] attributes)
@@ -218,44 +221,6 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             verify.Parameters.Add(new JavaActionParameter(verify, "userName", DataType.String));
             verify.Parameters.Add(new JavaActionParameter(verify, "password", DataType.String));
             module.AddDocument(verify, false);
-        }
-    }
-
-    /// <summary>
-    /// The program's plug-ins: the parts of the Modeler assembly that can be loaded here (under Mono its WPF types
-    /// cannot, and MEF fails on a type whose members name one).
-    /// </summary>
-    internal class ModelerTypes : IAssemblySource
-    {
-        public ComposablePartCatalog GetCatalog()
-        {
-            Type[] types;
-            try
-            {
-                types = typeof(ModelerCore).Assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                types = e.Types.Where(t => t != null).ToArray();
-            }
-            return new TypeCatalog(types.Where(CanReflectMembers));
-        }
-
-        private static bool CanReflectMembers(Type type)
-        {
-            try
-            {
-                foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
-                {
-                    member.IsDefined(typeof(ExportAttribute), false);
-                    member.IsDefined(typeof(ImportAttribute), false);
-                }
-                return true;
-            }
-            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
-            {
-                return false;
-            }
         }
     }
 }
