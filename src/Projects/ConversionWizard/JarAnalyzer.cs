@@ -127,9 +127,9 @@ namespace Zenranix.Modeler.Projects.ConversionWizard
             // ModelerGui.Instance.
             process.StartInfo.FileName = Locations.GetJavaExePath(ModelerGui.Instance); // NOT Locations.JavaExecutable on purpose!
 			process.StartInfo.WorkingDirectory = tempDir;
-            // Entries are joined with ';', the Windows classpath separator; the analyzer folder
+            // Entries are joined with the system's path separator (';' on Windows); the analyzer folder
             // gets forward slashes.
-            process.StartInfo.Arguments = string.Format("-classpath \"{0}/lib/bcel-5.2.jar;{0}/lib/jakarta-regexp-1.3.jar;{0}/lib;{0}/jaranalyzer-1.2.jar\" com.kirkk.analyzer.textui.XMLUISummary \"{1}\" \"{2}\"", JavaAnalyzerDir.ToUnixStyle(), tempDir, outputFile);
+            process.StartInfo.Arguments = string.Format("-classpath \"{0}/lib/bcel-5.2.jar{3}{0}/lib/jakarta-regexp-1.3.jar{3}{0}/lib{3}{0}/jaranalyzer-1.2.jar\" com.kirkk.analyzer.textui.XMLUISummary \"{1}\" \"{2}\"", JavaAnalyzerDir.ToUnixStyle(), tempDir, outputFile, Path.PathSeparator);
 			process.StartInfo.CreateNoWindow = true;
 			process.StartInfo.UseShellExecute = false;
             process.StartInfo.RedirectStandardOutput = true;
