@@ -1,0 +1,104 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Ionic.Zip;
+using Xunit;
+using Zenranix.Modeler.Deployment;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Projects.ConversionWizard;
+using Zenranix.Modeler.Projects.Security;
+using Zenranix.Modeler.Security;
+using Zenranix.Modeler.Settings;
+using Zenranix.Modeler.Storage;
+using Zenranix.Modeler.Texts;
+using Zenranix.Modeler.Tests.Model;
+using Zenranix.Modeler.Utility;
+using Zenranix.Modeler.Utility.Progress;
+using Module = Zenranix.Modeler.Projects.Module;
+
+namespace Zenranix.Modeler.Tests.Deployment
+{
+    /// <summary>
+    /// The deployment steps that Run takes after the JDK check, on a small saved project, with Debian's Ant and the
+    /// JDK in the install layout that the build lays out around Modeler.exe.
+    /// </summary>
+    public class DeploymentTests : IDisposable
+    {
+        private readonly string projectDir = Path.Combine(Path.GetTempPath(), "deployment-tests-" + Guid.NewGuid().ToString("N"));
+
+        public DeploymentTests()
+        {
+            ModelerCoreFixture.Start();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(projectDir, true);
+        }
+
+        private static string JdkHome
+        {
+            get { return Directory.GetDirectories("/usr/lib/jvm").OrderBy(d => d).First(d => File.Exists(Path.Combine(d, "bin", "javac"))); }
+        }
+
+        private Project SaveAndLoadProject()
+        {
+            Project project = null;
+            UndoManager.JustDo(null, () =>
+            {
+                project = new Project();
+                project.Settings.DefaultLanguageCode = "en_US";
+                project.Settings.ConversionState = ConversionState.Finished;
+                project.Settings.AddLanguage(new Language(project.Settings, "en_US", "English, United States"));
+                project.Settings.AddConfiguration(new ServerConfiguration(project.Settings, "Default"));
+                var security = (ProjectSecurity)project.Security;
+                security.AddUserRole(new UserRole(security, "Administrator"));
+                security.AdminUserRoleName = "Administrator";
+                var module = new Module(project, "Shop");
+                project.AddModule(module, false);
+                var customer = new Entity(module.DomainModel, "Customer", new Point(20, 20));
+                customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
+                customer.AddAttribute(new Attr(customer, "Born", AttributeType.DateTime));
+                module.DomainModel.AddEntity(customer);
+                module.AddDocument(new Microflow(module, "ACT_Customer"), false);
+            });
+            Directory.CreateDirectory(projectDir);
+            var path = Path.Combine(projectDir, "Shop.mpr");
+            Database.Create(path, project, null);
+
+            var loaded = Database.Do(path, false, db => db.Load<Project>(null, false));
+            loaded.FilePath = path;
+            return loaded;
+        }
+
+        /// <summary>
+        /// The steps of Create Deployment Package (those of Run also write the local run configuration, which the main
+        /// form gives): Ant cleans the deployment folder, unzips the template and copies the project's files into it,
+        /// the proxies are generated, javac compiles them against the runtime's API and bndbuild.xml packs them.
+        /// </summary>
+        [Fact]
+        public void PackageStepsCompileTheGeneratedJavaWithAntIntoTheProjectBundle()
+        {
+            var project = SaveAndLoadProject();
+            var package = Path.Combine(projectDir, "releases", "Shop.mda");
+            var process = new Process("Create Deployment Package", false);
+            new DeploymentProcessBuilder(project, JdkHome, Path.Combine(JdkHome, "bin", "java")).AddPackageSteps(process, package);
+
+            Assert.True(ProgressUtil.Run(process));
+
+            var deployment = project.DeploymentDir;
+            Assert.True(File.Exists(Path.Combine(projectDir, "javasource", "shop", "proxies", "Customer.java")));
+            Assert.True(File.Exists(Path.Combine(deployment, "run", "bin", "shop", "proxies", "Customer.class")));
+            Assert.True(File.Exists(Path.Combine(deployment, "run", "bin", "shop", "proxies", "microflows", "Microflows.class")));
+            Assert.Contains(project.ID.ToString(), File.ReadAllText(Path.Combine(deployment, "model", "metadata.json")));
+            using (var zip = ZipFile.Read(package))
+            {
+                Assert.Contains("model/bundles/project.jar", zip.EntryFileNames);
+                Assert.Contains("model/model.mdp", zip.EntryFileNames);
+            }
+        }
+    }
+}
