@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using Ionic.Zip;
 using Xunit;
+using Zenranix.M2EE;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.MicroFlows.Debugger;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.ConversionWizard;
 using Zenranix.Modeler.Projects.Security;
@@ -14,6 +16,7 @@ using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
+using Zenranix.Modeler.Tests.M2EE;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Progress;
@@ -44,6 +47,11 @@ namespace Zenranix.Modeler.Tests.Deployment
             get { return Directory.GetDirectories("/usr/lib/jvm").OrderBy(d => d).First(d => File.Exists(Path.Combine(d, "bin", "javac"))); }
         }
 
+        private static string Java
+        {
+            get { return Path.Combine(JdkHome, "bin", "java"); }
+        }
+
         private Project SaveAndLoadProject()
         {
             Project project = null;
@@ -53,7 +61,11 @@ namespace Zenranix.Modeler.Tests.Deployment
                 project.Settings.DefaultLanguageCode = "en_US";
                 project.Settings.ConversionState = ConversionState.Finished;
                 project.Settings.AddLanguage(new Language(project.Settings, "en_US", "English, United States"));
-                project.Settings.AddConfiguration(new ServerConfiguration(project.Settings, "Default"));
+                project.Settings.AddConfiguration(new ServerConfiguration(project.Settings, "Default")
+                {
+                    AdminPortNumber = M2EERunnerTests.FreePort(),
+                    RuntimePortNumber = M2EERunnerTests.FreePort()
+                });
                 var security = (ProjectSecurity)project.Security;
                 security.AddUserRole(new UserRole(security, "Administrator"));
                 security.AdminUserRoleName = "Administrator";
@@ -79,15 +91,20 @@ namespace Zenranix.Modeler.Tests.Deployment
         /// form gives): Ant cleans the deployment folder, unzips the template and copies the project's files into it,
         /// the proxies are generated, javac compiles them against the runtime's API and bndbuild.xml packs them.
         /// </summary>
+        private bool Package(Project project, string package)
+        {
+            var process = new Process("Create Deployment Package", false);
+            new DeploymentProcessBuilder(project, JdkHome, Java).AddPackageSteps(process, package);
+            return ProgressUtil.Run(process);
+        }
+
         [Fact]
         public void PackageStepsCompileTheGeneratedJavaWithAntIntoTheProjectBundle()
         {
             var project = SaveAndLoadProject();
             var package = Path.Combine(projectDir, "releases", "Shop.mda");
-            var process = new Process("Create Deployment Package", false);
-            new DeploymentProcessBuilder(project, JdkHome, Path.Combine(JdkHome, "bin", "java")).AddPackageSteps(process, package);
 
-            Assert.True(ProgressUtil.Run(process));
+            Assert.True(Package(project, package));
 
             var deployment = project.DeploymentDir;
             Assert.True(File.Exists(Path.Combine(projectDir, "javasource", "shop", "proxies", "Customer.java")));
@@ -98,6 +115,46 @@ namespace Zenranix.Modeler.Tests.Deployment
             {
                 Assert.Contains("model/bundles/project.jar", zip.EntryFileNames);
                 Assert.Contains("model/model.mdp", zip.EntryFileNames);
+            }
+        }
+
+        /// <summary>
+        /// The install's runtime started as Run starts it (Runner: the configuration's ports, the program's JVM
+        /// arguments) in the deployment folder answers the debugger with the project that the deployment wrote.
+        /// </summary>
+        [Fact]
+        public void TheInstalledRuntimeRunsTheDeployedProject()
+        {
+            var project = SaveAndLoadProject();
+            Assert.True(Package(project, Path.Combine(projectDir, "Shop.mda")));
+            var config = project.Settings.ActiveConfiguration;
+            var runner = new M2EERunner();
+            try
+            {
+                var client = runner.Start(new M2EEConfig
+                {
+                    RuntimeDir = Locations.RuntimeDir,
+                    BaseDir = project.DeploymentDir,
+                    JvmArguments = string.Join(" ", Runner.GetJavaArgsList(null, config, Java)),
+                    JvmExePath = Java,
+                    M2EELogDir = Path.Combine(project.DeploymentDir, "log"),
+                    ServerPassword = Guid.NewGuid().ToString(),
+                    ServerPort = config.AdminPortNumber,
+                    ServerPortPublic = !config.AdminPortOnlyLocal
+                }, () => false);
+                client.Start(true);
+                client.EnableDebugger("secret");
+
+                var debugger = new DebuggerClient("http://127.0.0.1:" + config.RuntimePortNumber + "/debugger/", "secret", "tests");
+                Assert.Equal(project.ID, debugger.StartSession(new DebuggerBreakpoint[0]).ProjectId);
+                debugger.StopSession();
+
+                client.Shutdown();
+                Assert.True(runner.EnsureStopped(5000));
+            }
+            finally
+            {
+                runner.ForceQuit();
             }
         }
     }
