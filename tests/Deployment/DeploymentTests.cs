@@ -25,8 +25,8 @@ using Module = Zenranix.Modeler.Projects.Module;
 namespace Zenranix.Modeler.Tests.Deployment
 {
     /// <summary>
-    /// The deployment steps that Run takes after the JDK check, on a small saved project, with Debian's Ant and the
-    /// JDK in the install layout that the build lays out around Modeler.exe.
+    /// The deployment steps behind the JDK check (Deployer.CheckPrerequisites), on a small saved project, with Debian's
+    /// Ant and the JDK in the install layout that the build lays out around Modeler.exe.
     /// </summary>
     public class DeploymentTests : IDisposable
     {
