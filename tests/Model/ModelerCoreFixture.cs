@@ -1,16 +1,12 @@
 using System;
-using System.ComponentModel.Composition.Hosting;
-using System.ComponentModel.Composition.Primitives;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using Zenranix.Modeler.Plugins;
 
 namespace Zenranix.Modeler.Tests.Model
 {
     /// <summary>
     /// Starts the program's core once per test run, as the program does on start: the plug-ins
-    /// (the registries, e.g. DocumentTypeRegistry) are composed from the Modeler's assembly, then
+    /// (the registries, e.g. DocumentTypeRegistry) are composed by the program's own assembly
+    /// source (the Modeler's assembly and the plugins folder beside it), then
     /// Database.Init runs with the model classes, then the System module is loaded. Tests that
     /// need no System module also run while its resource is missing: the core is in place
     /// (ModelerCore.Instance) before the System module is loaded, and Project takes a missing
@@ -33,45 +29,11 @@ namespace Zenranix.Modeler.Tests.Model
                     return;
                 try
                 {
-                    new ModelerCore(new LoadableTypes());
+                    new ModelerCore(new ModelerAssemblySource());
                 }
                 catch (Exception e) when (ModelerCore.IsInitalized && e.StackTrace.Contains("LoadSystemModule"))
                 {
                     SystemModuleError = e;
-                }
-            }
-        }
-
-        /// <summary>
-        /// The Modeler's parts, as ModelerAssemblySource gives them, but only from the types whose
-        /// members can be reflected: under Mono the WPF types cannot, and MEF fails on them.
-        /// </summary>
-        private class LoadableTypes : IAssemblySource
-        {
-            public ComposablePartCatalog GetCatalog()
-            {
-                Type[] types;
-                try
-                {
-                    types = typeof(ModelerCore).Assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(t => t != null).ToArray();
-                }
-                return new TypeCatalog(types.Where(CanReflectMembers));
-            }
-
-            private static bool CanReflectMembers(Type type)
-            {
-                try
-                {
-                    new TypeCatalog(type).Parts.ToList();
-                    return true;
-                }
-                catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
-                {
-                    return false;
                 }
             }
         }
