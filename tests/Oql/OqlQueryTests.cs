@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DataSets;
@@ -5,6 +7,8 @@ using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Oql;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Model;
+using Zenranix.Modeler.Tests.TextEditor;
+using Zenranix.Modeler.Utility.TextEditor;
 
 namespace Zenranix.Modeler.Tests.Oql
 {
@@ -69,6 +73,36 @@ namespace Zenranix.Modeler.Tests.Oql
             Assert.True(source.Query.IsValid);
             Assert.Equal(1, Errors("SELECT c.Name + 'x' FROM Sales.Customer AS c"));
             Assert.Null(OqlQuery.FromString("  "));
+        }
+    
+        /// <summary>
+        /// The query editor of the data set editor: a text editor in the OQL language of the data
+        /// set's context (DataSetEditor.RefreshQueryContext). The syntax error is marked on the
+        /// token where the parse failed, an unknown attribute on its path, a valid query nowhere.
+        /// </summary>
+        [Fact]
+        public void QueryEditorMarksTheErrorsAtTheirRanges()
+        {
+            using (var form = new Form())
+            {
+                var editor = new TextEditorControl();
+                form.Controls.Add(editor);
+                editor.SetLanguage(new OqlQueryLanguage(source.GetOqlQueryContext()));
+                form.Show();
+                var box = editor.Controls.OfType<RichTextBox>().Single();
+
+                editor.Text = "SELECT c.Name AS N FROM Sales.Customer AS c WHERE c.Name = = 'x'";
+                Application.DoEvents();
+                Assert.Equal(new[] { 59 }, ErrorMarks.Of(box));
+
+                editor.Text = "SELECT c.Nme AS N FROM Sales.Customer AS c";
+                Application.DoEvents();
+                Assert.Equal(Enumerable.Range(7, 5), ErrorMarks.Of(box));
+
+                editor.Text = "SELECT c.Name AS N FROM Sales.Customer AS c WHERE c.Name = 'x'";
+                Application.DoEvents();
+                Assert.Empty(ErrorMarks.Of(box));
+            }
         }
     }
 }
