@@ -83,6 +83,7 @@ namespace Zenranix.Modeler.Main
       InitGraphicsUtil(graphicsControl);
       ObjectPainter.Init();
       var modelerGui = new ModelerGui();
+      ModelerServices.Init(modelerGui);
       WindowsModeler.Init(new WindowsShellContainer(modelerGui));
     }
 
