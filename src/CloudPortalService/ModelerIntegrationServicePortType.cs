@@ -5,7 +5,7 @@ namespace Zenranix.Modeler.CloudPortalService
     using System.CodeDom.Compiler;
     using System.ServiceModel;
 
-    [ServiceContractAttribute(Namespace = "http://www.mendixcloud.com/", ConfigurationName = "CloudPortalService.ModelerIntegrationServicePortType")]
+    [ServiceContractAttribute(Namespace = "http://www.mendixcloud.com/", ConfigurationName = "Zenranix.Modeler.CloudPortalService.ModelerIntegrationServicePortType, Modeler")]
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public interface ModelerIntegrationServicePortType
     {

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 namespace Zenranix.Modeler.MxIDService
 {
-	[ServiceContractAttribute(Namespace = "urn:mxid", ConfigurationName = "MxIDService.ModelerServicePortType")] [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")] public interface ModelerServicePortType
+	[ServiceContractAttribute(Namespace = "urn:mxid", ConfigurationName = "Zenranix.Modeler.MxIDService.ModelerServicePortType, Modeler")] [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")] public interface ModelerServicePortType
 	{
 		[OperationContractAttribute(Action = "urn:mxidIsAuthorizedFor", ReplyAction = "*")] [XmlSerializerFormatAttribute] IsAuthorizedForResponse1 IsAuthorizedFor(IsAuthorizedForRequest request);
 		[OperationContractAttribute(Action = "urn:mxidGetTellAFriendText", ReplyAction = "*")] [XmlSerializerFormatAttribute] GetTellAFriendTextResponse1 GetTellAFriendText(GetTellAFriendTextRequest request);

@@ -81,7 +81,7 @@ namespace Zenranix.Modeler.SprintrService {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.ServiceModel.ServiceContractAttribute(Namespace="http://planner.example/modeler", ConfigurationName="SprintrService.ModelerIntegrationPortType")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://planner.example/modeler", ConfigurationName="Zenranix.Modeler.SprintrService.ModelerIntegrationPortType, Modeler")]
     public interface ModelerIntegrationPortType {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://planner.example/modelerGetStories", ReplyAction="*")]

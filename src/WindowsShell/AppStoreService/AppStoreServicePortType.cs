@@ -7,7 +7,7 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     /// The App Store web service (endpoint configuration "AppStore" plus the environment). The
     /// platform user signs every call with the authentication element.
     /// </summary>
-    [ServiceContract(Namespace = AppStoreServiceNamespace.Value, ConfigurationName = "AppStoreService.AppStoreServicePortType")]
+    [ServiceContract(Namespace = AppStoreServiceNamespace.Value, ConfigurationName = "Zenranix.Modeler.WindowsShell.AppStoreService.AppStoreServicePortType, Modeler")]
     public interface AppStoreServicePortType
     {
         /// <summary>Null when there is no such app.</summary>
