@@ -10,9 +10,9 @@ using Zenranix.Modeler.MxIDIntegration;
 namespace Zenranix.Modeler.Tests.OnlineServices
 {
     /// <summary>
-    /// The sign-in and planning services of stubs/OnlineServices on 127.0.0.1:18763, where the
-    /// tests' App.config points the endpoints, with one user and the projects given, in a
-    /// temporary folder.
+    /// The sign-in, planning and App Store services of stubs/OnlineServices on 127.0.0.1:18763,
+    /// where the tests' App.config points the endpoints, with one user and the projects given, in a
+    /// temporary folder (the App Store's packages in AppStoreFolder).
     /// </summary>
     internal sealed class StandIn : IDisposable
     {
@@ -25,6 +25,8 @@ namespace Zenranix.Modeler.Tests.OnlineServices
         public StandIn(bool projectsV2, params global::OnlineServices.Project[] projects)
         {
             Directory.CreateDirectory(Path.Combine(directory, "data"));
+            AppStoreFolder = Path.Combine(directory, "appstore");
+            Directory.CreateDirectory(AppStoreFolder);
             ProjectsFile = Path.Combine(directory, "data", "projects.json");
             File.WriteAllText(ProjectsFile, JsonConvert.SerializeObject(projects));
             var settingsPath = Path.Combine(directory, "onlineservices.json");
@@ -32,6 +34,7 @@ namespace Zenranix.Modeler.Tests.OnlineServices
             var settings = global::OnlineServices.Settings.Load(settingsPath);
             var mxid = new global::OnlineServices.MxIDService(settings);
             var planner = new global::OnlineServices.PlannerService(settings, new global::OnlineServices.ProjectStore(ProjectsFile), new global::OnlineServices.Repositories(settings));
+            var appStore = new global::OnlineServices.AppStoreService(settings);
 
             listener.Prefixes.Add("http://127.0.0.1:18763/");
             listener.Start();
@@ -42,8 +45,13 @@ namespace Zenranix.Modeler.Tests.OnlineServices
                     while (true)
                     {
                         var context = listener.GetContext();
-                        if (context.Request.Url.AbsolutePath.StartsWith("/ws/mxid"))
+                        var path = context.Request.Url.AbsolutePath;
+                        if (path.StartsWith("/ws/mxid"))
                             mxid.Handle(context);
+                        else if (path.StartsWith("/ws/appstore"))
+                            appStore.Handle(context);
+                        else if (path.StartsWith("/appstore/download/"))
+                            appStore.Download(context, Uri.UnescapeDataString(path.Substring("/appstore/download/".Length)));
                         else
                             planner.Handle(context);
                     }
@@ -54,6 +62,9 @@ namespace Zenranix.Modeler.Tests.OnlineServices
                 }
             }) { IsBackground = true }.Start();
         }
+
+        /// <summary>The App Store's .mpk packages (with an optional X.json beside X.mpk).</summary>
+        public string AppStoreFolder { get; private set; }
 
         /// <summary>The planning service's projects and stories.</summary>
         public string ProjectsFile { get; private set; }
