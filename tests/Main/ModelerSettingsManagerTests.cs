@@ -14,7 +14,9 @@ namespace Zenranix.Modeler.Tests.Main
     /// </summary>
     public class ModelerSettingsManagerTests : IDisposable
     {
-        private static readonly string dataHome = Path.Combine(Path.GetTempPath(), "modeler-settings-" + Guid.NewGuid());
+        // tests/run points XDG_DATA_HOME at a temporary folder for the whole run, as other tests may
+        // reach the manager first.
+        private static readonly string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME") ?? Path.Combine(Path.GetTempPath(), "modeler-settings-" + Guid.NewGuid());
 
         static ModelerSettingsManagerTests()
         {
