@@ -57,6 +57,9 @@ namespace Zenranix.Modeler.Tests.Storage
             Assert.Equal(new[] { "System", "MyFirstModule" }, project.GetModuleNames());
             Assert.False(project.IsSystemProject);
             Assert.Equal("en_US", project.Settings.DefaultLanguageCode);
+            // What running, deploying and exporting a new project read.
+            Assert.Equal("Default", project.Settings.ActiveConfiguration.Name);
+            Assert.Equal("Administrator", project.Security.AdminUserRoleName);
             // Checked as the open project, as the program checks it.
             var openProject = ModelerCore.Instance.Project;
             ModelerCore.Instance.Project = project;

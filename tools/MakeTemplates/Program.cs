@@ -21,8 +21,10 @@ using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.ConversionWizard;
+using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Properties;
 using Zenranix.Modeler.Security;
+using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Utility;
 
@@ -81,6 +83,14 @@ namespace Zenranix.Modeler.Tools.MakeTemplates
             var project = new Project();
             project.Settings.DefaultLanguageCode = "en_US";
             project.AddModule(new Module(project, "MyFirstModule"), false);
+            // The settings start with the en_US language; ActiveConfiguration (run, deploy, export) needs a configuration.
+            project.Settings.AddConfiguration(new ServerConfiguration(project.Settings, "Default"));
+            // The administrator (AdminUserName keeps its default) gets this role, which the deployment metadata names.
+            var security = (ProjectSecurity)project.Security;
+            var administrator = new UserRole(security, "Administrator");
+            administrator.AddModuleRole(SystemModule.AdministratorModuleRoleId);
+            security.AddUserRole(administrator);
+            security.AdminUserRoleName = administrator.Name;
             // Made by this version: nothing for the Conversion Wizard to do.
             project.Settings.ConversionState = ConversionState.Finished;
             // The texts of every registered system text, in English and Dutch, as the conversion of a loaded project adds them.
