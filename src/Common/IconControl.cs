@@ -1,14 +1,17 @@
 namespace Zenranix.Modeler.Common {
 	using System.Drawing;
-	using System.Windows;
 	using System.Windows.Forms;
-	using HorizontalAlignment = System.Windows.HorizontalAlignment;
 	using Point = System.Drawing.Point;
 	using Size = System.Drawing.Size;
 
+	/// <summary>WPF's alignment members, declared here so the control loads without WPF.</summary>
+	public enum HorizontalAlignment { Left, Center, Right, Stretch }
+
+	public enum VerticalAlignment { Top, Center, Bottom, Stretch }
+
 	/// <summary>
-	/// Draws one icon inside the control, positioned by the WPF alignment enums rather than the
-	/// Windows Forms ones.
+	/// Draws one icon inside the control, positioned by the WPF-style alignment enums above rather
+	/// than the Windows Forms ones.
 	/// </summary>
 	public class IconControl : UserControl {
 		private Icon Icon { get; set; }

@@ -65,7 +65,7 @@ namespace Zenranix.Modeler.Main
 
 		public override void CollectControls(FormSpec form)
 		{
-			IconControl icon = new IconControl(SystemIcons.Error, System.Windows.HorizontalAlignment.Center, System.Windows.VerticalAlignment.Center)
+			IconControl icon = new IconControl(SystemIcons.Error, Common.HorizontalAlignment.Center, Common.VerticalAlignment.Center)
 			{
 				Size = new Size(44, 44)
 			};
