@@ -942,7 +942,7 @@ namespace Zenranix.Modeler
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(Project.ProjectDir);
+				System.Diagnostics.Process.Start("xdg-open", "\"" + Project.ProjectDir + "\"");
 			}
 			catch (Exception error)
 			{

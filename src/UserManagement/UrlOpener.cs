@@ -8,7 +8,7 @@ namespace Zenranix.Modeler.UserManagement
     {
         public void OpenUrl(string url)
         {
-            Process.Start(url);
+            Process.Start("xdg-open", "\"" + url + "\"");
         }
 
         public void OpenUrlWithModelerQuery(string url)

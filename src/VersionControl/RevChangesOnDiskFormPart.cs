@@ -192,8 +192,8 @@ namespace Zenranix.Modeler.VersionControl
 			var directory = Path.GetDirectoryName(Path.Combine(projectDir, statusItem.RelativePath)) ?? projectDir;
 			try
 			{
-				// Starting a directory path lets the shell open it in the file explorer.
-				Process.Start(directory);
+				// xdg-open hands the directory to the desktop's file manager.
+				Process.Start("xdg-open", "\"" + directory + "\"");
 			}
 			catch (Exception e)
 			{
