@@ -298,15 +298,14 @@ namespace Zenranix.Modeler.Utility
                 var label = new Label
                 {
                     Text = message ?? "",
-                    Location = new Point(56, 12),
-                    MaximumSize = new Size(420, 0),
-                    AutoSize = true
+                    Location = new Point(56, 12)
                 };
                 Controls.Add(label);
+                label.Size = label.GetPreferredSize(new Size(420, 0));
 
-                int y = Math.Max(label.PreferredSize.Height, 32) + 24;
+                int y = Math.Max(label.Height, 32) + 24;
                 int buttonCount = buttons.Length + (details != null ? 1 : 0);
-                int width = Math.Max(Math.Max(label.PreferredSize.Width + 68, buttonCount * 87 + 12), 300);
+                int width = Math.Max(Math.Max(label.Width + 68, buttonCount * 87 + 12), 300);
 
                 int x = width - 12;
                 foreach (string caption in buttons.Reverse())
