@@ -91,7 +91,7 @@ namespace Zenranix.Modeler.Main
                 .Set(SetLayout)
                 .ShowLabel(false);
             // Without a signed-in user the App Store is not asked for layouts.
-            if (layouts.Count == 1)
+            if (!WindowsModeler.Container.MxID.IsUserSignedIn)
             {
                 layoutGroup.AddLabel("Sign in to choose a layout from the App Store.");
             }

@@ -51,9 +51,9 @@ namespace Zenranix.Modeler.Main {
 
         private static void CreateEmptyProject(CreateAppForm createAppForm, NewProject.CreateAppSettingsForm createAppSettingsForm)
         {
-            // BeforeCommit runs before the early returns, so it happens even if the current
-            // project refuses to close.
-            createAppSettingsForm.ProjectDirFormPart.BeforeCommit();
+            // A project directory that is not empty, is versioned or cannot be created stops
+            // creation; it is checked before the current project closes.
+            if (!createAppSettingsForm.ProjectDirFormPart.BeforeCommit()) return;
             if (!createAppForm.BlankLayoutSelected) return;
             // The current project must close first; if the user cancels that close, nothing is
             // created.

@@ -95,6 +95,15 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            FitHeight();
+        }
+
+        /// <summary>
+        /// The dialog's height from what its fields need at its width, up to MaxFormHeight or the screen (the fields
+        /// scroll beyond that); it keeps that height unless a field may grow.
+        /// </summary>
+        private void FitHeight()
+        {
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
@@ -308,6 +317,12 @@ namespace Zenranix.Modeler.Utility.Forms
             UpdateButtons();
             if (IsHandleCreated)
             {
+                // Fields that no longer fit (a wizard's next page) make the dialog grow to show them.
+                if (formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) > formsControl.Height)
+                {
+                    MaximumSize = Size.Empty;
+                    FitHeight();
+                }
                 PerformLayout();
             }
         }
