@@ -62,6 +62,7 @@ namespace Zenranix.Modeler
 			: base(new ModelerAssemblySource())
 		{
 			settings = ModelerSettingsManager.LoadSettings();
+			clipboard = new List<ICopyable>();
 			// Developer mode: the preference, or Ctrl+Shift held down while the modeler starts.
 			includeExperimentalFeatures = settings.StartInDevMode || KeysUtil.CtrlShiftPressed();
 			applicationTitle = "Zenranix Business Modeler " + ModelerVersion.GetDisplayVersion();
