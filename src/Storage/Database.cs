@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -16,6 +18,9 @@ namespace Zenranix.Modeler.Storage
     public partial class Database : IDisposable
     {
         private static readonly List<SummaryEntry> summaries = new List<SummaryEntry>();
+
+        // The databases whose transaction is open, by file: a nested Do on that file takes part in it.
+        private static readonly ConcurrentDictionary<string, Database> openTransactions = new ConcurrentDictionary<string, Database>();
 
         private readonly SqliteConnection connection;
         private SqliteTransaction transaction;
@@ -46,7 +51,8 @@ namespace Zenranix.Modeler.Storage
 
         /// <summary>
         /// Opens the file, runs the action and closes the file. With useTransaction the action's
-        /// changes are committed together when it ends, or not at all when it throws.
+        /// changes are committed together when it ends, or not at all when it throws. Inside a
+        /// transaction open on the same file, the action runs in that transaction.
         /// </summary>
         public static void Do(string filePath, bool useTransaction, Action<Database> action)
         {
@@ -60,12 +66,25 @@ namespace Zenranix.Modeler.Storage
         public static T Do<T>(string filePath, bool useTransaction, Func<Database, T> action)
         {
             CheckInitialized();
+            string key = Path.GetFullPath(filePath);
+            Database open;
+            if (openTransactions.TryGetValue(key, out open))
+                return action(open);
             using (var db = new Database(MprFile.Open(filePath, false)))
             {
                 if (!useTransaction)
                     return action(db);
                 db.transaction = db.connection.BeginTransaction();
-                var result = action(db);
+                openTransactions[key] = db;
+                T result;
+                try
+                {
+                    result = action(db);
+                }
+                finally
+                {
+                    openTransactions.TryRemove(key, out open);
+                }
                 db.transaction.Commit();
                 return result;
             }
