@@ -44,14 +44,15 @@ namespace Zenranix.Modeler.DomainModels
             btnEntity = new ToolStripButton("Entity", ImageRegistry.Get(typeof(Entity))) { DisplayStyle = ToolStripItemDisplayStyle.Image, ToolTipText = "Entity" };
             btnEntity.Enabled = domainModel.Editable;
             btnEntity.Click += (s, e) => SelectEntityTool();
-            toolStrip = new ToolStripEx { Dock = DockStyle.None };
+            toolStrip = new ToolStripEx { Dock = DockStyle.None, Location = new Point(3, 0) };
             toolStrip.Items.AddRange(new ToolStripItem[] { btnPointer, btnEntity });
             toolStrip.Renderer = new ToolStripProfessionalRenderer(CustomProfessionalColors.Instance);
 
             cmbZoom = new ToolStripComboBox { Size = new Size(75, 25) };
             cmbZoom.Items.AddRange(new object[] { "400%", "200%", "150%", "100%", "75%", "50%", "25%" });
             cmbZoom.TextChanged += cmbZoom_TextChanged;
-            zoomBar = new ToolStripEx { Dock = DockStyle.None };
+            // The zoom bar follows the tool strip in the same row.
+            zoomBar = new ToolStripEx { Dock = DockStyle.None, Location = new Point(toolStrip.Left + toolStrip.PreferredSize.Width, 0) };
             zoomBar.Items.AddRange(new ToolStripItem[] { new ToolStripLabel("Zoom:"), cmbZoom });
             zoomBar.Renderer = new ToolStripProfessionalRenderer(CustomProfessionalColors.Instance);
 
