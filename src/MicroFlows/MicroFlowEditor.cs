@@ -141,6 +141,8 @@ namespace Zenranix.Modeler.MicroFlows {
                 }
                 toolStrip.Items.Add(new ToolStripSeparator());
             }
+            // The zoom bar follows the tool strip, now that the tools are on it.
+            zoomBar.Location = new Point(toolStrip.Left + toolStrip.PreferredSize.Width, 0);
 
             toolStrip.Renderer = new ToolStripProfessionalRenderer(CustomProfessionalColors.Instance);
             Selection.Changed += SelectionOnChanged;
