@@ -30,7 +30,7 @@ namespace Zenranix.Modeler.DomainModels
 {
 	[ModelClass( "DomainModels", "EntityImpl", IndependentProperties = true, OldQualifiedNames = new[] { "DomainModels$Entity" } )]
 	[FocusObject]
-	public class Entity : DocumentObject<IDomainModel>, IEntity, ICopyable, IDeletable, IContextMenu, IDragDropTarget, ICanSelectImage, IDocumentedObject, IAccessRuleContainer
+	public class Entity : DocumentObject<IDomainModel>, IEntity, ICopyable, IDeletable, IContextMenu, IDragDropTarget, ICanSelectImage, IDocumentedObject, IAccessRuleContainer, ICustomPropertiesProvider
 	{
         private string name;
         private readonly UndoAware<GeneralizationBase> _generalizationBase;
