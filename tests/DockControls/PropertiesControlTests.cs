@@ -9,6 +9,7 @@ using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.MicroFlows.Actions.Logging;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Tests.Main;
@@ -73,6 +74,26 @@ namespace Zenranix.Modeler.Tests.DockControls
                 PropertyDescriptor name = TypeDescriptor.GetProperties(shown)["Name"];
                 Assert.Equal("Common", name.Category);
                 Assert.Equal(document.Name, name.GetValue(shown));
+            }
+        }
+
+        [Fact]
+        public void ActivityAndDecisionShowTheirFormsFields()
+        {
+            var microflow = new Microflow(module, "ACT_Order_Check");
+            module.AddDocument(microflow, false, false);
+            var objects = microflow.ObjectCollection;
+            var activity = new ActionActivity(objects, new System.Drawing.Point(100, 100), "Log");
+            activity.Action = new LogMessageAction(activity);
+            var split = new ExclusiveSplit(objects, new System.Drawing.Point(300, 100));
+            objects.AddMicroFlowObject(activity);
+            objects.AddMicroFlowObject(split);
+
+            // The fields of their own forms, by group, not the objects' reflected members.
+            foreach (MicroFlowObject element in new MicroFlowObject[] { activity, split })
+            {
+                object shown = Show(Select(element));
+                Assert.Equal("Common", TypeDescriptor.GetProperties(shown)["Caption"].Category);
             }
         }
 

@@ -38,7 +38,8 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
                 var form = new FormSpec();
                 spec.CollectControls(form, null);
                 var properties = new List<IPropertyInfo>();
-                Collect(form, spec is DefaultGridSpec ? "" : spec.Title ?? "", properties);
+                // A form shown in the view need not have a title (the view's forms refuse theirs).
+                Collect(form, "", properties);
                 return properties;
             }
         }
