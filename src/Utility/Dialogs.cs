@@ -304,14 +304,15 @@ namespace Zenranix.Modeler.Utility
                 label.Size = label.GetPreferredSize(new Size(420, 0));
 
                 int y = Math.Max(label.Height, 32) + 24;
-                int buttonCount = buttons.Length + (details != null ? 1 : 0);
-                int width = Math.Max(Math.Max(label.Width + 68, buttonCount * 87 + 12), 300);
+                // Each button as wide as its caption (Mono's Button.PreferredSize is its default size).
+                int[] buttonWidths = buttons.Select(caption => Math.Max(75, TextRenderer.MeasureText(caption, Font).Width + 16)).ToArray();
+                int width = Math.Max(Math.Max(label.Width + 68, buttonWidths.Sum() + 6 * buttons.Length + 18 + (details != null ? 91 : 0)), 300);
 
                 int x = width - 12;
                 foreach (string caption in buttons.Reverse())
                 {
-                    var button = new Button { Text = caption, AutoSize = true, MinimumSize = new Size(75, 23) };
-                    button.Size = new Size(Math.Max(75, button.PreferredSize.Width), 23);
+                    var button = new Button { Text = caption };
+                    button.Size = new Size(buttonWidths[Array.IndexOf(buttons, caption)], 23);
                     x -= button.Width;
                     button.Location = new Point(x, y);
                     x -= 6;

@@ -43,5 +43,37 @@ namespace Zenranix.Modeler.Tests.MessageBoxes
             Assert.True(ok.Top > label.Bottom);
             Assert.True(clientHeight > ok.Bottom);
         }
+    
+        /// <summary>
+        /// Buttons with long captions (the error dialog's question) are as wide as their captions and stay inside
+        /// the box.
+        /// </summary>
+        [Fact]
+        public void LongButtonCaptionsAreShownWholeInsideTheBox()
+        {
+            string[] captions = { "Yes, please!", "No thanks, submit without description" };
+            Button[] buttons = null;
+            int clientWidth = 0;
+            using (var closer = new Timer { Interval = 50 })
+            {
+                closer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Question");
+                    if (box == null)
+                        return;
+                    closer.Stop();
+                    buttons = box.Controls.OfType<Button>().ToArray();
+                    clientWidth = box.ClientSize.Width;
+                    buttons.First(b => b.Text == captions[0]).PerformClick();
+                };
+                closer.Start();
+                Assert.Equal(captions[0], ModelerDialogs.AskQuestion("Add a description?", captions, captions[0]));
+            }
+            foreach (Button button in buttons)
+            {
+                Assert.True(button.Width >= TextRenderer.MeasureText(button.Text, button.Font).Width, button.Text);
+                Assert.InRange(button.Left, 0, clientWidth - button.Width);
+            }
+        }
     }
 }

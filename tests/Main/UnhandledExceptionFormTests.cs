@@ -12,7 +12,7 @@ namespace Zenranix.Modeler.Tests.Main
     {
         /// <summary>
         /// The dialog that Program.HandleUnhandledException shows for an error: built with its error icon and the
-        /// exception in its details, and Close ends it without sending feedback.
+        /// exception in its details and its buttons' captions whole, and Close ends it without sending feedback.
         /// </summary>
         [Fact]
         public void TheErrorDialogShowsItsIconAndTheExceptionAndCloses()
@@ -20,6 +20,7 @@ namespace Zenranix.Modeler.Tests.Main
             var exception = new InvalidOperationException("Oh noes!");
             bool iconShown = false;
             string texts = null;
+            Button send = null;
             using (var closer = new Timer { Interval = 50 })
             {
                 closer.Tick += (s, e) =>
@@ -30,6 +31,7 @@ namespace Zenranix.Modeler.Tests.Main
                     closer.Stop();
                     iconShown = XPathConstraintTests.AllControls(dialog).OfType<IconControl>().Any(i => i.Visible);
                     texts = string.Join("\n", XPathConstraintTests.AllControls(dialog).OfType<TextBox>().Select(t => t.Text));
+                    send = XPathConstraintTests.AllControls(dialog).OfType<Button>().Single(b => b.Text == "Send feedback");
                     XPathConstraintTests.AllControls(dialog).OfType<Button>().Single(b => b.Text == "Close").PerformClick();
                 };
                 closer.Start();
@@ -38,6 +40,8 @@ namespace Zenranix.Modeler.Tests.Main
             }
             Assert.True(iconShown);
             Assert.Contains(exception.ToString(), texts);
+            // Its buttons are as wide as their captions.
+            Assert.True(send.Width >= TextRenderer.MeasureText(send.Text, send.Font).Width);
         }
     }
 }

@@ -176,7 +176,8 @@ namespace Zenranix.Modeler.Utility.Forms
             foreach (ButtonSpec spec in specs.AsEnumerable().Reverse())
             {
                 var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled };
-                button.Size = new Size(Math.Max(75, button.PreferredSize.Width), 23);
+                // As wide as its caption (Mono's Button.PreferredSize is its default size).
+                button.Size = new Size(Math.Max(75, TextRenderer.MeasureText(spec.Caption, Font).Width + 16), 23);
                 var ok = spec as OkButton;
                 ButtonSpec s = spec;
                 button.Click += (o, e) => Press(s);
