@@ -35,10 +35,8 @@ namespace Zenranix.Modeler.Storage
                 case RetentionType.Never:
                 case RetentionType.Transient:
                 case RetentionType.Calculated:
-                case RetentionType.Volatile:
                 case RetentionType.Ignore:
                 case RetentionType.ReadOnlyCache:
-                case RetentionType.DisplayNameOnly:
                     return true;
                 default:
                     return false;
@@ -46,13 +44,14 @@ namespace Zenranix.Modeler.Storage
         }
 
         /// <summary>
-        /// Only in the runtime model, never in the project file.
+        /// Only in the runtime model, never in the project file: views that the runtime reads and
+        /// the program never sets. (Runtime values go to the runtime model and, where the program
+        /// sets them, to the project file too; see IsKeptAt.)
         /// </summary>
         public static bool IsRuntimeOnly(RetentionType type)
         {
             switch (type)
             {
-                case RetentionType.Runtime:
                 case RetentionType.RuntimeOnly:
                 case RetentionType.Get:
                 case RetentionType.Getter:
@@ -75,7 +74,6 @@ namespace Zenranix.Modeler.Storage
                 case RetentionType.Old:
                 case RetentionType.Legacy:
                 case RetentionType.Recycle:
-                case RetentionType.OnlyRead:
                     return true;
                 default:
                     return false;
@@ -97,20 +95,25 @@ namespace Zenranix.Modeler.Storage
                 case RetentionType.LocalDb:
                 case RetentionType.UserData:
                 case RetentionType.NotDesigned:
+                case RetentionType.OnlyRead:
                     return true;
                 default:
                     return IsLoadOnly(type);
             }
         }
 
-        public static bool IsKeptAt(RetentionType type, StorageMoment moment)
+        /// <summary>
+        /// settable: the program can set the property (a Runtime property without a setter is a
+        /// view for the runtime model only).
+        /// </summary>
+        public static bool IsKeptAt(RetentionType type, StorageMoment moment, bool settable)
         {
             if (IsDerived(type))
                 return false;
             switch (moment)
             {
                 case StorageMoment.Design:
-                    return !IsRuntimeOnly(type);
+                    return !IsRuntimeOnly(type) && (type != RetentionType.Runtime || settable);
                 default:
                     return !IsDesignOnly(type);
             }
