@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.Storage
             Type = type;
             this.fromStorage = fromStorage;
             this.toStorage = toStorage;
-            ConversionType = ConversionType.String;
+            ConversionType = ConversionType.Text;
         }
 
         public Type Type { get; private set; }

@@ -169,12 +169,12 @@ namespace Zenranix.Modeler.Storage.Caches
 
         public bool CanConvertType(Type type)
         {
-            return FindConverter(type) != null;
+            return type == typeof(byte[]) || FindConverter(type) != null;
         }
 
         public ConversionType GetConversionType(Type type)
         {
-            return GetConverter(type).ConversionType;
+            return type == typeof(byte[]) ? ConversionType.Binary : GetConverter(type).ConversionType;
         }
 
         /// <summary>
