@@ -42,17 +42,17 @@ namespace Zenranix.Modeler.Tests.Deployment
             Directory.Delete(projectDir, true);
         }
 
-        private static string JdkHome
+        internal static string JdkHome
         {
             get { return Directory.GetDirectories("/usr/lib/jvm").OrderBy(d => d).First(d => File.Exists(Path.Combine(d, "bin", "javac"))); }
         }
 
-        private static string Java
+        internal static string Java
         {
             get { return Path.Combine(JdkHome, "bin", "java"); }
         }
 
-        private Project SaveAndLoadProject()
+        internal static Project SaveAndLoadProject(string projectDir)
         {
             Project project = null;
             UndoManager.JustDo(null, () =>
@@ -91,7 +91,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         /// form gives): Ant cleans the deployment folder, unzips the template and copies the project's files into it,
         /// the proxies are generated, javac compiles them against the runtime's API and bndbuild.xml packs them.
         /// </summary>
-        private bool Package(Project project, string package)
+        internal static bool Package(Project project, string package)
         {
             var process = new Process("Create Deployment Package", false);
             new DeploymentProcessBuilder(project, JdkHome, Java).AddPackageSteps(process, package);
@@ -101,7 +101,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         [Fact]
         public void PackageStepsCompileTheGeneratedJavaWithAntIntoTheProjectBundle()
         {
-            var project = SaveAndLoadProject();
+            var project = SaveAndLoadProject(projectDir);
             var package = Path.Combine(projectDir, "releases", "Shop.mda");
 
             Assert.True(Package(project, package));
@@ -125,7 +125,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         [Fact]
         public void TheInstalledRuntimeRunsTheDeployedProject()
         {
-            var project = SaveAndLoadProject();
+            var project = SaveAndLoadProject(projectDir);
             Assert.True(Package(project, Path.Combine(projectDir, "Shop.mda")));
             var config = project.Settings.ActiveConfiguration;
             var runner = new M2EERunner();
