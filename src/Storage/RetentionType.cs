@@ -53,6 +53,9 @@ namespace Zenranix.Modeler.Storage
             switch (type)
             {
                 case RetentionType.RuntimeOnly:
+                case RetentionType.Internal:
+                case RetentionType.Outgoing:
+                case RetentionType.ModelCache:
                 case RetentionType.Get:
                 case RetentionType.Getter:
                 case RetentionType.WriteOnly:

@@ -57,9 +57,20 @@ namespace Zenranix.Modeler.Tests.Storage
             objects.AddMicroFlowObject(activity);
             var end = new EndEvent(objects, new Point(500, 200)) { ReturnValue = MicroFlowExpression.FromString("true") };
             objects.AddMicroFlowObject(end);
+            microflow.AddFlow(new SequenceFlow(microflow, activity, 1, end, 3));
             Database.Create(path, project, null);
 
-            var loaded = Database.Do(path, false, db => db.Load<Project>(null, false));
+            var log = "";
+            var loaded = Database.Do(path, false, db =>
+            {
+                db.Log.Enabled = true;
+                var result = db.Load<Project>(null, false);
+                log = db.Log.ToString();
+                return result;
+            });
+
+            // Every value in the file is read back (views for the runtime, like a flow's case value text, stay out).
+            Assert.Equal("", log);
 
             Assert.Equal(new object[] { 42L, "1.2", "Sales app" }, new object[] { loaded.DeploymentID, loaded.ModelVersion, loaded.SprintrProjectName });
             var documents = ((Module)loaded.UserModules.Single()).Documents;
