@@ -27,6 +27,10 @@ namespace Zenranix.Modeler.Tests.Model
             {
                 if (ModelerCore.IsInitalized)
                     return;
+                // Mono's System.Web looks up its HTML encoder in the web configuration the first time it encodes (the
+                // run files' HtmlEncode formats do), and in the test runner's AppDomain that lookup replaces the
+                // tests' App.config (endpoints, settings) for the rest of the run; the program's own domain keeps it.
+                System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
                 try
                 {
                     new ModelerCore(new ModelerAssemblySource());
