@@ -8,6 +8,7 @@ using Xunit;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 
 namespace Zenranix.Modeler.Tests.Deployment
@@ -72,6 +73,40 @@ namespace Zenranix.Modeler.Tests.Deployment
             // The class path entry is itself a small XML document inside the attribute.
             var launcher = XElement.Parse(launch.Descendants("listEntry").Single().Attribute("value").Value).Attribute("externalArchive").Value;
             Assert.True(File.Exists(launcher));
+        }
+
+        /// <summary>
+        /// DEV > Deploy for Eclipse (Debug) writes the run files with RunFilesGenerator.Debug on (the deployment's other
+        /// steps are the same): the project is named for the junction (debug-Shop) and its own launch configuration
+        /// starts the runtime of the runtime checkout that the form keeps in the settings.
+        /// </summary>
+        [Fact]
+        public void TheDebugVariantWritesItsOwnLaunchConfigurationForTheRuntimeCheckout()
+        {
+            var projectDir = Path.Combine(root, "Shop");
+            var project = DeploymentTests.SaveAndLoadProject(projectDir);
+            Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
+            using (var gui = new ModelerGuiFixture())
+            {
+                gui.Gui.Settings.RuntimeSourceDir = Path.Combine(root, "platform", "runtime");
+                RunFilesGenerator.Debug = true;
+                try
+                {
+                    new RunFilesGenerator(project).GenerateRunFiles(new DeploymentSettings(DeploymentMode.Deploy, DeploymentConfig.Read(),
+                        DeploymentTests.JdkHome, DeploymentTests.Java, true, false, "", false, false));
+                }
+                finally
+                {
+                    RunFilesGenerator.Debug = false;
+                }
+            }
+
+            Assert.Equal("debug-Shop", XDocument.Load(Path.Combine(projectDir, ".project")).Root.Element("name").Value);
+            var launch = XDocument.Load(Path.Combine(projectDir, "debug-Shop.launch"));
+            Assert.Equal("debug-Shop", Attribute(launch, "org.eclipse.jdt.launching.PROJECT_ATTR"));
+            Assert.Equal(project.Settings.ActiveConfiguration.AdminPortNumber.ToString(), Attribute(launch, "M2EE_ADMIN_PORT"));
+            var launcher = XElement.Parse(launch.Descendants("listEntry").Single().Attribute("value").Value).Attribute("externalArchive").Value;
+            Assert.Equal(Path.Combine(root, "platform", "runtime", "mxruntime", "launcher", "runtimelauncher.jar"), launcher);
         }
     }
 }
