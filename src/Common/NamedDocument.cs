@@ -14,7 +14,7 @@ namespace Zenranix.Modeler.Common
     /// exclusion flag.
     /// </summary>
     [ModelClass("Projects", "Document")]
-    public abstract class NamedDocument : ModuleDocument, INamedDocument, INamedDocumentObject
+    public abstract class NamedDocument : ModuleDocument, INamedDocument, INamedDocumentObject, IHasCheck
     {
         private static readonly NameConfig nameConfig = NameConfig.Strict;
 
