@@ -6,7 +6,7 @@ namespace Zenranix.Modeler.Common
     /// A tab in the document area of the main window: an editor (EditorTab), a plugin's tab or the
     /// App Store. The main window offers its tab menu (save, close, close all but this) for these.
     /// </summary>
-    public class ModelerTab : TabbedDocument
+    public class ModelerTab : UserTabbedDocument
     {
     }
 }
