@@ -53,7 +53,6 @@ namespace Zenranix.Modeler.Utility.Trees
             treeView.KeyDown += TreeView_KeyDown;
             InitDragDrop();
             Controls.Add(treeView);
-            RootIsSorted = true;
         }
 
         public TreeView TreeView
