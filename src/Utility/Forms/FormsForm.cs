@@ -95,6 +95,18 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            FitHeight();
+            formsControl.PreferredHeightChanged += FitHeight;
+        }
+
+        /// <summary>
+        /// Sizes the form to its fields, up to the maximum height, past which they scroll; again when
+        /// the fields are made anew (another choice may show other fields).
+        /// </summary>
+        private void FitHeight()
+        {
+            MinimumSize = Size.Empty;
+            MaximumSize = Size.Empty;
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
