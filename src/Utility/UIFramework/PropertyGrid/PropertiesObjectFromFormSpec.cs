@@ -38,7 +38,7 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
                 var form = new FormSpec();
                 spec.CollectControls(form, null);
                 var properties = new List<IPropertyInfo>();
-                Collect(form, spec.Title ?? "", properties);
+                Collect(form, spec is DefaultGridSpec ? "" : spec.Title ?? "", properties);
                 return properties;
             }
         }
