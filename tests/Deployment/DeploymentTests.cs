@@ -75,7 +75,10 @@ namespace Zenranix.Modeler.Tests.Deployment
                 customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
                 customer.AddAttribute(new Attr(customer, "Born", AttributeType.DateTime));
                 module.DomainModel.AddEntity(customer);
-                module.AddDocument(new Microflow(module, "ACT_Customer"), false);
+                // With its start and end event, as a microflow the program adds (MicroflowDocumentType) has them.
+                var microflow = new Microflow(module, "ACT_Customer");
+                microflow.Init();
+                module.AddDocument(microflow, false);
             });
             Directory.CreateDirectory(projectDir);
             var path = Path.Combine(projectDir, "Shop.mpr");
