@@ -20,7 +20,7 @@ namespace Zenranix.Modeler.Tests.Common
         /// Adds the action as the Toolbox's tool makes it and drops it onto the microflow's flow at the
         /// location, as the microflow editor does.
         /// </summary>
-        private static void Drop(Microflow microflow, string tool, Point location)
+        internal static void Drop(Microflow microflow, string tool, Point location)
         {
             var activity = (MicroFlowObject)ActionActivity.GetTools(microflow).SelectMany(c => c.Tools)
                 .Single(t => t.Caption == tool).CreateObject();

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Zenranix.Modeler.Plugins;
 
 namespace Zenranix.Modeler.Tests.Model
@@ -27,6 +28,9 @@ namespace Zenranix.Modeler.Tests.Model
             {
                 if (ModelerCore.IsInitalized)
                     return;
+                // As in the program's start, where ModelerApplicationContext names it before InitModeler scans the
+                // plug-ins: the main window's type is laid out before the scan finds its WPF tabs unloadable.
+                RuntimeHelpers.RunClassConstructor(typeof(WindowsGUI).TypeHandle);
                 try
                 {
                     new ModelerCore(new ModelerAssemblySource());
