@@ -96,14 +96,17 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             base.OnLoad(e);
             FitHeight();
+            formsControl.PreferredHeightChanged += FitHeight;
         }
 
         /// <summary>
-        /// The dialog's height from what its fields need at its width, up to MaxFormHeight or the screen (the fields
-        /// scroll beyond that); it keeps that height unless a field may grow.
+        /// Sizes the form to its fields, up to the maximum height, past which they scroll; again when
+        /// the fields are made anew (another choice may show other fields).
         /// </summary>
         private void FitHeight()
         {
+            MinimumSize = Size.Empty;
+            MaximumSize = Size.Empty;
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
@@ -318,12 +321,6 @@ namespace Zenranix.Modeler.Utility.Forms
             UpdateButtons();
             if (IsHandleCreated)
             {
-                // Fields that no longer fit (a wizard's next page) make the dialog grow to show them.
-                if (formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) > formsControl.Height)
-                {
-                    MaximumSize = Size.Empty;
-                    FitHeight();
-                }
                 PerformLayout();
             }
         }
