@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Zenranix.Modeler.Plugins;
 
 namespace Zenranix.Modeler.Tests.Model
@@ -27,6 +28,10 @@ namespace Zenranix.Modeler.Tests.Model
             {
                 if (ModelerCore.IsInitalized)
                     return;
+                // The start has the main window's class (ModelerApplicationContext's field) before the
+                // core: composing the plug-ins makes Mono fail the WPF-hosting types, such as the App
+                // Store tab, after which a class with such a field (WindowsGUI) no longer loads.
+                RuntimeHelpers.RunClassConstructor(typeof(WindowsGUI).TypeHandle);
                 try
                 {
                     new ModelerCore(new ModelerAssemblySource());

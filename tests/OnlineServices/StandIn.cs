@@ -10,7 +10,7 @@ using Zenranix.Modeler.MxIDIntegration;
 namespace Zenranix.Modeler.Tests.OnlineServices
 {
     /// <summary>
-    /// The sign-in, planning and App Store services of stubs/OnlineServices on 127.0.0.1:18763,
+    /// The sign-in, planning, App Store and feedback services of stubs/OnlineServices on 127.0.0.1:18763,
     /// where the tests' App.config points the endpoints, with one user and the projects given, in a
     /// temporary folder (the App Store's packages in AppStoreFolder).
     /// </summary>
@@ -35,6 +35,7 @@ namespace Zenranix.Modeler.Tests.OnlineServices
             var mxid = new global::OnlineServices.MxIDService(settings);
             var planner = new global::OnlineServices.PlannerService(settings, new global::OnlineServices.ProjectStore(ProjectsFile), new global::OnlineServices.Repositories(settings));
             var appStore = new global::OnlineServices.AppStoreService(settings);
+            var feedback = new global::OnlineServices.FeedbackTracker(settings);
 
             listener.Prefixes.Add("http://127.0.0.1:18763/");
             listener.Start();
@@ -50,6 +51,8 @@ namespace Zenranix.Modeler.Tests.OnlineServices
                             mxid.Handle(context);
                         else if (path.StartsWith("/ws/appstore"))
                             appStore.Handle(context);
+                        else if (path.StartsWith("/submitissue/"))
+                            feedback.Handle(context);
                         else if (path.StartsWith("/appstore/download/"))
                             appStore.Download(context, Uri.UnescapeDataString(path.Substring("/appstore/download/".Length)));
                         else
@@ -65,6 +68,9 @@ namespace Zenranix.Modeler.Tests.OnlineServices
 
         /// <summary>The App Store's .mpk packages (with an optional X.json beside X.mpk).</summary>
         public string AppStoreFolder { get; private set; }
+
+        /// <summary>The feedback tracker's cases, one file each.</summary>
+        public string FeedbackFolder { get { return Path.Combine(directory, "data", "feedback"); } }
 
         /// <summary>The planning service's projects and stories.</summary>
         public string ProjectsFile { get; private set; }

@@ -1,0 +1,59 @@
+using System.IO;
+using TD.SandDock;
+using Xunit;
+
+namespace Zenranix.Modeler.Tests.Main
+{
+    /// <summary>
+    /// The main window's menus on an open project: its dock layout (WindowsGUI's ProjectClosed and
+    /// ProjectChanged handlers) and Project > Synchronize Project Directory (FileSystemPluginRegistry).
+    /// </summary>
+    [Collection("Main window")]
+    public class MainWindowTests
+    {
+        private readonly MainWindow window;
+
+        public MainWindowTests(MainWindow window)
+        {
+            this.window = window;
+        }
+
+        // A project's close keeps the layout in the settings and shows the start tabs alone; the
+        // next project's open brings the layout back.
+        [Fact]
+        public void TheLayoutIsKeptOnCloseAndComesBackOnOpen()
+        {
+            var path = MainWindow.SavedProject();
+            var console = (DockControl)MainWindow.Gui.MainForm.ConsoleControl.Parent;
+            MainWindow.Open(path);
+            Assert.Equal(DockSituation.None, console.DockSituation);
+
+            window.Click("View", "Console");
+            Assert.Equal(DockSituation.Docked, console.DockSituation);
+            window.Click("File", "Close Project");
+            Assert.Null(MainWindow.Gui.Project);
+            Assert.Equal(DockSituation.None, console.DockSituation);
+
+            MainWindow.Open(path);
+            Assert.Equal(DockSituation.Docked, console.DockSituation);
+            MainWindow.Gui.CloseProject();
+        }
+
+        [Fact]
+        public void SynchronizeMakesTheRemovedFoldersAgain()
+        {
+            var path = MainWindow.SavedProject();
+            MainWindow.Open(path);
+            var userlib = Path.Combine(Path.GetDirectoryName(path), "userlib");
+            var resources = Path.Combine(Path.GetDirectoryName(path), "resources");
+            Directory.Delete(userlib, true);
+            Directory.Delete(resources, true);
+
+            window.Click("Project", "Synchronize Project Directory");
+
+            Assert.True(Directory.Exists(userlib));
+            Assert.True(Directory.Exists(resources));
+            MainWindow.Gui.CloseProject();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Xunit;
+using Zenranix.Modeler.Main;
+using Zenranix.Modeler.Utility;
+using File = System.IO.File;
+
+namespace Zenranix.Modeler.Tests.Main
+{
+    /// <summary>
+    /// Opening a project file that an older or newer Modeler saved (ProjectOpener's version check
+    /// and convert step).
+    /// </summary>
+    [Collection("Main window")]
+    public class ProjectOpenerTests
+    {
+        /// <summary>A saved project whose file says that the given version wrote it.</summary>
+        private static string SavedBy(string version)
+        {
+            var path = MainWindow.SavedProject();
+            SQLiteConnector.Do(path, false, db => db.ExecuteNonQuery("UPDATE _MetaData SET _ProductVersion = ?;", version));
+            return path;
+        }
+
+        private static string Version(string path)
+        {
+            return MetadataUtil.RetrieveMetadata(path).Value.ProductVersion;
+        }
+
+        [Fact]
+        public void An550FileIsConvertedInPlaceAnd390And600FilesAreRefused()
+        {
+            string older = SavedBy("5.5.0"), tooOld = SavedBy("3.9.0"), newer = SavedBy("6.0.0");
+            using (var user = new User().Answer("Warning", "Convert in-place").Answer("Error", "OK").Answer("Error", "OK"))
+            {
+                Assert.True(new ProjectOpener().OpenProject(older));
+                Assert.False(new ProjectOpener().OpenProject(tooOld));
+                Assert.False(new ProjectOpener().OpenProject(newer));
+
+                Assert.Equal(new[]
+                {
+                    "The project file was created with version 5.5.0 of the Modeler. Do you want to convert it?",
+                    "The project located at " + tooOld + " could not be opened, because it was created with version 3.9.0 of the Modeler. Please open it in any version in the range from 4.0.0 to 4.8.6 of the Modeler first.",
+                    "The project located at " + newer + " could not be opened, because it was created with a newer version of the modeler (6.0.0)."
+                }, user.Messages);
+            }
+            Assert.Equal(ModelerVersion.GetVersionText(), Version(older));
+            Assert.Equal("5.5.0", Version(older + ".bak"));
+            Assert.Null(MainWindow.Gui.Project);
+            Assert.False(File.Exists(tooOld + ".lock"));
+        }
+    }
+}
