@@ -44,6 +44,11 @@ namespace Zenranix.Modeler.Tests.Main
             get { return ModelerGui.Instance; }
         }
 
+        public static Core.IProject Project
+        {
+            get { return Gui.Project; }
+        }
+
         /// <summary>
         /// A copy of the new-project template, saved as App.mpr in a folder of its own (in the run's
         /// data folder that tests/run makes).

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using Zenranix.Modeler.Core;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Main;
@@ -33,19 +32,12 @@ namespace Zenranix.Modeler.Tests.Packages
             MainWindow.Gui.CloseProject();
         }
 
-        private static IProject Project
-        {
-            get { return MainWindow.Gui.Project; }
-        }
-
         [Fact]
-        public void AProjectPackageIsImportedBackAndAModulePackageIsNotAProject()
+        public void AProjectPackageIsImportedBackAndIsNotAModule()
         {
-            string projectPackage = Path.Combine(folder, "App.mpk"), modulePackage = Path.Combine(folder, "MyFirstModule.mpk");
+            var projectPackage = Path.Combine(folder, "App.mpk");
             using (new User().ChooseFile("Create Project Package", projectPackage).Answer("Question", "No"))
-                window.Click(Project, "Export project package...");
-            using (new User().ChooseFile("Export Module To Package", modulePackage))
-                window.Click(Project.UserModules.Single(), "Export module package...");
+                window.Click(MainWindow.Project, "Export project package...");
 
             MainWindow.Gui.Settings.DefaultProjectsDirectory = folder;
             using (new User().ChooseFile("Import Project Package", projectPackage).Then("Import Project Package", form =>
@@ -54,21 +46,21 @@ namespace Zenranix.Modeler.Tests.Packages
                 User.Press(form, "OK");
             }))
                 window.Click("File", "Import Project Package...");
-            Assert.Equal(Path.Combine(folder, "App", "App.mpr"), Project.FilePath);
-            Assert.Equal(new[] { "MyFirstModule" }, Project.UserModules.Select(m => m.Name));
+            Assert.Equal(Path.Combine(folder, "App", "App.mpr"), MainWindow.Project.FilePath);
+            Assert.Equal(new[] { "MyFirstModule" }, MainWindow.Project.UserModules.Select(m => m.Name));
 
-            using (var user = new User().ChooseFile("Import Project Package", modulePackage).Answer("Error", "OK"))
+            using (var user = new User().ChooseFile("Import Module From Package", projectPackage).Answer("Error", "OK"))
             {
-                window.Click("File", "Import Project Package...");
-                Assert.Equal(new[] { "Package '" + modulePackage + "' is not a project package, but a module package." }, user.Messages);
+                window.Click(MainWindow.Project, "Import module package...");
+                Assert.Equal(new[] { "Package '" + projectPackage + "' is not a module package, but a project package." }, user.Messages);
             }
-            Assert.Equal(Path.Combine(folder, "App", "App.mpr"), Project.FilePath);
+            Assert.Equal(new[] { "MyFirstModule" }, MainWindow.Project.UserModules.Select(m => m.Name));
         }
 
         [Fact]
-        public void AModulePackageAddsAndReplacesADocumentPackageAddsAndIsNotAModule()
+        public void AModulePackageReplacesAndAddsADocumentPackageAddsAndAModuleIsNotADocument()
         {
-            var module = Project.UserModules.Single();
+            var module = MainWindow.Project.UserModules.Single();
             module.AddDocument(new Microflow(module, "ACT_Order_Ship"), true, true);
             string modulePackage = Path.Combine(folder, "MyFirstModule.mpk"), documentPackage = Path.Combine(folder, "ACT_Order_Ship.mpk");
             using (new User().ChooseFile("Export Module To Package", modulePackage))
@@ -77,8 +69,8 @@ namespace Zenranix.Modeler.Tests.Packages
                 window.Click(module.GetDocuments<Microflow>().Single(), "Export document package...");
 
             using (new User().ChooseFile("Import Module From Package", modulePackage).Then("Import Module", form => User.Press(form, "Import")))
-                window.Click(Project, "Import module package...");
-            var replaced = Project.UserModules.Single();
+                window.Click(MainWindow.Project, "Import module package...");
+            var replaced = MainWindow.Project.UserModules.Single();
             Assert.NotSame(module, replaced);
             Assert.Equal(new[] { "ACT_Order_Ship" }, replaced.GetDocuments<Microflow>().Select(m => m.Name));
 
@@ -87,19 +79,20 @@ namespace Zenranix.Modeler.Tests.Packages
                 User.All(form).OfType<RadioButton>().Single(b => b.Text == "Add as a new module").Checked = true;
                 User.Press(form, "Import");
             }))
-                window.Click(Project, "Import module package...");
-            Assert.Equal(new[] { "MyFirstModule", "MyFirstModule_2" }, Project.UserModules.Select(m => m.Name));
+                window.Click(MainWindow.Project, "Import module package...");
+            Assert.Equal(new[] { "MyFirstModule", "MyFirstModule_2" }, MainWindow.Project.UserModules.Select(m => m.Name));
 
             var folderOfShipping = replaced.CreateAndSaveFolder("Shipping");
             using (new User().ChooseFile("Import Document From Package", documentPackage).Answer("Warning", "Rename").Then("Rename Microflow", form => User.Press(form, "OK")))
                 window.Click(folderOfShipping, "Import document package...");
             Assert.Equal(new[] { "ACT_Order_Ship_2" }, folderOfShipping.GetDocuments().Select(d => d.Name));
 
-            using (var user = new User().ChooseFile("Import Module From Package", documentPackage).Answer("Error", "OK"))
+            using (var user = new User().ChooseFile("Import Document From Package", modulePackage).Answer("Error", "OK"))
             {
-                window.Click(Project, "Import module package...");
-                Assert.Equal(new[] { "Package '" + documentPackage + "' is not a module package, but a document package." }, user.Messages);
+                window.Click(folderOfShipping, "Import document package...");
+                Assert.Equal(new[] { "Package '" + modulePackage + "' is not a document package, but a module package." }, user.Messages);
             }
+            Assert.Single(folderOfShipping.GetDocuments());
         }
     }
 }

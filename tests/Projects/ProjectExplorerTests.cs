@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using Zenranix.Modeler.Core;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Main;
@@ -28,11 +27,6 @@ namespace Zenranix.Modeler.Tests.Projects
             MainWindow.Gui.CloseProject();
         }
 
-        private static IProject Project
-        {
-            get { return MainWindow.Gui.Project; }
-        }
-
         private static void TypeName(Form form, string name)
         {
             User.All(form).OfType<TextBox>().Single().Text = name;
@@ -47,10 +41,10 @@ namespace Zenranix.Modeler.Tests.Projects
                 .Answer("Error", "OK")
                 .Then("Add module", form => TypeName(form, "Sales")))
             {
-                window.Click(Project, "Add module...");
+                window.Click(MainWindow.Project, "Add module...");
                 Assert.Equal(new[] { "A module named 'myfirstmodule' already exists. Please choose another name for the module." }, user.Messages);
             }
-            var sales = Project.UserModules.Single(m => m.Name == "Sales");
+            var sales = MainWindow.Project.UserModules.Single(m => m.Name == "Sales");
 
             using (new User().Then("Add Folder", form => TypeName(form, "Orders")))
                 window.Click(sales, "Add", "Folder");
@@ -60,7 +54,7 @@ namespace Zenranix.Modeler.Tests.Projects
         [Fact]
         public void ANewDocumentIsDuplicatedExcludedAndIncluded()
         {
-            var module = Project.UserModules.Single();
+            var module = MainWindow.Project.UserModules.Single();
             using (new User().Then("New Document", form =>
                 {
                     User.All(form).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == "Microflow").Selected = true;
