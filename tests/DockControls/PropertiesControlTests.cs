@@ -26,13 +26,13 @@ namespace Zenranix.Modeler.Tests.DockControls
     {
         private readonly ModelerGuiFixture gui;
         private readonly string path = Path.GetTempFileName();
-        private readonly Projects.Module module;
+        private readonly Zenranix.Modeler.Projects.Module module;
 
         public PropertiesControlTests(ModelerGuiFixture gui)
         {
             this.gui = gui;
             var project = new Project { FilePath = path };
-            module = new Projects.Module(project, "Sales");
+            module = new Zenranix.Modeler.Projects.Module(project, "Sales");
             project.AddModule(module, false, false);
             gui.Gui.Project = project;
         }

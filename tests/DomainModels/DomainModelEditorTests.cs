@@ -27,7 +27,7 @@ namespace Zenranix.Modeler.Tests.DomainModels
         {
             this.gui = gui;
             var project = new Project();
-            var module = new Projects.Module(project, "Sales");
+            var module = new Zenranix.Modeler.Projects.Module(project, "Sales");
             project.AddModule(module, false, false);
             gui.Gui.Project = project;
             domainModel = module.DomainModel;

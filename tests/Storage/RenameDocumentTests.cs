@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.Tests.Storage
         {
             this.gui = gui;
             var project = new Project { FilePath = path };
-            var module = new Projects.Module(project, "Sales");
+            var module = new Zenranix.Modeler.Projects.Module(project, "Sales");
             microflow = new Microflow(module, "ACT_Order");
             module.AddDocument(microflow, false, false);
             project.AddModule(module, false, false);
