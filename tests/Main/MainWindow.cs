@@ -131,6 +131,7 @@ namespace Zenranix.Modeler.Tests.Main
         public User()
         {
             var unexpected = 0;
+            Form waiting = null;
             timer.Tick += (s, e) =>
             {
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
@@ -138,11 +139,14 @@ namespace Zenranix.Modeler.Tests.Main
                     return;
                 if (steps.Count == 0 || top.Text != steps.Peek().Item1)
                 {
-                    // A message box that no step expects is noted and closed after ten seconds,
-                    // so that the test fails on Messages rather than waiting for ever.
-                    if (top.GetType().Name == "MessageForm" && ++unexpected > 200)
+                    // A modal form that no step expects (the program's message box, a file dialog's
+                    // own, ...) is noted and closed after ten seconds on top, so that the test
+                    // fails rather than waiting for ever.
+                    unexpected = top == waiting ? unexpected + 1 : 0;
+                    waiting = top;
+                    if (top.Modal && unexpected > 200)
                     {
-                        Messages.Add("(unexpected) " + string.Join(" ", All(top).OfType<Label>().Select(l => l.Text)));
+                        Messages.Add("(unexpected) " + top.Text + ": " + string.Join(" ", All(top).OfType<Label>().Select(l => l.Text)));
                         top.Close();
                     }
                     return;
@@ -206,6 +210,7 @@ namespace Zenranix.Modeler.Tests.Main
         public void Dispose()
         {
             timer.Dispose();
+            Assert.DoesNotContain(Messages, m => m.StartsWith("(unexpected)"));
         }
     }
 }

@@ -61,7 +61,11 @@ namespace Zenranix.Modeler.Tests.Packages
         public void AModulePackageReplacesAndAddsADocumentPackageAddsAndAModuleIsNotADocument()
         {
             var module = MainWindow.Project.UserModules.Single();
-            module.AddDocument(new Microflow(module, "ACT_Order_Ship"), true, true);
+            // With its start and end event, as a microflow the program adds has them: one without is an error in
+            // the project check, and the module export asks first whether to go on.
+            var microflow = new Microflow(module, "ACT_Order_Ship");
+            microflow.Init();
+            module.AddDocument(microflow, true, true);
             string modulePackage = Path.Combine(folder, "MyFirstModule.mpk"), documentPackage = Path.Combine(folder, "ACT_Order_Ship.mpk");
             using (new User().ChooseFile("Export Module To Package", modulePackage))
                 window.Click(module, "Export module package...");
