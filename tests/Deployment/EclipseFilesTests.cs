@@ -9,7 +9,6 @@ using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Main;
-using Zenranix.Modeler.Tests.Model;
 
 namespace Zenranix.Modeler.Tests.Deployment
 {
@@ -19,18 +18,26 @@ namespace Zenranix.Modeler.Tests.Deployment
     /// a jar in userlib. Every mode writes them (CoreDeploymentWork.WriteFiles); the package steps run here, as the
     /// steps of Deploy for Eclipse also write the local run configuration, which the main form gives.
     /// </summary>
+    [Collection("Main window")]
     public class EclipseFilesTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "eclipse-files-tests-" + Guid.NewGuid().ToString("N"));
 
-        public EclipseFilesTests()
-        {
-            ModelerCoreFixture.Start();
-        }
-
         public void Dispose()
         {
+            MainWindow.CloseProject();
             Directory.Delete(root, true);
+        }
+
+        /// <summary>
+        /// The saved project open in the main window, given to it as ProjectOpener's last step gives the loaded
+        /// project: the deployments deploy the open project and ask its Error List for its errors.
+        /// </summary>
+        private static Project OpenProject(string projectDir)
+        {
+            var project = DeploymentTests.SaveAndLoadProject(projectDir);
+            MainWindow.Gui.SetProject(project);
+            return project;
         }
 
         private static string Attribute(XDocument launch, string key)
@@ -43,7 +50,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         {
             // The project folder names the Eclipse project.
             var projectDir = Path.Combine(root, "Shop");
-            var project = DeploymentTests.SaveAndLoadProject(projectDir);
+            var project = OpenProject(projectDir);
             var module = (Module)project.UserModules.Single();
             module.AddDocument(new JavaAction(module, "JA_Archive"), false);
             Directory.CreateDirectory(Path.Combine(projectDir, "userlib"));
@@ -84,21 +91,21 @@ namespace Zenranix.Modeler.Tests.Deployment
         public void TheDebugVariantWritesItsOwnLaunchConfigurationForTheRuntimeCheckout()
         {
             var projectDir = Path.Combine(root, "Shop");
-            var project = DeploymentTests.SaveAndLoadProject(projectDir);
+            var project = OpenProject(projectDir);
             Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
-            using (var gui = new ModelerGuiFixture())
+            var settings = MainWindow.Gui.Settings;
+            var runtimeSourceDir = settings.RuntimeSourceDir;
+            settings.RuntimeSourceDir = Path.Combine(root, "platform", "runtime");
+            RunFilesGenerator.Debug = true;
+            try
             {
-                gui.Gui.Settings.RuntimeSourceDir = Path.Combine(root, "platform", "runtime");
-                RunFilesGenerator.Debug = true;
-                try
-                {
-                    new RunFilesGenerator(project).GenerateRunFiles(new DeploymentSettings(DeploymentMode.Deploy, DeploymentConfig.Read(),
-                        DeploymentTests.JdkHome, DeploymentTests.Java, true, false, "", false, false));
-                }
-                finally
-                {
-                    RunFilesGenerator.Debug = false;
-                }
+                new RunFilesGenerator(project).GenerateRunFiles(new DeploymentSettings(DeploymentMode.Deploy, DeploymentConfig.Read(),
+                    DeploymentTests.JdkHome, DeploymentTests.Java, true, false, "", false, false));
+            }
+            finally
+            {
+                RunFilesGenerator.Debug = false;
+                settings.RuntimeSourceDir = runtimeSourceDir;
             }
 
             Assert.Equal("debug-Shop", XDocument.Load(Path.Combine(projectDir, ".project")).Root.Element("name").Value);

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -10,10 +8,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Logging;
-using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Tests.Main;
-using Zenranix.Modeler.Tests.XPathConstraints;
 
 namespace Zenranix.Modeler.Tests.DockControls
 {
@@ -22,33 +17,30 @@ namespace Zenranix.Modeler.Tests.DockControls
     /// editor has selected, as ModelerGui.UpdateDocks gives it; a value typed in the view goes
     /// through the view's property descriptors, as the property grid sets it.
     /// </summary>
-    public class PropertiesControlTests : IClassFixture<ModelerGuiFixture>, IDisposable
+    [Collection("Main window")]
+    public class PropertiesControlTests : IDisposable
     {
-        private readonly ModelerGuiFixture gui;
-        private readonly string path = Path.GetTempFileName();
+        private readonly MainWindow window;
         private readonly Zenranix.Modeler.Projects.Module module;
 
-        public PropertiesControlTests(ModelerGuiFixture gui)
+        public PropertiesControlTests(MainWindow window)
         {
-            this.gui = gui;
-            var project = new Project { FilePath = path };
-            module = new Zenranix.Modeler.Projects.Module(project, "Sales");
-            project.AddModule(module, false, false);
-            gui.Gui.Project = project;
+            this.window = window;
+            MainWindow.Open(MainWindow.SavedProject());
+            module = (Zenranix.Modeler.Projects.Module)MainWindow.Project.UserModules.Single();
         }
 
         public void Dispose()
         {
-            gui.Gui.Project = null;
-            File.Delete(path);
+            MainWindow.CloseProject();
         }
 
         /// <summary>Shows the selection and gives what the view's grid shows.</summary>
         private object Show(Selection selection)
         {
-            gui.MainForm.PropertiesControl.SetSelectedObject(selection, true);
+            window.Form.PropertiesControl.SetSelectedObject(selection, true);
             var grid = (PropertyGrid)typeof(Zenranix.Modeler.DockControls.PropertiesControl)
-                .GetField("propertyGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui.MainForm.PropertiesControl);
+                .GetField("propertyGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.Form.PropertiesControl);
             return grid.SelectedObject;
         }
 
@@ -104,30 +96,18 @@ namespace Zenranix.Modeler.Tests.DockControls
             var customer = new Entity(domainModel, "Customer");
             domainModel.AddEntity(customer);
             domainModel.AddEntity(new Entity(domainModel, "Order"));
-            Database.Create(path, gui.Gui.Project, null);
             domainModel.UndoManager.Enabled = true;
-            var errors = new List<string>();
 
-            using (var closer = new Timer { Interval = 50 })
+            using (var user = new User().Answer("Error", "OK"))
             {
-                closer.Tick += (s, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Error").ToList())
-                    {
-                        errors.Add(string.Join(" ", XPathConstraintTests.AllControls(box).OfType<Label>().Select(l => l.Text)));
-                        box.Close();
-                    }
-                };
-                closer.Start();
                 Type(Select(customer), "Name", "Order");
                 Assert.Equal("Customer", customer.Name);
                 Type(Select(customer), "Name", "Buyer");
+                Assert.Single(user.Messages);
+                Assert.Contains("The name 'Order' is already in use.", user.Messages[0]);
             }
-
-            Assert.Single(errors);
-            Assert.Contains("The name 'Order' is already in use.", errors[0]);
             Assert.Equal("Buyer", customer.Name);
-            Assert.Equal("change property 'Name' of Entity Sales.Customer", domainModel.UndoManager.UndoDescription);
+            Assert.Equal("change property 'Name' of Entity MyFirstModule.Customer", domainModel.UndoManager.UndoDescription);
             domainModel.UndoManager.Undo();
             Assert.Equal("Customer", customer.Name);
         }

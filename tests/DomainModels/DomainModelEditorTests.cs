@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Main;
@@ -12,42 +13,37 @@ using Zenranix.Modeler.Utility;
 namespace Zenranix.Modeler.Tests.DomainModels
 {
     /// <summary>
-    /// A module's domain model open in its editor (DomainModelEditor) in a shown window, as the
-    /// active editor of the program's GUI core; the mouse works through the editor's canvas.
+    /// A module's domain model open in its editor (DomainModelEditor) in a tab of the program's
+    /// main window, as the Project Explorer opens it; the mouse works through the editor's canvas.
     /// </summary>
-    public class DomainModelEditorTests : IClassFixture<ModelerGuiFixture>, IDisposable
+    [Collection("Main window")]
+    public class DomainModelEditorTests : IDisposable
     {
-        private readonly ModelerGuiFixture gui;
+        private readonly MainWindow window;
         private readonly DomainModel domainModel;
         private readonly Entity customer;
         private readonly DomainModelEditor editor;
-        private readonly Form window = new Form { Size = new Size(900, 600) };
 
-        public DomainModelEditorTests(ModelerGuiFixture gui)
+        public DomainModelEditorTests(MainWindow window)
         {
-            this.gui = gui;
-            var project = new Project();
-            var module = new Zenranix.Modeler.Projects.Module(project, "Sales");
-            project.AddModule(module, false, false);
-            gui.Gui.Project = project;
-            domainModel = module.DomainModel;
+            this.window = window;
+            MainWindow.Open(MainWindow.SavedProject());
+            var module = MainWindow.Project.UserModules.Single();
+            domainModel = (DomainModel)module.DomainModel;
             customer = new Entity(domainModel, "Customer", new Point(40, 300));
             domainModel.AddEntity(customer);
-            editor = new DomainModelEditor(domainModel) { Dock = DockStyle.Fill };
-            window.Controls.Add(editor);
-            window.Show();
-            gui.MainForm.ActiveEditor = editor;
+            // As the Project Explorer opens it (the new module's Add, a double click).
+            module.DomainModel.Edit();
+            editor = (DomainModelEditor)window.Form.GetActiveTabbedEditorControl();
             Application.DoEvents();
-            window.Activate();
+            window.Form.Activate();
             editor.Canvas.Focus();
             Application.DoEvents();
         }
 
         public void Dispose()
         {
-            gui.MainForm.ActiveEditor = null;
-            window.Dispose();
-            gui.Gui.Project = null;
+            MainWindow.CloseProject();
         }
 
         /// <summary>Presses, moves or releases the left button at a point of the model.</summary>
@@ -65,7 +61,7 @@ namespace Zenranix.Modeler.Tests.DomainModels
 
             Assert.True(editor.ContainsFocus);
             // cut, copy, paste, delete
-            Assert.Equal(new[] { true, true, false, true }, gui.MainForm.CopyPasteButtons);
+            Assert.Equal(new[] { true, true, false, true }, new[] { "Cut", "Copy", "Paste", "Delete" }.Select(i => window.MenuItem("Edit", i).Enabled));
         }
 
         [Fact]

@@ -17,9 +17,8 @@ namespace Zenranix.Modeler.Tests.Main
     /// The program's main window in the test process, made as the start makes it: the worker's
     /// ModelerApplicationContext.InitModeler (a ModelerGui, which stands in for the tests' core
     /// while this collection runs), then the WindowsGUI that OpenMainForm makes and gives to the
-    /// dialogs. The window is not shown (its Shown handler is the start's sign-in and command line,
-    /// which tests/Main/StartTests runs in a process of its own); its handle is made, so the
-    /// progress steps reach it from their threads.
+    /// dialogs. The window is shown without its Shown handler (the start's sign-in and command line,
+    /// which tests/Main/StartTests runs in a process of its own), so its editors take the focus.
     /// </summary>
     public sealed class MainWindow : IDisposable
     {
@@ -34,7 +33,8 @@ namespace Zenranix.Modeler.Tests.Main
             typeof(ModelerApplicationContext).GetMethod("InitModeler", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new Control() });
             Form = new WindowsGUI();
             ModelerDialogs.Init(Form);
-            Assert.NotEqual(IntPtr.Zero, Form.Handle);
+            Form.Shown -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), Form, "WindowsGUI_Shown");
+            Form.Show();
         }
 
         public WindowsGUI Form { get; private set; }
@@ -68,8 +68,15 @@ namespace Zenranix.Modeler.Tests.Main
             Assert.True(new ProjectOpener().OpenProject(path), "opening " + path);
         }
 
-        /// <summary>Clicks an item of the main menu, e.g. Click("View", "Console").</summary>
-        public void Click(params string[] path)
+        /// <summary>Closes the project as File > Close Project does, discarding the edits left unsaved.</summary>
+        public static void CloseProject()
+        {
+            using (new User().Answer("Question", "Discard"))
+                Gui.CloseProject();
+        }
+
+        /// <summary>An item of the main menu, e.g. MenuItem("Edit", "Copy").</summary>
+        public ToolStripMenuItem MenuItem(params string[] path)
         {
             ToolStripItemCollection items = Form.Controls.OfType<MenuStrip>().Single().Items;
             ToolStripMenuItem item = null;
@@ -78,7 +85,13 @@ namespace Zenranix.Modeler.Tests.Main
                 item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
                 items = item.DropDownItems;
             }
-            item.PerformClick();
+            return item;
+        }
+
+        /// <summary>Clicks an item of the main menu, e.g. Click("View", "Console").</summary>
+        public void Click(params string[] path)
+        {
+            MenuItem(path).PerformClick();
         }
 
         /// <summary>

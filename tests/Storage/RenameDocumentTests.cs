@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 using Zenranix.Modeler.MicroFlows;
@@ -11,31 +10,26 @@ namespace Zenranix.Modeler.Tests.Storage
 {
     /// <summary>
     /// A document of a saved project renamed as the Project Explorer renames it (F2:
-    /// NamedDocument.RenameTabbedDocument), with the project open in the program's GUI core, and
+    /// NamedDocument.RenameTabbedDocument), with the project open in the program's main window, and
     /// the project file read again.
     /// </summary>
-    public class RenameDocumentTests : IClassFixture<ModelerGuiFixture>, IDisposable
+    [Collection("Main window")]
+    public class RenameDocumentTests : IDisposable
     {
-        private readonly ModelerGuiFixture gui;
-        private readonly string path = Path.GetTempFileName();
+        private readonly string path = MainWindow.SavedProject();
         private readonly Microflow microflow;
 
-        public RenameDocumentTests(ModelerGuiFixture gui)
+        public RenameDocumentTests()
         {
-            this.gui = gui;
-            var project = new Project { FilePath = path };
-            var module = new Zenranix.Modeler.Projects.Module(project, "Sales");
+            MainWindow.Open(path);
+            var module = MainWindow.Project.UserModules.Single();
             microflow = new Microflow(module, "ACT_Order");
-            module.AddDocument(microflow, false, false);
-            project.AddModule(module, false, false);
-            Database.Create(path, project, null);
-            gui.Gui.Project = project;
+            module.AddDocument(microflow, true);
         }
 
         public void Dispose()
         {
-            gui.Gui.Project = null;
-            File.Delete(path);
+            MainWindow.CloseProject();
         }
 
         [Fact]
