@@ -28,7 +28,7 @@ namespace Zenranix.Modeler.Tests.Common
 
         public void Dispose()
         {
-            MainWindow.Gui.CloseProject(true);
+            MainWindow.CloseProject();
         }
 
         private static Microflow AddMicroflow(string name, string tool)

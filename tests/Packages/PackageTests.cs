@@ -29,7 +29,7 @@ namespace Zenranix.Modeler.Tests.Packages
 
         public void Dispose()
         {
-            MainWindow.Gui.CloseProject();
+            MainWindow.CloseProject();
         }
 
         [Fact]

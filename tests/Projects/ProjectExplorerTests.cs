@@ -24,7 +24,7 @@ namespace Zenranix.Modeler.Tests.Projects
 
         public void Dispose()
         {
-            MainWindow.Gui.CloseProject();
+            MainWindow.CloseProject();
         }
 
         private static void TypeName(Form form, string name)
