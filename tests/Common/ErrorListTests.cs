@@ -16,19 +16,10 @@ namespace Zenranix.Modeler.Tests.Common
     /// on, it shows the errors of the editor tab activated last.
     /// </summary>
     [Collection("Main window")]
-    public class ErrorListTests : System.IDisposable
+    public class ErrorListTests : OpenProjectTests
     {
-        private readonly MainWindow window;
-
-        public ErrorListTests(MainWindow window)
+        public ErrorListTests(MainWindow window) : base(window)
         {
-            this.window = window;
-            MainWindow.Open(MainWindow.SavedProject());
-        }
-
-        public void Dispose()
-        {
-            MainWindow.CloseProject();
         }
 
         private static Microflow AddMicroflow(string name, string tool)

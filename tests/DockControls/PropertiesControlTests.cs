@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
@@ -18,21 +17,13 @@ namespace Zenranix.Modeler.Tests.DockControls
     /// through the view's property descriptors, as the property grid sets it.
     /// </summary>
     [Collection("Main window")]
-    public class PropertiesControlTests : IDisposable
+    public class PropertiesControlTests : OpenProjectTests
     {
-        private readonly MainWindow window;
         private readonly Zenranix.Modeler.Projects.Module module;
 
-        public PropertiesControlTests(MainWindow window)
+        public PropertiesControlTests(MainWindow window) : base(window)
         {
-            this.window = window;
-            MainWindow.Open(MainWindow.SavedProject());
             module = (Zenranix.Modeler.Projects.Module)MainWindow.Project.UserModules.Single();
-        }
-
-        public void Dispose()
-        {
-            MainWindow.CloseProject();
         }
 
         /// <summary>Shows the selection and gives what the view's grid shows.</summary>

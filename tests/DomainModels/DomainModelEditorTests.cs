@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -17,17 +16,14 @@ namespace Zenranix.Modeler.Tests.DomainModels
     /// main window, as the Project Explorer opens it; the mouse works through the editor's canvas.
     /// </summary>
     [Collection("Main window")]
-    public class DomainModelEditorTests : IDisposable
+    public class DomainModelEditorTests : OpenProjectTests
     {
-        private readonly MainWindow window;
         private readonly DomainModel domainModel;
         private readonly Entity customer;
         private readonly DomainModelEditor editor;
 
-        public DomainModelEditorTests(MainWindow window)
+        public DomainModelEditorTests(MainWindow window) : base(window)
         {
-            this.window = window;
-            MainWindow.Open(MainWindow.SavedProject());
             var module = MainWindow.Project.UserModules.Single();
             domainModel = (DomainModel)module.DomainModel;
             customer = new Entity(domainModel, "Customer", new Point(40, 300));
@@ -39,11 +35,6 @@ namespace Zenranix.Modeler.Tests.DomainModels
             window.Form.Activate();
             editor.Canvas.Focus();
             Application.DoEvents();
-        }
-
-        public void Dispose()
-        {
-            MainWindow.CloseProject();
         }
 
         /// <summary>Presses, moves or releases the left button at a point of the model.</summary>

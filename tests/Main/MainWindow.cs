@@ -130,6 +130,23 @@ namespace Zenranix.Modeler.Tests.Main
     {
     }
 
+    /// <summary>Tests on a new project (SavedProject) open in the main window; it is closed after each.</summary>
+    public abstract class OpenProjectTests : IDisposable
+    {
+        protected readonly MainWindow window;
+
+        protected OpenProjectTests(MainWindow window)
+        {
+            this.window = window;
+            MainWindow.Open(MainWindow.SavedProject());
+        }
+
+        public void Dispose()
+        {
+            MainWindow.CloseProject();
+        }
+    }
+
     /// <summary>
     /// Acts on the program's dialogs as a user would, in the order given: when the window on top
     /// has the next step's title, the step runs on it (on the UI thread, from the dialog's loop, so

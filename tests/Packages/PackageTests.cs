@@ -15,21 +15,13 @@ namespace Zenranix.Modeler.Tests.Packages
     /// each comes back in; a package of another kind is refused.
     /// </summary>
     [Collection("Main window")]
-    public class PackageTests : IDisposable
+    public class PackageTests : OpenProjectTests
     {
-        private readonly MainWindow window;
         private readonly string folder = Path.Combine(Path.GetTempPath(), "modeler-packages-" + Guid.NewGuid().ToString("N"));
 
-        public PackageTests(MainWindow window)
+        public PackageTests(MainWindow window) : base(window)
         {
-            this.window = window;
             Directory.CreateDirectory(folder);
-            MainWindow.Open(MainWindow.SavedProject());
-        }
-
-        public void Dispose()
-        {
-            MainWindow.CloseProject();
         }
 
         [Fact]

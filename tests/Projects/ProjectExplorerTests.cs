@@ -12,19 +12,10 @@ namespace Zenranix.Modeler.Tests.Projects
     /// FolderBaseNode, NamedDocumentNode) and the New Document form over DocumentTypeRegistry.
     /// </summary>
     [Collection("Main window")]
-    public class ProjectExplorerTests : System.IDisposable
+    public class ProjectExplorerTests : OpenProjectTests
     {
-        private readonly MainWindow window;
-
-        public ProjectExplorerTests(MainWindow window)
+        public ProjectExplorerTests(MainWindow window) : base(window)
         {
-            this.window = window;
-            MainWindow.Open(MainWindow.SavedProject());
-        }
-
-        public void Dispose()
-        {
-            MainWindow.CloseProject();
         }
 
         private static void TypeName(Form form, string name)
