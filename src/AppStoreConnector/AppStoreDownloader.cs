@@ -9,9 +9,9 @@ namespace Zenranix.Modeler.AppStoreConnector
     public class AppStoreDownloader
     {
         private readonly IAppStoreAppImporter importer;
-        private readonly AppStoreDataManager dataManager;
+        private readonly WindowsShell.AppStoreDataManager dataManager;
 
-        public AppStoreDownloader(IAppStoreAppImporter importer, AppStoreDataManager dataManager)
+        public AppStoreDownloader(IAppStoreAppImporter importer, WindowsShell.AppStoreDataManager dataManager)
         {
             this.importer = importer;
             this.dataManager = dataManager;

@@ -11,7 +11,7 @@ namespace Zenranix.Modeler.AppStoreConnector
         public string VersionId { get; set; }
         /// <summary>The id the package is downloaded by (a version id, or the app id for the app's current version).</summary>
         public string DownloadId { get; set; }
-        public AppType Type { get; set; }
+        public WindowsShell.AppType Type { get; set; }
         /// <summary>The Modeler version the app was made with.</summary>
         public string FrameworkVersion { get; set; }
         /// <summary>The downloaded package; set by the download.</summary>

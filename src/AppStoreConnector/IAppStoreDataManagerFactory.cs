@@ -3,6 +3,6 @@ namespace Zenranix.Modeler.AppStoreConnector
     /// <summary>Makes the data managers through which the App Store views read the store.</summary>
     public interface IAppStoreDataManagerFactory
     {
-        AppStoreDataManager Create(AppStoreDataManagerType type);
+        WindowsShell.AppStoreDataManager Create(AppStoreDataManagerType type);
     }
 }

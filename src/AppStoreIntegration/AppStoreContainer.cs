@@ -164,7 +164,7 @@ namespace Zenranix.Modeler.AppStoreIntegration
                 AppId = info.AppId,
                 VersionId = info.VersionId,
                 DownloadId = info.DownloadId,
-                Type = info.Type.ToString().Parse<AppType>(),
+                Type = info.Type,
                 FrameworkVersion = info.FrameworkVersion,
                 FilePath = info.FilePath,
                 AppFileName = info.AppFileName

@@ -19,10 +19,10 @@ namespace Zenranix.Modeler.AppStoreIntegration
             this.container = container;
         }
 
-        public AppStoreDataManager Create(AppStoreDataManagerType type)
+        public WindowsShell.AppStoreDataManager Create(AppStoreDataManagerType type)
         {
             var authentication = new authentication { username = container.MxIDUserName, password = container.MxIDPassword };
-            return new AppStoreDataManager(authentication, container.ServiceName, PageSize);
+            return new WindowsShell.AppStoreDataManager(authentication, container.ServiceName, PageSize);
         }
     }
 }

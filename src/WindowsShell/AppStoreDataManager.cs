@@ -5,14 +5,15 @@ using System.Linq;
 using System.Net;
 using NLog;
 using Zenranix.Modeler.AppStoreConnector.DataSources;
+using Zenranix.Modeler.AppStoreConnector.Proxies;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.WindowsShell.AppStoreService;
 
 namespace Zenranix.Modeler.WindowsShell
 {
     /// <summary>
-    /// Reads the App Store through its web service as the given user, and downloads app
-    /// packages.
+    /// Reads the App Store through its web service as the given user, for the Modeler's callers
+    /// and the App Store views, and downloads app packages.
     /// </summary>
     public class AppStoreDataManager
     {
@@ -30,42 +31,95 @@ namespace Zenranix.Modeler.WindowsShell
         }
 
         /// <summary>
-        /// The app with its latest version; null when the store does not have it or could not be
-        /// reached (which is reported).
+        /// The app (or the app of a version id) with its latest version; null when the store does
+        /// not have it or could not be reached (which is reported).
         /// </summary>
         public MxApp GetApp(string appId)
         {
-            var app = Call(s => s.GetApp(authentication, appId), "retrieving the app");
-            if (app == null)
-                return null;
-            return new MxApp
-            {
-                AppId = app.AppId,
-                Name = app.Name,
-                Type = app.Type,
-                FrameworkVersion = app.FrameworkVersion,
-                VersionNumber = app.VersionNumber
-            };
+            return Call(s => s.GetAppDetails(authentication, appId), "retrieving the app");
         }
 
-        /// <summary>Every published version of the app; empty when there are none or the store could not be reached.</summary>
-        public IEnumerable<MxVersion> GetAllVersions(string appId)
+        /// <summary>
+        /// Every published version of the app, newest first; empty when there are none or the store
+        /// could not be reached.
+        /// </summary>
+        public List<MxVersion> GetAllVersions(string appId)
         {
             var versions = Call(s => s.GetVersions(authentication, appId), "retrieving the versions of an app") ?? new VersionData[0];
             return versions.Select(v => new MxVersion
             {
+                AppId = v.AppId,
                 VersionId = v.VersionId,
                 Name = v.Name,
+                Type = v.Type,
                 Version = v.Version,
                 FrameworkVersion = v.FrameworkVersion,
                 PublishDate = v.PublishDate
-            }).ToList();
+            }).OrderByDescending(v => v.PublishDate).ToList();
         }
 
         /// <summary>The apps of the given privacy, newest first, in pages of this manager's page size.</summary>
         public IAppStoreDataSource<MxAppOverview> GetNewAppsDataSource(PrivacyType privacyType)
         {
-            return new NewAppsDataSource(this, privacyType);
+            return GetNewAppsDataSource(privacyType.ToAppStorePrivacyType());
+        }
+
+        /// <summary>The apps of the App Store views' privacy selection, newest first.</summary>
+        public IAppStoreDataSource<MxAppOverview> GetNewAppsDataSource(AppStoreConnector.PrivacyType privacyType)
+        {
+            return new AppsDataSource(this, privacyType, "", 0, "", PublisherType.User, 0);
+        }
+
+        /// <summary>The apps whose name or description contains the text.</summary>
+        public IAppStoreDataSource<MxAppOverview> GetSearchDataSource(string searchText)
+        {
+            return new AppsDataSource(this, AppStoreConnector.PrivacyType.PublicAndPrivateApps, searchText, 0, "", PublisherType.User, 0);
+        }
+
+        public IAppStoreDataSource<MxAppOverview> GetSubcategoryDataSource(AppStoreConnector.Proxies.MxSubcategory subcategory, AppStoreConnector.PrivacyType privacyType)
+        {
+            return new AppsDataSource(this, privacyType, "", subcategory.Number, "", PublisherType.User, 0);
+        }
+
+        public IAppStoreDataSource<MxAppOverview> GetTagDataSource(MxTag tag)
+        {
+            return new AppsDataSource(this, AppStoreConnector.PrivacyType.PublicAndPrivateApps, "", 0, tag.Name, PublisherType.User, 0);
+        }
+
+        public IAppStoreDataSource<MxAppOverview> GetPublisherDataSource(PublisherType publisherType, long publisherNumber)
+        {
+            return new AppsDataSource(this, AppStoreConnector.PrivacyType.PublicAndPrivateApps, "", 0, "", publisherType, publisherNumber);
+        }
+
+        /// <summary>The user's review of the app; null when the user has not reviewed it. Failures reach the caller.</summary>
+        public MxReview GetReview(string appId, string userName)
+        {
+            return UseService(s => s.GetReview(authentication, appId, userName));
+        }
+
+        public void SubmitReview(string appId, int rating, string text, string userName, string password)
+        {
+            UseService(s =>
+            {
+                s.SubmitReview(authentication, appId, rating, text, userName, password);
+                return true;
+            });
+        }
+
+        /// <summary>Sends the user's request for information about a trial app to its publisher.</summary>
+        public void RequestInformation(string appId, string subject, string message, string userName, string password)
+        {
+            UseService(s =>
+            {
+                s.RequestInformation(authentication, appId, subject, message, userName, password);
+                return true;
+            });
+        }
+
+        /// <summary>The version id of the Zenranix SSO module made for the given Modeler version.</summary>
+        public string GetZenranixSSOModuleVersionID(string modelerVersion)
+        {
+            return UseService(s => s.GetZenranixSSOModuleVersionID(authentication, modelerVersion));
         }
 
         /// <summary>
@@ -106,12 +160,6 @@ namespace Zenranix.Modeler.WindowsShell
             return Result.Success(fileName);
         }
 
-        private AppPage GetAppsPage(PrivacyType privacyType, int page)
-        {
-            return Call(s => s.GetApps(authentication, privacyType, page, pageSize), "retrieving the apps")
-                ?? new AppPage { TotalCount = 0, Apps = new AppOverviewData[0] };
-        }
-
         private T Call<T>(Func<AppStoreServicePortTypeClient, T> call, string what) where T : class
         {
             try
@@ -142,27 +190,44 @@ namespace Zenranix.Modeler.WindowsShell
             }
         }
 
-        private class NewAppsDataSource : IAppStoreDataSource<MxAppOverview>
+        /// <summary>A listing of the store's apps narrowed by the FindApps criteria, in pages of the manager's page size.</summary>
+        private class AppsDataSource : IAppStoreDataSource<MxAppOverview>
         {
             private readonly AppStoreDataManager manager;
-            private readonly PrivacyType privacyType;
+            private readonly AppStoreConnector.PrivacyType privacyType;
+            private readonly string searchText;
+            private readonly long subcategoryNumber;
+            private readonly string tag;
+            private readonly PublisherType publisherType;
+            private readonly long publisherNumber;
 
-            public NewAppsDataSource(AppStoreDataManager manager, PrivacyType privacyType)
+            public AppsDataSource(AppStoreDataManager manager, AppStoreConnector.PrivacyType privacyType, string searchText, long subcategoryNumber, string tag, PublisherType publisherType, long publisherNumber)
             {
                 this.manager = manager;
                 this.privacyType = privacyType;
+                this.searchText = searchText;
+                this.subcategoryNumber = subcategoryNumber;
+                this.tag = tag;
+                this.publisherType = publisherType;
+                this.publisherNumber = publisherNumber;
             }
 
             public int GetNumberOfPages()
             {
-                var total = manager.GetAppsPage(privacyType, 0).TotalCount;
+                var total = GetPage(0).TotalCount;
                 return (total + manager.pageSize - 1) / manager.pageSize;
             }
 
             public IEnumerable<MxAppOverview> GetObjects(int page)
             {
-                var apps = manager.GetAppsPage(privacyType, page).Apps ?? new AppOverviewData[0];
+                var apps = GetPage(page).Apps ?? new AppOverviewData[0];
                 return apps.Select(a => new MxAppOverview { AppId = a.AppId, Name = a.Name, Type = a.Type }).ToList();
+            }
+
+            private AppPage GetPage(int page)
+            {
+                return manager.Call(s => s.FindApps(manager.authentication, privacyType, searchText, subcategoryNumber, tag, publisherType, publisherNumber, page, manager.pageSize), "retrieving the apps")
+                    ?? new AppPage { TotalCount = 0, Apps = new AppOverviewData[0] };
             }
         }
     }

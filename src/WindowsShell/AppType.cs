@@ -1,7 +1,9 @@
 namespace Zenranix.Modeler.WindowsShell
 {
     /// <summary>
-    /// The kind of an App Store app; an IAppStoreTypeHandler imports each kind.
+    /// The kind of an App Store app; an IAppStoreTypeHandler imports each kind. Example apps are
+    /// projects (asked for as ExampleApp, handled as ExampleProject), and the "my first app" layouts
+    /// are project layouts: the names of one kind are one value.
     /// </summary>
     public enum AppType
     {
@@ -11,11 +13,11 @@ namespace Zenranix.Modeler.WindowsShell
         Appearance,
         Project,
         ProjectLayout,
-        MyFirstApp,
-        ExampleApp,
-        ExampleProject,
         ModelerProjectPackage,
         /// <summary>An app running in the cloud, which is connected to rather than downloaded.</summary>
-        PublishedEnvironment
+        PublishedEnvironment,
+        MyFirstApp = ProjectLayout,
+        ExampleApp = Project,
+        ExampleProject = Project
     }
 }

@@ -43,16 +43,6 @@ namespace OnlineServices
             var apps = ListApps();
             switch (operation)
             {
-                case "GetApp":
-                    var app = apps.FirstOrDefault(a => a.AppId == request.Get("appId"));
-                    Soap.Answer(context.Response, new XElement(Ns + "GetAppResponse",
-                        app == null ? null : new XElement(Ns + "GetAppResult",
-                            new XElement(Ns + "AppId", app.AppId),
-                            new XElement(Ns + "Name", app.Name),
-                            new XElement(Ns + "Type", app.Type),
-                            new XElement(Ns + "FrameworkVersion", app.FrameworkVersion),
-                            new XElement(Ns + "VersionNumber", app.Version))));
-                    break;
                 case "GetVersions":
                     Soap.Answer(context.Response, new XElement(Ns + "GetVersionsResponse",
                         new XElement(Ns + "GetVersionsResult",
@@ -64,20 +54,6 @@ namespace OnlineServices
                                 new XElement(Ns + "Version", a.Version),
                                 new XElement(Ns + "FrameworkVersion", a.FrameworkVersion),
                                 new XElement(Ns + "PublishDate", XmlConvert.ToString(a.PublishDate, XmlDateTimeSerializationMode.Unspecified)))))));
-                    break;
-                case "GetApps":
-                    // Every package is public; newest first.
-                    var privacy = request.Get("privacy");
-                    var listed = privacy == "Private" ? new List<App>() : apps.OrderByDescending(a => a.PublishDate).ToList();
-                    var page = int.Parse(request.Get("page"));
-                    var pageSize = Math.Max(1, int.Parse(request.Get("pageSize")));
-                    Soap.Answer(context.Response, new XElement(Ns + "GetAppsResponse",
-                        new XElement(Ns + "GetAppsResult",
-                            new XElement(Ns + "TotalCount", listed.Count),
-                            new XElement(Ns + "Apps", listed.Skip(page * pageSize).Take(pageSize).Select(a => new XElement(Ns + "AppOverviewData",
-                                new XElement(Ns + "AppId", a.AppId),
-                                new XElement(Ns + "Name", a.Name),
-                                new XElement(Ns + "Type", a.Type)))))));
                     break;
                 case "GetDownloadLocation":
                     var downloadId = request.Get("downloadId");

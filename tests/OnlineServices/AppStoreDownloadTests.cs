@@ -1,11 +1,11 @@
 using System.IO;
 using Xunit;
-using Zenranix.Modeler.AppStoreConnector;
+using Zenranix.Modeler.WindowsShell;
 using Zenranix.Modeler.WindowsShell.AppStoreService;
 
 namespace Zenranix.Modeler.Tests.OnlineServices
 {
-    // The App Store views' data manager against the stand-in: a free package is downloaded to a
+    // The App Store's data manager against the stand-in: a free package is downloaded to a
     // .mpk file for the importer; a paid one is refused with the program's message.
     public class AppStoreDownloadTests
     {

@@ -22,7 +22,7 @@ namespace Zenranix.Modeler.AppStoreConnector.Proxies
 
         public string AppId { get; set; }
         public string Name { get; set; }
-        public AppType Type { get; set; }
+        public WindowsShell.AppType Type { get; set; }
         public string Description { get; set; }
         public string PublisherName { get; set; }
         public PublisherType PublisherType { get; set; }

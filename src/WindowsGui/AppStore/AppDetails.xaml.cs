@@ -18,6 +18,8 @@ using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.DIContainer;
 using Zenranix.Modeler.Utility.Progress;
 using Zenranix.Modeler.WindowsGui.AppStore.States;
+using AppType = Zenranix.Modeler.WindowsShell.AppType;
+using MxVersion = Zenranix.Modeler.WindowsShell.MxVersion;
 using Color = System.Windows.Media.Color;
 using ColorConverter = System.Windows.Media.ColorConverter;
 using MouseButtonEventArgs = System.Windows.Input.MouseButtonEventArgs;

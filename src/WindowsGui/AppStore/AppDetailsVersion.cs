@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Zenranix.Modeler.AppStoreConnector;
-using Zenranix.Modeler.AppStoreConnector.Proxies;
 
 namespace Zenranix.Modeler.WindowsGui.AppStore
 {
@@ -12,7 +11,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
     /// </summary>
     public class AppDetailsVersion : UserControl
     {
-        public AppDetailsVersion(AppStoreGuiManager guiManager, MxVersion version)
+        public AppDetailsVersion(AppStoreGuiManager guiManager, WindowsShell.MxVersion version)
         {
             var panel = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 0, 0, 4) };
             panel.Children.Add(new TextBlock { Text = version.Version, Width = 100 });

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Zenranix.Modeler.AppStoreConnector.DataSources;
-using Zenranix.Modeler.AppStoreConnector.Proxies;
 
 namespace Zenranix.Modeler.WindowsGui.AppStore
 {
@@ -27,7 +26,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
         }
 
         /// <summary>Shows the apps of the data source as tiles; numberOfPages 0 shows every page.</summary>
-        protected void ShowApps(IAppStoreDataSource<MxAppOverview> dataSource, int numberOfPages)
+        protected void ShowApps(IAppStoreDataSource<WindowsShell.MxAppOverview> dataSource, int numberOfPages)
         {
             grpApps.Init(dataSource, app => new AppOverviewItem(guiManager, app), MxAppStoreGroupBoxStyle.Tile, numberOfPages);
         }

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Zenranix.Modeler.AppStoreConnector.Proxies;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.WindowsGui.AppStore
@@ -9,7 +8,7 @@ namespace Zenranix.Modeler.WindowsGui.AppStore
     /// <summary>An app in an App Store listing: its name and type; a click opens its details.</summary>
     public class AppOverviewItem : UserControl
     {
-        public AppOverviewItem(AppStoreGuiManager guiManager, MxAppOverview app)
+        public AppOverviewItem(AppStoreGuiManager guiManager, WindowsShell.MxAppOverview app)
         {
             var panel = new StackPanel { Margin = new Thickness(5), Width = 180 };
             panel.Children.Add(new TextBlock { Text = app.Name, FontWeight = FontWeights.Bold, TextWrapping = TextWrapping.Wrap, TextDecorations = TextDecorations.Underline });

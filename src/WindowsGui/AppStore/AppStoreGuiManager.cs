@@ -8,6 +8,7 @@ using Zenranix.Modeler.WindowsGui.AppStore.States;
 using Zenranix.Modeler.Utility.DIContainer;
 using Zenranix.Modeler.AppStoreIntegration;
 using Zenranix.Modeler.Utility.Progress;
+using AppStoreDataManager = Zenranix.Modeler.WindowsShell.AppStoreDataManager;
 
 namespace Zenranix.Modeler.WindowsGui.AppStore
 {

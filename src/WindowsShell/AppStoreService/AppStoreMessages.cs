@@ -12,16 +12,6 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     }
 
     [XmlType(Namespace = AppStoreServiceNamespace.Value)]
-    public class AppData
-    {
-        public string AppId { get; set; }
-        public string Name { get; set; }
-        public AppType Type { get; set; }
-        public string FrameworkVersion { get; set; }
-        public string VersionNumber { get; set; }
-    }
-
-    [XmlType(Namespace = AppStoreServiceNamespace.Value)]
     public class VersionData
     {
         public string AppId { get; set; }

@@ -10,19 +10,9 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
     [ServiceContract(Namespace = AppStoreServiceNamespace.Value, ConfigurationName = "Zenranix.Modeler.WindowsShell.AppStoreService.AppStoreServicePortType")]
     public interface AppStoreServicePortType
     {
-        /// <summary>Null when there is no such app.</summary>
-        [OperationContract(Action = AppStoreServiceNamespace.Value + "GetApp", ReplyAction = "*")]
-        [XmlSerializerFormat(SupportFaults = true)]
-        AppData GetApp(authentication authentication, string appId);
-
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetVersions", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
         VersionData[] GetVersions(authentication authentication, string appId);
-
-        /// <summary>One page of the apps, newest first.</summary>
-        [OperationContract(Action = AppStoreServiceNamespace.Value + "GetApps", ReplyAction = "*")]
-        [XmlSerializerFormat(SupportFaults = true)]
-        AppPage GetApps(authentication authentication, PrivacyType privacy, int page, int pageSize);
 
         [OperationContract(Action = AppStoreServiceNamespace.Value + "GetDownloadLocation", ReplyAction = "*")]
         [XmlSerializerFormat(SupportFaults = true)]
@@ -80,19 +70,9 @@ namespace Zenranix.Modeler.WindowsShell.AppStoreService
         {
         }
 
-        public AppData GetApp(authentication authentication, string appId)
-        {
-            return Channel.GetApp(authentication, appId);
-        }
-
         public VersionData[] GetVersions(authentication authentication, string appId)
         {
             return Channel.GetVersions(authentication, appId);
-        }
-
-        public AppPage GetApps(authentication authentication, PrivacyType privacy, int page, int pageSize)
-        {
-            return Channel.GetApps(authentication, privacy, page, pageSize);
         }
 
         public DownloadLocation GetDownloadLocation(authentication authentication, string downloadId)
