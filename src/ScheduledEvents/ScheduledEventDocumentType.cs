@@ -1,13 +1,8 @@
-using System;
-using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Drawing;
 using System.Windows.Forms;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.Core;
-using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.ScheduledEvents
 {
