@@ -2,9 +2,11 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Ionic.Zip;
 using Xunit;
 using Zenranix.M2EE;
+using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Deployment;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
@@ -16,10 +18,11 @@ using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
+using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.M2EE;
+using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
-using Zenranix.Modeler.Utility.Progress;
 using Module = Zenranix.Modeler.Projects.Module;
 
 namespace Zenranix.Modeler.Tests.Deployment
@@ -87,15 +90,23 @@ namespace Zenranix.Modeler.Tests.Deployment
         }
 
         /// <summary>
-        /// The steps of Create Deployment Package (those of Run also write the local run configuration, which the main
-        /// form gives): Ant cleans the deployment folder, unzips the template and copies the project's files into it,
-        /// the proxies are generated, javac compiles them against the runtime's API and bndbuild.xml packs them.
+        /// Create Deployment Package after its checks (Deployer.CreateDeploymentArchive with the
+        /// file that CreateMdaForm gives; its steps are those of Run without the local run
+        /// configuration, which the main form gives): Ant cleans the deployment folder, unzips the
+        /// template and copies the project's files into it, the proxies are generated, javac compiles
+        /// them against the runtime's API and bndbuild.xml packs them; the user is told where the
+        /// package is.
         /// </summary>
-        private bool Package(Project project, string package)
+        private void Package(Project project, string package)
         {
-            var process = new Process("Create Deployment Package", false);
-            new DeploymentProcessBuilder(project, JdkHome, Java).AddPackageSteps(process, package);
-            return ProgressUtil.Run(process);
+            using (var host = new GuiHost(project))
+            using (var user = new User().Note("Information", "OK"))
+            {
+                host.Settings.JdkLocation = JdkHome;
+                typeof(Deployer).GetMethod("CreateDeploymentArchive", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IProject), typeof(string) }, null)
+                    .Invoke(host.Gui.Deployer, new object[] { project, package });
+                Assert.Equal(new[] { "Successfully created deployment package at " + package + "." }, user.Messages);
+            }
         }
 
         [Fact]
@@ -104,7 +115,7 @@ namespace Zenranix.Modeler.Tests.Deployment
             var project = SaveAndLoadProject();
             var package = Path.Combine(projectDir, "releases", "Shop.mda");
 
-            Assert.True(Package(project, package));
+            Package(project, package);
 
             var deployment = project.DeploymentDir;
             Assert.True(File.Exists(Path.Combine(projectDir, "javasource", "shop", "proxies", "Customer.java")));
@@ -126,7 +137,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         public void TheInstalledRuntimeRunsTheDeployedProject()
         {
             var project = SaveAndLoadProject();
-            Assert.True(Package(project, Path.Combine(projectDir, "Shop.mda")));
+            Package(project, Path.Combine(projectDir, "Shop.mda"));
             var config = project.Settings.ActiveConfiguration;
             var runner = new M2EERunner();
             try
