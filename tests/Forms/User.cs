@@ -9,8 +9,8 @@ namespace Zenranix.Modeler.Tests.Forms
     /// Acts as the user on the dialogs that the code under test opens, one step after the other:
     /// each step waits until the top window's title starts with the step's title and then acts on
     /// it. A timer of the test's thread looks for the window, also while a modal dialog waits; the
-    /// act runs after the tick (Mono fires no tick while its handler runs), so an act that opens a
-    /// dialog lets the next step run.
+    /// act runs on a timer of its own (Mono fires no tick of a timer while its handler runs), so an
+    /// act that opens a dialog lets the next step run.
     /// </summary>
     public sealed class User : IDisposable
     {
@@ -29,11 +29,14 @@ namespace Zenranix.Modeler.Tests.Forms
                     return;
                 var act = steps.Dequeue().Value;
                 acting = true;
-                top.BeginInvoke((Action)(() =>
+                var once = new Timer { Interval = 1 };
+                once.Tick += (s2, e2) =>
                 {
+                    once.Dispose();
                     acting = false;
                     act(top);
-                }));
+                };
+                once.Start();
             };
             timer.Start();
         }
