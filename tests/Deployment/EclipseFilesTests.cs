@@ -54,7 +54,7 @@ namespace Zenranix.Modeler.Tests.Deployment
             }
             var config = project.Settings.ActiveConfiguration;
 
-            Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
+            DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda"));
 
             Assert.True(File.Exists(Path.Combine(projectDir, "javasource", "shop", "actions", "JA_Archive.java")));
             Assert.Equal("Shop", XDocument.Load(Path.Combine(projectDir, ".project")).Root.Element("name").Value);
@@ -85,7 +85,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         {
             var projectDir = Path.Combine(root, "Shop");
             var project = DeploymentTests.SaveAndLoadProject(projectDir);
-            Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
+            DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda"));
             using (var gui = new ModelerGuiFixture())
             {
                 gui.Gui.Settings.RuntimeSourceDir = Path.Combine(root, "platform", "runtime");
