@@ -13,6 +13,7 @@ using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.XPathConstraints;
 using Tree = Zenranix.Modeler.Utility.Trees.Tree;
+using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Common
 {

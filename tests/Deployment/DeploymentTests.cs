@@ -24,6 +24,7 @@ using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
 using Module = Zenranix.Modeler.Projects.Module;
+using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Deployment
 {

@@ -35,7 +35,7 @@ namespace Zenranix.Modeler.Tests.Main
             ModelerCoreFixture.Start();
             var path = Path.Combine(Path.GetTempPath(), "metamodel-" + Guid.NewGuid().ToString("N") + ".json");
             using (var host = new GuiHost(new Project()))
-            using (var user = new User().On("Save JSON File", f => User.SaveAs(f, path)))
+            using (var user = new Forms.User().On("Save JSON File", f => Forms.User.SaveAs(f, path)))
             {
                 typeof(ModelerGui).GetField("includeExperimentalFeatures", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(host.Gui, true);
                 var strip = new MenuStrip();

@@ -17,6 +17,7 @@ using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
 using Grid = Zenranix.Modeler.Utility.Grids.Grid;
 using Module = Zenranix.Modeler.Projects.Module;
+using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Settings
 {

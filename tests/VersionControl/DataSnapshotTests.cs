@@ -7,6 +7,7 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
+using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.VersionControl
 {
