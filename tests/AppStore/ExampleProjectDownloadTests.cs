@@ -71,6 +71,18 @@ namespace Zenranix.Modeler.Tests.AppStore
             Assert.Contains("Shop example.mpk' is not a valid ZIP file.", error);
         }
 
+        /// <summary>
+        /// New App's layouts make a new project, as example projects do: with no project open the container lets
+        /// them through to the layout handler.
+        /// </summary>
+        [Fact]
+        public void ALayoutNeedsNoOpenProject()
+        {
+            ModelerCoreFixture.Start();
+            var container = Plugins.PluginBase<AppStoreIntegration.AppStoreContainer>.Instance;
+            Assert.True(container.CanImportApp(new HandlerInfo { Type = AppType.MyFirstApp, FrameworkVersion = "5.0.0" }).Successful);
+        }
+
         private static void SetField(object target, string name, object value)
         {
             typeof(ModelerGui).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
