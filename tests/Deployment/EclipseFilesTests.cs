@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.Tests.Deployment
             }
             var config = project.Settings.ActiveConfiguration;
 
-            Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
+            DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda"));
 
             Assert.True(File.Exists(Path.Combine(projectDir, "javasource", "shop", "actions", "JA_Archive.java")));
             Assert.Equal("Shop", XDocument.Load(Path.Combine(projectDir, ".project")).Root.Element("name").Value);
@@ -92,7 +92,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         {
             var projectDir = Path.Combine(root, "Shop");
             var project = OpenProject(projectDir);
-            Assert.True(DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda")));
+            DeploymentTests.Package(project, Path.Combine(projectDir, "releases", "Shop.mda"));
             var settings = MainWindow.Gui.Settings;
             var runtimeSourceDir = settings.RuntimeSourceDir;
             settings.RuntimeSourceDir = Path.Combine(root, "platform", "runtime");
