@@ -8,12 +8,10 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.XPathConstraints;
 using Tree = Zenranix.Modeler.Utility.Trees.Tree;
-using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Common
 {
@@ -83,13 +81,13 @@ namespace Zenranix.Modeler.Tests.Common
         {
             var shown = new List<string[]>();
             using (var user = new User()
-                .On("Find", f =>
+                .Then("Find", f =>
                 {
                     Type(f, "");
                     User.Press(f, "Find");
                 })
-                .Note("Information", "OK")
-                .On("Find", f =>
+                .Answer("Information", "OK")
+                .Then("Find", f =>
                 {
                     Type(f, "customer");
                     User.Press(f, "Find");
@@ -97,7 +95,7 @@ namespace Zenranix.Modeler.Tests.Common
             {
                 host.Gui.MenuEditFind();
                 shown.Add(Shown());
-                user.On("Find", f =>
+                user.Then("Find", f =>
                 {
                     Type(f, "supplier");
                     User.Press(f, "Find");
@@ -108,18 +106,18 @@ namespace Zenranix.Modeler.Tests.Common
 
                 foreach (var query in new[] { "Unused items", "XPaths" })
                 {
-                    user.On("Find Advanced", Search(query)).On("Find Advanced", f => User.Press(f, "Find"));
+                    user.Then("Find Advanced", Search(query)).Then("Find Advanced", f => User.Press(f, "Find"));
                     host.Gui.MenuEditFindAdvanced();
                     shown.Add(Shown());
                 }
-                user.On("Find Advanced", Search("Specializations"))
-                    .On("Find Advanced", f => User.Press(f, "Select..."))
-                    .On("Select Entity", f =>
+                user.Then("Find Advanced", Search("Specializations"))
+                    .Then("Find Advanced", f => User.Press(f, "Select..."))
+                    .Then("Select Entity", f =>
                     {
                         User.All(f).OfType<Tree>().Single().SelectedObject = customer;
                         User.Press(f, "OK");
                     })
-                    .On("Find Advanced", f => User.Press(f, "Find"));
+                    .Then("Find Advanced", f => User.Press(f, "Find"));
                 host.Gui.MenuEditFindAdvanced();
                 shown.Add(Shown());
                 Assert.Equal(0, user.Pending);
@@ -147,7 +145,7 @@ namespace Zenranix.Modeler.Tests.Common
                 .Select(n => n.Text).Where(t => t.EndsWith("[Sales]") || t == "Sales").OrderBy(t => t).ToArray();
             Control editor = null;
             host.Gui.CreatedEditor += e => editor = (Control)e;
-            using (var user = new User().On("Go To Document, Entity or Association", f =>
+            using (var user = new User().Then("Go To Document, Entity or Association", f =>
                 {
                     all = listed(f);
                     Type(f, "cust");

@@ -18,13 +18,11 @@ using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Storage;
 using Zenranix.Modeler.Texts;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.M2EE;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
 using Module = Zenranix.Modeler.Projects.Module;
-using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Deployment
 {
@@ -104,7 +102,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         internal static void Package(Project project, string package)
         {
             using (var host = new GuiHost(project))
-            using (var user = new User().Note("Information", "OK"))
+            using (var user = new User().Answer("Information", "OK"))
             {
                 host.Settings.JdkLocation = JdkHome;
                 typeof(Deployer).GetMethod("CreateDeploymentArchive", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IProject), typeof(string) }, null)

@@ -6,10 +6,8 @@ using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
-using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.DomainModels
 {
@@ -38,7 +36,7 @@ namespace Zenranix.Modeler.Tests.DomainModels
             try
             {
                 using (var host = new GuiHost(project))
-                using (var user = new User().On("Export to image", f => User.SaveAs(f, path)))
+                using (var user = new User().ChooseFile("Export to image", path))
                 {
                     TabbedEditorControl editor = null;
                     host.Gui.CreatedEditor += e => editor = (TabbedEditorControl)e;

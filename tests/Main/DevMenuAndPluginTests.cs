@@ -12,7 +12,6 @@ using Xunit;
 using Zenranix.Modeler.MainForms;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Model;
 
 namespace Zenranix.Modeler.Tests.Main
@@ -35,7 +34,7 @@ namespace Zenranix.Modeler.Tests.Main
             ModelerCoreFixture.Start();
             var path = Path.Combine(Path.GetTempPath(), "metamodel-" + Guid.NewGuid().ToString("N") + ".json");
             using (var host = new GuiHost(new Project()))
-            using (var user = new Forms.User().On("Save JSON File", f => Forms.User.SaveAs(f, path)))
+            using (var user = new User().ChooseFile("Save JSON File", path))
             {
                 typeof(ModelerGui).GetField("includeExperimentalFeatures", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(host.Gui, true);
                 var strip = new MenuStrip();

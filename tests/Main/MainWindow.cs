@@ -149,7 +149,7 @@ namespace Zenranix.Modeler.Tests.Main
 
     /// <summary>
     /// Acts on the program's dialogs as a user would, in the order given: when the window on top
-    /// has the next step's title, the step runs on it (on the UI thread, from the dialog's loop, so
+    /// has a title that starts with the next step's title, the step runs on it (on the UI thread, from the dialog's loop, so
     /// that the dialogs it opens get the next steps). Message boxes note their text in Messages.
     /// </summary>
     internal sealed class User : IDisposable
@@ -167,7 +167,7 @@ namespace Zenranix.Modeler.Tests.Main
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
                 if (busy || top == null)
                     return;
-                if (steps.Count == 0 || top.Text != steps.Peek().Item1)
+                if (steps.Count == 0 || !top.Text.StartsWith(steps.Peek().Item1, StringComparison.Ordinal))
                 {
                     // A modal form that no step expects (the program's message box, a file dialog's
                     // own, ...) is noted and closed after ten seconds on top, so that the test
@@ -194,6 +194,9 @@ namespace Zenranix.Modeler.Tests.Main
         }
 
         public readonly List<string> Messages = new List<string>();
+
+        /// <summary>Steps not taken yet.</summary>
+        public int Pending => steps.Count;
 
         public User Then(string title, Action<Form> step)
         {
@@ -225,6 +228,12 @@ namespace Zenranix.Modeler.Tests.Main
         public static void Press(Control form, string caption)
         {
             All(form).OfType<Button>().First(b => b.Visible && b.Text.Replace("&", "") == caption).PerformClick();
+        }
+
+        /// <summary>Presses the button with the caption on the visible tool strip of a grid.</summary>
+        public static void PressTool(Control parent, string caption)
+        {
+            All(parent).OfType<ToolStrip>().Where(t => t.Visible).SelectMany(t => t.Items.OfType<ToolStripButton>()).First(b => b.Text == caption).PerformClick();
         }
 
         public static IEnumerable<Control> All(Control parent)

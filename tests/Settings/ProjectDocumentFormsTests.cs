@@ -10,14 +10,12 @@ using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Settings;
 using Zenranix.Modeler.Storage;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Texts;
 using Zenranix.Modeler.Utility;
 using Grid = Zenranix.Modeler.Utility.Grids.Grid;
 using Module = Zenranix.Modeler.Projects.Module;
-using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.Settings
 {
@@ -81,34 +79,34 @@ namespace Zenranix.Modeler.Tests.Settings
         {
             var startup = Sales.Documents.OfType<Microflow>().Single();
             using (var user = new User()
-                .On("Project Settings", f => User.PressTool(f, "New"))
-                .On("New Configuration", f =>
+                .Then("Project Settings", f => User.PressTool(f, "New"))
+                .Then("New Configuration", f =>
                 {
                     User.All(f).OfType<TextBox>().First(b => b.Text == "Configuration").Text = "Acceptance";
                     User.Press(f, "OK");
                 })
-                .On("Project Settings", f =>
+                .Then("Project Settings", f =>
                 {
                     SelectTab(f, "Model");
                     User.Press(f, "Select...");
                 })
-                .On("Select Microflow", f =>
+                .Then("Select Microflow", f =>
                 {
                     User.All(f).OfType<Zenranix.Modeler.Utility.Trees.Tree>().Single().SelectedObject = startup;
                     User.Press(f, "OK");
                 })
-                .On("Project Settings", f =>
+                .Then("Project Settings", f =>
                 {
                     SelectTab(f, "Languages");
                     User.PressTool(f, "Add");
                 })
-                .On("Add Language", f =>
+                .Then("Add Language", f =>
                 {
                     var languages = User.All(f).OfType<ListBox>().Single();
                     languages.SelectedIndex = languages.FindStringExact("Dutch, Netherlands");
                     User.Press(f, "OK");
                 })
-                .On("Project Settings", f => User.Press(f, "OK")))
+                .Then("Project Settings", f => User.Press(f, "OK")))
             {
                 project.Settings.Edit();
                 Assert.Equal(0, user.Pending);
@@ -133,29 +131,29 @@ namespace Zenranix.Modeler.Tests.Settings
                 User.Press(f, "OK");
             };
             using (var user = new User()
-                .On("Module Security", f => User.PressTool(f, "New"))
-                .On("New Module Role", addRole)
-                .On("Module Security", f => User.PressTool(f, "New"))
-                .On("New Module Role", addRole)
-                .Note("Error", "OK")
-                .On("New Module Role", addRole)
-                .On("Module Security", f =>
+                .Then("Module Security", f => User.PressTool(f, "New"))
+                .Then("New Module Role", addRole)
+                .Then("Module Security", f => User.PressTool(f, "New"))
+                .Then("New Module Role", addRole)
+                .Answer("Error", "OK")
+                .Then("New Module Role", addRole)
+                .Then("Module Security", f =>
                 {
                     SelectTab(f, "Entity access");
                     User.PressTool(f, "New");
                 })
-                .On("Select Entities", f =>
+                .Then("Select Entities", f =>
                 {
                     Check(User.All(f).OfType<CheckedListBox>().Single(), "Customer");
                     User.Press(f, "OK");
                 })
-                .On("New Access Rule of Entity 'Sales.Customer'", f =>
+                .Then("New Access Rule of Entity 'Sales.Customer'", f =>
                 {
                     Check(User.All(f).OfType<CheckedListBox>().Single(), "Administrator");
                     User.All(f).OfType<CheckBox>().Single(c => c.Text == "Allow creating new objects").Checked = true;
                     User.Press(f, "OK");
                 })
-                .On("Module Security", f => User.Press(f, "OK")))
+                .Then("Module Security", f => User.Press(f, "OK")))
             {
                 Sales.ModuleSecurity.Edit();
                 Assert.Equal(0, user.Pending);

@@ -4,10 +4,8 @@ using System.Linq;
 using Ionic.Zip;
 using Xunit;
 using Zenranix.Modeler.Projects;
-using Zenranix.Modeler.Tests.Forms;
 using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
-using User = Zenranix.Modeler.Tests.Forms.User;
 
 namespace Zenranix.Modeler.Tests.VersionControl
 {
@@ -39,11 +37,11 @@ namespace Zenranix.Modeler.Tests.VersionControl
             Directory.CreateDirectory(projectDir);
             using (var host = new GuiHost(new Project { FilePath = Path.Combine(projectDir, "Shop.mpr") }))
             using (var user = new User()
-                .Note("Error", "OK")
-                .Note("Information", "No")
-                .Note("Warning", "No")
-                .Note("Warning", "Yes")
-                .Note("Information", "No"))
+                .Answer("Error", "OK")
+                .Answer("Information", "No")
+                .Answer("Warning", "No")
+                .Answer("Warning", "Yes")
+                .Answer("Information", "No"))
             {
                 host.Gui.MenuTeamAddDataSnapshot();
                 Directory.CreateDirectory(Path.Combine(data, "database"));
