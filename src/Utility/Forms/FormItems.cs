@@ -139,6 +139,11 @@ namespace Zenranix.Modeler.Utility.Forms
             property.Getter = newSpec.Getter;
             property.Setter = newSpec.Setter;
             property.Editable = newSpec.IsEditable && context.Editable;
+            var choices = newSpec.Controller as ChoiceEditController<T>;
+            if (choices != null && choices != controller)
+            {
+                ((ChoiceEditController<T>)controller).SetChoices(choices.ChoiceValues, choices.ChoiceCaption);
+            }
         }
 
         public override Control Control

@@ -155,6 +155,7 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 Controls.Remove(root.Control);
                 root.Control.Dispose();
+                root = null;
             }
             Spec = spec;
             context = new FormContext(OnValueChanged, labelsAbove, true) { ControlMargin = spec.ControlMargin };
@@ -194,7 +195,8 @@ namespace Zenranix.Modeler.Utility.Forms
         /// </summary>
         internal void OnValueChanged()
         {
-            if (handling)
+            // A field may change while Build still makes the controls (a grid selects its first row).
+            if (handling || root == null)
             {
                 return;
             }

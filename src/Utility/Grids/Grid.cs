@@ -40,7 +40,7 @@ namespace Zenranix.Modeler.Utility.Grids
             if (ToolStripColors != null)
                 toolStrip.Renderer = new ToolStripProfessionalRenderer(ToolStripColors);
 
-            dataGridView = new DataGridView
+            dataGridView = new View(this)
             {
                 Dock = DockStyle.Fill,
                 AllowUserToAddRows = false,
@@ -179,6 +179,53 @@ namespace Zenranix.Modeler.Utility.Grids
             row.Selected = true;
         }
 
+        /// <summary>True while Mono's DataGridView binds again (see View).</summary>
+        internal bool Rebinding { get; private set; }
+
+        private void Rebind(Action bind)
+        {
+            if (Rebinding)
+            {
+                bind();
+                return;
+            }
+            Rebinding = true;
+            try
+            {
+                bind();
+            }
+            finally
+            {
+                Rebinding = false;
+            }
+            if (config != null)
+                config.Reselect();
+        }
+
+        /// <summary>
+        /// Mono's DataGridView binds again when its handle or binding context is made: it clears its
+        /// selection and selects its first row. The grid's rows are selected again afterwards.
+        /// </summary>
+        private class View : DataGridView
+        {
+            private readonly Grid owner;
+
+            public View(Grid owner)
+            {
+                this.owner = owner;
+            }
+
+            protected override void OnHandleCreated(EventArgs e)
+            {
+                owner.Rebind(() => base.OnHandleCreated(e));
+            }
+
+            protected override void OnBindingContextChanged(EventArgs e)
+            {
+                owner.Rebind(() => base.OnBindingContextChanged(e));
+            }
+        }
+
         private static DataGridViewCell FirstVisibleCell(DataGridViewRow row)
         {
             foreach (DataGridViewCell cell in row.Cells)
@@ -198,5 +245,6 @@ namespace Zenranix.Modeler.Utility.Grids
         void SelectObject(object obj);
         void PressDefaultButton();
         void Detach();
+        void Reselect();
     }
 }

@@ -511,6 +511,24 @@ namespace Zenranix.Modeler.Utility.Grids
             OnSelectionChanged();
         }
 
+        /// <summary>Shows the selection the grid had, without telling anyone.</summary>
+        void IGridConfig.Reselect()
+        {
+            filling = true;
+            try
+            {
+                var rows = RowsOf(lastSelection);
+                if (rows.Count > 0)
+                    SelectRowsCore(rows);
+                else
+                    view.ClearSelection();
+            }
+            finally
+            {
+                filling = false;
+            }
+        }
+
         private void SelectRowsCore(List<DataGridViewRow> rows)
         {
             view.ClearSelection();
@@ -525,7 +543,17 @@ namespace Zenranix.Modeler.Utility.Grids
 
         private void View_SelectionChanged(object sender, EventArgs e)
         {
-            if (!filling)
+            // Mono's DataGridView clears its selection when it binds again and when it is disposed, and
+            // a click selects and unselects row by row: the selection is taken once the click is done.
+            if (filling || grid.Rebinding || grid.Disposing)
+                return;
+            if (grid.IsHandleCreated)
+                grid.BeginInvoke((Action)(() =>
+                {
+                    if (attached && !grid.IsDisposed)
+                        OnSelectionChanged();
+                }));
+            else
                 OnSelectionChanged();
         }
 
