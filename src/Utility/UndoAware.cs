@@ -51,7 +51,9 @@ namespace Zenranix.Modeler.Utility
             get { return value; }
             set
             {
-                if (EqualityComparer<T>.Default.Equals(this.value, value))
+                // An equal model object is still another object: a NoCase read from the file has
+                // the file's ID, not the ID of the one the constructor made.
+                if (value is Storage.IStorageObject ? ReferenceEquals(this.value, value) : EqualityComparer<T>.Default.Equals(this.value, value))
                     return;
                 var undoManager = UndoAwareUtil.GetUndoManager(owner);
                 if (undoManager != null)
