@@ -52,8 +52,8 @@ namespace Zenranix.Modeler.Storage.Mpr
         }
 
         /// <summary>
-        /// Replaces the contents of the unit with the same ID in this file; where the unit sits
-        /// stays as it is in this file.
+        /// Replaces the contents of the unit with the same ID in this file, and their conflicts
+        /// with the unit's; where the unit sits stays as it is in this file.
         /// </summary>
         public static void UpdateUnitContents(string filePath, MprUnit unit)
         {
@@ -64,7 +64,7 @@ namespace Zenranix.Modeler.Storage.Mpr
                 if (existing == null)
                     throw new StorageException("File " + filePath + " has no unit " + unit.UnitID + ".");
                 MprFile.WriteUnit(connection, transaction, new MprUnit(existing.UnitID, existing.ContainerID, existing.ContainmentName,
-                    null, unit.Contents, existing.TreeConflict, existing.ContentsConflicts));
+                    null, unit.Contents, existing.TreeConflict, unit.ContentsConflicts));
                 return true;
             });
         }

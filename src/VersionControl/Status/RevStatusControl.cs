@@ -118,6 +118,9 @@ namespace Zenranix.Modeler.VersionControl.Status
 
 		internal void Activate(StatusLevel level)
 		{
+			// Mono's LinkLabel fails when it loses the focus after its link area changed.
+			if (lnkProject.Focused || lnkDocument.Focused)
+				toolStrip.Focus();
 			ActiveLevel = level;
 			switch (level)
 			{
