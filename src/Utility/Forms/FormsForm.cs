@@ -72,6 +72,11 @@ namespace Zenranix.Modeler.Utility.Forms
             formObject.ControlValuesChanged += OnControlValuesChanged;
             formObject.OKPressed += Commit;
             formsControl.ValuesChanged += UpdateButtons;
+            formsControl.PreferredHeightChanged += () =>
+            {
+                if (IsHandleCreated)
+                    FitHeight();
+            };
             formsControl.Init(() =>
             {
                 var formSpec = new FormSpec { ControlMargin = controlMargin };
@@ -95,6 +100,15 @@ namespace Zenranix.Modeler.Utility.Forms
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            FitHeight();
+        }
+
+        /// <summary>
+        /// Sizes the form to its fields; again when a wizard shows another page.
+        /// </summary>
+        private void FitHeight()
+        {
+            MinimumSize = MaximumSize = Size.Empty;
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
