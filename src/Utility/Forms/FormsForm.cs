@@ -72,10 +72,14 @@ namespace Zenranix.Modeler.Utility.Forms
             formObject.ControlValuesChanged += OnControlValuesChanged;
             formObject.OKPressed += Commit;
             formsControl.ValuesChanged += UpdateButtons;
+            // A wizard's next page (fields made anew) gets the height it needs.
             formsControl.PreferredHeightChanged += () =>
             {
                 if (IsHandleCreated)
+                {
+                    MinimumSize = MaximumSize = Size.Empty;
                     FitHeight();
+                }
             };
             formsControl.Init(() =>
             {
@@ -104,11 +108,11 @@ namespace Zenranix.Modeler.Utility.Forms
         }
 
         /// <summary>
-        /// Sizes the form to its fields; again when a wizard shows another page.
+        /// The dialog's height from what its fields need at its width, up to MaxFormHeight or the screen (the fields
+        /// scroll beyond that); it keeps that height unless a field may grow.
         /// </summary>
         private void FitHeight()
         {
-            MinimumSize = MaximumSize = Size.Empty;
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
@@ -322,6 +326,12 @@ namespace Zenranix.Modeler.Utility.Forms
             UpdateButtons();
             if (IsHandleCreated)
             {
+                // Fields that no longer fit (a wizard's next page) make the dialog grow to show them.
+                if (formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) > formsControl.Height)
+                {
+                    MaximumSize = Size.Empty;
+                    FitHeight();
+                }
                 PerformLayout();
             }
         }
