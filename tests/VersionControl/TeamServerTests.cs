@@ -45,5 +45,43 @@ namespace Zenranix.Modeler.Tests.VersionControl
             Assert.Equal(server.Enumeration("Size").ID, change.UnitID);
             Assert.Equal(new[] { "The project was updated." }, server.Messages);
         }
+
+        /// <summary>
+        /// The same value renamed in two working copies: the update shows each enumeration as conflicted in the
+        /// Changes dock; its tasks resolve one with mine and the other with theirs, and then the project file is no
+        /// longer conflicted.
+        /// </summary>
+        [Fact]
+        public void ConflictsAreResolvedWithMineAndWithTheirs()
+        {
+            string first = server.Project.FilePath;
+            server.Download(server.Trunk, "Alpha-2");
+            string second = server.Project.FilePath;
+            server.Open(first);
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Change("Size", e => e.Values[0].Name = "Klein");
+            server.Commit("German");
+            server.Open(second);
+            server.Change("Colour", e => e.Values[0].Name = "Rouge");
+            server.Change("Size", e => e.Values[0].Name = "Petit");
+            RevUpdater.Update(server.Project);
+
+            var conflicts = server.Project.RevStatusCache.Items.OfType<ContentsConflictStatusItem>().ToList();
+            Assert.Equal(new[] { "Colour", "Size" }, conflicts.Select(c => c.ItemText).OrderBy(n => n));
+            server.Answer("Warning", form => TeamServer.Press(form, "Yes"));
+            Task(conflicts.Single(c => c.ItemText == "Colour"), "Resolve conflict using mine");
+            Task(conflicts.Single(c => c.ItemText == "Size"), "Resolve conflict using theirs");
+
+            Assert.Equal(new[] { "Rouge", "Green" }, server.ValueNames("Colour"));
+            Assert.Equal(new[] { "Klein", "Large" }, server.ValueNames("Size"));
+            Assert.False(server.Project.RevStatusCache.HasConflicts());
+            string mine, theirs;
+            Assert.False(SvnUtil.GetConflictedFilePaths(server.Project.FilePath, out mine, out theirs));
+        }
+
+        private static void Task(ProjectStatusItem item, string task)
+        {
+            item.GetTasks().Single(t => t.Text == task).PerformClick();
+        }
     }
 }
