@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Utility.Forms;
 using Zenranix.Modeler.VersionControl;
 using Zenranix.Modeler.VersionControl.Status;
 
@@ -77,6 +79,28 @@ namespace Zenranix.Modeler.Tests.VersionControl
             Assert.False(server.Project.RevStatusCache.HasConflicts());
             string mine, theirs;
             Assert.False(SvnUtil.GetConflictedFilePaths(server.Project.FilePath, out mine, out theirs));
+        }
+
+        /// <summary>
+        /// Team > History: the form's grid has the commits, newest first, when the form is made; the newest is selected
+        /// and its message shown, and the form closes.
+        /// </summary>
+        [Fact]
+        public void HistoryShowsTheNewestCommitSelected()
+        {
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Commit("Red is Rot");
+
+            new RevHistoryForm().Show();
+            var form = Application.OpenForms.OfType<FormsForm>().Single(f => f.Text == "History");
+            Application.DoEvents();
+            var history = (RevHistoryForm)form.FormObject;
+            var messages = TeamServer.Controls(form).OfType<TextBox>().Where(b => b.Multiline).Select(b => b.Text).ToList();
+            form.Close();
+
+            Assert.Equal("Red is Rot", history.SelectedLogItem.UserMessage);
+            Assert.Equal(SvnUtil.GetRevision(server.Project.FilePath), history.SelectedLogItem.Revision);
+            Assert.Contains("Red is Rot", messages);
         }
 
         private static void Task(ProjectStatusItem item, string task)
