@@ -84,7 +84,10 @@ namespace Zenranix.Modeler.Tests.VersionControl
                 field.SetValue(gui, field.GetValue(core));
             SetField(gui, "settings", Activator.CreateInstance(typeof(ModelerSettings), true));
             SetField(gui, "mainForm", new MainForm(typeof(IMainForm)).GetTransparentProxy());
-            SetField(gui, "mxid", new MxID(DtapEnvironment.P));
+            // Signed in, as a Team Server user is.
+            var mxid = new MxID(DtapEnvironment.P);
+            typeof(MxID).GetField("authorizationResult", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mxid, AuthorizationResult.SignedIn);
+            SetField(gui, "mxid", mxid);
             instance.SetValue(null, gui);
 
             Directory.CreateDirectory(folder);

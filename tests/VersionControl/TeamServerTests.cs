@@ -1,8 +1,12 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.SprintrConnector;
 using Zenranix.Modeler.Utility.Forms;
+using Zenranix.Modeler.Utility.Grids;
 using Zenranix.Modeler.VersionControl;
+using Zenranix.Modeler.VersionControl.Branches;
 using Zenranix.Modeler.VersionControl.Status;
 
 namespace Zenranix.Modeler.Tests.VersionControl
@@ -101,6 +105,47 @@ namespace Zenranix.Modeler.Tests.VersionControl
             Assert.Equal("Red is Rot", history.SelectedLogItem.UserMessage);
             Assert.Equal(SvnUtil.GetRevision(server.Project.FilePath), history.SelectedLogItem.Revision);
             Assert.Contains("Red is Rot", messages);
+        }
+
+        /// <summary>
+        /// Manage branch lines > New: a branch line of the main line at the revision before the last, picked with
+        /// Select… (the history form as picker), made, listed and deleted as the branch manager does; downloaded, the
+        /// branch line has the model of that revision.
+        /// </summary>
+        [Fact]
+        public void ABranchLineIsMadeFromTheMainLineAtARevisionListedAndDeleted()
+        {
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Commit("Red is Rot");
+            var sprintrProject = new Sprintr.SprintrProject("alpha", "Alpha", "", true, server.Root.ToString(), "", false);
+            var repository = new RevSprintrRepository(sprintrProject);
+            Form create = null;
+            server.Answer("Create Branch Line", form =>
+            {
+                create = form;
+                TeamServer.Controls(form).OfType<RadioButton>().Single(r => r.Text == "Main line").Checked = true;
+                TeamServer.Press(form, "Select...");
+            });
+            server.Answer("Select Revision", form =>
+            {
+                var grid = TeamServer.Controls(form).OfType<Grid>().Single(g => g.DataGridView.RowCount > 1);
+                grid.SelectObject(grid.DataGridView.Rows[1].Tag);
+                TeamServer.Press(form, "OK");
+                create.BeginInvoke((Action)(() =>
+                {
+                    TeamServer.Controls(create).OfType<TextBox>().Last().Text = "fix";
+                    TeamServer.Press(create, "OK");
+                }));
+            });
+            var branchForm = new CreateBranchForm(sprintrProject);
+
+            Assert.True(branchForm.ShowDialog());
+            Assert.True(SvnUtil.Branch(branchForm.SourceUri, branchForm.SourceLogItem, branchForm.SourceDescription, branchForm.TargetLocation, branchForm.NewBranchName).Successful);
+            Assert.Equal(new[] { "fix" }, SvnUtil.GetBranchesWithDate(repository).Value.Select(b => b.BranchName));
+            server.Download(branchForm.TargetLocation, "Alpha-fix");
+            Assert.Equal(new[] { "Red", "Green" }, server.ValueNames("Colour"));
+            Assert.True(SvnUtil.RemoteDelete(new Uri(sprintrProject.SvnLocation + RevLine.Branch("fix").RelativeUrl), "Deleted branch 'fix'.").Successful);
+            Assert.Empty(SvnUtil.GetBranchesWithDate(repository).Value);
         }
 
         private static void Task(ProjectStatusItem item, string task)
