@@ -88,6 +88,8 @@ namespace Zenranix.Modeler.Tests.VersionControl
             var mxid = new MxID(DtapEnvironment.P);
             typeof(MxID).GetField("authorizationResult", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mxid, AuthorizationResult.SignedIn);
             SetField(gui, "mxid", mxid);
+            var sprintr = new Sprintr.SprintrConnectorImpl(mxid, DtapEnvironment.P);
+            SetField(gui, "sprintrConnector", sprintr);
             instance.SetValue(null, gui);
 
             Directory.CreateDirectory(folder);
@@ -96,6 +98,9 @@ namespace Zenranix.Modeler.Tests.VersionControl
             Root = new Uri("file://" + repository + "/");
             Run("svn", "mkdir", "-m", "Team Server project Alpha", Root + "trunk", Root + "branches", Root + "tags");
             Trunk = new RevLocation(new RevSvnRepository(Root), RevLine.Trunk());
+            // The repository as the Team Server project that the signed-in user has.
+            SprintrProject = new Sprintr.SprintrProject("alpha", "Alpha", "", true, Root.ToString(), "", false);
+            sprintr.AddProject(SprintrProject);
 
             // A new project as File > New Project makes it (the template, loaded and saved again), with two
             // enumerations and a microflow in its module.
@@ -129,6 +134,8 @@ namespace Zenranix.Modeler.Tests.VersionControl
 
         public IRevLocation Trunk { get; private set; }
 
+        public Sprintr.SprintrProject SprintrProject { get; private set; }
+
         public IProject Project
         {
             get { return ModelerGui.Instance.Project; }
@@ -137,7 +144,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
         /// <summary>The texts of the messages the program showed (Information, Warning, Error), in order.</summary>
         public List<string> Messages { get; } = new List<string>();
 
-        /// <summary>Opens the project file as File > Open Project does (this main form has no tabs, runner or docks to close).</summary>
+        /// <summary>Opens the project file as File > Open Project does.</summary>
         public void Open(string path)
         {
             Close();
@@ -148,10 +155,17 @@ namespace Zenranix.Modeler.Tests.VersionControl
         public void Download(IRevLocation location, string name)
         {
             Close();
-            RevCheckouter.DoCheckout(location, Path.Combine(folder, name));
+            RevCheckouter.DoCheckout(location, Folder(name));
         }
 
-        private void Close()
+        /// <summary>A folder for a working copy.</summary>
+        public string Folder(string name)
+        {
+            return Path.Combine(folder, name);
+        }
+
+        /// <summary>Closes the open project (this main form has no tabs, runner or docks to close).</summary>
+        public void Close()
         {
             if (Project == null)
                 return;
@@ -182,7 +196,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
             return new RevCommitter(Project, true, message).Commit();
         }
 
-        /// <summary>The next dialog with this title is handed to the action (once per dialog).</summary>
+        /// <summary>The next dialog with this title is handed to the action.</summary>
         public void Answer(string title, Action<Form> action)
         {
             answers[title] = action;
@@ -198,12 +212,12 @@ namespace Zenranix.Modeler.Tests.VersionControl
                 if (form.GetType().Name == "MessageForm" && answered.Add(form))
                 {
                     Messages.Add(string.Join(" ", Controls(form).OfType<Label>().Select(l => l.Text).Where(t => t != "")));
-                    if (answers.TryGetValue(form.Text, out action))
+                    if (answers.TryGetValue(form.Text, out action) && answers.Remove(form.Text))
                         action(form);
                     else if (form.AcceptButton != null)
                         form.BeginInvoke((Action)form.AcceptButton.PerformClick);
                 }
-                else if (answers.TryGetValue(form.Text, out action) && answered.Add(form))
+                else if (answers.TryGetValue(form.Text, out action) && answered.Add(form) && answers.Remove(form.Text))
                 {
                     action(form);
                 }

@@ -109,16 +109,15 @@ namespace Zenranix.Modeler.Tests.VersionControl
 
         /// <summary>
         /// Manage branch lines > New: a branch line of the main line at the revision before the last, picked with
-        /// Select… (the history form as picker), made, listed and deleted as the branch manager does; downloaded, the
-        /// branch line has the model of that revision.
+        /// Select… (the history form as picker), made, listed and deleted as the branch manager does; Team > Download
+        /// lists it among the project's development lines and downloads the model of that revision.
         /// </summary>
         [Fact]
         public void ABranchLineIsMadeFromTheMainLineAtARevisionListedAndDeleted()
         {
             server.Change("Colour", e => e.Values[0].Name = "Rot");
             server.Commit("Red is Rot");
-            var sprintrProject = new Sprintr.SprintrProject("alpha", "Alpha", "", true, server.Root.ToString(), "", false);
-            var repository = new RevSprintrRepository(sprintrProject);
+            var repository = new RevSprintrRepository(server.SprintrProject);
             Form create = null;
             server.Answer("Create Branch Line", form =>
             {
@@ -137,15 +136,109 @@ namespace Zenranix.Modeler.Tests.VersionControl
                     TeamServer.Press(create, "OK");
                 }));
             });
-            var branchForm = new CreateBranchForm(sprintrProject);
-
+            var branchForm = new CreateBranchForm(server.SprintrProject);
             Assert.True(branchForm.ShowDialog());
             Assert.True(SvnUtil.Branch(branchForm.SourceUri, branchForm.SourceLogItem, branchForm.SourceDescription, branchForm.TargetLocation, branchForm.NewBranchName).Successful);
             Assert.Equal(new[] { "fix" }, SvnUtil.GetBranchesWithDate(repository).Value.Select(b => b.BranchName));
-            server.Download(branchForm.TargetLocation, "Alpha-fix");
+
+            string[] lines = null;
+            server.Answer("Download Project from Team Server", form =>
+            {
+                var combos = TeamServer.Controls(form).OfType<ComboBox>().ToList();
+                combos[0].SelectedIndex = 0;
+                lines = combos[1].Items.Cast<string>().ToArray();
+                combos[1].SelectedIndex = 1;
+                TeamServer.Controls(form).OfType<TextBox>().Single().Text = server.Folder("Alpha-fix");
+                TeamServer.Press(form, "OK");
+            });
+            server.Close();
+            RevCheckouter.Checkout();
+            Assert.Equal(new[] { "Main line", "Branch line 'fix'" }, lines);
             Assert.Equal(new[] { "Red", "Green" }, server.ValueNames("Colour"));
-            Assert.True(SvnUtil.RemoteDelete(new Uri(sprintrProject.SvnLocation + RevLine.Branch("fix").RelativeUrl), "Deleted branch 'fix'.").Successful);
+
+            Assert.True(SvnUtil.RemoteDelete(new Uri(server.SprintrProject.SvnLocation + RevLine.Branch("fix").RelativeUrl), "Deleted branch 'fix'.").Successful);
             Assert.Empty(SvnUtil.GetBranchesWithDate(repository).Value);
+        }
+
+        /// <summary>
+        /// Team > Merge changes here, Port fix: the commit of a branch line, picked on the wizard's second page (which
+        /// shows its revision picker), merged into the main line's model after the update the merge asks for.
+        /// </summary>
+        [Fact]
+        public void APortedFixMergesTheBranchCommitIntoTheMainLine()
+        {
+            string trunk = server.Project.FilePath;
+            var head = new RevLogItem(SvnUtil.GetLog(server.Trunk.Url, 1, SharpSvn.SvnRevision.Head).Value[0]);
+            var fix = new RevLocation(server.Trunk.Repository, RevLine.Branch("fix"));
+            SvnUtil.Branch(server.Trunk.Url, head, "the main line", fix, "fix");
+            server.Download(fix, "Alpha-fix");
+            server.Change("Size", e => e.Values[0].Name = "Tiny");
+            server.Commit("Fix: Tiny");
+            server.Open(trunk);
+            RevUpdater.Update(server.Project);
+            // The update's backup of the project file is a change on disk that the merge warns about.
+            server.Answer("Warning", form => TeamServer.Press(form, "Proceed"));
+            bool pickerShown = false;
+            server.Answer("Merge", form =>
+            {
+                TeamServer.Press(form, "Next >");
+                form.BeginInvoke((Action)(() =>
+                {
+                    TeamServer.Controls(form).OfType<ComboBox>().Single().SelectedIndex = 0;
+                    var select = TeamServer.Controls(form).OfType<Button>().Single(b => b.Text == "Select...");
+                    var merge = TeamServer.Controls(form).OfType<Button>().Single(b => b.Text == "Merge");
+                    pickerShown = select.RectangleToScreen(select.ClientRectangle).Bottom < merge.RectangleToScreen(merge.ClientRectangle).Top;
+                    select.PerformClick();
+                }));
+            });
+            server.Answer("Select Revision", form =>
+            {
+                TeamServer.Press(form, "OK");
+                var merge = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Merge");
+                merge.BeginInvoke((Action)(() => TeamServer.Press(merge, "Merge")));
+            });
+
+            RevMerger.Merge(server.Project, MergeType.Normal);
+
+            Assert.True(pickerShown);
+            Assert.Equal(new[] { "Tiny", "Large" }, server.ValueNames("Size"));
+            Assert.Equal(server.Enumeration("Size").ID, server.Project.RevStatusCache.Items.Single().UnitID);
+            Assert.Equal("Successfully merged revision " + SvnUtil.GetLog(fix.Url, 1, SharpSvn.SvnRevision.Head).Value[0].Revision +
+                " of branch line 'fix' to " + server.Project.ProjectDir + ".", server.Messages.Last());
+        }
+
+        /// <summary>
+        /// Team > Reverse merge changes: the last commit, picked as start and end revision, taken back out of the model.
+        /// </summary>
+        [Fact]
+        public void AReverseMergeTakesACommittedRevisionBack()
+        {
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Commit("Red is Rot");
+            RevUpdater.Update(server.Project);
+            server.Answer("Warning", form => TeamServer.Press(form, "Proceed"));
+            // The newest revision (selected when the picker opens) as start, then as end revision.
+            Form revert = null;
+            server.Answer("Revert Committed Changes", form =>
+            {
+                revert = form;
+                TeamServer.Press(form, "Select...");
+            });
+            server.Answer("Select Revision", start =>
+            {
+                TeamServer.Press(start, "OK");
+                server.Answer("Select Revision", end =>
+                {
+                    TeamServer.Press(end, "OK");
+                    revert.BeginInvoke((Action)(() => TeamServer.Press(revert, "OK")));
+                });
+                revert.BeginInvoke((Action)(() => TeamServer.Controls(revert).OfType<Button>().Last(b => b.Text == "Select...").PerformClick()));
+            });
+
+            RevMerger.Merge(server.Project, MergeType.Reversed);
+
+            Assert.Equal(new[] { "Red", "Green" }, server.ValueNames("Colour"));
+            Assert.Equal("Successfully reverted revision " + SvnUtil.GetRevision(server.Project.FilePath) + ".", server.Messages.Last());
         }
 
         private static void Task(ProjectStatusItem item, string task)
