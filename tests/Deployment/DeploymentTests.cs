@@ -42,17 +42,17 @@ namespace Zenranix.Modeler.Tests.Deployment
             Directory.Delete(projectDir, true);
         }
 
-        private static string JdkHome
+        internal static string JdkHome
         {
             get { return Directory.GetDirectories("/usr/lib/jvm").OrderBy(d => d).First(d => File.Exists(Path.Combine(d, "bin", "javac"))); }
         }
 
-        private static string Java
+        internal static string Java
         {
             get { return Path.Combine(JdkHome, "bin", "java"); }
         }
 
-        private Project SaveAndLoadProject()
+        internal static Project SaveAndLoadProject(string projectDir)
         {
             Project project = null;
             UndoManager.JustDo(null, () =>
@@ -75,7 +75,10 @@ namespace Zenranix.Modeler.Tests.Deployment
                 customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
                 customer.AddAttribute(new Attr(customer, "Born", AttributeType.DateTime));
                 module.DomainModel.AddEntity(customer);
-                module.AddDocument(new Microflow(module, "ACT_Customer"), false);
+                // With its start and end event, as a microflow the program adds (MicroflowDocumentType) has them.
+                var microflow = new Microflow(module, "ACT_Customer");
+                microflow.Init();
+                module.AddDocument(microflow, false);
             });
             Directory.CreateDirectory(projectDir);
             var path = Path.Combine(projectDir, "Shop.mpr");
@@ -91,7 +94,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         /// form gives): Ant cleans the deployment folder, unzips the template and copies the project's files into it,
         /// the proxies are generated, javac compiles them against the runtime's API and bndbuild.xml packs them.
         /// </summary>
-        private bool Package(Project project, string package)
+        internal static bool Package(Project project, string package)
         {
             var process = new Process("Create Deployment Package", false);
             new DeploymentProcessBuilder(project, JdkHome, Java).AddPackageSteps(process, package);
@@ -101,7 +104,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         [Fact]
         public void PackageStepsCompileTheGeneratedJavaWithAntIntoTheProjectBundle()
         {
-            var project = SaveAndLoadProject();
+            var project = SaveAndLoadProject(projectDir);
             var package = Path.Combine(projectDir, "releases", "Shop.mda");
 
             Assert.True(Package(project, package));
@@ -125,7 +128,7 @@ namespace Zenranix.Modeler.Tests.Deployment
         [Fact]
         public void TheInstalledRuntimeRunsTheDeployedProject()
         {
-            var project = SaveAndLoadProject();
+            var project = SaveAndLoadProject(projectDir);
             Assert.True(Package(project, Path.Combine(projectDir, "Shop.mda")));
             var config = project.Settings.ActiveConfiguration;
             var runner = new M2EERunner();

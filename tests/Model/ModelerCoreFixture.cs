@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Zenranix.Modeler.Plugins;
 
 namespace Zenranix.Modeler.Tests.Model
@@ -27,6 +28,13 @@ namespace Zenranix.Modeler.Tests.Model
             {
                 if (ModelerCore.IsInitalized)
                     return;
+                // Mono's System.Web looks up its HTML encoder in the web configuration the first time it encodes (the
+                // run files' HtmlEncode formats do), and in the test runner's AppDomain that lookup replaces the
+                // tests' App.config (endpoints, settings) for the rest of the run; the program's own domain keeps it.
+                System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
+                // As in the program's start, where ModelerApplicationContext names it before InitModeler scans the
+                // plug-ins: the main window's type is laid out before the scan finds its WPF tabs unloadable.
+                RuntimeHelpers.RunClassConstructor(typeof(WindowsGUI).TypeHandle);
                 try
                 {
                     new ModelerCore(new ModelerAssemblySource());

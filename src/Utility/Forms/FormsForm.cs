@@ -105,14 +105,17 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             base.OnLoad(e);
             FitHeight();
+            formsControl.PreferredHeightChanged += FitHeight;
         }
 
         /// <summary>
-        /// The dialog's height from what its fields need at its width, up to MaxFormHeight or the screen (the fields
-        /// scroll beyond that); it keeps that height unless a field may grow.
+        /// Sizes the form to its fields, up to the maximum height, past which they scroll; again when
+        /// the fields are made anew (another choice may show other fields).
         /// </summary>
         private void FitHeight()
         {
+            MinimumSize = Size.Empty;
+            MaximumSize = Size.Empty;
             int contentHeight = formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin);
             int preferred = contentHeight + 2 * margin + BUTTON_AREA;
             int max = (formsControl.Spec.MaxFormHeight > 0 ? formsControl.Spec.MaxFormHeight : Screen.FromControl(this).WorkingArea.Height - 60);
@@ -185,7 +188,8 @@ namespace Zenranix.Modeler.Utility.Forms
             foreach (ButtonSpec spec in specs.AsEnumerable().Reverse())
             {
                 var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled };
-                button.Size = new Size(Math.Max(75, button.PreferredSize.Width), 23);
+                // As wide as its caption (Mono's Button.PreferredSize is its default size).
+                button.Size = new Size(Math.Max(75, TextRenderer.MeasureText(spec.Caption, Font).Width + 16), 23);
                 var ok = spec as OkButton;
                 ButtonSpec s = spec;
                 button.Click += (o, e) => Press(s);
@@ -326,12 +330,6 @@ namespace Zenranix.Modeler.Utility.Forms
             UpdateButtons();
             if (IsHandleCreated)
             {
-                // Fields that no longer fit (a wizard's next page) make the dialog grow to show them.
-                if (formsControl.GetPreferredHeight(ClientSize.Width - 2 * margin) > formsControl.Height)
-                {
-                    MaximumSize = Size.Empty;
-                    FitHeight();
-                }
                 PerformLayout();
             }
         }
