@@ -109,7 +109,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
             File.WriteAllBytes(path, MainResources.NewProject);
             IProject project = Loader30.DoLoad(null, path).Project;
             project.FilePath = path;
-            var module = (Projects.Module)project.UserModules.First();
+            var module = (Modeler.Projects.Module)project.UserModules.First();
             foreach (var names in new[] { new[] { "Colour", "Red", "Green" }, new[] { "Size", "Small", "Large" } })
             {
                 var enumeration = new Enumeration(module, names[0]);

@@ -72,15 +72,6 @@ namespace Zenranix.Modeler.Utility.Forms
             formObject.ControlValuesChanged += OnControlValuesChanged;
             formObject.OKPressed += Commit;
             formsControl.ValuesChanged += UpdateButtons;
-            // A wizard's next page (fields made anew) gets the height it needs.
-            formsControl.PreferredHeightChanged += () =>
-            {
-                if (IsHandleCreated)
-                {
-                    MinimumSize = MaximumSize = Size.Empty;
-                    FitHeight();
-                }
-            };
             formsControl.Init(() =>
             {
                 var formSpec = new FormSpec { ControlMargin = controlMargin };
