@@ -158,6 +158,16 @@ namespace Zenranix.Modeler.Tests.VersionControl
             RevCheckouter.DoCheckout(location, Folder(name));
         }
 
+        /// <summary>Downloads the main line into a second folder and opens the first project again; gives the second's file.</summary>
+        public string SecondCopy()
+        {
+            string first = Project.FilePath;
+            Download(Trunk, "Alpha-2");
+            string second = Project.FilePath;
+            Open(first);
+            return second;
+        }
+
         /// <summary>A folder for a working copy.</summary>
         public string Folder(string name)
         {

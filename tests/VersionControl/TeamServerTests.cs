@@ -32,10 +32,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
         [Fact]
         public void CommitThenUpdateMergesTheModel()
         {
-            string first = server.Project.FilePath;
-            server.Download(server.Trunk, "Alpha-2");
-            string second = server.Project.FilePath;
-            server.Open(first);
+            string second = server.SecondCopy();
             server.Change("Colour", e => e.Values[0].Name = "Rot");
             Assert.True(server.Commit("Red is Rot"));
             Assert.Empty(server.Project.RevStatusCache.Items);
@@ -60,10 +57,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
         [Fact]
         public void ConflictsAreResolvedWithMineAndWithTheirs()
         {
-            string first = server.Project.FilePath;
-            server.Download(server.Trunk, "Alpha-2");
-            string second = server.Project.FilePath;
-            server.Open(first);
+            string second = server.SecondCopy();
             server.Change("Colour", e => e.Values[0].Name = "Rot");
             server.Change("Size", e => e.Values[0].Name = "Klein");
             server.Commit("German");
