@@ -177,10 +177,12 @@ namespace Zenranix.Modeler.Tests.VersionControl
         /// <summary>Closes the open project (this main form has no tabs, runner or docks to close).</summary>
         public void Close()
         {
-            if (Project == null)
+            IProject project = Project;
+            if (project == null)
                 return;
-            FileLocker.ReleaseLock(Project.FilePath);
             ModelerGui.Instance.Project = null;
+            ModelerGui.Instance.PluginManager.HandleProjectClosed(project);
+            FileLocker.ReleaseLock(project.FilePath);
         }
 
         /// <summary>Changes the enumeration of the open project as its editor does, and saves it.</summary>
