@@ -37,11 +37,12 @@ namespace Zenranix.Modeler.Utility
         }
 
         /// <summary>
-        /// The type name of the object (or of the type, when a Type is given).
+        /// The type name of the object (or of the type, when a Type or a document type is given).
         /// </summary>
         public static string Type(this object obj, bool lowerCase = false)
         {
-            var type = obj as Type ?? obj.GetType();
+            var documentType = obj as Common.IDocumentType;
+            var type = obj as Type ?? (documentType != null ? documentType.Type : obj.GetType());
             return Type(type, lowerCase);
         }
 
@@ -91,7 +92,7 @@ namespace Zenranix.Modeler.Utility
 
         private static string Name(object obj)
         {
-            if (obj is Type)
+            if (obj is Type || obj is Common.IDocumentType)
                 return null;
             var uiNameProperty = obj.GetType()
                 .GetProperties(BindingFlags.Public | BindingFlags.Instance)

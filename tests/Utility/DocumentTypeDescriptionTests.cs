@@ -1,0 +1,22 @@
+using Xunit;
+using Zenranix.Modeler.Projects.Security;
+using Zenranix.Modeler.Security;
+using Zenranix.Modeler.Tests.Model;
+using Zenranix.Modeler.Utility;
+
+namespace Zenranix.Modeler.Tests.Utility
+{
+    // A document type described as the editors it opens title themselves: by the name of its documents' type, which
+    // the document type registry gives the program on start.
+    public class DocumentTypeDescriptionTests
+    {
+        [Fact]
+        public void SecurityEditorsAreTitledByTheTypeOfTheirDocuments()
+        {
+            ModelerCoreFixture.Start();
+            // As ModuleSecurityType.CreateEditor and ProjectSecurityType.CreateEditor title their editors.
+            Assert.Equal("Security", Description.TypeAndName(new ModuleSecurityType()).TitleCase());
+            Assert.Equal("Security", new ProjectSecurityType().TypeAndName(false, true));
+        }
+    }
+}
