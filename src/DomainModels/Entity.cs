@@ -91,7 +91,7 @@ namespace Zenranix.Modeler.DomainModels
         public GeneralizationBase GeneralizationBase
         {
             get { return _generalizationBase.Value; }
-            set { UndoManager.PropDo(this, "change generalization", () => _generalizationBase.Value = value); }
+            set { UndoManager.PropDo(this, "generalization", () => _generalizationBase.Value = value); }
         }
 
         bool IEntity.OldHasCreatedDateAttr { get; set; }
