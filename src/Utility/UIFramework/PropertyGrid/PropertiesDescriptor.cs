@@ -122,7 +122,14 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
 
             public override void SetValue(object component, object value)
             {
+                object shown = info.GetValue();
+                var fromSpec = owner.PropertiesObject as PropertiesObjectFromFormSpec;
+                int commits = fromSpec == null ? 0 : fromSpec.Commits;
                 owner.propertyChanged(info, value);
+                // A refused change is rolled back in the model but not in the form field it was typed
+                // into: the field gets back the value it showed.
+                if (fromSpec != null && fromSpec.Commits == commits && !Equals(info.GetValue(), shown))
+                    info.SetValue(shown);
                 OnValueChanged(component, EventArgs.Empty);
             }
 

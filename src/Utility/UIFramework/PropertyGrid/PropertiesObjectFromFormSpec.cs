@@ -49,8 +49,14 @@ namespace Zenranix.Modeler.Utility.UIFramework.PropertyGrid
             return spec.OnOKPressed();
         }
 
+        /// <summary>
+        /// How many changes were committed; a change that is refused leaves it as it was.
+        /// </summary>
+        public int Commits { get; private set; }
+
         public void AfterCommit()
         {
+            Commits++;
         }
 
         private static void Collect(ControlSpec control, string category, List<IPropertyInfo> properties)
