@@ -35,13 +35,6 @@ namespace Zenranix.Modeler.Tests.DockControls
             return grid.SelectedObject;
         }
 
-        /// <summary>Types a value for a property of the selection in the view.</summary>
-        private void Type(Selection selection, string property, object value)
-        {
-            object shown = Show(selection);
-            TypeDescriptor.GetProperties(shown)[property].SetValue(shown, value);
-        }
-
         [Fact]
         public void MicroflowAndRuleShowTheirPropertiesByGroup()
         {
@@ -89,15 +82,20 @@ namespace Zenranix.Modeler.Tests.DockControls
             domainModel.AddEntity(new Entity(domainModel, "Order"));
             domainModel.UndoManager.Enabled = true;
 
+            object shown = Show(Select(customer));
+            PropertyDescriptor name = TypeDescriptor.GetProperties(shown)["Name"];
             using (var user = new User().Answer("Error", "OK"))
             {
-                Type(Select(customer), "Name", "Order");
+                name.SetValue(shown, "Order");
                 Assert.Equal("Customer", customer.Name);
-                Type(Select(customer), "Name", "Buyer");
+                // The view, still on the entity, shows the name the model kept, not the refused one.
+                Assert.Equal("Customer", name.GetValue(shown));
+                name.SetValue(shown, "Buyer");
                 Assert.Single(user.Messages);
                 Assert.Contains("The name 'Order' is already in use.", user.Messages[0]);
             }
             Assert.Equal("Buyer", customer.Name);
+            Assert.Equal("Buyer", name.GetValue(shown));
             Assert.Equal("change property 'Name' of Entity MyFirstModule.Customer", domainModel.UndoManager.UndoDescription);
             domainModel.UndoManager.Undo();
             Assert.Equal("Customer", customer.Name);

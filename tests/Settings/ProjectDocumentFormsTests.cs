@@ -131,13 +131,13 @@ namespace Zenranix.Modeler.Tests.Settings
                 User.Press(f, "OK");
             };
             using (var user = new User()
-                .Then("Module Security", f => User.PressTool(f, "New"))
+                .Then("Security", f => User.PressTool(f, "New"))
                 .Then("New Module Role", addRole)
-                .Then("Module Security", f => User.PressTool(f, "New"))
+                .Then("Security", f => User.PressTool(f, "New"))
                 .Then("New Module Role", addRole)
                 .Answer("Error", "OK")
                 .Then("New Module Role", addRole)
-                .Then("Module Security", f =>
+                .Then("Security", f =>
                 {
                     SelectTab(f, "Entity access");
                     User.PressTool(f, "New");
@@ -153,7 +153,7 @@ namespace Zenranix.Modeler.Tests.Settings
                     User.All(f).OfType<CheckBox>().Single(c => c.Text == "Allow creating new objects").Checked = true;
                     User.Press(f, "OK");
                 })
-                .Then("Module Security", f => User.Press(f, "OK")))
+                .Then("Security", f => User.Press(f, "OK")))
             {
                 Sales.ModuleSecurity.Edit();
                 Assert.Equal(0, user.Pending);

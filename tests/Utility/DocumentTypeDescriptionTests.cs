@@ -1,6 +1,5 @@
 using Xunit;
 using Zenranix.Modeler.Projects.Security;
-using Zenranix.Modeler.Security;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility;
 
@@ -11,11 +10,10 @@ namespace Zenranix.Modeler.Tests.Utility
     public class DocumentTypeDescriptionTests
     {
         [Fact]
-        public void SecurityEditorsAreTitledByTheTypeOfTheirDocuments()
+        public void ProjectSecurityEditorIsTitledByTheTypeOfItsDocuments()
         {
             ModelerCoreFixture.Start();
-            // As ModuleSecurityType.CreateEditor and ProjectSecurityType.CreateEditor title their editors.
-            Assert.Equal("Security", Description.TypeAndName(new ModuleSecurityType()).TitleCase());
+            // As ProjectSecurityType.CreateEditor titles its editor (the module's: tests/Settings/ProjectDocumentFormsTests).
             Assert.Equal("Security", new ProjectSecurityType().TypeAndName(false, true));
         }
     }
