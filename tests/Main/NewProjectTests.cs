@@ -38,8 +38,8 @@ namespace Zenranix.Modeler.Tests.Main
         }
 
         /// <summary>
-        /// File > New Project (ProjectCreator.NewProject), signed in while the App Store has no layout: the first page
-        /// asks for no sign-in, the settings page grows to show the project folder, and a local project in a folder that
+        /// File > New Project (ProjectCreator.NewProject), signed in while the App Store has two layouts: the first page
+        /// asks for no sign-in and shows each layout choice in full, the settings page grows to show the project folder, and a local project in a folder that
         /// holds a file is refused with the program's message and creates nothing there.
         /// </summary>
         [Fact]
@@ -64,6 +64,7 @@ namespace Zenranix.Modeler.Tests.Main
             var errors = new List<string>();
             var signInAsked = false;
             var folderShown = false;
+            var layoutsShown = new List<string>();
             try
             {
                 using (var user = new Timer { Interval = 100 })
@@ -76,6 +77,7 @@ namespace Zenranix.Modeler.Tests.Main
                             if (form.Text == "Create New App")
                             {
                                 signInAsked = controls.OfType<Label>().Any(l => l.Text.StartsWith("Sign in"));
+                                layoutsShown = controls.OfType<RadioButton>().Where(r => r.Bottom <= r.Parent.ClientSize.Height).Select(r => r.Text).ToList();
                                 controls.OfType<Button>().Single(b => b.Text == "&Change Settings").PerformClick();
                             }
                             else if (form.Text == "App Settings" && controls.OfType<RadioButton>().Any(r => r.Text == "No" && !r.Checked))
@@ -96,8 +98,15 @@ namespace Zenranix.Modeler.Tests.Main
                     };
                     user.Start();
 
-                    using (new StandIn(true))
+                    using (var service = new StandIn(true))
+                    {
+                        foreach (string layout in new[] { "Blue", "Green" })
+                        {
+                            File.WriteAllText(Path.Combine(service.AppStoreFolder, layout + ".mpk"), "layout package");
+                            File.WriteAllText(Path.Combine(service.AppStoreFolder, layout + ".json"), "{\"Name\": \"" + layout + "\", \"Type\": \"MyFirstApp\"}");
+                        }
                         ProjectCreator.NewProject();
+                    }
                 }
             }
             finally
@@ -108,6 +117,7 @@ namespace Zenranix.Modeler.Tests.Main
             string[] entries = Directory.GetFileSystemEntries(folder);
             Directory.Delete(folder, true);
             Assert.False(signInAsked);
+            Assert.Equal(new[] { "Blank", "Blue", "Green" }, layoutsShown.OrderBy(l => l));
             Assert.True(folderShown);
             Assert.Equal(new[] { "The directory '" + folder + "' is not empty. Please select an empty directory." }, errors);
             Assert.Equal(new[] { Path.Combine(folder, "notes.txt") }, entries);

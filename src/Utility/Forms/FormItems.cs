@@ -179,9 +179,10 @@ namespace Zenranix.Modeler.Utility.Forms
         {
             int height = EditHeight;
             var flow = editControl as FlowLayoutPanel;
-            if (flow != null && flow.FlowDirection == FlowDirection.LeftToRight)
+            if (flow != null)
             {
-                // Side-by-side radio buttons wrap to the width the control gets.
+                // Side-by-side radio buttons wrap to the width the control gets; both ways they are
+                // measured in the form's font, which they get after they are made.
                 int controlWidth = Math.Max(width - Math.Max(spec.IndentWidth, labelColumn) - ICON_SPACE, 10);
                 height = flow.GetPreferredSize(new Size(controlWidth, 0)).Height;
             }
