@@ -45,7 +45,12 @@ namespace Zenranix.Modeler.Tests.UIFramework
         {
             var element = new Element();
             var written = new PropertiesObjectFromFormSpec(new ElementGridSpec(element), null);
-            var descriptor = new PropertiesDescriptor(written, (info, value) => info.SetValue(value));
+            // As the Properties view sets a value: a change that is saved is followed by AfterCommit.
+            var descriptor = new PropertiesDescriptor(written, (info, value) =>
+            {
+                info.SetValue(value);
+                written.AfterCommit();
+            });
 
             PropertyDescriptorCollection properties = descriptor.GetProperties();
             PropertyDescriptor name = properties["Name"];

@@ -112,23 +112,22 @@ namespace Zenranix.Modeler.Tests.VersionControl
             server.Change("Colour", e => e.Values[0].Name = "Rot");
             server.Commit("Red is Rot");
             var repository = new RevSprintrRepository(server.SprintrProject);
-            Form create = null;
             server.Answer("Create Branch Line", form =>
             {
-                create = form;
                 TeamServer.Controls(form).OfType<RadioButton>().Single(r => r.Text == "Main line").Checked = true;
-                TeamServer.Press(form, "Select...");
+                form.BeginInvoke((Action)(() =>
+                {
+                    // The revision picker is modal: the click returns once it is closed.
+                    TeamServer.Controls(form).OfType<Button>().First(b => b.Text == "Select...").PerformClick();
+                    TeamServer.Controls(form).OfType<TextBox>().Last().Text = "fix";
+                    TeamServer.Press(form, "OK");
+                }));
             });
             server.Answer("Select Revision", form =>
             {
                 var grid = TeamServer.Controls(form).OfType<Grid>().Single(g => g.DataGridView.RowCount > 1);
                 grid.SelectObject(grid.DataGridView.Rows[1].Tag);
                 TeamServer.Press(form, "OK");
-                create.BeginInvoke((Action)(() =>
-                {
-                    TeamServer.Controls(create).OfType<TextBox>().Last().Text = "fix";
-                    TeamServer.Press(create, "OK");
-                }));
             });
             var branchForm = new CreateBranchForm(server.SprintrProject);
             Assert.True(branchForm.ShowDialog());
@@ -182,15 +181,12 @@ namespace Zenranix.Modeler.Tests.VersionControl
                     var select = TeamServer.Controls(form).OfType<Button>().Single(b => b.Text == "Select...");
                     var merge = TeamServer.Controls(form).OfType<Button>().Single(b => b.Text == "Merge");
                     pickerShown = select.RectangleToScreen(select.ClientRectangle).Bottom < merge.RectangleToScreen(merge.ClientRectangle).Top;
+                    // The revision picker is modal: the click returns once it is closed.
                     select.PerformClick();
+                    TeamServer.Press(form, "Merge");
                 }));
             });
-            server.Answer("Select Revision", form =>
-            {
-                TeamServer.Press(form, "OK");
-                var merge = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Merge");
-                merge.BeginInvoke((Action)(() => TeamServer.Press(merge, "Merge")));
-            });
+            server.Answer("Select Revision", form => TeamServer.Press(form, "OK"));
 
             RevMerger.Merge(server.Project, MergeType.Normal);
 
@@ -211,23 +207,17 @@ namespace Zenranix.Modeler.Tests.VersionControl
             server.Commit("Red is Rot");
             RevUpdater.Update(server.Project);
             server.Answer("Warning", form => TeamServer.Press(form, "Proceed"));
-            // The newest revision (selected when the picker opens) as start, then as end revision.
-            Form revert = null;
-            server.Answer("Revert Committed Changes", form =>
+            // The newest revision (selected when the picker opens) as start, then as end revision; each picker is
+            // modal, so its click returns once it is closed.
+            server.Answer("Revert Committed Changes", form => form.BeginInvoke((Action)(() =>
             {
-                revert = form;
-                TeamServer.Press(form, "Select...");
-            });
-            server.Answer("Select Revision", start =>
-            {
-                TeamServer.Press(start, "OK");
-                server.Answer("Select Revision", end =>
-                {
-                    TeamServer.Press(end, "OK");
-                    revert.BeginInvoke((Action)(() => TeamServer.Press(revert, "OK")));
-                });
-                revert.BeginInvoke((Action)(() => TeamServer.Controls(revert).OfType<Button>().Last(b => b.Text == "Select...").PerformClick()));
-            });
+                var selects = TeamServer.Controls(form).OfType<Button>().Where(b => b.Text == "Select...").ToList();
+                selects.First().PerformClick();
+                server.Answer("Select Revision", end => TeamServer.Press(end, "OK"));
+                selects.Last().PerformClick();
+                TeamServer.Press(form, "OK");
+            })));
+            server.Answer("Select Revision", start => TeamServer.Press(start, "OK"));
 
             RevMerger.Merge(server.Project, MergeType.Reversed);
 
