@@ -41,9 +41,12 @@ namespace Zenranix.Modeler.Tests.VersionControl
         private sealed class MainForm : RealProxy
         {
             private readonly Dictionary<Type, object> docks = new Dictionary<Type, object>();
+            private readonly Control ui = new Control();
 
             public MainForm(Type type) : base(type)
             {
+                // Made on the test's thread, which stands for the program's UI thread.
+                GC.KeepAlive(ui.Handle);
             }
 
             public override IMessage Invoke(IMessage msg)
@@ -51,7 +54,10 @@ namespace Zenranix.Modeler.Tests.VersionControl
                 var call = (IMethodCallMessage)msg;
                 var type = ((MethodInfo)call.MethodBase).ReturnType;
                 object answer = null;
-                if (call.MethodName == "Execute" || call.MethodName == "ExecuteAsync")
+                // As the main window runs it: on the UI thread, also when a progress window's thread asks.
+                if ((call.MethodName == "Execute" || call.MethodName == "ExecuteAsync") && ui.InvokeRequired)
+                    ui.Invoke((Action)call.Args[0]);
+                else if (call.MethodName == "Execute" || call.MethodName == "ExecuteAsync")
                     ((Action)call.Args[0])();
                 else if (call.MethodName == "CloseAllTabs")
                     answer = true;
