@@ -943,7 +943,7 @@ namespace Zenranix.Modeler
 		{
 			try
 			{
-				System.Diagnostics.Process.Start("xdg-open", "\"" + Project.ProjectDir + "\"");
+				ProcessUtil.OpenOnDesktop(Project.ProjectDir);
 			}
 			catch (Exception error)
 			{

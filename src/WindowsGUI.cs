@@ -1718,7 +1718,7 @@ namespace Zenranix.Modeler
             var renderedLogFilePath = fileTarget.FileName.Render(new NLog.LogEventInfo());
             var directory = System.IO.Path.GetDirectoryName(renderedLogFilePath);
             if (directory != null)
-                Process.Start("xdg-open", "\"" + directory + "\"");
+                ProcessUtil.OpenOnDesktop(directory);
         }
 
         private void runSplitButton_DropDownOpened(object sender, EventArgs e)

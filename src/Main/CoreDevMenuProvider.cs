@@ -158,7 +158,7 @@ namespace Zenranix.Modeler.Main
 				{
 						// Falls back to "" when GetDirectoryName returns null, which happens for a
 						// root path.
-						System.Diagnostics.Process.Start("xdg-open", "\"" + (Path.GetDirectoryName(ModelerSettingsManager.SettingsFilePath) ?? "") + "\"");
+						ProcessUtil.OpenOnDesktop(Path.GetDirectoryName(ModelerSettingsManager.SettingsFilePath) ?? "");
 				}
 
 			private static void StartConversionWizard()

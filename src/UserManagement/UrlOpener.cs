@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.UserManagement
@@ -8,7 +7,7 @@ namespace Zenranix.Modeler.UserManagement
     {
         public void OpenUrl(string url)
         {
-            Process.Start("xdg-open", "\"" + url + "\"");
+            ProcessUtil.OpenOnDesktop(url);
         }
 
         public void OpenUrlWithModelerQuery(string url)

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 
 namespace Zenranix.Modeler.Utility
 {
@@ -18,7 +17,7 @@ namespace Zenranix.Modeler.Utility
             var modelerQuery = "modeler=" + Uri.EscapeDataString(typeof(BrowserUtil).Assembly.GetName().Version.ToString());
             // UriBuilder.Query keeps the leading '?' when read, and adds one when set.
             builder.Query = string.IsNullOrEmpty(builder.Query) ? modelerQuery : builder.Query.Substring(1) + "&" + modelerQuery;
-            Process.Start("xdg-open", "\"" + builder.Uri.AbsoluteUri + "\"");
+            ProcessUtil.OpenOnDesktop(builder.Uri.AbsoluteUri);
         }
     }
 }

@@ -14,5 +14,14 @@ namespace Zenranix.Modeler.Utility
             process.Exited += (sender, e) => onExited();
             process.Start();
         }
+
+        /// <summary>
+        /// Hands a web address or a folder to the desktop (Debian's xdg-open), which opens it in the
+        /// browser or the file manager.
+        /// </summary>
+        public static void OpenOnDesktop(string target)
+        {
+            Process.Start("xdg-open", "\"" + target + "\"");
+        }
     }
 }

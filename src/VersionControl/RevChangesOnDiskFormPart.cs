@@ -193,7 +193,7 @@ namespace Zenranix.Modeler.VersionControl
 			try
 			{
 				// xdg-open hands the directory to the desktop's file manager.
-				Process.Start("xdg-open", "\"" + directory + "\"");
+				ProcessUtil.OpenOnDesktop(directory);
 			}
 			catch (Exception e)
 			{
