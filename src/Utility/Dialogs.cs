@@ -304,8 +304,7 @@ namespace Zenranix.Modeler.Utility
                 label.Size = label.GetPreferredSize(new Size(420, 0));
 
                 int y = Math.Max(label.Height, 32) + 24;
-                // Each button as wide as its caption (Mono's Button.PreferredSize is its default size).
-                int[] buttonWidths = buttons.Select(caption => Math.Max(75, TextRenderer.MeasureText(caption, Font).Width + 16)).ToArray();
+                int[] buttonWidths = buttons.Select(caption => Forms.FormsForm.ButtonWidth(caption, Font)).ToArray();
                 int width = Math.Max(Math.Max(label.Width + 68, buttonWidths.Sum() + 6 * buttons.Length + 18 + (details != null ? 91 : 0)), 300);
 
                 int x = width - 12;

@@ -179,8 +179,7 @@ namespace Zenranix.Modeler.Utility.Forms
             foreach (ButtonSpec spec in specs.AsEnumerable().Reverse())
             {
                 var button = new Button { Text = spec.Caption, Tag = spec, Enabled = spec.Enabled };
-                // As wide as its caption (Mono's Button.PreferredSize is its default size).
-                button.Size = new Size(Math.Max(75, TextRenderer.MeasureText(spec.Caption, Font).Width + 16), 23);
+                button.Size = new Size(ButtonWidth(spec.Caption, Font), 23);
                 var ok = spec as OkButton;
                 ButtonSpec s = spec;
                 button.Click += (o, e) => Press(s);
@@ -200,6 +199,15 @@ namespace Zenranix.Modeler.Utility.Forms
                 }
             }
             LayoutButtons();
+        }
+
+        /// <summary>
+        /// A button as wide as its caption, at least the standard 75 (Mono's Button.PreferredSize is
+        /// its default size); the message boxes size theirs by it too.
+        /// </summary>
+        internal static int ButtonWidth(string caption, Font font)
+        {
+            return Math.Max(75, TextRenderer.MeasureText(caption, font).Width + 16);
         }
 
         /// <summary>
