@@ -224,6 +224,18 @@ namespace Zenranix.Modeler.Utility.Grids
             {
                 owner.Rebind(() => base.OnBindingContextChanged(e));
             }
+
+            /// <summary>
+            /// Mono takes the cell to move to before it ends the edit of the current cell, and the
+            /// edit's setter may make the rows again (Return would enter a cell of a row that is
+            /// gone): the edit ends first.
+            /// </summary>
+            protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+            {
+                if (IsCurrentCellInEditMode && !EndEdit())
+                    return false;
+                return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+            }
         }
 
         private static DataGridViewCell FirstVisibleCell(DataGridViewRow row)
