@@ -124,12 +124,13 @@ namespace Zenranix.Modeler.Storage
     }
 
     /// <summary>
-    /// How a property value is kept.
+    /// How a property value is kept: by default an object inside the owner; with any other
+    /// storage type a reference to an object held elsewhere.
     /// </summary>
     public enum StorageType
     {
         Default,
-        /// <summary>The value is an object kept inside the owner.</summary>
+        /// <summary>Kept by reference (an association's parent and child entities).</summary>
         Embedded,
         /// <summary>The value is kept by the GUID of the object it refers to.</summary>
         Guid,
