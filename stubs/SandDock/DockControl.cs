@@ -77,7 +77,8 @@ namespace TD.SandDock
         }
 
         /// <summary>Brings the control to the front of its tab group, document strip or floating window and
-        /// makes it the active one. A closed control is opened.</summary>
+        /// makes it the active one. A closed control is opened. The manager raises DockControlActivated also
+        /// when the control was the active one already.</summary>
         public void Activate()
         {
             if (DockSituation == DockSituation.None)
@@ -85,6 +86,7 @@ namespace TD.SandDock
                 Open();
                 return;
             }
+            var again = manager != null && manager.ActiveControl == this;
             if (DockSituation == DockSituation.Floating)
                 floatForm.Activate();
             if (DockSituation == DockSituation.Docked)
@@ -98,7 +100,7 @@ namespace TD.SandDock
                 tabs.SelectedTab = hostPage;
             if (!ContainsFocus)
                 SelectNextControl(null, true, true, true, false);
-            manager?.SetActive(this);
+            manager?.SetActive(this, again);
         }
 
         /// <summary>Raises the manager's DockControlClosing; unless cancelled, takes the control off the screen

@@ -236,9 +236,16 @@ namespace TD.SandDock
                 activeControl = null;
         }
 
-        internal void SetActive(DockControl control)
+        internal DockControl ActiveControl
         {
-            if (Updating || control == activeControl || control.DockSituation == DockSituation.None)
+            get { return activeControl; }
+        }
+
+        /// <summary>Raises DockControlActivated when the control becomes the active one, and again for the active
+        /// one when it is activated again (DockControl.Activate).</summary>
+        internal void SetActive(DockControl control, bool again = false)
+        {
+            if (Updating || (control == activeControl && !again) || control.DockSituation == DockSituation.None)
                 return;
             activeControl = control;
             DockControlActivated?.Invoke(this, new DockControlEventArgs(control));

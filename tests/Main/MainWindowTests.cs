@@ -1,12 +1,14 @@
 using System.IO;
+using System.Linq;
 using TD.SandDock;
 using Xunit;
+using Zenranix.Modeler.Common;
 
 namespace Zenranix.Modeler.Tests.Main
 {
     /// <summary>
-    /// The main window's menus on an open project: its dock layout (WindowsGUI's ProjectClosed and
-    /// ProjectChanged handlers) and Project > Synchronize Project Directory (FileSystemPluginRegistry).
+    /// The main window's menus on an open project: its dock layout and documents (WindowsGUI's
+    /// ProjectClosed and ProjectChanged handlers, the session) and Project > Synchronize Project Directory (FileSystemPluginRegistry).
     /// </summary>
     [Collection("Main window")]
     public class MainWindowTests
@@ -36,6 +38,21 @@ namespace Zenranix.Modeler.Tests.Main
 
             MainWindow.Open(path);
             Assert.Equal(DockSituation.Docked, console.DockSituation);
+            MainWindow.Gui.CloseProject();
+        }
+
+        // A project opened again brings back its open documents, and the one in front is the main
+        // window's active tab, which Help, Save and Export as Image act on.
+        [Fact]
+        public void TheReopenedDocumentIsTheActiveTab()
+        {
+            var path = MainWindow.SavedProject();
+            MainWindow.Open(path);
+            MainWindow.Project.UserModules.Single().DomainModel.Edit();
+            window.Click("File", "Close Project");
+
+            MainWindow.Open(path);
+            Assert.Same(MainWindow.Project.UserModules.Single().DomainModel, window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
             MainWindow.Gui.CloseProject();
         }
 
