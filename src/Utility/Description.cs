@@ -103,7 +103,14 @@ namespace Zenranix.Modeler.Utility
             if (named != null)
                 return named.Name;
             var nameProperty = obj.GetType().GetProperty("Name", BindingFlags.Public | BindingFlags.Instance, null, typeof(string), System.Type.EmptyTypes, null);
-            return nameProperty != null ? (string)nameProperty.GetValue(obj, null) : obj.ToString();
+            if (nameProperty != null)
+                return (string)nameProperty.GetValue(obj, null);
+            // A module document without a name (the domain model) is named by its module; another stored object
+            // without a name by its type alone, as its text is for debugging.
+            var moduleDocument = obj as Common.ModuleDocument;
+            if (moduleDocument != null)
+                return moduleDocument.GetModule().Name;
+            return obj is Storage.IStorageObject ? null : obj.ToString();
         }
 
         /// <summary>

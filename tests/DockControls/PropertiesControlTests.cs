@@ -101,6 +101,24 @@ namespace Zenranix.Modeler.Tests.DockControls
             Assert.Equal("Customer", customer.Name);
         }
 
+        [Fact]
+        public void AnObjectWithoutANameIsTitledByItsTypeAndTheDomainModelByItsModule()
+        {
+            var microflow = new Microflow(module, "ACT_Order_Finish");
+            module.AddDocument(microflow, false, false);
+            var end = new EndEvent(microflow.ObjectCollection, new System.Drawing.Point(300, 100));
+            microflow.ObjectCollection.AddMicroFlowObject(end);
+            var label = (Label)typeof(Zenranix.Modeler.DockControls.PropertiesControl)
+                .GetField("lblSelection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.Form.PropertiesControl);
+
+            Show(Select(end));
+            Assert.Equal("End event", label.Text);
+            window.Form.DocumentationControl.SetObject(end, true);
+            Assert.Equal("Documentation for end event", window.Form.DocumentationControl.Parent.Text);
+            Show(new Selection(module.DomainModel));
+            Assert.Equal("Domain model 'MyFirstModule'", label.Text);
+        }
+
         private static Selection Select(object obj)
         {
             var selection = new Selection(null);
