@@ -1,8 +1,13 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Resources;
 using Nustache.Core;
 using Xunit;
+using Zenranix.Modeler.Documentation;
+using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Model;
 
 namespace Zenranix.Modeler.Tests.Templates
 {
@@ -51,6 +56,28 @@ namespace Zenranix.Modeler.Tests.Templates
             Assert.Contains("listLines.add(obj.getZenranixObject());", java);
             Assert.Contains("Core.execute(context, \"Shop.FindOrder\", params);", java);
             Assert.Contains("return result == null ? null : shop.proxies.Order.initialize(context, result);", java);
+        }
+
+        [Fact]
+        public void ExportedDocumentationLinksAnEntityToItsGeneralizationByName()
+        {
+            ModelerCoreFixture.Start();
+            var project = new Project { FilePath = Path.Combine(Path.GetTempPath(), "Shop.mpr") };
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false, false);
+            var customer = new Entity(module.DomainModel, "Customer", new Point(10, 20));
+            module.DomainModel.AddEntity(customer);
+            var vip = new Entity(module.DomainModel, "VipCustomer", new Point(200, 20));
+            module.DomainModel.AddEntity(vip);
+            vip.SetGeneralization(customer);
+            var path = Path.GetTempFileName();
+
+            new DocumentationExporter(project, path).Run();
+
+            var html = File.ReadAllText(path);
+            File.Delete(path);
+            Assert.Contains("<h4 id=\"Sales.Customer\">Entity Customer</h4>", html);
+            Assert.Contains("<p>Generalization: <a href=\"#Sales.Customer\">Sales.Customer</a></p>", html);
         }
 
         [Fact]
