@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace Zenranix.Modeler.Storage
 {
@@ -17,8 +18,10 @@ namespace Zenranix.Modeler.Storage
             ID = id;
         }
 
+        [Browsable(false)]
         public Guid ID { get; set; }
 
+        [Browsable(false)]
         public virtual string DebuggerDisplay
         {
             get { return GetType().Name + " " + ID; }

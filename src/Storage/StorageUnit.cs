@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Zenranix.Modeler.Core;
 using Zenranix.Modeler.Storage.Mpr;
 
@@ -17,10 +18,13 @@ namespace Zenranix.Modeler.Storage
             StorageContainer = container;
         }
 
+        [Browsable(false)]
         public IStorageUnit StorageContainer { get; set; }
 
+        [Browsable(false)]
         public TreeConflictType TreeConflict { get; set; }
 
+        [Browsable(false)]
         public IList<ContentsConflictItem> ContentsConflicts
         {
             get { return contentsConflicts; }

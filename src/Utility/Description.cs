@@ -106,11 +106,11 @@ namespace Zenranix.Modeler.Utility
             if (nameProperty != null)
                 return (string)nameProperty.GetValue(obj, null);
             // A module document without a name (the domain model) is named by its module; another stored object
-            // without a name by its type alone, as its text is for debugging.
+            // without a name or text of its own by its type alone, as the storage's text is for debugging.
             var moduleDocument = obj as Common.ModuleDocument;
             if (moduleDocument != null)
                 return moduleDocument.GetModule().Name;
-            return obj is Storage.IStorageObject ? null : obj.ToString();
+            return obj.GetType().GetMethod("ToString", System.Type.EmptyTypes).DeclaringType == typeof(Storage.StorageObject) ? null : obj.ToString();
         }
 
         /// <summary>
