@@ -75,7 +75,7 @@ namespace Zenranix.Modeler.Main
 
 			// Embedded Table for files
 			var fileTable = form.AddTable();
-				fileTable.AddColumn(10)
+				fileTable.AddColumn(10, false)
 					.AddTextBoxAndButton("Upload file", "Browse...", ShowOpenFileDialog, true).Get(() => feedback.UploadFilePath.WithDefault("(none)"));
 				fileTable.AddColumn(6);
 				fileTable.AddColumn(60)
