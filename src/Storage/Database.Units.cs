@@ -10,6 +10,8 @@ namespace Zenranix.Modeler.Storage
 {
     public partial class Database : IDatabase
     {
+        private static readonly NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
+
         /// <summary>
         /// Writes a new project file holding the root unit and every unit below it; an existing
         /// file is overwritten.
@@ -76,7 +78,7 @@ namespace Zenranix.Modeler.Storage
             });
             conversionNeeded = converted;
             if (Profiling.Enabled)
-                Log.Add(string.Format("Loaded {0} units ({1} objects) in {2} ms.", units.Count, reader.Created.Count, stopwatch.ElapsedMilliseconds));
+                logger.Info("Loaded {0} units ({1} objects) in {2} ms.", units.Count, reader.Created.Count, stopwatch.ElapsedMilliseconds);
             if (result == null && reader.Cancelled)
                 return null;
             var typed = result as T;
@@ -114,7 +116,7 @@ namespace Zenranix.Modeler.Storage
             var stopwatch = System.Diagnostics.Stopwatch.StartNew();
             WriteUnits(unit, containerID, containmentName, info, true);
             if (Profiling.Enabled)
-                Log.Add(string.Format("Saved {0} in {1} ms.", unit.DebuggerDisplay, stopwatch.ElapsedMilliseconds));
+                logger.Info("Saved {0} in {1} ms.", unit.DebuggerDisplay, stopwatch.ElapsedMilliseconds);
         }
 
         /// <summary>

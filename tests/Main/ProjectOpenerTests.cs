@@ -1,4 +1,12 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.MainForms;
+using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Main;
 using Zenranix.Modeler.Utility;
 using File = System.IO.File;
@@ -46,6 +54,41 @@ namespace Zenranix.Modeler.Tests.Main
             Assert.Equal("5.5.0", Version(older + ".bak"));
             Assert.Null(MainWindow.Gui.Project);
             Assert.False(File.Exists(tooOld + ".lock"));
+        }
+
+        /// <summary>
+        /// In developer mode, where the database logs are shown, DEV > Core > Toggle profiling puts the
+        /// timing of an open into the program's log; the open shows no problems.
+        /// </summary>
+        [Fact]
+        public void WithProfilingOnAnOpenShowsNoProblemsAndLogsItsTiming()
+        {
+            var experimental = typeof(ModelerGui).GetField("includeExperimentalFeatures", BindingFlags.Instance | BindingFlags.NonPublic);
+            var strip = new MenuStrip();
+            experimental.SetValue(MainWindow.Gui, true);
+            PluginBase<MenuStripRegistry>.Instance.Providers.OfType<DevMenuStripProvider>().Single().InitOnStrip(strip);
+            ToolStripItemCollection items = strip.Items;
+            ToolStripMenuItem toggle = null;
+            foreach (var text in new[] { "DEV", "Core", "Toggle profiling" })
+            {
+                toggle = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                items = toggle.DropDownItems;
+            }
+            toggle.PerformClick();
+            try
+            {
+                Assert.True(MainWindow.Gui.Settings.ShowDatabaseLogs);
+                using (new User())
+                    MainWindow.Open(MainWindow.SavedProject());
+                MainWindow.CloseProject();
+            }
+            finally
+            {
+                toggle.PerformClick();
+                experimental.SetValue(MainWindow.Gui, false);
+            }
+            var logs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zenranix", "Logs");
+            Assert.Contains(Directory.GetFiles(logs), f => Regex.IsMatch(File.ReadAllText(f), @"Database Loaded \d+ units \(\d+ objects\) in \d+ ms\."));
         }
     }
 }

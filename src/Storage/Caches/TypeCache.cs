@@ -21,7 +21,7 @@ namespace Zenranix.Modeler.Storage.Caches
     }
 
     /// <summary>
-    /// Switches the timing of loads and saves into the database log.
+    /// Switches the timing of loads and saves into the program's log.
     /// </summary>
     public static class Profiling
     {
