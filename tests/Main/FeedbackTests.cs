@@ -45,13 +45,14 @@ namespace Zenranix.Modeler.Tests.Main
                     var label = User.All(form).OfType<Label>().Single(l => l.Text == "Upload file");
                     var browse = User.All(form).OfType<Button>().Single(b => b.Text == "Browse...");
                     var clear = User.All(form).OfType<Button>().Single(b => b.Text == "Clear");
-                    // Side by side; the label, the path and Browse... each whole inside the panels
-                    // around them (not cut off by their column).
+                    // Side by side, each whole inside the panels around them (not cut off by their
+                    // column), and Browse... wide enough for its caption.
                     var row = new Control[] { label, path, browse, clear };
                     Func<Control, Rectangle> bounds = c => c.RectangleToScreen(c.ClientRectangle);
                     Func<Control, bool> whole = null;
                     whole = c => c.Parent == null || (bounds(c.Parent).Contains(bounds(c)) && whole(c.Parent));
-                    Assert.True(row.Take(3).All(c => whole(c)) && row.Zip(row.Skip(1), (a, b) => bounds(a).Right <= bounds(b).Left).All(b => b),
+                    Assert.True(row.All(c => whole(c)) && row.Zip(row.Skip(1), (a, b) => bounds(a).Right <= bounds(b).Left).All(b => b)
+                        && TextRenderer.MeasureText(browse.Text, browse.Font).Width < browse.Width,
                         string.Join(" ", row.Select(c => bounds(c).ToString())));
                     User.Press(form, "Browse...");
                     Assert.Equal(upload, path.Text);

@@ -372,7 +372,9 @@ namespace Zenranix.Modeler.Utility.Forms
             textBox = new TextBox { Dock = DockStyle.Fill };
             textBox.TextChanged += (s, e) => Property.SetValue(textBox.Text);
             button = new Button { Text = buttonCaption, Dock = DockStyle.Right };
-            button.Width = Math.Max(75, button.PreferredSize.Width);
+            // As wide as its caption in the font it gets from the form.
+            button.FontChanged += (s, e) => button.Width = FormsForm.ButtonWidth(button.Text, button.Font);
+            button.Width = FormsForm.ButtonWidth(button.Text, button.Font);
             button.Click += (s, e) =>
             {
                 buttonAction();

@@ -373,6 +373,9 @@ namespace Zenranix.Modeler.Utility.Forms
             this.button = button;
             row.Controls.Add(button);
             button.Location = new Point(0, 0);
+            // A narrower column than the button's own width (Clear in the feedback form) narrows it.
+            int width = button.Width;
+            row.SizeChanged += (s, e) => button.Width = Math.Min(width, row.Width);
         }
 
         public override Control Control
