@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
@@ -115,8 +116,11 @@ namespace Zenranix.Modeler.Tests.DockControls
             Assert.Equal("End event", label.Text);
             window.Form.DocumentationControl.SetObject(end, true);
             Assert.Equal("Documentation for end event", window.Form.DocumentationControl.Parent.Text);
-            Show(new Selection(module.DomainModel));
+            var shown = Show(new Selection(module.DomainModel));
             Assert.Equal("Domain model 'MyFirstModule'", label.Text);
+            // Nor does the grid show the stored object's ID or debugging text.
+            Assert.DoesNotContain(TypeDescriptor.GetProperties(shown, new Attribute[] { BrowsableAttribute.Yes }).Cast<PropertyDescriptor>(),
+                p => p.Name == "ID" || p.Name == "DebuggerDisplay");
         }
 
         private static Selection Select(object obj)
