@@ -269,6 +269,9 @@ namespace TD.SandDock
         {
             ParkFocus(documentTabs);
             var page = control.CurrentPage;
+            // The next document is shown and activated first: a page that slides into the selected index is not.
+            if (page == documentTabs.SelectedTab && documentTabs.SelectedIndex < documentTabs.TabCount - 1)
+                documentTabs.SelectedIndex++;
             documentTabs.TabPages.Remove(page);
             control.ReleasePage(page);
             page.Dispose();

@@ -3,6 +3,8 @@ using System.Linq;
 using TD.SandDock;
 using Xunit;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.Projects;
 
 namespace Zenranix.Modeler.Tests.Main
 {
@@ -53,6 +55,28 @@ namespace Zenranix.Modeler.Tests.Main
 
             MainWindow.Open(path);
             Assert.Same(MainWindow.Project.UserModules.Single().DomainModel, window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
+            MainWindow.Gui.CloseProject();
+        }
+
+        // File > Close on the middle one of three documents shows the next one, and it is the active tab.
+        [Fact]
+        public void ClosingTheMiddleTabActivatesItsNeighbour()
+        {
+            MainWindow.Open(MainWindow.SavedProject());
+            var module = (Module)MainWindow.Project.UserModules.Single();
+            var microflows = new[] { new Microflow(module, "ACT_One"), new Microflow(module, "ACT_Two") };
+            module.DomainModel.Edit();
+            foreach (var microflow in microflows)
+            {
+                module.AddDocument(microflow, false, false);
+                microflow.Edit();
+            }
+            microflows[0].Edit();
+
+            window.Click("File", "Close");
+            var active = window.Form.GetActiveTabbedEditorControl();
+            Assert.Same(microflows[1], active?.ViewedObject);
+            Assert.True(active.Visible);
             MainWindow.Gui.CloseProject();
         }
 
