@@ -85,5 +85,27 @@ namespace Zenranix.Modeler.Tests.DomainModels
             domainModel.UndoManager.Undo();
             Assert.Empty(domainModel.Associations);
         }
+
+        [Fact]
+        public void AddIndexWithNothingTickedIsRefusedAndAddsNoIndex()
+        {
+            customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
+            var user = new User()
+                .Then("Properties of Entity", form =>
+                {
+                    var tabs = User.All(form).OfType<TabControl>().Single();
+                    tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Indexes");
+                    User.PressTool(form, "New");
+                })
+                .Then("Add Index", form => User.Press(form, "OK"))
+                .Answer("Error", "OK")
+                .Then("Add Index", form => User.Press(form, "Cancel"))
+                .Then("Properties of Entity", form => User.Press(form, "OK"));
+            using (user)
+                editor.EditProperties(customer);
+
+            Assert.Empty(customer.Indexes);
+            Assert.Equal(new[] { "Please select at least one attribute." }, user.Messages);
+        }
     }
 }

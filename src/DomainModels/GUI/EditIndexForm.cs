@@ -46,6 +46,11 @@ namespace Zenranix.Modeler.DomainModels.GUI
 
 		private void btnOK_Click(object sender, EventArgs e)
 		{
+			if (index.Editable && lstAttributes.CheckedItems.Count == 0)
+			{
+				Dialogs.Error("Please select at least one attribute.");
+				return;
+			}
 			if (index.Editable)
 				index.SetAttributes(lstAttributes.CheckedItems.Cast<Attr>().ToList());
 			DialogResult = DialogResult.OK;
