@@ -21,7 +21,7 @@ namespace Zenranix.Modeler.Tests.TextEditor
             {
                 int start = text.LastIndexOf('$', Math.Max(0, cursor - 1));
                 string prefix = start < 0 ? "" : text.Substring(start, cursor - start);
-                var items = new[] { new AutoCompletionItem("$Order"), new AutoCompletionItem("$Amount", "$Amount (Integer)"), new AutoCompletionItem("$Other") };
+                var items = new[] { new AutoCompletionItem("$Order"), new AutoCompletionItem("$AmountDue"), new AutoCompletionItem("$Amount", "$Amount (Integer)"), new AutoCompletionItem("$Other") };
                 return new AutoCompletionInfo(items, prefix, TextRange.FromCursor(text, cursor - prefix.Length, prefix.Length));
             }
 
@@ -111,6 +111,28 @@ namespace Zenranix.Modeler.Tests.TextEditor
                 Type(box, " ");
                 Assert.False(list.Visible);
                 Assert.Equal("1 +\n$Other ", editor.Text);
+            }
+        }
+
+        /// <summary>
+        /// "$Amount" names an item of the list, which also shows the longer "$AmountDue" before it:
+        /// "$Amount" is the one selected, so a confirm character keeps what was typed.
+        /// </summary>
+        [Fact]
+        public void CompletionKeepsATypedWordThatNamesAnItem()
+        {
+            using (var form = new Form())
+            {
+                var editor = new TextEditorControl();
+                form.Controls.Add(editor);
+                editor.SetLanguage(new TestLanguage());
+                form.Show();
+                RichTextBox box = editor.Controls.OfType<RichTextBox>().Single();
+
+                Type(box, "$Amount");
+                Assert.Equal(new[] { "$AmountDue", "$Amount" }, editor.Controls.OfType<ListBox>().Single().Items.Cast<AutoCompletionItem>().Select(i => i.Text));
+                Type(box, " ");
+                Assert.Equal("$Amount ", editor.Text);
             }
         }
 

@@ -329,7 +329,8 @@ namespace Zenranix.Modeler.Utility.TextEditor
 
         /// <summary>
         /// Asks the language for the items at the caret and shows those that start with the typed
-        /// prefix under the word being completed; hides the list when none does.
+        /// prefix under the word being completed, the one that the typed word names selected (else the
+        /// first); hides the list when none does.
         /// </summary>
         private void ShowCompletionList()
         {
@@ -355,7 +356,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
             completionList.Items.Clear();
             foreach (AutoCompletionItem item in matching)
                 completionList.Items.Add(item);
-            completionList.SelectedIndex = 0;
+            completionList.SelectedIndex = Math.Max(0, matching.FindIndex(i => i.Text.Equals(completionInfo.Prefix, StringComparison.OrdinalIgnoreCase)));
             completionList.EndUpdate();
 
             int width = 150;
