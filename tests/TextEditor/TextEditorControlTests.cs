@@ -4,7 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DataSets;
+using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Utility.TextEditor;
+using Module = Zenranix.Modeler.Projects.Module;
 
 namespace Zenranix.Modeler.Tests.TextEditor
 {
@@ -165,6 +169,41 @@ namespace Zenranix.Modeler.Tests.TextEditor
                 box.Select(i, 1);
                 return box.SelectionFont.Underline && box.SelectionColor.ToArgb() == Color.Red.ToArgb();
             }).ToArray();
+        }
+    }
+
+    /// <summary>
+    /// The query of a data set open in its editor (DataSetEditor) in the program's main window.
+    /// </summary>
+    [Collection("Main window")]
+    public class DataSetQueryEditorTests : OpenProjectTests
+    {
+        public DataSetQueryEditorTests(MainWindow window) : base(window)
+        {
+        }
+
+        /// <summary>
+        /// Once Add parameter is cancelled, a click into the query gives its box the focus, as a
+        /// click into a text box does, so that typed keys reach it.
+        /// </summary>
+        [Fact]
+        public void AClickIntoTheQueryAfterADialogGivesItTheFocus()
+        {
+            var module = (Module)MainWindow.Project.UserModules.Single();
+            var dataSet = new DataSet(module, "DS_Orders");
+            module.AddDocument(dataSet, false, false);
+            dataSet.Edit();
+            var editor = window.Form.GetActiveTabbedEditorControl();
+            Application.DoEvents();
+            using (new User().Then("Add parameter", f => User.Press(f, "Cancel")))
+                User.PressTool(editor, "Add");
+            Application.DoEvents();
+
+            RichTextBox box = User.All(editor).OfType<RichTextBox>().Single();
+            foreach (int message in new[] { 0x201, 0x202 }) // WM_LBUTTONDOWN, WM_LBUTTONUP at (10, 10)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, message, (IntPtr)1, (IntPtr)0xA000A) });
+            Application.DoEvents();
+            Assert.True(box.Focused);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
             textBox.TextChanged += OnTextBoxTextChanged;
             textBox.KeyDown += OnTextBoxKeyDown;
             textBox.KeyPress += OnTextBoxKeyPress;
-            textBox.MouseDown += (s, e) => HideCompletionList();
+            textBox.MouseDown += (s, e) => { HideCompletionList(); textBox.Focus(); };
             textBox.MouseMove += OnTextBoxMouseMove;
 
             completionList = new ListBox
