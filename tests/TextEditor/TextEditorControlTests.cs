@@ -4,7 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DataSets;
+using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Utility.TextEditor;
+using Module = Zenranix.Modeler.Projects.Module;
 
 namespace Zenranix.Modeler.Tests.TextEditor
 {
@@ -21,7 +25,7 @@ namespace Zenranix.Modeler.Tests.TextEditor
             {
                 int start = text.LastIndexOf('$', Math.Max(0, cursor - 1));
                 string prefix = start < 0 ? "" : text.Substring(start, cursor - start);
-                var items = new[] { new AutoCompletionItem("$Order"), new AutoCompletionItem("$Amount", "$Amount (Integer)"), new AutoCompletionItem("$Other") };
+                var items = new[] { new AutoCompletionItem("$Order"), new AutoCompletionItem("$AmountDue"), new AutoCompletionItem("$Amount", "$Amount (Integer)"), new AutoCompletionItem("$Other") };
                 return new AutoCompletionInfo(items, prefix, TextRange.FromCursor(text, cursor - prefix.Length, prefix.Length));
             }
 
@@ -115,6 +119,28 @@ namespace Zenranix.Modeler.Tests.TextEditor
         }
 
         /// <summary>
+        /// "$Amount" names an item of the list, which also shows the longer "$AmountDue" before it:
+        /// "$Amount" is the one selected, so a confirm character keeps what was typed.
+        /// </summary>
+        [Fact]
+        public void CompletionKeepsATypedWordThatNamesAnItem()
+        {
+            using (var form = new Form())
+            {
+                var editor = new TextEditorControl();
+                form.Controls.Add(editor);
+                editor.SetLanguage(new TestLanguage());
+                form.Show();
+                RichTextBox box = editor.Controls.OfType<RichTextBox>().Single();
+
+                Type(box, "$Amount");
+                Assert.Equal(new[] { "$AmountDue", "$Amount" }, editor.Controls.OfType<ListBox>().Single().Items.Cast<AutoCompletionItem>().Select(i => i.Text));
+                Type(box, " ");
+                Assert.Equal("$Amount ", editor.Text);
+            }
+        }
+
+        /// <summary>
         /// Feeds characters to the box as typing does: key down, key press, then the character.
         /// </summary>
         private static void Type(RichTextBox box, string text)
@@ -143,6 +169,41 @@ namespace Zenranix.Modeler.Tests.TextEditor
                 box.Select(i, 1);
                 return box.SelectionFont.Underline && box.SelectionColor.ToArgb() == Color.Red.ToArgb();
             }).ToArray();
+        }
+    }
+
+    /// <summary>
+    /// The query of a data set open in its editor (DataSetEditor) in the program's main window.
+    /// </summary>
+    [Collection("Main window")]
+    public class DataSetQueryEditorTests : OpenProjectTests
+    {
+        public DataSetQueryEditorTests(MainWindow window) : base(window)
+        {
+        }
+
+        /// <summary>
+        /// Once Add parameter is cancelled, a click into the query gives its box the focus, as a
+        /// click into a text box does, so that typed keys reach it.
+        /// </summary>
+        [Fact]
+        public void AClickIntoTheQueryAfterADialogGivesItTheFocus()
+        {
+            var module = (Module)MainWindow.Project.UserModules.Single();
+            var dataSet = new DataSet(module, "DS_Orders");
+            module.AddDocument(dataSet, false, false);
+            dataSet.Edit();
+            var editor = window.Form.GetActiveTabbedEditorControl();
+            Application.DoEvents();
+            using (new User().Then("Add parameter", f => User.Press(f, "Cancel")))
+                User.PressTool(editor, "Add");
+            Application.DoEvents();
+
+            RichTextBox box = User.All(editor).OfType<RichTextBox>().Single();
+            foreach (int message in new[] { 0x201, 0x202 }) // WM_LBUTTONDOWN, WM_LBUTTONUP at (10, 10)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, message, (IntPtr)1, (IntPtr)0xA000A) });
+            Application.DoEvents();
+            Assert.True(box.Focused);
         }
     }
 }
