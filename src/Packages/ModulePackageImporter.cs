@@ -97,6 +97,8 @@ namespace Zenranix.Modeler.Packages
 				{
 					return false;
 				}
+				// The module copied in is postprocessed as a load does (its microflows' scopes).
+				project.PostprocessProject();
 
 				// App-store fields are set only after the import steps succeed, because the added
 				// module is saved a second time to store them.

@@ -1,10 +1,17 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
+using Zenranix.Modeler.MicroFlows.Actions.Object.CreateChange;
+using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Tests.Main;
 
 namespace Zenranix.Modeler.Tests.Packages
@@ -12,7 +19,7 @@ namespace Zenranix.Modeler.Tests.Packages
     /// <summary>
     /// Project, module and document packages through the menus that make and read them
     /// (PackageExporter; ProjectPackageImporter, ModulePackageImporter, DocumentPackageImporter):
-    /// each comes back in; a package of another kind is refused.
+    /// each comes back in, a replaced module with the errors a reopen shows; a package of another kind is refused.
     /// </summary>
     [Collection("Main window")]
     public class PackageTests : OpenProjectTests
@@ -47,6 +54,48 @@ namespace Zenranix.Modeler.Tests.Packages
                 Assert.Equal(new[] { "Package '" + projectPackage + "' is not a module package, but a project package." }, user.Messages);
             }
             Assert.Equal(new[] { "MyFirstModule" }, MainWindow.Project.UserModules.Select(m => m.Name));
+        }
+
+        /// <summary>
+        /// The project check's errors, as the Error List shows them.
+        /// </summary>
+        private static string[] Errors()
+        {
+            return ProjectUtil.Check(MainWindow.Project).GetAllProblems().Where(p => p.Severity == ProblemSeverity.Error).Select(p => p.Message).ToArray();
+        }
+
+        [Fact]
+        public void AReplacedModuleShowsNoErrorThatAReopenDoesNotShow()
+        {
+            var module = MainWindow.Project.UserModules.Single();
+            var customer = new Entity(module.DomainModel, "Customer");
+            var order = new Entity(module.DomainModel, "Order");
+            module.DomainModel.AddEntity(customer);
+            module.DomainModel.AddEntity(order);
+            var orderCustomer = order.AddAssociation(customer, "Order_Customer");
+            // A microflow with parameter Customer whose Create object action sets Order_Customer to $Customer.
+            var microflow = new Microflow(module, "ACT_Order_Create");
+            microflow.Init();
+            microflow.ObjectCollection.AddMicroFlowObject(new MicroflowParameter(microflow.ObjectCollection, new Point(100, 0), "Customer", DataType.Object(customer)));
+            ProjectCheckTests.Drop(microflow, "Create object", new Point(300, 200));
+            var create = (CreateChangeAction)microflow.GetAll<ActionActivity>().Single().Action;
+            create.EntityId = order.Identifier;
+            create.VariableName = "NewOrder";
+            create.Items.Add(new ChangeActionItem(create) { Association = orderCustomer, Value = MicroFlowExpression.FromString("$Customer") });
+            module.AddDocument(microflow, true, true);
+            // As an editor does after an edit, so the export finds no errors and does not ask.
+            MainWindow.Project.RaiseDocumentContentsChanged(microflow);
+            var modulePackage = Path.Combine(folder, "MyFirstModule.mpk");
+            using (new User().ChooseFile("Export Module To Package", modulePackage))
+                window.Click(module, "Export module package...");
+
+            using (new User().ChooseFile("Import Module From Package", modulePackage).Then("Import Module", form => User.Press(form, "Import")))
+                window.Click(MainWindow.Project, "Import module package...");
+            var replaced = Errors();
+            var path = MainWindow.Project.FilePath;
+            MainWindow.CloseProject();
+            MainWindow.Open(path);
+            Assert.Equal(Errors(), replaced);
         }
 
         [Fact]
