@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -73,6 +74,43 @@ namespace Zenranix.Modeler.Tests.MicroFlows
             window.Click("Edit", "Paste");
             Assert.Equal(new[] { "count", "count_1", "label" }, VariableNames());
             Assert.Empty(microflow.Flows);
+        }
+
+        /// <summary>
+        /// The Exclusive split's dialog as a double click in the editor opens it: what is typed key by key
+        /// into the caption and the expression reads as typed and OK keeps it.
+        /// </summary>
+        [Fact]
+        public void TheSplitDialogTakesTheCaptionAndExpressionAsTyped()
+        {
+            var split = new ExclusiveSplit(microflow.ObjectCollection, new Point(300, 400));
+            microflow.ObjectCollection.AddMicroFlowObject(split);
+            using (new User().Then("Exclusive Split", form =>
+            {
+                User.All(form).OfType<TextBox>().First().Focus();
+                Type(form, "Is new");
+                User.All(form).OfType<RichTextBox>().Single().Focus();
+                Type(form, "true");
+                User.Press(form, "OK");
+            }))
+                split.OnDoubleClick();
+            Assert.Equal("Is new", split.Caption);
+            Assert.Equal("true", ((ExpressionSplitCondition)split.SplitCondition).Expression.ToString());
+        }
+
+        /// <summary>Sends each character to the focused control as the keyboard does: key down, the character, key up.</summary>
+        private static void Type(Form form, string text)
+        {
+            var wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            foreach (char c in text)
+            {
+                foreach (int message in new[] { 0x100, 0x102, 0x101 })
+                {
+                    Control focused = User.All(form).Single(x => x.Focused);
+                    wndProc.Invoke(focused, new object[] { Message.Create(focused.Handle, message, (IntPtr)(message == 0x102 ? c : char.ToUpperInvariant(c)), IntPtr.Zero) });
+                    Application.DoEvents();
+                }
+            }
         }
     }
 }

@@ -139,6 +139,10 @@ namespace Zenranix.Modeler.Utility.Forms
             property.Getter = newSpec.Getter;
             property.Setter = newSpec.Setter;
             property.Editable = newSpec.IsEditable && context.Editable;
+            if (newSpec.Controller != controller)
+            {
+                controller.TakeOver(newSpec.Controller);
+            }
             var choices = newSpec.Controller as ChoiceEditController<T>;
             if (choices != null && choices != controller)
             {

@@ -5,8 +5,8 @@ namespace Zenranix.Modeler.Utility.Forms
 {
     /// <summary>
     /// Base of the edit controllers: creates the control for a field, shows the property's value in it
-    /// and writes the user's changes back through the property. Two controllers are equal when they
-    /// would make the same control; the form then keeps the control when it collects its fields again.
+    /// and writes the user's changes back through the property. When the form collects its fields
+    /// again, a field of the same name and kind of controller keeps its controller and control.
     /// </summary>
     public abstract class NormalEditController<T>
     {
@@ -62,6 +62,14 @@ namespace Zenranix.Modeler.Utility.Forms
             EditControl = CreateEditControl();
             created = true;
             return EditControl;
+        }
+
+        /// <summary>
+        /// Takes over what the controller collected anew for the same field was made with (a
+        /// language, a context), keeping the control.
+        /// </summary>
+        internal virtual void TakeOver(NormalEditController<T> other)
+        {
         }
 
         internal void Bind(FormProperty<T> property)

@@ -9,7 +9,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
     /// </summary>
     public class TextEditorController : NormalEditController<string>
     {
-        private readonly ITextEditorLanguage language;
+        private ITextEditorLanguage language;
         private int height;
         private TextEditorControl editor;
 
@@ -52,8 +52,21 @@ namespace Zenranix.Modeler.Utility.TextEditor
         }
 
         /// <summary>
-        /// Controllers with the same language and height make the same control; a new language
-        /// (another context) makes a new one.
+        /// The editor takes another language (a context that another field changed) while the user is
+        /// not typing in it; the one typed into keeps its language, caret and completion list.
+        /// </summary>
+        internal override void TakeOver(NormalEditController<string> other)
+        {
+            ITextEditorLanguage newLanguage = ((TextEditorController)other).language;
+            if (!Equals(newLanguage, language) && !editor.ContainsFocus)
+            {
+                language = newLanguage;
+                editor.SetLanguage(language);
+            }
+        }
+
+        /// <summary>
+        /// Controllers with the same language and height are equal.
         /// </summary>
         public override bool Equals(object obj)
         {
