@@ -91,10 +91,10 @@ namespace Zenranix.Modeler.Tests.TextEditor
 
         /// <summary>
         /// Typing "$O" shows the items that start with it; Down and a confirm character put the
-        /// second one in place of "$O", followed by the character.
+        /// second one in place of "$O", followed by the character; a typed word that names an item stays.
         /// </summary>
         [Fact]
-        public void CompletionListReplacesTheTypedWord()
+        public void CompletionListReplacesTheTypedWordUnlessItNamesAnItem()
         {
             using (var form = new Form())
             {
@@ -115,28 +115,13 @@ namespace Zenranix.Modeler.Tests.TextEditor
                 Type(box, " ");
                 Assert.False(list.Visible);
                 Assert.Equal("1 +\n$Other ", editor.Text);
-            }
-        }
 
-        /// <summary>
-        /// "$Amount" names an item of the list, which also shows the longer "$AmountDue" before it:
-        /// "$Amount" is the one selected, so a confirm character keeps what was typed.
-        /// </summary>
-        [Fact]
-        public void CompletionKeepsATypedWordThatNamesAnItem()
-        {
-            using (var form = new Form())
-            {
-                var editor = new TextEditorControl();
-                form.Controls.Add(editor);
-                editor.SetLanguage(new TestLanguage());
-                form.Show();
-                RichTextBox box = editor.Controls.OfType<RichTextBox>().Single();
-
+                // "$Amount" names an item that the longer "$AmountDue" comes before: it is the one
+                // selected, so a confirm character keeps what was typed.
                 Type(box, "$Amount");
-                Assert.Equal(new[] { "$AmountDue", "$Amount" }, editor.Controls.OfType<ListBox>().Single().Items.Cast<AutoCompletionItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "$AmountDue", "$Amount" }, list.Items.Cast<AutoCompletionItem>().Select(i => i.Text));
                 Type(box, " ");
-                Assert.Equal("$Amount ", editor.Text);
+                Assert.Equal("1 +\n$Other $Amount ", editor.Text);
             }
         }
 
