@@ -144,6 +144,15 @@ namespace Zenranix.Modeler.Utility.Forms
             Values = values;
             Caption = caption ?? (v => v == null ? "" : v.ToString());
         }
+
+        /// <summary>
+        /// Takes the choices of the controller collected anew for the same field.
+        /// </summary>
+        internal override void TakeOver(NormalEditController<T> other)
+        {
+            var choices = (ChoiceEditController<T>)other;
+            SetChoices(choices.ChoiceValues, choices.ChoiceCaption);
+        }
     }
 
     /// <summary>

@@ -143,11 +143,6 @@ namespace Zenranix.Modeler.Utility.Forms
             {
                 controller.TakeOver(newSpec.Controller);
             }
-            var choices = newSpec.Controller as ChoiceEditController<T>;
-            if (choices != null && choices != controller)
-            {
-                ((ChoiceEditController<T>)controller).SetChoices(choices.ChoiceValues, choices.ChoiceCaption);
-            }
         }
 
         public override Control Control

@@ -66,7 +66,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         /// <summary>
         /// Takes over what the controller collected anew for the same field was made with (a
-        /// language, a context), keeping the control.
+        /// language, a context, the choices), keeping the control.
         /// </summary>
         internal virtual void TakeOver(NormalEditController<T> other)
         {
