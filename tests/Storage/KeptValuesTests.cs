@@ -3,6 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using Xunit;
+using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.DataSets;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
@@ -85,6 +87,23 @@ namespace Zenranix.Modeler.Tests.Storage
             // A new activity's caption follows its action until the user types one.
             Assert.True(loadedActivity.AutoGenerateCaption);
             Assert.Equal("true", loadedObjects.OfType<EndEvent>().Single().ReturnValue.ToString());
+        }
+
+        [Fact]
+        public void DateLikeStringsReadBackAsWritten()
+        {
+            const string value = "2027-06-30T08:15:00";
+            var project = new Project();
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false, false);
+            module.AddDocument(new Constant(module, "Deadline") { DataType = DataType.DateTime, DefaultValue = value }, false, false);
+            module.AddDocument(new Constant(module, "DeadlineText") { DefaultValue = value }, false, false);
+            Database.Create(path, project, null);
+
+            var loaded = Database.Do(path, false, db => db.Load<Project>(null, false));
+
+            var constants = ((Module)loaded.UserModules.Single()).Documents.OfType<Constant>();
+            Assert.Equal(new[] { value, value }, constants.Select(c => c.DefaultValue));
         }
     }
 }

@@ -192,7 +192,7 @@ namespace Zenranix.Modeler.Storage.Mpr
         {
             try
             {
-                return FromJson(JObject.Parse(json));
+                return FromJson(JsonConvert.DeserializeObject<JObject>(json, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }));
             }
             catch (JsonException e)
             {
