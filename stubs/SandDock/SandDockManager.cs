@@ -385,6 +385,14 @@ namespace TD.SandDock
                 TextRenderer.DrawText(e.Graphics, "\u00d7", Font, CloseRectangle(bounds), SystemColors.ControlDarkDark, flags | TextFormatFlags.HorizontalCenter);
         }
 
+        /// <summary>A press on a tab's × leaves the selection as it is (Mono's TabControl selects the pressed tab
+        /// from its MouseDown event), so that closing an unselected tab keeps the selected document active.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left || !CloseButtons || !Enumerable.Range(0, TabCount).Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
+                base.OnMouseDown(e);
+        }
+
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using TD.SandDock;
 using Xunit;
 using Zenranix.Modeler.Common;
@@ -62,6 +63,39 @@ namespace Zenranix.Modeler.Tests.Main
         [Fact]
         public void ClosingTheMiddleTabActivatesItsNeighbour()
         {
+            var microflows = OpenThreeDocuments();
+            microflows[0].Edit();
+
+            window.Click("File", "Close");
+            var active = window.Form.GetActiveTabbedEditorControl();
+            Assert.Same(microflows[1], active?.ViewedObject);
+            Assert.True(active.Visible);
+            MainWindow.Gui.CloseProject();
+        }
+
+        // A click on the × of the middle tab, with the first one selected, closes the middle one and leaves the first active.
+        [Fact]
+        public void ClosingAnUnselectedTabWithItsCrossKeepsTheSelectedDocumentActive()
+        {
+            OpenThreeDocuments();
+            var domainModel = MainWindow.Project.UserModules.Single().DomainModel;
+            domainModel.Edit();
+            Control tabs = window.Form.GetActiveTabbedEditorControl();
+            while (!(tabs is TabControl))
+                tabs = tabs.Parent;
+
+            var tab = ((TabControl)tabs).GetTabRect(1);
+            var click = new MouseEventArgs(MouseButtons.Left, 1, tab.Right - 9, tab.Y + tab.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tabs, new object[] { click });
+            Assert.Equal(2, ((TabControl)tabs).TabCount);
+            Assert.Same(domainModel, window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
+            MainWindow.Gui.CloseProject();
+        }
+
+        // The domain model, ACT_One and ACT_Two open in tabs, in that order.
+        private static Microflow[] OpenThreeDocuments()
+        {
             MainWindow.Open(MainWindow.SavedProject());
             var module = (Module)MainWindow.Project.UserModules.Single();
             var microflows = new[] { new Microflow(module, "ACT_One"), new Microflow(module, "ACT_Two") };
@@ -71,13 +105,7 @@ namespace Zenranix.Modeler.Tests.Main
                 module.AddDocument(microflow, false, false);
                 microflow.Edit();
             }
-            microflows[0].Edit();
-
-            window.Click("File", "Close");
-            var active = window.Form.GetActiveTabbedEditorControl();
-            Assert.Same(microflows[1], active?.ViewedObject);
-            Assert.True(active.Visible);
-            MainWindow.Gui.CloseProject();
+            return microflows;
         }
 
         [Fact]
