@@ -37,6 +37,7 @@ namespace Zenranix.Modeler.Tests.MicroFlows
 
             var objects = microflow.ObjectCollection;
             objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(100, 0), "customer", DataType.Object(customer)));
+            objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(200, 0), "c", DataType.Boolean));
             var start = new StartEvent(objects, new Point(100, 200));
             var activity = new ActionActivity(objects, new Point(300, 200), "Log");
             log = new LogMessageAction(activity);
@@ -94,6 +95,24 @@ namespace Zenranix.Modeler.Tests.MicroFlows
                 Assert.Equal(new[] { 24, 25, 26 }, Marks(editor, "'Customer ' + $customer/Nme"));
                 Assert.Equal(Enumerable.Range(8, 13), Marks(editor, "'a' +\n  $custmer/Name"));
                 Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Marks(editor, "1 + 2"));
+            }
+        }
+
+        /// <summary>
+        /// "($c) or true" typed key by key reads as typed: the ')' ends the word $c, so the completion
+        /// list closes and the space after it puts no item in.
+        /// </summary>
+        [Fact]
+        public void ACharacterThatEndsTheWordClosesTheCompletionList()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var box = AllControls(form).OfType<RichTextBox>().Single();
+
+                TextEditorControlTests.Type(box, "($c) or true");
+                Assert.Equal("($c) or true", box.Text);
             }
         }
 

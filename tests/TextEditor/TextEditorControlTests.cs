@@ -128,7 +128,7 @@ namespace Zenranix.Modeler.Tests.TextEditor
         /// <summary>
         /// Feeds characters to the box as typing does: key down, key press, then the character.
         /// </summary>
-        private static void Type(RichTextBox box, string text)
+        internal static void Type(RichTextBox box, string text)
         {
             foreach (char c in text)
             {

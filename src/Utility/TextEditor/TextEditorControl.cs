@@ -127,7 +127,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
             }
             else if (completionList.Visible)
             {
-                ShowCompletionList();
+                ShowCompletionList(true);
             }
 
             if (TextChangedEvent != null)
@@ -330,9 +330,10 @@ namespace Zenranix.Modeler.Utility.TextEditor
         /// <summary>
         /// Asks the language for the items at the caret and shows those that start with the typed
         /// prefix under the word being completed, the one that the typed word names selected (else the
-        /// first); hides the list when none does.
+        /// first); hides the list when none does, or when a refresh finds no word: a character that
+        /// ends the word (such as ')') closes the list, as typing past a word does.
         /// </summary>
-        private void ShowCompletionList()
+        private void ShowCompletionList(bool refresh = false)
         {
             if (language == null)
                 return;
@@ -346,7 +347,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
                 if (item.Text.StartsWith(completionInfo.Prefix, StringComparison.OrdinalIgnoreCase))
                     matching.Add(item);
             }
-            if (matching.Count == 0)
+            if (matching.Count == 0 || refresh && completionInfo.Prefix.Length == 0)
             {
                 HideCompletionList();
                 return;
