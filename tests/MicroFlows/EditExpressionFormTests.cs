@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -113,6 +114,33 @@ namespace Zenranix.Modeler.Tests.MicroFlows
 
                 TextEditorControlTests.Type(box, "($c) or true");
                 Assert.Equal("($c) or true", box.Text);
+            }
+        }
+
+        /// <summary>
+        /// Escape, as the message loop hands it on (the dialog keys first), closes the completion list
+        /// that '$' opened and leaves the dialog open with its text; a second Escape cancels the dialog.
+        /// </summary>
+        [Fact]
+        public void EscapeClosesAnOpenCompletionListBeforeTheDialog()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var box = AllControls(form).OfType<RichTextBox>().Single();
+                var list = AllControls(form).OfType<ListBox>().Single();
+                var escape = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero); // WM_KEYDOWN
+
+                TextEditorControlTests.Type(box, "$");
+                Assert.True(list.Visible);
+                box.PreProcessControlMessage(ref escape);
+                Assert.False(list.Visible);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+                Assert.Equal("$", box.Text);
+
+                box.PreProcessControlMessage(ref escape);
+                Assert.Equal(DialogResult.Cancel, form.DialogResult);
             }
         }
 

@@ -266,9 +266,6 @@ namespace Zenranix.Modeler.Utility.TextEditor
                 case Keys.Tab:
                     InsertSelectedItem();
                     break;
-                case Keys.Escape:
-                    HideCompletionList();
-                    break;
                 case Keys.Left:
                 case Keys.Right:
                 case Keys.Home:
@@ -284,20 +281,28 @@ namespace Zenranix.Modeler.Utility.TextEditor
         }
 
         /// <summary>
-        /// Once the list has the focus (a click on it), Enter accepts and Escape closes it.
+        /// Once the list has the focus (a click on it), Enter accepts it.
         /// </summary>
         private void OnCompletionListKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Tab)
                 InsertSelectedItem();
-            else if (e.KeyCode == Keys.Escape)
-            {
-                HideCompletionList();
-                textBox.Focus();
-            }
             else
                 return;
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Escape closes an open completion list, from the box or the list, before a dialog's Cancel
+        /// button takes the key; with no list open it is the dialog's.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData != Keys.Escape || !completionList.Visible)
+                return base.ProcessDialogKey(keyData);
+            HideCompletionList();
+            textBox.Focus();
+            return true;
         }
 
         private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
