@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -37,6 +38,7 @@ namespace Zenranix.Modeler.Tests.MicroFlows
 
             var objects = microflow.ObjectCollection;
             objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(100, 0), "customer", DataType.Object(customer)));
+            objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(200, 0), "c", DataType.Boolean));
             var start = new StartEvent(objects, new Point(100, 200));
             var activity = new ActionActivity(objects, new Point(300, 200), "Log");
             log = new LogMessageAction(activity);
@@ -94,6 +96,51 @@ namespace Zenranix.Modeler.Tests.MicroFlows
                 Assert.Equal(new[] { 24, 25, 26 }, Marks(editor, "'Customer ' + $customer/Nme"));
                 Assert.Equal(Enumerable.Range(8, 13), Marks(editor, "'a' +\n  $custmer/Name"));
                 Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Marks(editor, "1 + 2"));
+            }
+        }
+
+        /// <summary>
+        /// "($c) or true" typed key by key reads as typed: the ')' ends the word $c, so the completion
+        /// list closes and the space after it puts no item in.
+        /// </summary>
+        [Fact]
+        public void ACharacterThatEndsTheWordClosesTheCompletionList()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var box = AllControls(form).OfType<RichTextBox>().Single();
+
+                TextEditorControlTests.Type(box, "($c) or true");
+                Assert.Equal("($c) or true", box.Text);
+            }
+        }
+
+        /// <summary>
+        /// Escape, as the message loop hands it on (the dialog keys first), closes the completion list
+        /// that '$' opened and leaves the dialog open with its text; a second Escape cancels the dialog.
+        /// </summary>
+        [Fact]
+        public void EscapeClosesAnOpenCompletionListBeforeTheDialog()
+        {
+            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            {
+                form.Show();
+                Application.DoEvents();
+                var box = AllControls(form).OfType<RichTextBox>().Single();
+                var list = AllControls(form).OfType<ListBox>().Single();
+                var escape = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero); // WM_KEYDOWN
+
+                TextEditorControlTests.Type(box, "$");
+                Assert.True(list.Visible);
+                box.PreProcessControlMessage(ref escape);
+                Assert.False(list.Visible);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+                Assert.Equal("$", box.Text);
+
+                box.PreProcessControlMessage(ref escape);
+                Assert.Equal(DialogResult.Cancel, form.DialogResult);
             }
         }
 

@@ -127,7 +127,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
             }
             else if (completionList.Visible)
             {
-                ShowCompletionList();
+                ShowCompletionList(true);
             }
 
             if (TextChangedEvent != null)
@@ -266,9 +266,6 @@ namespace Zenranix.Modeler.Utility.TextEditor
                 case Keys.Tab:
                     InsertSelectedItem();
                     break;
-                case Keys.Escape:
-                    HideCompletionList();
-                    break;
                 case Keys.Left:
                 case Keys.Right:
                 case Keys.Home:
@@ -284,20 +281,28 @@ namespace Zenranix.Modeler.Utility.TextEditor
         }
 
         /// <summary>
-        /// Once the list has the focus (a click on it), Enter accepts and Escape closes it.
+        /// Once the list has the focus (a click on it), Enter accepts it.
         /// </summary>
         private void OnCompletionListKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Tab)
                 InsertSelectedItem();
-            else if (e.KeyCode == Keys.Escape)
-            {
-                HideCompletionList();
-                textBox.Focus();
-            }
             else
                 return;
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Escape closes an open completion list, from the box or the list, before a dialog's Cancel
+        /// button takes the key; with no list open it is the dialog's.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData != Keys.Escape || !completionList.Visible)
+                return base.ProcessDialogKey(keyData);
+            HideCompletionList();
+            textBox.Focus();
+            return true;
         }
 
         private void OnTextBoxKeyPress(object sender, KeyPressEventArgs e)
@@ -330,9 +335,10 @@ namespace Zenranix.Modeler.Utility.TextEditor
         /// <summary>
         /// Asks the language for the items at the caret and shows those that start with the typed
         /// prefix under the word being completed, the one that the typed word names selected (else the
-        /// first); hides the list when none does.
+        /// first); hides the list when none does, or when a refresh finds no word: a character that
+        /// ends the word (such as ')') closes the list, as typing past a word does.
         /// </summary>
-        private void ShowCompletionList()
+        private void ShowCompletionList(bool refresh = false)
         {
             if (language == null)
                 return;
@@ -346,7 +352,7 @@ namespace Zenranix.Modeler.Utility.TextEditor
                 if (item.Text.StartsWith(completionInfo.Prefix, StringComparison.OrdinalIgnoreCase))
                     matching.Add(item);
             }
-            if (matching.Count == 0)
+            if (matching.Count == 0 || refresh && completionInfo.Prefix.Length == 0)
             {
                 HideCompletionList();
                 return;
