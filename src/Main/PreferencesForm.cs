@@ -179,9 +179,8 @@ namespace Zenranix.Modeler.Main
 
 			var loginTable = proxyGroup.AddTable();
 			var passwordInsertTable = loginTable.AddColumn(10, false);
-			// The control type is chosen once, when the controls are collected, so toggling the
-			// checkbox below changes only the field and does not swap the box that is already
-			// shown.
+			// The control type is chosen when the controls are collected, which the form does again
+			// when the checkbox below is toggled.
 			var passwordFormControl = showProxyPassword ? passwordInsertTable.AddTextBox("Password") : passwordInsertTable.AddNonHashedPasswordTextBox("Password");
 			passwordFormControl.Get(() => proxyPassword).Set(v => proxyPassword = v);
 			loginTable.AddColumn(6);

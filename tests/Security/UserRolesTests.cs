@@ -107,6 +107,36 @@ namespace Zenranix.Modeler.Tests.Security
             Assert.Equal(new[] { "The name 'newuserrole' is already in use." }, errors);
         }
 
+        /// <summary>
+        /// Ticking "Show password" on the Administrator tab shows the typed password in plain text on
+        /// that tab; unticking masks it again.
+        /// </summary>
+        [Fact]
+        public void ShowPasswordUnmasksTheAdministratorsPassword()
+        {
+            ModelerCoreFixture.Start();
+            var security = (ProjectSecurity)new Project().Security;
+            security.SecurityLevel = SecurityLevel.CheckFormsAndMicroflows;
+            using (var form = new FormsForm("Security", new ProjectSecurityForm(security)))
+            {
+                form.Show();
+                Application.DoEvents();
+                Func<TabControl> tabs = () => AllControls(form).OfType<TabControl>().Single();
+                Func<TextBox> password = () => AllControls(tabs().SelectedTab).OfType<TextBox>().Single(t => t.Parent.Controls.OfType<Label>().Any(l => l.Text == "Password"));
+                tabs().SelectedTab = tabs().TabPages.Cast<TabPage>().Single(p => p.Text == "Administrator");
+                password().Text = "Secret1";
+                foreach (bool show in new[] { true, false })
+                {
+                    AllControls(tabs().SelectedTab).OfType<CheckBox>().Single(c => c.Text == "Show password").Checked = show;
+                    Application.DoEvents();
+                    Assert.Equal("Administrator", tabs().SelectedTab.Text);
+                    Assert.Equal(!show, password().UseSystemPasswordChar);
+                    Assert.Equal("Secret1", password().Text);
+                }
+                Assert.Equal("Secret1", security.AdminPassword);
+            }
+        }
+
         private static Button Button(Form form, string text)
         {
             return AllControls(form).OfType<Button>().Single(b => b.Text == text);

@@ -178,7 +178,7 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal override string Shape
         {
-            get { return "Field(" + Name + "," + Controller.GetType().FullName + ")"; }
+            get { return "Field(" + Name + "," + Controller.GetType().FullName + "," + Controller.ControlSettings + ")"; }
         }
 
         internal override FormItem CreateItem(FormContext context)

@@ -60,6 +60,11 @@ namespace Zenranix.Modeler.Utility.Forms
             textBox.ReadOnly = !Property.IsEditable;
         }
 
+        internal override string ControlSettings
+        {
+            get { return lines + "," + masked + "," + maxLength; }
+        }
+
         public override bool Equals(object obj)
         {
             var other = obj as TextBoxEditController;
@@ -308,6 +313,11 @@ namespace Zenranix.Modeler.Utility.Forms
             }
         }
 
+        internal override string ControlSettings
+        {
+            get { return vertical + ":" + string.Join(",", ChoiceValues.Select(v => Caption(v) + (disabled.Contains(v) ? "-" : ""))); }
+        }
+
         public override bool Equals(object obj)
         {
             var other = obj as RadioButtonsEditController<T>;
@@ -354,6 +364,11 @@ namespace Zenranix.Modeler.Utility.Forms
             }
             upDown.Enabled = Property.IsEditable;
         }
+
+        internal override string ControlSettings
+        {
+            get { return minimum + "," + maximum + "," + increment; }
+        }
     }
 
     /// <summary>
@@ -363,8 +378,8 @@ namespace Zenranix.Modeler.Utility.Forms
     public class TextBoxAndButtonEditController : NormalEditController<string>
     {
         private readonly string buttonCaption;
-        private readonly Action buttonAction;
-        private readonly bool readOnly;
+        private Action buttonAction;
+        private bool readOnly;
         private TextBox textBox;
         private Button button;
 
@@ -404,6 +419,21 @@ namespace Zenranix.Modeler.Utility.Forms
                 textBox.Text = text;
             }
             textBox.ReadOnly = readOnly || !Property.IsEditable;
+        }
+
+        internal override string ControlSettings
+        {
+            get { return buttonCaption; }
+        }
+
+        /// <summary>
+        /// Takes the action and read-only setting of the controller collected anew for the same field.
+        /// </summary>
+        internal override void TakeOver(NormalEditController<string> other)
+        {
+            var next = (TextBoxAndButtonEditController)other;
+            buttonAction = next.buttonAction;
+            readOnly = next.readOnly;
         }
 
         public override bool Equals(object obj)

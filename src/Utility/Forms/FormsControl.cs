@@ -215,7 +215,13 @@ namespace Zenranix.Modeler.Utility.Forms
                     // The field that had the focus gets it back in the new controls.
                     FormItem focused = root.AllItems().FirstOrDefault(i => i.FieldControl != null && i.FieldControl.ContainsFocus);
                     string focusedName = focused != null ? focused.FieldName : null;
+                    // The tab pages shown stay shown in the new controls.
+                    List<int> tabs = root.AllItems().Select(i => i.Control).OfType<TabControl>().Select(t => t.SelectedIndex).ToList();
                     Build(spec);
+                    foreach (var tab in root.AllItems().Select(i => i.Control).OfType<TabControl>().Zip(tabs, Tuple.Create).Where(t => t.Item2 < t.Item1.TabCount))
+                    {
+                        tab.Item1.SelectedIndex = tab.Item2;
+                    }
                     RefreshValues();
                     PerformLayout();
                     FormItem again = focusedName == null ? null : root.AllItems().FirstOrDefault(i => i.FieldName == focusedName);

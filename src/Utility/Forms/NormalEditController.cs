@@ -6,7 +6,8 @@ namespace Zenranix.Modeler.Utility.Forms
     /// <summary>
     /// Base of the edit controllers: creates the control for a field, shows the property's value in it
     /// and writes the user's changes back through the property. When the form collects its fields
-    /// again, a field of the same name and kind of controller keeps its controller and control.
+    /// again, a field of the same name, kind of controller and control settings keeps its controller
+    /// and control.
     /// </summary>
     public abstract class NormalEditController<T>
     {
@@ -62,6 +63,15 @@ namespace Zenranix.Modeler.Utility.Forms
             EditControl = CreateEditControl();
             created = true;
             return EditControl;
+        }
+
+        /// <summary>
+        /// The settings that the control is made with (masking, lines, a range); the field's shape holds
+        /// them, so a field whose new controller has other settings gets the control that one makes.
+        /// </summary>
+        internal virtual string ControlSettings
+        {
+            get { return ""; }
         }
 
         /// <summary>
