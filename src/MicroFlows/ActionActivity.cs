@@ -26,7 +26,7 @@ namespace Zenranix.Modeler.MicroFlows
 	[DebuggerDisplay("Action activity {Caption}")]
 	[ModelClass("Microflows", "ActionActivity")]
     [DefaultProperty("Caption")]
-	public sealed class ActionActivity : Activity, IConnectorTarget, IDragDropTarget, ICopyable, IDeletable, ICanThrowError, IUseVariables, IMaybeVariableSource, ICustomPropertiesProvider
+	public sealed class ActionActivity : Activity, IConnectorTarget, IDragDropTarget, ICopyable, IDeletable, ICanThrowError, IUseVariables, IMaybeVariableSource, ICustomPropertiesProvider, IPostprocess
 	{
         private const int ROUNDING_RADIUS = 20;
 	    /// <summary>

@@ -20,7 +20,7 @@ using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 namespace Zenranix.Modeler.MicroFlows
 {
 	[ModelClass("Microflows", "ExclusiveSplit")]
-	public sealed class ExclusiveSplit : MicroFlowObject, ISplit, ICanThrowError, ICopyable, IDeletable, ICustomPropertiesProvider
+	public sealed class ExclusiveSplit : MicroFlowObject, ISplit, ICanThrowError, ICopyable, IDeletable, ICustomPropertiesProvider, IUseVariables, Projects.IPostprocess
 	{
         private static readonly Image imgError = Resources.error;
 

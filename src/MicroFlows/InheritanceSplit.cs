@@ -18,7 +18,7 @@ using Zenranix.Modeler.Utility.UIFramework.Forms;
 namespace Zenranix.Modeler.MicroFlows
 {
     [ModelClass("Microflows", "InheritanceSplit")]
-    public class InheritanceSplit : MicroFlowObject, IUseVariables, ISplit, ICustomPropertiesProvider, ICopyable, IDeletable
+    public class InheritanceSplit : MicroFlowObject, IUseVariables, ISplit, ICustomPropertiesProvider, ICopyable, IDeletable, Projects.IPostprocess
     {
         private const int DEFAULT_WIDTH = 60;
         private const int DEFAULT_HEIGHT = 40;

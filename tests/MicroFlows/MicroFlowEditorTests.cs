@@ -6,7 +6,9 @@ using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Variables.CreateVariableActions;
+using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Tests.Main;
 
 namespace Zenranix.Modeler.Tests.MicroFlows
@@ -14,7 +16,8 @@ namespace Zenranix.Modeler.Tests.MicroFlows
     /// <summary>
     /// A microflow open in its editor (MicroFlowEditor) in a tab of the program's main window,
     /// with two connected actions; the Edit menu copies, cuts and pastes through the program's
-    /// clipboard (MicroflowBase.Crop, then a copy of the cropped microflow for each paste).
+    /// clipboard (MicroflowBase.Crop, then a copy of the cropped microflow for each paste). A microflow saved and
+    /// opened again is checked as the Error List checks it, with its actions' expected types and its split's variables.
     /// </summary>
     [Collection("Main window")]
     public class MicroFlowEditorTests : OpenProjectTests
@@ -96,6 +99,70 @@ namespace Zenranix.Modeler.Tests.MicroFlows
                 split.OnDoubleClick();
             Assert.Equal("Is new", split.Caption);
             Assert.Equal("true", ((ExpressionSplitCondition)split.SplitCondition).Expression.ToString());
+        }
+
+        /// <summary>
+        /// start -> Create variable Count (Integer/Long, true) -> Create variable IsBig (Boolean, true) -> split $IsBig -> end,
+        /// saved with Save All and opened again as the program opens a project; gives the loaded microflow.
+        /// </summary>
+        private Microflow SavedAndOpenedAgain()
+        {
+            var module = MainWindow.Project.UserModules.Single();
+            var added = new Microflow(module, "ACT_Split");
+            added.Init();
+            var split = new ExclusiveSplit(added.ObjectCollection, new Point(500, 200));
+            added.ObjectCollection.AddMicroFlowObject(split, new Point(500, 200));
+            ((SequenceFlow)added.FindFlowAt(Util.GetRectangle(new Point(500, 200), split.Size))).InsertFlowObject(new Point(500, 200), split);
+            ((ExpressionSplitCondition)split.SplitCondition).Expression = MicroFlowExpression.FromString("$IsBig");
+            ProjectCheckTests.Drop(added, "Create variable", new Point(350, 200));
+            ProjectCheckTests.Drop(added, "Create variable", new Point(200, 200));
+            var creates = added.ObjectCollection.Objects.OfType<ActionActivity>().OrderBy(a => a.GetMiddlePoint().X).Select(a => (CreateVariableAction)a.Action).ToArray();
+            creates[0].VariableName = "Count";
+            creates[0].VariableDataType = DataType.Integer;
+            creates[1].VariableName = "IsBig";
+            foreach (var create in creates)
+                create.InitialValue = MicroFlowExpression.FromString("true");
+            module.AddDocument(added, true, true);
+            var path = MainWindow.Project.FilePath;
+            window.Click("File", "Save All");
+            MainWindow.CloseProject();
+            MainWindow.Open(path);
+            return MainWindow.Project.UserModules.Single().Documents.OfType<Microflow>().Single(m => m.Name == "ACT_Split");
+        }
+
+        private static string[] Problems()
+        {
+            return ProjectUtil.Check(MainWindow.Project).GetAllProblems().Where(p => p.Locations.Any(l => l.GetDocumentText() == "Microflow 'ACT_Split'")).Select(p => p.Message).ToArray();
+        }
+
+        [Fact]
+        public void ACreateVariableOfAnotherTypeThanItsValueIsReported()
+        {
+            SavedAndOpenedAgain();
+            Assert.Contains("Error(s) in microflow expression.", Problems());
+        }
+
+        /// <summary>
+        /// IsBig, which only the split reads, is used; renamed in its Create variable dialog, the split reads the new name.
+        /// </summary>
+        [Fact]
+        public void AVariableThatOnlyASplitReadsIsUsedAndRenamedInIt()
+        {
+            var microflow = SavedAndOpenedAgain();
+            Assert.DoesNotContain("Variable 'IsBig' is never used.", Problems());
+            microflow.Edit();
+            var isBig = microflow.ObjectCollection.Objects.OfType<ActionActivity>().Single(a => ((CreateVariableAction)a.Action).VariableName == "IsBig");
+            using (new User().Then("Create Variable", form =>
+            {
+                var name = User.All(form).OfType<TextBox>().Single(t => t.Text == "IsBig");
+                name.Focus();
+                name.SelectAll();
+                Type(form, "IsHuge");
+                User.Press(form, "OK");
+            }))
+                isBig.OnDoubleClick();
+            Assert.Equal("$IsHuge", ((ExpressionSplitCondition)microflow.ObjectCollection.Objects.OfType<ExclusiveSplit>().Single().SplitCondition).Expression.ToString());
+            Assert.DoesNotContain(Problems(), m => m.Contains("IsBig") || m.Contains("IsHuge"));
         }
 
         /// <summary>Sends each character to the focused control as the keyboard does: key down, the character, key up.</summary>

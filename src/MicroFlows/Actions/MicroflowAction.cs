@@ -13,7 +13,7 @@ using Zenranix.Modeler.Utility.Trees;
 namespace Zenranix.Modeler.MicroFlows.Actions
 {
 	[ModelClass("Microflows", "MicroflowAction")]
-	public abstract class MicroflowAction : DocumentObject<ActionActivity>, IMicroflowAction
+	public abstract class MicroflowAction : DocumentObject<ActionActivity>, IMicroflowAction, IPostprocess
 	{
 		private readonly UndoAware<ErrorHandlingType> _errorHandlingType;
 
