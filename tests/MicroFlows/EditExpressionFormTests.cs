@@ -51,6 +51,15 @@ namespace Zenranix.Modeler.Tests.MicroFlows
             microflow.Postprocess();
         }
 
+        /// <summary>The dialog as the log message action's form opens it for the node name, shown.</summary>
+        private EditExpressionForm ShownForm()
+        {
+            var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
         private static int[] Marks(TextEditorControl editor, string text)
         {
             editor.Text = text;
@@ -65,10 +74,8 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         [Fact]
         public void SyntaxErrorIsMarkedAtItsTokenAndValidExpressionNot()
         {
-            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            using (var form = ShownForm())
             {
-                form.Show();
-                Application.DoEvents();
                 var editor = AllControls(form).OfType<TextEditorControl>().Single();
 
                 Assert.Equal(new[] { 14 }, Marks(editor, "'Customer ' + + $customer/Name"));
@@ -87,10 +94,8 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         [Fact]
         public void NamesAndTypeAreCheckedInTheActionsScope()
         {
-            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            using (var form = ShownForm())
             {
-                form.Show();
-                Application.DoEvents();
                 var editor = AllControls(form).OfType<TextEditorControl>().Single();
 
                 Assert.Equal(new[] { 24, 25, 26 }, Marks(editor, "'Customer ' + $customer/Nme"));
@@ -106,10 +111,8 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         [Fact]
         public void ACharacterThatEndsTheWordClosesTheCompletionList()
         {
-            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            using (var form = ShownForm())
             {
-                form.Show();
-                Application.DoEvents();
                 var box = AllControls(form).OfType<RichTextBox>().Single();
 
                 TextEditorControlTests.Type(box, "($c) or true");
@@ -124,10 +127,8 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         [Fact]
         public void EscapeClosesAnOpenCompletionListBeforeTheDialog()
         {
-            using (var form = new EditExpressionForm("Log Node Name", log.GetMicroflowExpressionContext(), null))
+            using (var form = ShownForm())
             {
-                form.Show();
-                Application.DoEvents();
                 var box = AllControls(form).OfType<RichTextBox>().Single();
                 var list = AllControls(form).OfType<ListBox>().Single();
                 var escape = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero); // WM_KEYDOWN
