@@ -45,6 +45,23 @@ namespace Zenranix.Modeler.Tests.DomainModels
         /// </summary>
         private bool Edit(IEnumerable<string> defaultValues, List<string> errors)
         {
+            return Edit(orderDate, form =>
+            {
+                var box = AllControls(form).OfType<ComboBox>().Single(c => c.Items.Contains("[%CurrentDateTime%]"));
+                foreach (string value in defaultValues)
+                {
+                    box.Text = value;
+                    form.Commit();
+                }
+            }, errors);
+        }
+
+        /// <summary>
+        /// Opens the attribute's form, lets act use it, then presses Cancel if the form is still open;
+        /// gives what the dialog returned and the error boxes' texts.
+        /// </summary>
+        private static bool Edit(Attr attribute, Action<FormsForm> act, List<string> errors)
+        {
             using (var closer = new Timer { Interval = 50 })
             using (var actor = new Timer { Interval = 50 })
             {
@@ -62,18 +79,13 @@ namespace Zenranix.Modeler.Tests.DomainModels
                     if (form == null)
                         return;
                     actor.Stop();
-                    var box = AllControls(form).OfType<ComboBox>().Single(c => c.Items.Contains("[%CurrentDateTime%]"));
-                    foreach (string value in defaultValues)
-                    {
-                        box.Text = value;
-                        form.Commit();
-                    }
+                    act(form);
                     if (form.DialogResult != DialogResult.OK)
                         form.Cancel();
                 };
                 closer.Start();
                 actor.Start();
-                return orderDate.Edit(false);
+                return attribute.Edit(false);
             }
         }
 
@@ -104,6 +116,36 @@ namespace Zenranix.Modeler.Tests.DomainModels
             Assert.Single(errors);
             Assert.Equal("", DefaultValue);
             Assert.False(domainModel.UndoManager.UndoDescription.StartsWith("edit attribute", StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// A click on the up arrow of a String attribute's Max length box, given to the number box's
+        /// spinner as the mouse gives it, adds one to the length and to the Default value box's
+        /// maximum length, and the number box stays.
+        /// </summary>
+        [Fact]
+        public void MaxLengthArrowRaisesTheLengthAndTheDefaultValuesMaximum()
+        {
+            var code = new Attr(orderDate.Container, "Code");
+            ((Entity)orderDate.Container).AddAttribute(code);
+            bool disposed = true;
+            int length = 0, defaultMaxLength = 0;
+
+            Edit(code, form =>
+            {
+                var maxLength = AllControls(form).OfType<NumericUpDown>().Single();
+                Control spinner = maxLength.Controls.Cast<Control>().Single(c => !(c is TextBox));
+                var press = new MouseEventArgs(MouseButtons.Left, 1, spinner.Width / 2, 2, 0);
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(spinner, new object[] { press });
+                disposed = maxLength.IsDisposed;
+                length = code.Length;
+                defaultMaxLength = AllControls(form).OfType<TextBox>().Single(t => t.Parent.Controls.OfType<Label>().Any(l => l.Text == "Default value")).MaxLength;
+            }, new List<string>());
+
+            Assert.False(disposed);
+            Assert.Equal(201, length);
+            Assert.Equal(201, defaultMaxLength);
         }
 
         private static IEnumerable<Control> AllControls(Control parent)

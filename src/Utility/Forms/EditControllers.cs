@@ -13,7 +13,7 @@ namespace Zenranix.Modeler.Utility.Forms
     {
         private readonly int lines;
         private readonly bool masked;
-        private readonly int maxLength;
+        private int maxLength;
         private TextBox textBox;
 
         public TextBoxEditController(int lines = 1, bool masked = false, int maxLength = 0)
@@ -62,7 +62,16 @@ namespace Zenranix.Modeler.Utility.Forms
 
         internal override string ControlSettings
         {
-            get { return lines + "," + masked + "," + maxLength; }
+            get { return lines + "," + masked; }
+        }
+
+        /// <summary>
+        /// Takes the maximum length of the controller collected anew for the same field.
+        /// </summary>
+        internal override void TakeOver(NormalEditController<string> other)
+        {
+            maxLength = ((TextBoxEditController)other).maxLength;
+            textBox.MaxLength = maxLength;
         }
 
         public override bool Equals(object obj)
