@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -342,6 +343,9 @@ namespace TD.SandDock
     /// ShowControlContextMenu.</summary>
     internal class DockTabControl : TabControl
     {
+        /// <summary>Mono's TabControl scrolls a strip of more tabs than fit by drawing (and selecting on a press) only
+        /// the tabs from its SliderPos on; the tabs scrolled out of sight keep rectangles that overlap the drawn ones.</summary>
+        private static readonly PropertyInfo sliderPos = typeof(TabControl).GetProperty("SliderPos", BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly SandDockManager manager;
         private readonly bool documents;
 
@@ -356,6 +360,11 @@ namespace TD.SandDock
         private bool CloseButtons
         {
             get { return documents && manager != null && manager.IntegralClose; }
+        }
+
+        private IEnumerable<int> DrawnTabs
+        {
+            get { return Enumerable.Range(0, TabCount).Skip((int?)sliderPos?.GetValue(this) ?? 0); }
         }
 
         private static Rectangle CloseRectangle(Rectangle tab)
@@ -389,14 +398,14 @@ namespace TD.SandDock
         /// from its MouseDown event), so that closing an unselected tab keeps the selected document active.</summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Left || !CloseButtons || !Enumerable.Range(0, TabCount).Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
+            if (e.Button != MouseButtons.Left || !CloseButtons || !DrawnTabs.Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
                 base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            int index = Enumerable.Range(0, TabCount).Where(i => GetTabRect(i).Contains(e.Location)).DefaultIfEmpty(-1).First();
+            int index = DrawnTabs.Where(i => GetTabRect(i).Contains(e.Location)).DefaultIfEmpty(-1).First();
             if (index < 0)
                 return;
             var window = TabPages[index].Tag as DockControl;

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -80,25 +81,58 @@ namespace Zenranix.Modeler.Tests.Main
             OpenThreeDocuments();
             var domainModel = MainWindow.Project.UserModules.Single().DomainModel;
             domainModel.Edit();
-            Control tabs = window.Form.GetActiveTabbedEditorControl();
-            while (!(tabs is TabControl))
-                tabs = tabs.Parent;
+            var tabs = DocumentTabs();
 
-            var tab = ((TabControl)tabs).GetTabRect(1);
-            var click = new MouseEventArgs(MouseButtons.Left, 1, tab.Right - 9, tab.Y + tab.Height / 2, 0);
-            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tabs, new object[] { click });
-            Assert.Equal(2, ((TabControl)tabs).TabCount);
+            var tab = tabs.GetTabRect(1);
+            Click(tabs, new Point(tab.Right - 9, tab.Y + tab.Height / 2));
+            Assert.Equal(2, tabs.TabCount);
             Assert.Same(domainModel, window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
             MainWindow.Gui.CloseProject();
         }
 
-        // The domain model, ACT_One and ACT_Two open in tabs, in that order.
-        private static Microflow[] OpenThreeDocuments()
+        // With more tabs than fit, the strip shows ACT_Five (selected) and ACT_Six; the tabs scrolled out of sight
+        // keep rectangles under them. A click on ACT_Six's label, where the longer tab out of sight before them has
+        // its ×, selects ACT_Six and closes none.
+        [Fact]
+        public void AClickOnAShownTabOfAScrolledStripSelectsItAndClosesNone()
+        {
+            var microflows = OpenThreeDocuments("ACT_Three", "ACT_Four_With_A_Longer_Name", "ACT_Five", "ACT_Six");
+            microflows[4].Edit();
+            var tabs = DocumentTabs();
+            var hidden = tabs.GetTabRect(Enumerable.Range(0, tabs.TabCount).Last(i => tabs.GetTabRect(i).X < 0));
+            var point = new Point(hidden.Right - 9, hidden.Y + hidden.Height / 2);
+            var six = tabs.GetTabRect(6);
+            Assert.True(six.Contains(point) && point.X < six.Right - 16, "the point is on ACT_Six's label");
+
+            Click(tabs, point);
+            Assert.Equal(7, tabs.TabCount);
+            Assert.Same(microflows[5], window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
+            MainWindow.Gui.CloseProject();
+        }
+
+        // The tabs of the active document, in the document area.
+        private TabControl DocumentTabs()
+        {
+            Control tabs = window.Form.GetActiveTabbedEditorControl();
+            while (!(tabs is TabControl))
+                tabs = tabs.Parent;
+            return (TabControl)tabs;
+        }
+
+        // A left click at the point, pressed and released as Mono's TabControl gets it.
+        private static void Click(TabControl tabs, Point point)
+        {
+            var click = new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tabs, new object[] { click });
+        }
+
+        // The domain model, ACT_One, ACT_Two and the microflows named open in tabs, in that order.
+        private static Microflow[] OpenThreeDocuments(params string[] more)
         {
             MainWindow.Open(MainWindow.SavedProject());
             var module = (Module)MainWindow.Project.UserModules.Single();
-            var microflows = new[] { new Microflow(module, "ACT_One"), new Microflow(module, "ACT_Two") };
+            var microflows = new[] { "ACT_One", "ACT_Two" }.Concat(more).Select(name => new Microflow(module, name)).ToArray();
             module.DomainModel.Edit();
             foreach (var microflow in microflows)
             {
