@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MicroFlows;
+using Zenranix.Modeler.MicroFlows.Actions.List.AggregateActions;
+using Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve;
 using Zenranix.Modeler.MicroFlows.Actions.Variables.CreateVariableActions;
 using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Projects;
@@ -17,7 +19,7 @@ namespace Zenranix.Modeler.Tests.MicroFlows
     /// A microflow open in its editor (MicroFlowEditor) in a tab of the program's main window,
     /// with two connected actions; the Edit menu copies, cuts and pastes through the program's
     /// clipboard (MicroflowBase.Crop, then a copy of the cropped microflow for each paste). A microflow saved and
-    /// opened again is checked as the Error List checks it, with its actions' expected types and its split's variables.
+    /// opened again is checked as the Error List checks it, with its actions' expected types and the variables its split, Aggregate list and Retrieve read.
     /// </summary>
     [Collection("Main window")]
     public class MicroFlowEditorTests : OpenProjectTests
@@ -107,21 +109,30 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         /// </summary>
         private Microflow SavedAndOpenedAgain()
         {
+            return SavedAndOpenedAgain(added =>
+            {
+                var split = new ExclusiveSplit(added.ObjectCollection, new Point(500, 200));
+                added.ObjectCollection.AddMicroFlowObject(split, new Point(500, 200));
+                ((SequenceFlow)added.FindFlowAt(Util.GetRectangle(new Point(500, 200), split.Size))).InsertFlowObject(new Point(500, 200), split);
+                ((ExpressionSplitCondition)split.SplitCondition).Expression = MicroFlowExpression.FromString("$IsBig");
+                ProjectCheckTests.Drop(added, "Create variable", new Point(350, 200));
+                ProjectCheckTests.Drop(added, "Create variable", new Point(200, 200));
+                var creates = added.ObjectCollection.Objects.OfType<ActionActivity>().OrderBy(a => a.GetMiddlePoint().X).Select(a => (CreateVariableAction)a.Action).ToArray();
+                creates[0].VariableName = "Count";
+                creates[0].VariableDataType = DataType.Integer;
+                creates[1].VariableName = "IsBig";
+                foreach (var create in creates)
+                    create.InitialValue = MicroFlowExpression.FromString("true");
+            });
+        }
+
+        /// <summary>A new microflow ACT_Split (start -> end) that build fills, saved with Save All and opened again; gives the loaded microflow.</summary>
+        private Microflow SavedAndOpenedAgain(Action<Microflow> build)
+        {
             var module = MainWindow.Project.UserModules.Single();
             var added = new Microflow(module, "ACT_Split");
             added.Init();
-            var split = new ExclusiveSplit(added.ObjectCollection, new Point(500, 200));
-            added.ObjectCollection.AddMicroFlowObject(split, new Point(500, 200));
-            ((SequenceFlow)added.FindFlowAt(Util.GetRectangle(new Point(500, 200), split.Size))).InsertFlowObject(new Point(500, 200), split);
-            ((ExpressionSplitCondition)split.SplitCondition).Expression = MicroFlowExpression.FromString("$IsBig");
-            ProjectCheckTests.Drop(added, "Create variable", new Point(350, 200));
-            ProjectCheckTests.Drop(added, "Create variable", new Point(200, 200));
-            var creates = added.ObjectCollection.Objects.OfType<ActionActivity>().OrderBy(a => a.GetMiddlePoint().X).Select(a => (CreateVariableAction)a.Action).ToArray();
-            creates[0].VariableName = "Count";
-            creates[0].VariableDataType = DataType.Integer;
-            creates[1].VariableName = "IsBig";
-            foreach (var create in creates)
-                create.InitialValue = MicroFlowExpression.FromString("true");
+            build(added);
             module.AddDocument(added, true, true);
             var path = MainWindow.Project.FilePath;
             window.Click("File", "Save All");
@@ -152,17 +163,69 @@ namespace Zenranix.Modeler.Tests.MicroFlows
             Assert.DoesNotContain("Variable 'IsBig' is never used.", Problems());
             microflow.Edit();
             var isBig = microflow.ObjectCollection.Objects.OfType<ActionActivity>().Single(a => ((CreateVariableAction)a.Action).VariableName == "IsBig");
-            using (new User().Then("Create Variable", form =>
-            {
-                var name = User.All(form).OfType<TextBox>().Single(t => t.Text == "IsBig");
-                name.Focus();
-                name.SelectAll();
-                Type(form, "IsHuge");
-                User.Press(form, "OK");
-            }))
-                isBig.OnDoubleClick();
+            RenameInItsDialog(isBig, "Create Variable", "IsBig", "IsHuge");
             Assert.Equal("$IsHuge", ((ExpressionSplitCondition)microflow.ObjectCollection.Objects.OfType<ExclusiveSplit>().Single().SplitCondition).Expression.ToString());
             Assert.DoesNotContain(Problems(), m => m.Contains("IsBig") || m.Contains("IsHuge"));
+        }
+
+        /// <summary>
+        /// Parameters Users (list of System.User) and Account (System.User), which only an Aggregate list (count of Users)
+        /// and a Retrieve by association ($Account/System.UserRoles) read, saved and opened again.
+        /// </summary>
+        private Microflow ReadByAnAggregateListAndARetrieve()
+        {
+            return SavedAndOpenedAgain(added =>
+            {
+                var objects = added.ObjectCollection;
+                objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(100, 50), "Users", DataType.List(SystemModule.UserId, added)));
+                objects.AddMicroFlowObject(new MicroflowParameter(objects, new Point(200, 50), "Account", DataType.Object(SystemModule.UserId, added)));
+                ProjectCheckTests.Drop(added, "Aggregate list", new Point(350, 200));
+                ProjectCheckTests.Drop(added, "Retrieve", new Point(200, 200));
+                var actions = objects.Objects.OfType<ActionActivity>().Select(a => a.Action).ToArray();
+                var count = actions.OfType<AggregateAction>().Single();
+                count.AggregateFunction = AggregateFunctionEnum.Count;
+                count.InputVariableName = "Users";
+                count.VariableName = "UserCount";
+                var retrieve = actions.OfType<RetrieveAction>().Single();
+                retrieve.VariableName = "Roles";
+                ((AssociationRetrieveSource)retrieve.RetrieveSource).StartVariableName = "Account";
+                ((AssociationRetrieveSource)retrieve.RetrieveSource).AssociationId = SystemModule.UserRolesId;
+            });
+        }
+
+        /// <summary>
+        /// Users, which only the Aggregate list reads, is used; renamed in its Parameter dialog, the Aggregate list reads the new name.
+        /// </summary>
+        [Fact]
+        public void AListThatOnlyAnAggregateListReadsIsUsedAndRenamedInIt()
+        {
+            var microflow = ReadByAnAggregateListAndARetrieve();
+            Assert.DoesNotContain("Variable 'Users' is never used.", Problems());
+            microflow.Edit();
+            RenameInItsDialog(microflow.ObjectCollection.Objects.OfType<MicroflowParameter>().Single(p => p.Name == "Users"), "Parameter", "Users", "AllUsers");
+            Assert.Equal("AllUsers", microflow.ObjectCollection.Objects.OfType<ActionActivity>().Select(a => a.Action).OfType<AggregateAction>().Single().InputVariableName);
+            Assert.DoesNotContain(Problems(), m => m.Contains("Users"));
+        }
+
+        [Fact]
+        public void AParameterThatOnlyARetrieveByAssociationReadsIsUsed()
+        {
+            ReadByAnAggregateListAndARetrieve();
+            Assert.DoesNotContain("Variable 'Account' is never used.", Problems());
+        }
+
+        /// <summary>Types the new name over the old one in the dialog that a double click on the object opens, and presses OK.</summary>
+        private static void RenameInItsDialog(MicroFlowObject obj, string title, string oldName, string newName)
+        {
+            using (new User().Then(title, form =>
+            {
+                var name = User.All(form).OfType<TextBox>().Single(t => t.Text == oldName);
+                name.Focus();
+                name.SelectAll();
+                Type(form, newName);
+                User.Press(form, "OK");
+            }))
+                obj.OnDoubleClick();
         }
 
         /// <summary>Sends each character to the focused control as the keyboard does: key down, the character, key up.</summary>

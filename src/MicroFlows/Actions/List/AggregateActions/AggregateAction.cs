@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.List.AggregateActions {
 	/// </summary>
 	[ModelClass("Microflows", "AggregateAction")]
 	[UIName("Aggregate List")]
-	public class AggregateAction : MicroflowAction, IContextMenu, IVariableSource {
+	public class AggregateAction : MicroflowAction, IContextMenu, IVariableSource, IUseVariable {
 		#region Model properties
 		private readonly UndoAware<string> _outputVariableName;
 		private readonly UndoAware<AttributeIdentifier> _attribute;

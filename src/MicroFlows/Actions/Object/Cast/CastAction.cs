@@ -15,7 +15,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.Cast
     /// </summary>
     [UINameAttribute("Cast")]
     [ModelClass("Microflows", "CastAction")]
-    public class CastAction : MicroflowAction, IContextMenu, IVariableSource
+    public class CastAction : MicroflowAction, IContextMenu, IVariableSource, IUseVariable
     {
         private readonly UndoAware<string> _variableName;
 

@@ -18,7 +18,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.Retrieve
     /// </summary>
     [ModelClass("Microflows", "RetrieveAction")]
     [UINameAttribute("Retrieve Objects")]
-    public class RetrieveAction : MicroflowAction, IContextMenu, IVariableSource
+    public class RetrieveAction : MicroflowAction, IContextMenu, IVariableSource, IUseVariable
     {
         private readonly UndoAware<RetrieveSource> _retrieveSource;
         private readonly UndoAware<string> _resultVariableName;
