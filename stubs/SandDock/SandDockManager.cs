@@ -344,8 +344,11 @@ namespace TD.SandDock
     internal class DockTabControl : TabControl
     {
         /// <summary>Mono's TabControl scrolls a strip of more tabs than fit by drawing (and selecting on a press) only
-        /// the tabs from its SliderPos on; the tabs scrolled out of sight keep rectangles that overlap the drawn ones.</summary>
+        /// the tabs from its SliderPos on; the tabs scrolled out of sight keep rectangles that overlap the drawn ones.
+        /// While it shows its scroll arrows (ShowSlider), it draws them over the tabs under them and takes a press there.</summary>
         private static readonly PropertyInfo sliderPos = typeof(TabControl).GetProperty("SliderPos", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly PropertyInfo showSlider = typeof(TabControl).GetProperty("ShowSlider", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly PropertyInfo[] scrollArrows = { typeof(TabControl).GetProperty("LeftScrollButtonArea", BindingFlags.Instance | BindingFlags.NonPublic), typeof(TabControl).GetProperty("RightScrollButtonArea", BindingFlags.Instance | BindingFlags.NonPublic) };
         private readonly SandDockManager manager;
         private readonly bool documents;
 
@@ -362,9 +365,10 @@ namespace TD.SandDock
             get { return documents && manager != null && manager.IntegralClose; }
         }
 
-        private IEnumerable<int> DrawnTabs
+        private IEnumerable<int> DrawnTabs(Point point)
         {
-            get { return Enumerable.Range(0, TabCount).Skip((int?)sliderPos?.GetValue(this) ?? 0); }
+            bool onArrow = (bool?)showSlider?.GetValue(this) == true && scrollArrows.Any(arrow => ((Rectangle?)arrow?.GetValue(this))?.Contains(point) == true);
+            return Enumerable.Range(0, onArrow ? 0 : TabCount).Skip((int?)sliderPos?.GetValue(this) ?? 0);
         }
 
         private static Rectangle CloseRectangle(Rectangle tab)
@@ -398,14 +402,14 @@ namespace TD.SandDock
         /// from its MouseDown event), so that closing an unselected tab keeps the selected document active.</summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Left || !CloseButtons || !DrawnTabs.Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
+            if (e.Button != MouseButtons.Left || !CloseButtons || !DrawnTabs(e.Location).Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
                 base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            int index = DrawnTabs.Where(i => GetTabRect(i).Contains(e.Location)).DefaultIfEmpty(-1).First();
+            int index = DrawnTabs(e.Location).Where(i => GetTabRect(i).Contains(e.Location)).DefaultIfEmpty(-1).First();
             if (index < 0)
                 return;
             var window = TabPages[index].Tag as DockControl;

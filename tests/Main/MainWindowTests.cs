@@ -92,7 +92,8 @@ namespace Zenranix.Modeler.Tests.Main
 
         // With more tabs than fit, the strip shows ACT_Five (selected) and ACT_Six; the tabs scrolled out of sight
         // keep rectangles under them. A click on ACT_Six's label, where the longer tab out of sight before them has
-        // its ×, selects ACT_Six and closes none.
+        // its ×, selects ACT_Six and closes none. Shown from ACT_One on, the strip draws its right arrow over
+        // ACT_Three's ×: a click there scrolls the strip and closes none.
         [Fact]
         public void AClickOnAShownTabOfAScrolledStripSelectsItAndClosesNone()
         {
@@ -107,6 +108,12 @@ namespace Zenranix.Modeler.Tests.Main
             Click(tabs, point);
             Assert.Equal(7, tabs.TabCount);
             Assert.Same(microflows[5], window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
+
+            microflows[0].Edit();
+            var three = tabs.GetTabRect(3);
+            Click(tabs, new Point(three.Right - 9, three.Y + three.Height / 2));
+            Assert.Equal(7, tabs.TabCount);
+            Assert.NotEqual(three, tabs.GetTabRect(3));
             MainWindow.Gui.CloseProject();
         }
 
