@@ -351,6 +351,7 @@ namespace TD.SandDock
         private static readonly PropertyInfo[] scrollArrows = { typeof(TabControl).GetProperty("LeftScrollButtonArea", BindingFlags.Instance | BindingFlags.NonPublic), typeof(TabControl).GetProperty("RightScrollButtonArea", BindingFlags.Instance | BindingFlags.NonPublic) };
         private readonly SandDockManager manager;
         private readonly bool documents;
+        private int pressedClose = -1;
 
         public DockTabControl(SandDockManager manager, bool documents)
         {
@@ -399,10 +400,13 @@ namespace TD.SandDock
         }
 
         /// <summary>A press on a tab's × leaves the selection as it is (Mono's TabControl selects the pressed tab
-        /// from its MouseDown event), so that closing an unselected tab keeps the selected document active.</summary>
+        /// from its MouseDown event), so that closing an unselected tab keeps the selected document active. The
+        /// release closes only the tab whose × was pressed: a press on a label selects the tab, which may scroll the
+        /// strip and bring another tab's × under the pointer.</summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Left || !CloseButtons || !DrawnTabs(e.Location).Any(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)))
+            pressedClose = e.Button == MouseButtons.Left && CloseButtons ? DrawnTabs(e.Location).Where(i => CloseRectangle(GetTabRect(i)).Contains(e.Location)).DefaultIfEmpty(-1).First() : -1;
+            if (pressedClose < 0)
                 base.OnMouseDown(e);
         }
 
@@ -420,7 +424,7 @@ namespace TD.SandDock
                 SelectedIndex = index;
                 manager.RaiseContextMenu(window, window.PointToClient(PointToScreen(e.Location)));
             }
-            else if (e.Button == MouseButtons.Left && CloseButtons && CloseRectangle(GetTabRect(index)).Contains(e.Location))
+            else if (e.Button == MouseButtons.Left && index == pressedClose && CloseRectangle(GetTabRect(index)).Contains(e.Location))
                 window.Close();
         }
     }

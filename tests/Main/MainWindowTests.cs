@@ -117,6 +117,26 @@ namespace Zenranix.Modeler.Tests.Main
             MainWindow.Gui.CloseProject();
         }
 
+        // Shown from ACT_One on, ACT_Three_With_A_Longer_Name starts before the strip's arrows and ends under them.
+        // A click on its label, where its × comes to be once it is selected and scrolled into view, selects it and
+        // closes none.
+        [Fact]
+        public void AClickOnAPartlyShownTabOfAScrolledStripSelectsItAndClosesNone()
+        {
+            var microflows = OpenThreeDocuments("ACT_Three_With_A_Longer_Name");
+            var tabs = DocumentTabs();
+            var shown = tabs.GetTabRect(3);
+            microflows[0].Edit();
+            var three = tabs.GetTabRect(3);
+            var point = new Point(shown.Right - 9, shown.Y + shown.Height / 2);
+            Assert.True(three.Contains(point) && point.X < three.Right - 16, "the point is on the label of ACT_Three_With_A_Longer_Name");
+
+            Click(tabs, point);
+            Assert.Equal(4, tabs.TabCount);
+            Assert.Same(microflows[2], window.Form.GetActiveTabbedEditorControl()?.ViewedObject);
+            MainWindow.Gui.CloseProject();
+        }
+
         // The tabs of the active document, in the document area.
         private TabControl DocumentTabs()
         {
