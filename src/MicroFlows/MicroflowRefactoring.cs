@@ -268,6 +268,8 @@ namespace Zenranix.Modeler.MicroFlows
             
             // Add inputParameters
             AddParameters(inputVariables, targetMicroflow, selectionBounds);
+            // Postprocessed as a duplicated or imported document is, so its objects get their scopes.
+            Projects.Postprocessor.Postprocess(targetMicroflow);
             
             //Replace selection with call to new microflow
             UndoManager.Do(microflow, "extract submicroflow", () => ReplaceSelectionWithMicroflowCall(returnVariable, inputVariables, selectionBounds, targetMicroflow.Identifier));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,6 +13,7 @@ using Zenranix.Modeler.MicroFlows.Expressions;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Tests.Main;
+using Zenranix.Modeler.Utility;
 
 namespace Zenranix.Modeler.Tests.MicroFlows
 {
@@ -212,6 +214,32 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         {
             ReadByAnAggregateListAndARetrieve();
             Assert.DoesNotContain("Variable 'Account' is never used.", Problems());
+        }
+
+        /// <summary>
+        /// Both actions selected and extracted with the editor's right-click "Extract submicroflow...": the new microflow
+        /// gets Users and Account as parameters and has them in scope where its actions read them.
+        /// </summary>
+        [Fact]
+        public void AnExtractedMicroflowHasItsParametersInScope()
+        {
+            var microflow = ReadByAnAggregateListAndARetrieve();
+            microflow.Edit();
+            var actions = microflow.ObjectCollection.Objects.OfType<ActionActivity>().ToArray();
+            var canvas = User.All(window.Form.GetActiveTabbedEditorControl()).OfType<AutoCanvas>().Single();
+            ((MicroFlowEditor)window.Form.GetActiveTabbedEditorControl()).Selection.SetMany(actions);
+            Point point = canvas.ModelToViewPort(actions[0].GetMiddlePoint());
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(Control).GetMethod("OnMouseDown", flags).Invoke(canvas.ViewPort, new object[] { new MouseEventArgs(MouseButtons.Right, 1, point.X, point.Y, 0) });
+            // The menu that the right click shows, among Mono's tool strips.
+            var menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+                .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
+            using (new User().Then("Add Microflow", form => User.Press(form, "OK")))
+                menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Extract submicroflow...").PerformClick();
+
+            var extracted = MainWindow.Project.UserModules.Single().Documents.OfType<Microflow>().Single(m => m.Name != "ACT_Split" && m.Name != "ACT_CreateOrder");
+            Assert.Equal(new[] { "Account", "Users" }, extracted.ObjectCollection.Objects.OfType<MicroflowParameter>().Select(p => p.Name).OrderBy(n => n));
+            Assert.DoesNotContain(ProjectUtil.Check(MainWindow.Project).GetAllProblems(), p => p.Message.Contains("not in scope"));
         }
 
         /// <summary>Types the new name over the old one in the dialog that a double click on the object opens, and presses OK.</summary>
