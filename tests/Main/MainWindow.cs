@@ -157,15 +157,21 @@ namespace Zenranix.Modeler.Tests.Main
         private readonly Timer timer = new Timer { Interval = 50 };
         private readonly Queue<Tuple<string, Action<Form>>> steps = new Queue<Tuple<string, Action<Form>>>();
         private bool busy;
+        private readonly List<Form> actedOn = new List<Form>();
 
         public User()
         {
             var unexpected = 0;
+            var closing = 0;
             Form waiting = null;
             timer.Tick += (s, e) =>
             {
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-                if (busy || top == null)
+                // A dialog that a step closed leaves OpenForms at once, but Mono runs messages while it
+                // hides it, before its ShowDialog returns to the handler beneath; no step runs till then
+                // (a second at most, as the dialog's own handler may open the next dialog first).
+                closing = actedOn.Any(f => f.Modal && !Application.OpenForms.Cast<Form>().Contains(f)) ? closing + 1 : 0;
+                if (busy || top == null || closing > 0 && closing <= 20)
                     return;
                 if (steps.Count == 0 || !top.Text.StartsWith(steps.Peek().Item1, StringComparison.Ordinal))
                 {
@@ -183,6 +189,7 @@ namespace Zenranix.Modeler.Tests.Main
                 }
                 unexpected = 0;
                 var step = steps.Dequeue().Item2;
+                actedOn.Add(top);
                 busy = true;
                 top.BeginInvoke((Action)(() =>
                 {
