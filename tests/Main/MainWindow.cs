@@ -166,11 +166,12 @@ namespace Zenranix.Modeler.Tests.Main
             Form waiting = null;
             timer.Tick += (s, e) =>
             {
-                var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                var open = Application.OpenForms.Cast<Form>().ToList();
+                var top = open.LastOrDefault(f => f.Visible);
                 // A dialog that a step closed leaves OpenForms at once, but Mono runs messages while it
                 // hides it, before its ShowDialog returns to the handler beneath; no step runs till then
                 // (a second at most, as the dialog's own handler may open the next dialog first).
-                closing = actedOn.Any(f => f.Modal && !Application.OpenForms.Cast<Form>().Contains(f)) ? closing + 1 : 0;
+                closing = actedOn.Any(f => f.Modal && !open.Contains(f)) ? closing + 1 : 0;
                 if (busy || top == null || closing > 0 && closing <= 20)
                     return;
                 if (steps.Count == 0 || !top.Text.StartsWith(steps.Peek().Item1, StringComparison.Ordinal))
