@@ -225,6 +225,8 @@ namespace Zenranix.Modeler.MicroFlows
         {
             // Init a new microflow
             microflow.Container.CreateAndSaveDocument<Microflow>(null, InitTargetMicroflow);
+            // Postprocessed again now that the new microflow is in the module, so the call gives its variable to the scopes.
+            Projects.Postprocessor.Postprocess(microflow);
         }
 
         /// <summary>

@@ -224,8 +224,46 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         public void AnExtractedMicroflowHasItsParametersInScope()
         {
             var microflow = ReadByAnAggregateListAndARetrieve();
+            ExtractWithTheEditor(microflow, microflow.ObjectCollection.Objects.OfType<ActionActivity>().ToArray());
+
+            var extracted = MainWindow.Project.UserModules.Single().Documents.OfType<Microflow>().Single(m => m.Name != "ACT_Split" && m.Name != "ACT_CreateOrder");
+            Assert.Equal(new[] { "Account", "Users" }, extracted.ObjectCollection.Objects.OfType<MicroflowParameter>().Select(p => p.Name).OrderBy(n => n));
+            Assert.DoesNotContain(ProjectUtil.Check(MainWindow.Project).GetAllProblems(), p => p.Message.Contains("not in scope"));
+        }
+
+        /// <summary>
+        /// Parameter Account, a Retrieve of Roles by $Account/System.UserRoles and two Aggregate lists (count of Roles) after it;
+        /// the Retrieve and the first count extracted: the call that takes their place gives Roles, in scope where the second count reads it.
+        /// </summary>
+        [Fact]
+        public void AVariableThatTheCallOfAnExtractedMicroflowGivesIsInScopeAfterIt()
+        {
+            var microflow = SavedAndOpenedAgain(added =>
+            {
+                added.ObjectCollection.AddMicroFlowObject(new MicroflowParameter(added.ObjectCollection, new Point(200, 50), "Account", DataType.Object(SystemModule.UserId, added)));
+                ProjectCheckTests.Drop(added, "Aggregate list", new Point(500, 200));
+                ProjectCheckTests.Drop(added, "Aggregate list", new Point(350, 200));
+                ProjectCheckTests.Drop(added, "Retrieve", new Point(200, 200));
+                var actions = added.ObjectCollection.Objects.OfType<ActionActivity>().Select(a => a.Action).ToArray();
+                foreach (var count in actions.OfType<AggregateAction>())
+                {
+                    count.AggregateFunction = AggregateFunctionEnum.Count;
+                    count.InputVariableName = "Roles";
+                }
+                var retrieve = actions.OfType<RetrieveAction>().Single();
+                retrieve.VariableName = "Roles";
+                ((AssociationRetrieveSource)retrieve.RetrieveSource).StartVariableName = "Account";
+                ((AssociationRetrieveSource)retrieve.RetrieveSource).AssociationId = SystemModule.UserRolesId;
+            });
+            ExtractWithTheEditor(microflow, microflow.ObjectCollection.Objects.OfType<ActionActivity>().Where(a => a.GetMiddlePoint().X < 400).ToArray());
+
+            Assert.DoesNotContain(Problems(), m => m.Contains("not in scope"));
+        }
+
+        /// <summary>Opens the microflow, selects the actions and extracts them with the editor's right-click "Extract submicroflow...", OK in its dialog.</summary>
+        private void ExtractWithTheEditor(Microflow microflow, ActionActivity[] actions)
+        {
             microflow.Edit();
-            var actions = microflow.ObjectCollection.Objects.OfType<ActionActivity>().ToArray();
             var canvas = User.All(window.Form.GetActiveTabbedEditorControl()).OfType<AutoCanvas>().Single();
             ((MicroFlowEditor)window.Form.GetActiveTabbedEditorControl()).Selection.SetMany(actions);
             Point point = canvas.ModelToViewPort(actions[0].GetMiddlePoint());
@@ -236,10 +274,6 @@ namespace Zenranix.Modeler.Tests.MicroFlows
                 .Select(w => w.Target).OfType<ContextMenuStrip>().Single(m => m.Visible);
             using (new User().Then("Add Microflow", form => User.Press(form, "OK")))
                 menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Extract submicroflow...").PerformClick();
-
-            var extracted = MainWindow.Project.UserModules.Single().Documents.OfType<Microflow>().Single(m => m.Name != "ACT_Split" && m.Name != "ACT_CreateOrder");
-            Assert.Equal(new[] { "Account", "Users" }, extracted.ObjectCollection.Objects.OfType<MicroflowParameter>().Select(p => p.Name).OrderBy(n => n));
-            Assert.DoesNotContain(ProjectUtil.Check(MainWindow.Project).GetAllProblems(), p => p.Message.Contains("not in scope"));
         }
 
         /// <summary>Types the new name over the old one in the dialog that a double click on the object opens, and presses OK.</summary>
