@@ -19,6 +19,8 @@ namespace Zenranix.Modeler.Storage
         private readonly TypeCache typeCache;
         private readonly DatabaseLog log;
         private readonly Dictionary<Guid, IStorageObject> objects = new Dictionary<Guid, IStorageObject>();
+        // The objects of the unit being read: a reference is looked up in its owner's unit first.
+        private Dictionary<Guid, IStorageObject> unitObjects = new Dictionary<Guid, IStorageObject>();
         private readonly List<Action> references = new List<Action>();
         private readonly List<IStorageObject> created = new List<IStorageObject>();
         private bool cancelled;
@@ -73,7 +75,7 @@ namespace Zenranix.Modeler.Storage
             var cachedType = typeCache.GetCachedType(source.Type);
             var obj = Construct(cachedType.Type, container);
             obj.ID = source.ID;
-            objects[obj.ID] = obj;
+            objects[obj.ID] = unitObjects[obj.ID] = obj;
             created.Add(obj);
             var known = new HashSet<string>();
             foreach (var property in cachedType.GetProperties(StoragePropertyType.Persistent, StorageMoment.Design, true))
@@ -126,6 +128,7 @@ namespace Zenranix.Modeler.Storage
             }
             else
             {
+                unitObjects = new Dictionary<Guid, IStorageObject>();
                 unit = ReadObject(contentsOf(row), container);
                 if (unit == null)
                     return null;
@@ -237,7 +240,7 @@ namespace Zenranix.Modeler.Storage
                 return ReadObject(mprObject, owner);
             var type = property.ElementType;
             if (IsObjectType(type) && stored is string)
-                return new PendingReference(new Guid((string)stored), property, owner);
+                return new PendingReference(new Guid((string)stored), property, owner, unitObjects);
             return ReadPrimitive(stored, type, typeCache, owner);
         }
 
@@ -252,7 +255,8 @@ namespace Zenranix.Modeler.Storage
             if (pending == null)
                 return value;
             IStorageObject target;
-            if (objects.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target))
+            if ((pending.UnitObjects.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target))
+                || (objects.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target)))
                 return target;
             log.Add(string.Format("Property '{0}' of {1} refers to {2}, which is not loaded.", pending.Property.Name, pending.Owner.DebuggerDisplay, pending.ID));
             return null;
@@ -429,11 +433,12 @@ namespace Zenranix.Modeler.Storage
 
         private class PendingReference
         {
-            public PendingReference(Guid id, CachedProperty property, IStorageObject owner)
+            public PendingReference(Guid id, CachedProperty property, IStorageObject owner, Dictionary<Guid, IStorageObject> unitObjects)
             {
                 ID = id;
                 Property = property;
                 Owner = owner;
+                UnitObjects = unitObjects;
             }
 
             public Guid ID { get; private set; }
@@ -441,6 +446,8 @@ namespace Zenranix.Modeler.Storage
             public CachedProperty Property { get; private set; }
 
             public IStorageObject Owner { get; private set; }
+
+            public Dictionary<Guid, IStorageObject> UnitObjects { get; private set; }
         }
     }
 }

@@ -1,13 +1,17 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
+using Zenranix.Modeler.Common;
 using Zenranix.Modeler.MainForms;
+using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Plugins;
 using Zenranix.Modeler.Main;
+using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Utility;
 using File = System.IO.File;
 
@@ -15,7 +19,7 @@ namespace Zenranix.Modeler.Tests.Main
 {
     /// <summary>
     /// Opening a project file that an older or newer Modeler saved (ProjectOpener's version check
-    /// and convert step).
+    /// and convert step), or one that an undone extraction left.
     /// </summary>
     [Collection("Main window")]
     public class ProjectOpenerTests
@@ -54,6 +58,37 @@ namespace Zenranix.Modeler.Tests.Main
             Assert.Equal("5.5.0", Version(older + ".bak"));
             Assert.Null(MainWindow.Gui.Project);
             Assert.False(File.Exists(tooOld + ".lock"));
+        }
+
+        /// <summary>
+        /// Two Create variables of a saved microflow extracted with "Extract submicroflow..." and the extraction undone: the new
+        /// microflow is saved with the IDs of the objects it took, which the source has again. Opened again, each microflow's
+        /// flows join its own objects.
+        /// </summary>
+        [Fact]
+        public void AfterAnUndoneExtractionEachMicroflowOpensWithItsOwnObjects()
+        {
+            var path = MainWindow.SavedProject();
+            MainWindow.Open(path);
+            var module = MainWindow.Project.UserModules.Single();
+            var source = new Microflow(module, "MF_A");
+            source.Init();
+            ProjectCheckTests.Drop(source, "Create variable", new Point(350, 200));
+            ProjectCheckTests.Drop(source, "Create variable", new Point(200, 200));
+            module.AddDocument(source, true, true);
+            var selection = new Selection(source);
+            selection.SetMany(source.ObjectCollection.Objects.OfType<ActionActivity>());
+            using (new User().Then("Add Microflow", form => User.Press(form, "OK")))
+                new MicroflowRefactoring(selection, source).Extract();
+            source.UndoManager.Undo();
+            MainWindow.CloseProject();
+
+            MainWindow.Open(path);
+            var microflows = MainWindow.Project.UserModules.Single().Documents.OfType<Microflow>().ToList();
+            Assert.Equal(2, microflows.Count);
+            foreach (var microflow in microflows)
+                Assert.All(microflow.Flows.SelectMany(f => new[] { f.Origin, f.Destination }), end => Assert.Contains(end, microflow.ObjectCollection.Objects));
+            MainWindow.CloseProject();
         }
 
         /// <summary>
