@@ -255,9 +255,9 @@ namespace Zenranix.Modeler.Storage
             if (pending == null)
                 return value;
             IStorageObject target;
-            if ((pending.UnitObjects.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target))
-                || (objects.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target)))
-                return target;
+            foreach (var map in new[] { pending.UnitObjects, objects })
+                if (map.TryGetValue(pending.ID, out target) && pending.Property.ElementType.IsInstanceOfType(target))
+                    return target;
             log.Add(string.Format("Property '{0}' of {1} refers to {2}, which is not loaded.", pending.Property.Name, pending.Owner.DebuggerDisplay, pending.ID));
             return null;
         }
