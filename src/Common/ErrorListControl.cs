@@ -21,6 +21,7 @@ namespace Zenranix.Modeler.Common
         private readonly Timer autoCheckTimer = new Timer ();
 
         private Problems latestProblems;
+        private Problems displayedProblems;
         private readonly List<Problem> shownProblems;
 
         public ErrorListControl ()
@@ -193,9 +194,9 @@ namespace Zenranix.Modeler.Common
                       .FixedWidth ();
                 config.AddNumberColumn ("", 28, i => {
                     // Numbers are positions in the full unfiltered list, so a problem keeps its
-                    // number when filters hide others. Rows exist only while latestProblems is
+                    // number when filters hide others. Rows exist only while displayedProblems is
                     // non-null, because UpdateUI empties shownProblems otherwise.
-                    return latestProblems.GetAllProblems ().IndexOf (i) + 1;
+                    return displayedProblems.GetAllProblems ().IndexOf (i) + 1;
                 })
                       .FixedWidth ();
                 config.AddTextColumn ("Message", 70, i => i.Message)
@@ -260,6 +261,7 @@ namespace Zenranix.Modeler.Common
 
         protected override void ProjectClosed (Core.IProject project)
         {
+            StopChecking ();
             latestProblems = null;
             UpdateUI ();
         }
@@ -277,10 +279,12 @@ namespace Zenranix.Modeler.Common
             int thisErrorCount = 0;
             int thisWarningCount = 0;
             shownProblems.Clear ();
+            var problems = latestProblems;
+            displayedProblems = problems;
 
-            if (latestProblems != null)
+            if (problems != null)
             {
-                foreach (var i in AllProblems) {
+                foreach (var i in problems.GetAllProblems ()) {
                     // With the limit on, only problems with a DocumentLocation in the active
                     // document pass. Problems located only at a project, module or document node,
                     // or nowhere, are hidden.
@@ -305,7 +309,7 @@ namespace Zenranix.Modeler.Common
             }
 
             // Without a result the tab reads just "Errors", with no count.
-            SetCounts (thisErrorCount, thisWarningCount, latestProblems != null);
+            SetCounts (thisErrorCount, thisWarningCount, problems != null);
             
             grdMessages.Rebuild ();
         }
