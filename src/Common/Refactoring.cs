@@ -179,11 +179,12 @@ namespace Zenranix.Modeler.Common
                 {
                     foreach (IdentifierRename rename in renames)
                     {
-                        // Each identifier is checked against all renames; if several match, the
-                        // last one in the list wins.
+                        // Each identifier is checked against the renames; if several match, the
+                        // first one in the list wins.
                         if (identifier.Equals(rename.OldIdentifier))
                         {
                             identifier.MakeIdenticalTo(rename.NewIdentifier);
+                            break;
                         }
                     }
                 }
