@@ -75,9 +75,9 @@ namespace Zenranix.Modeler.Constants
         private static bool IsValidValue(DataType dataType, string value)
         {
             // Parsing follows .NET TryParse rules. Boolean accepts "true" or "false" in any case.
-            // Integer takes a 64-bit value, so a value like "9999999999" passes. Integer and Float
-            // parse with the current culture, so "1,5" may or may not be valid depending on the
-            // machine.
+            // Integer takes a 64-bit value, so a value like "9999999999" passes. Integer parses
+            // with the current culture; Float parses with the invariant culture, so "1.5" is
+            // valid on every machine.
             switch (dataType.Kind)
             {
                 case DataTypeKind.Boolean:
@@ -88,7 +88,7 @@ namespace Zenranix.Modeler.Constants
                     return long.TryParse(value, out tmpLong);
                 case DataTypeKind.Float:
                     double tmpDouble;
-                    return double.TryParse(value, out tmpDouble);
+                    return double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tmpDouble);
                 case DataTypeKind.DateTime:
                     DateTime tmpDateTime;
                     // DateTime must use the sortable "s" pattern, for example
