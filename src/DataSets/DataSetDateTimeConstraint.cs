@@ -56,7 +56,7 @@ namespace Zenranix.Modeler.DataSets
                 case DateTimeIntervalModifier.Always:
                     return Modifier.ToString();
                 default:
-                    return string.Format("{0} {1}", Modifier, length.ToString()
+                    return string.Format("{0} {1}", Modifier, Length.ToString()
                         .ToLowerInvariant());
             }
         }
