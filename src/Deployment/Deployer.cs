@@ -138,6 +138,11 @@ namespace Zenranix.Modeler.Deployment
                     Dialogs.Info(string.Format("Failed to write to the project file '{0}'. It is probably in use by another program.", mdpFileName), iex.ToString());
                     return false;
                 }
+                catch (UnauthorizedAccessException uex)
+                {
+                    Dialogs.Info(string.Format("Failed to write to the project file '{0}'. It is probably read-only or access is denied.", mdpFileName), uex.ToString());
+                    return false;
+                }
             }
 
             return true;
@@ -262,7 +267,7 @@ namespace Zenranix.Modeler.Deployment
 
             // A snapshot is taken after each successful start or update, so the next run compares
             // against the state the server actually holds.
-            if(SnapshotManager != null && runner.Running)
+            if(SnapshotManager != null && result && runner.Running)
                 Dialogs.ProgressDo(true, true, SnapshotManager.TakeSnapshot);
         }
 
