@@ -94,6 +94,9 @@ namespace Zenranix.Modeler.Deployment
 
         private void OnFileSystemChanged(Object sender, FileSystemEventArgs fileSystemEventArgs)
         {
+            IProject project = this.project;
+            if (project == null)
+                return;
             // Writes to the project file, deployment output, cache, releases and the .svn folder
             // do not affect the running model, so they must not clear the flag.
             string[] dirsThatFastDeployShouldIgnore = new[] {
