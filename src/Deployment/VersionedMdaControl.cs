@@ -187,7 +187,7 @@ namespace Zenranix.Modeler.Deployment
 			var version = (latestVersion ?? new System.Version(1, 0, 0, 0));
 			newMajor = version.Major;
 			newMinor = version.Minor;
-			newPatch = version.Build;
+			newPatch = Math.Max(version.Build, 0);
 		}
 
 		/// <summary>
