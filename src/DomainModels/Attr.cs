@@ -151,9 +151,9 @@ namespace Zenranix.Modeler.DomainModels
                 switch (Type)
                 {
                     case AttributeType.Enum:
-                        // Throws if EnumerationId is null, which Check reports as an error for
-                        // Enum attributes.
-                        return "Enumeration '" + EnumerationId.Name + "'";
+                        // Shows an empty name if EnumerationId is null, which Check reports as an
+                        // error for Enum attributes.
+                        return "Enumeration '" + (EnumerationId != null ? EnumerationId.Name : "") + "'";
 
                     case AttributeType.String:
                         // Length 0 is UNLIMITED_LENGTH, so it shows as "unlimited", e.g. "String
@@ -514,7 +514,7 @@ namespace Zenranix.Modeler.DomainModels
             return DateTime.ParseExact(value.Trim(), new[]
                                                                 {
                                                                     "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm", "yyyy-MM-dd"
-                                                                }, null, System.Globalization.DateTimeStyles.None);
+                                                                }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None);
         }
 
         public List<ToolStripItem> GetExtraContextMenuItems(TabbedEditorControl editor, Point location)
