@@ -87,7 +87,12 @@ namespace Zenranix.Modeler.DomainModels
             {
                 problems.AddError("An attribute of type AutoNumber, Binary or HashString cannot be calculated by a microflow.").At(this);
             }
-            IMicroflow microflow = IdentifierUtil.Resolve(MicroflowId, this);
+            IMicroflow microflow = IdentifierUtil.ApplyResolve(MicroflowId, this);
+            if (microflow == null)
+            {
+                problems.AddError("No microflow selected.").AtProperty(this, "Microflow");
+                return;
+            }
 
             // Every microflow reachable from this one is checked, not just the direct one.
             IDictionary<IDocumentObject, IMicroflowBase> visitedMicroflows = microflow.GetReachableMicroflows(this);
