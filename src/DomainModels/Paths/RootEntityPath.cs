@@ -89,9 +89,8 @@ namespace Zenranix.Modeler.DomainModels.Paths
             {
                 return true;
             }
-            // Equality compares the resolved entities, but the hash uses the reference identity of
-            // the identifier. Two equal paths whose identifiers are different instances can
-            // therefore hash differently.
+            // Equality compares the resolved entities, and the hash is taken from the resolved
+            // entity as well, so equal paths hash alike.
             return // For archived modules the concrete identifier may still contain the wrong version ID. So we resolve.
                    Equals(other.entityId.Resolve<IEntity>(this), entityId.Resolve<IEntity>(this));
         }
@@ -111,7 +110,8 @@ namespace Zenranix.Modeler.DomainModels.Paths
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(entityId);
+            var entity = entityId.Resolve<IEntity>(this);
+            return entity != null ? entity.GetHashCode() : 0;
         }
 
         #endregion
