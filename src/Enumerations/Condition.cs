@@ -8,9 +8,9 @@ namespace Zenranix.Modeler.Enumerations
     [Zenranix.Modeler.Storage.ModelClass("Enumerations", "Condition", OldQualifiedNames = new string[] { "Forms$Condition" })]
     public class Condition : Zenranix.Modeler.Common.DocumentObject<IConditionsContainer>
     {
-        private String value;
-
         private readonly Zenranix.Modeler.Utility.UndoAware<bool> _ticked;
+
+        private readonly Zenranix.Modeler.Utility.UndoAware<String> _value;
 
         // Used by storage when loading; a new condition starts with an empty value and is ticked.
         [Zenranix.Modeler.Utility.UsedImplicitly]
@@ -22,10 +22,9 @@ namespace Zenranix.Modeler.Enumerations
         public Condition(IConditionsContainer collection, String value, bool ticked)
             : base(collection)
         {
-            this.value = value;
-            // The tick flag is undo-aware, while the value is a plain field that the Value setter
-            // assigns directly.
+            // The tick flag and the value are both undo-aware.
             this._ticked = new Zenranix.Modeler.Utility.UndoAware<bool>(this, ticked);
+            this._value = new Zenranix.Modeler.Utility.UndoAware<String>(this, value);
         }
 
         /// <summary>
@@ -37,11 +36,14 @@ namespace Zenranix.Modeler.Enumerations
         {
             get
             {
-                return this.value;
+                return this._value.Value;
             }
             set
             {
-                this.value = value;
+                Modeler.Utility.UndoManager.PropDo(this, "value", delegate
+                {
+                    this._value.Value = value;
+                });
             }
         }
 
