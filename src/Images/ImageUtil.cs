@@ -52,7 +52,7 @@ namespace Zenranix.Modeler.Images
 			try
 			{
 				var bytes = Convert.FromBase64String(base64String);
-				using (var ms = new MemoryStream(bytes))
+				var ms = new MemoryStream(bytes);
 				return Image.FromStream(ms);
 			}
 			catch (Exception)
