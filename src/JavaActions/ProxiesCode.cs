@@ -268,9 +268,12 @@ namespace Zenranix.Modeler.JavaActions
 				sb.Append(" })");
 
 				// The last constant ends with ";", which Java needs before the enum's fields. An
-				// enumeration with no values produces no constants and no ";".
+				// enumeration with no values produces no constants and a lone ";".
 				sb.AppendLine(i < enumeration.Values.Count - 1 ? "," : ";");
 			}
+
+			if (enumeration.Values.Count == 0)
+				NestedLine(sb, 1, ";");
 
 			sb.AppendLine();
 			NestedLine(sb, 1, "private java.util.Map<String,String> captions;");
