@@ -127,7 +127,7 @@ namespace Zenranix.Modeler.Main
 			{
 				// Local
 				grpProject.AddTextBoxAndButton("Project file", "Browse...", () => ShowOpenFileDialog(uiForm), readOnly: true)
-					.Get(() => "")
+					.Get(() => localProjectFilePath)
 					.Target(Target.ShowMessagesInTooltip);
 			}
 		}
