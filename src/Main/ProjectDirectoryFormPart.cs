@@ -48,7 +48,7 @@ namespace Zenranix.Modeler.Main
 				.Validate(() => 
 				{
 					// note ProjectDirectory, not Text - because of the get lambda
-					if (ProjectDirectory.Trim() == "")
+					if (ProjectDirectory == null || ProjectDirectory.Trim() == "")
 					{
 						return new Validation(ValidationType.Error, "The project directory cannot be empty.");
 					}
