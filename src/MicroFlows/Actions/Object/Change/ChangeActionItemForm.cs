@@ -27,7 +27,7 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change
       assoc = item.Association;
       // The constructor builds the context once from the item's stored member; changing the member
       // in the list rebuilds it.
-      context = item.GetMicroFlowExpressionContext(attr, assoc, item.AssociationId != null);
+      context = item.GetMicroFlowExpressionContext(attr, assoc, item.AttributeId != null);
 
       txtExpression.SetLanguage(new MicroFlowExpressionLanguage(context));
       // This must run before FillForm, which restores Add or Remove only when those buttons are
