@@ -120,11 +120,11 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.ChangeItemsActions {
 		}
 
 		/// <summary>
-		/// When the step does not commit, commit event handlers are still listed as applicable;
-		/// when it commits, none are.
+		/// When the step commits with events, commit event handlers are listed as applicable;
+		/// otherwise none are.
 		/// </summary>
 		protected virtual IEnumerable<EventType> GetEventTypes() {
-			if (Commit != CommitEnum.No) {
+			if (Commit != CommitEnum.Yes) {
 				return Enumerable.Empty<EventType>();
 			}
 			return ObjectUtil.Singleton(EventType.Commit);
