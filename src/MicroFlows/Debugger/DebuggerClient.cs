@@ -414,6 +414,9 @@ namespace Zenranix.Modeler.MicroFlows.Debugger
 
         private static string GetReferenceSetValue(IEnumerable<JToken> value)
         {
+            if (value == null)
+                return NULL_VALUE;
+
             // Each reference in the set is formatted as above and placed on its own line.
             return value.Select(GetReferenceValue).NewlineSeparated();
         }
