@@ -463,8 +463,7 @@ namespace Zenranix.Modeler.MicroFlows.Debugger
 			// selection.
 			RefreshMicroflowEditors();
 
-			// The command buttons are only enabled with a selection, which is what
-			// OnCommandButtonClick relies on.
+			// The command buttons are only enabled with a selection.
 			foreach (var button in commandButtons.Keys)
 				button.Enabled = (pausedMicroflow != null);
 
@@ -474,7 +473,10 @@ namespace Zenranix.Modeler.MicroFlows.Debugger
 
 		private void OnCommandButtonClick(object sender, EventArgs e)
 		{
-			IssueCommand(commandButtons[(ToolStripButton)sender], GetSelectedPausedMicroflow().DebugEvent.DebugId);
+			var pausedMicroflow = GetSelectedPausedMicroflow();
+			if (pausedMicroflow == null)
+				return;
+			IssueCommand(commandButtons[(ToolStripButton)sender], pausedMicroflow.DebugEvent.DebugId);
 		}
 
 		protected override void Dispose(bool disposing)
