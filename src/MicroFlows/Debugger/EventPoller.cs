@@ -116,6 +116,11 @@ namespace Zenranix.Modeler.MicroFlows.Debugger
           StartPolling(false);
       }, exception =>
       {
+        // A request cancelled by Stop or Start is not a failure.
+        var webException = exception as WebException;
+        if (webException != null && webException.Status == WebExceptionStatus.RequestCanceled)
+          return;
+
         // After a failure polling is not restarted, and Disconnected is raised instead.
         RaiseDisconnected(DisconnectedType.Exception, exception);
       });
