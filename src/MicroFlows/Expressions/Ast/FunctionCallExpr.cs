@@ -192,7 +192,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions.Ast
 					if (arguments.Count < 2)
 						errors.AddError("Function '" + FunctionName + "' takes at least two arguments.", Range);
 					DataType type = GetMaximumArgumentType(context);
-					if (type.Kind == DataTypeKind.Unknown)
+					if (type.Kind == DataTypeKind.Unknown || !arguments.TrueForAll(argument => CheckType(context, argument, DataTypeKind.Integer, DataTypeKind.Float, DataTypeKind.DateTime)))
 						errors.AddError("All arguments of function '" + FunctionName + "' must be either of type DateTime, or of type Integer or Float.", Range);
 					break;
 				case "abs":
@@ -412,6 +412,8 @@ namespace Zenranix.Modeler.MicroFlows.Expressions.Ast
 
 			if (!typeError)
 			{
+				try
+				{
 				// The casts are sound because the loop above proved every argument is an Integer
 				// literal; the literal holds a long, which Convert.ToInt32 narrows.
 				int year = Convert.ToInt32(((LiteralExpr)arguments[0]).Value);
@@ -424,18 +426,19 @@ namespace Zenranix.Modeler.MicroFlows.Expressions.Ast
 				int second = (arguments.Count > 5) ? Convert.ToInt32(((LiteralExpr)arguments[5]).Value) : 0;
 				int millisecond = (arguments.Count > 6) ? Convert.ToInt32(((LiteralExpr)arguments[6]).Value) : 0;
 
-				try
-				{
 					// Out-of-range parts such as month 13 or 30 February make the DateTime
 					// constructor throw ArgumentException, caught below; an Integer literal beyond
-					// the int range makes Convert.ToInt32 throw OverflowException, which is not
-					// caught.
+					// the int range makes Convert.ToInt32 throw OverflowException, also caught below.
 					DateTime dateTime = new DateTime(year, month, day, hour, minute, second, millisecond);
 					if (dateTime.Year < 1800)
 						errors.AddError("Dates before the year 1800 are not allowed.", Range);
 
 				}
 				catch (ArgumentException)
+				{
+					errors.AddError(string.Format("The arguments to the function '{0}' result in an invalid DateTime value.", FunctionName), Range);
+				}
+				catch (OverflowException)
 				{
 					errors.AddError(string.Format("The arguments to the function '{0}' result in an invalid DateTime value.", FunctionName), Range);
 				}
