@@ -392,7 +392,8 @@ namespace Zenranix.Modeler.MicroFlows
 			// samples is not detected.
 			for (int i = 0; i <= 100; i++)
 			{
-				PointF pos = PointOnBezier(originPoint, originPoint + OriginBezierVector, destinationPoint + DestinationBezierVector,
+				PointF pos = PointOnBezier(originPoint, originPoint + (IsCurved ? OriginBezierVector : Size.Empty),
+					destinationPoint + (IsCurved ? DestinationBezierVector : Size.Empty),
 					destinationPoint, i*0.01f);
 				if (rect.Contains(new Point((int) pos.X, (int) pos.Y)))
 				{
