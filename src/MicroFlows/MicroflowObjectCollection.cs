@@ -196,6 +196,7 @@ namespace Zenranix.Modeler.MicroFlows
 						flowObj.DragDraw(g, offset, p);
 					}
 				}
+				p.Dispose();
 			}
 		}
 
@@ -239,7 +240,7 @@ namespace Zenranix.Modeler.MicroFlows
 			if (mf != null && !visitedMicroFlows.Contains(mf))
 				mf.ForeachObjectDo(stepIntoCallCode, code, visitedMicroFlows);
 
-			if (mf == null)
+			if (mf != null)
 				stepIntoCallCode(mf);
 		}
 
