@@ -38,10 +38,8 @@ namespace Zenranix.Modeler.MicroFlows
             }
             else
             {
-                // Only the first pointer holding oldName is renamed; later duplicates keep the old
-                // name.
-                var pointer = ((IUseVariables)useVariable).Variables.FirstOrDefault(v => v.Get() == oldName);
-                if (pointer != null)
+                // Every pointer holding oldName is renamed.
+                foreach (var pointer in ((IUseVariables)useVariable).Variables.Where(v => v.Get() == oldName).ToList())
                 {
                     pointer.Set(newName);
                 }
