@@ -257,6 +257,10 @@ namespace Zenranix.Modeler.Oql.Ast
 					object thing = scope.Resolve(entityName);
 					if (thing is Table) {
 						IEntity metaObject = IdentifierUtil.Resolve<IEntity>(((Table) thing).MetaObjectId, context);
+						if (metaObject == null) {
+							resolveError = "Cannot resolve object name '" + entityName + "'.";
+							return;
+						}
 						// The final true marks the entity as found in scope. CheckForErrors
 						// reports "Undefined table" for the false case.
 						MetaObjectStep nextStep = new MetaObjectStep(tokens[0], tokens[2], metaObject, true);
