@@ -90,9 +90,9 @@ namespace  Zenranix.Modeler.Oql
             			    	
             			    	    if (autoCompletionEnabled) {
             			    	       // The state is popped only once the caret lies past the
-            			    	       // start of the condition; while the caret is still inside
+            			    	       // end of the condition; while the caret is still inside
             			    	       // it, the state stays on the stack for the editor to use.
-            			    	       if (IsAfter((expr_return != null ? ((IToken)expr_return.Start) : default(IToken)))) {
+            			    	       if (IsAfter((expr_return != null ? ((IToken)expr_return.Stop) : default(IToken)))) {
             			    	          autoCompletion.Pop();
             			    	        }
             			    	     }
@@ -370,7 +370,7 @@ namespace  Zenranix.Modeler.Oql
                     	z = (IToken)Match(input,9,FOLLOW_ASTERISK_in_pathIdentifierPart2903); 
 
                     	  result.Tokens.Add(z);
-                    	  if (autoCompletionEnabled && IsAfter(y)) 
+                    	  if (autoCompletionEnabled && IsAfter(z)) 
                     	  { 
                     	    autoCompletion.Pop();
                     	  }
