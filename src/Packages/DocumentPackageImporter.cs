@@ -125,11 +125,11 @@ namespace Zenranix.Modeler.Packages
 			{
 				throw new System.InvalidOperationException();
 			}
-			// OpenWrite does not truncate, so overwriting a longer existing file leaves its
+			// Create truncates, so overwriting a longer existing file leaves none of its
 			// trailing bytes in place.
 			Directory.CreateDirectory(dirPath);
 
-			using (var stream = File.OpenWrite(sourceFile))
+			using (var stream = File.Create(sourceFile))
 			{
 				entry.Extract(stream);
 			}
