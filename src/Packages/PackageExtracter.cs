@@ -27,10 +27,11 @@ namespace Zenranix.Modeler.Packages
             {
                 var entryFullPath = Path.GetFullPath(getUpdatedFilePath(zipEntry.FileName));
 
-                // An entry is written when its full path starts with a chosen path (so a directory
+                // An entry is written when its full path equals a chosen path or lies below it (so a directory
                 // includes everything below it) and the path stays inside baseDirectory, which
                 // prevents entries such as "../x" from being written elsewhere.
-                if (filesToExtract.Exists(fp => entryFullPath.StartsWith(fp, StringComparison.OrdinalIgnoreCase))
+                if (filesToExtract.Exists(fp => entryFullPath.Equals(fp, StringComparison.OrdinalIgnoreCase)
+                        || entryFullPath.StartsWith(fp.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                     && Path.Combine(baseDirectory, entryFullPath).IsInRootPath(baseDirectory))
                 {
                     // The parent directory is created for directory entries as well as files; file
