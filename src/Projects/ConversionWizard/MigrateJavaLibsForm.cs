@@ -183,7 +183,7 @@ namespace Zenranix.Modeler.Projects.ConversionWizard
             // A jar is selected when its full path ends with a dependency name, for example
             // ".../lib/foo.jar" matches "foo.jar". Sorting by name keeps the report list in a
             // stable order.
-            var oldLibF = new DirectoryInfo(Locations.GetLegacyRuntimeLibDirectory()).GetFiles().Where(
+            var oldLibF = new DirectoryInfo(Locations.GetLegacyRuntimeLibDirectory()).GetFiles("*", SearchOption.AllDirectories).Where(
                 f => dependencies.Exists(d => f.FullName.EndsWith(d))).OrderBy(f => f.Name);
             
             var newLibDir = Locations.GetUserLibDirectory(Wizard.Project, false);
