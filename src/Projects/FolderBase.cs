@@ -138,7 +138,7 @@ namespace Zenranix.Modeler.Projects
         return;
       }
 
-      var movingDocuments = FolderUtil.GetDocuments(movingFolder).ToList();
+      var movingDocuments = FolderUtil.GetDocuments(movingFolder, d => true, true).ToList();
       var renames = new List<IdentifierRename>();
       var newNames = new Dictionary<IDocument, string>();
       bool sameModule = movingFolder.GetModule() == GetModule();
