@@ -58,8 +58,8 @@ namespace Zenranix.Modeler.Security
         }
         
         /// <summary>
-        /// Parameters and access entries are matched by position, so the lists must be in the same
-        /// order, as UpdateModel keeps them. With no parameters this returns Full.
+        /// Parameters and access entries are matched by name, so parameters of the same name share
+        /// one entry, as UpdateModel keeps them. With no parameters this returns Full.
         /// </summary>
         internal AccessLevel GetAccessLevel()
         {
@@ -69,8 +69,8 @@ namespace Zenranix.Modeler.Security
             var dataSet = Container.Container;
             for (int i = 0; i < dataSet.Parameters.Count; i++)
             {
-                var pa = parameterAccessList[i];
                 var param = dataSet.Parameters[i];
+                var pa = FindParameterAccess(param.Name);
                 switch (pa.GetAccessLevel(param))
                 {
                     case AccessLevel.No: fullAccess = false; break;
