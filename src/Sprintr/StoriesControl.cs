@@ -184,7 +184,10 @@ namespace Zenranix.Modeler.Sprintr
 			StoryStatus nextStatus = story.NextStatus();
 			// The status sent to the server is the one after the current status.
 			Result result = Dialogs.ProgressDo("Updating story status...", () => ModelerGui.Instance.SprintrConnector.SetStoryStatus(ProjectID, story.ID, nextStatus));
-			ResultUtil.ShowErrorDialog(result);
+			if (ResultUtil.ShowErrorDialog(result))
+			{
+				return;
+			}
 			story.RecursivelyUpdateStatus(nextStatus);
 			treeModel.RefreshContents();
 		}
