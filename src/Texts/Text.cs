@@ -75,9 +75,8 @@ namespace Zenranix.Modeler.Texts
             }
             set
             {
-                // Assumes an active language is set; unlike the getter, there is no null handling
-                // here.
-                this.Set(ModelerCore.Instance.Project.Settings.ActiveLanguage.Code, value);
+                // As in the getter, the code passed is null when there is no active language.
+                this.Set(Modeler.Utility.ObjectUtil.Apply(ModelerCore.Instance.Project.Settings.ActiveLanguage, delegate(Language l) { return l.Code; }, null), value);
             }
         }
 
