@@ -44,7 +44,14 @@ namespace Zenranix.Modeler.VersionControl.MergeForm
             // controls are collected.
             grpMerge.AddRadioButtonsBool("Merge changes from", "One revision", "Multiple revisions", false)
                 .Get(() => singleRevision)
-                .Set(v => singleRevision = v);
+                .Set(v =>
+                     {
+                         singleRevision = v;
+                         if (v)
+                         {
+                             EndRevision = StartRevision;
+                         }
+                     });
 
             grpMerge.AddLabel(singleRevision ? "Please select the revision containing the changes you want to merge. NOTE: A revision contains the changes of one commit. If you want to merge a whole branch back to the trunk, please select 'Multiple revisions'." : MULTIPLE_REVISIONS_LABEL)
                 .IndentControlMargin();
