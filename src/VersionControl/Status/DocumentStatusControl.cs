@@ -273,6 +273,8 @@ namespace Zenranix.Modeler.VersionControl.Status
 		public void ProjectClosed()
 		{
 			conflicts = new List<DocumentStatusItem>();
+			mineDiffs = new List<DocumentStatusItem>();
+			headDiffs = new List<DocumentStatusItem>();
 			grid.Rebuild();
 		}
 
