@@ -457,6 +457,7 @@ namespace Zenranix.Modeler
             if (selectedLanguage != null)
             {
                 modelerGui.Settings.SetCurrentLanguageCode(modelerGui.Project.FilePath, selectedLanguage.Code);
+                modelerGui.Project.Settings.ActiveLanguage = selectedLanguage;
                 modelerGui.Project.RaiseStructureChanged();
             }
         }
