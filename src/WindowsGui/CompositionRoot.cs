@@ -165,7 +165,7 @@ namespace Zenranix.Modeler.WindowsGui
                 container.RegisterAll(registration.serviceType, registration.concreteTypes);
             }
 
-            return registrations.SelectMany(s => s.concreteTypes).ToList();
+            return registrations.SelectMany(s => s.concreteTypes).Distinct().ToList();
         }
 
         private static IEnumerable<Type> GetServiceTypes(IList<Type> allTypes, bool multiple)
