@@ -74,9 +74,10 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
             // online project.
             settingsManager.Settings.RecentProjectsChanged += CleanUpdateApps;
             sprintrConnector.ProjectsChanged += CleanUpdateApps;
-            // IsSignedIn stays false until the first sign-in or sign-out event arrives.
+            // IsSignedIn starts from the current state and follows sign-in and sign-out events.
             signInManager.UserSignedIn += UpdateIsSignedIn;
             signInManager.UserSignedOut += UpdateIsSignedIn;
+            UpdateIsSignedIn();
 
             UpdateApps();
         }
