@@ -32,6 +32,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 
 		private bool getTemplatesFailed;
 		private bool getCategoriesFailed;
+		private int templateRequestId;
 
 		public TemplateChooserViewModel([NotNull] ISignInManager signInManager, [NotNull] IDashboardDataRetriever dataRetriever)
 		{
@@ -54,6 +55,7 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			Categories = new ObservableCollection<Category>();
 
 			activeCategoryName = DefaultCategoryName;
+			IsSignedIn = signInManager.IsUserSignedIn;
 
 			// Starts loading from the constructor; when not signed in this fills Templates with
 			// the blank template right away, without a callback.
@@ -143,9 +145,10 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 			PagerItems.Clear();
 			var templateCount = Templates.Count;
 
-			// Reserves a page slot for the blank template when the count falls on a page boundary.
+			// Reserves a page slot for the blank template, when it is not in the list yet and the
+			// count falls on a page boundary.
 			// For example, 6 templates become 7, which gives 2 pager items instead of 1.
-			if (ActiveCategoryName == DefaultCategoryName && templateCount % NUMBER_OF_TEMPLATES_PER_PAGE == 0)
+			if (ActiveCategoryName == DefaultCategoryName && !Templates.Any(t => t.IsBlankTemplate) && templateCount % NUMBER_OF_TEMPLATES_PER_PAGE == 0)
 				templateCount++;
 
 			// With 0 templates this gives 0 pager items, so SetActivePagerItem(0) shows an empty
@@ -235,13 +238,15 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 
 		private void GetTemplates()
 		{
-			// Both lists are cleared first so that a late callback from an earlier request adds to
-			// an empty list.
+			getTemplatesFailed = false;
+			var requestId = ++templateRequestId;
+			// Both lists are cleared first; a late callback from an earlier request is ignored.
 			VisibleTemplates.Clear();
 			Templates.Clear();
 
 			if (!IsSignedIn)
 			{
+				IsLoading = false;
 				AddBlankTemplate();
 				GetPagerItems();
 
@@ -253,6 +258,8 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 				                                               {
 					                                               Application.Current.Dispatcher.Invoke(() =>
 					                                                                                     {
+						                                                                                     if (requestId != templateRequestId)
+							                                                                                     return;
 						                                                                                     if (templates != null)
 						                                                                                     {
 							                                                                                     foreach (var tpl in templates.ToList()
@@ -271,10 +278,14 @@ namespace Zenranix.Modeler.WindowsGui.Dashboard
 					                                                                                     });
 				                                               }, exceptions =>
 					                                                  {
+						                                                  if (requestId != templateRequestId)
+							                                                  return;
 						                                                  getTemplatesFailed = true;
 
 						                                                  Application.Current.Dispatcher.Invoke(() =>
 						                                                                                        {
+							                                                                                        if (requestId != templateRequestId)
+								                                                                                        return;
 							                                                                                        OnDataRetrievalFailed(exceptions);
 
 							                                                                                        // Always add the blank template in the default category
