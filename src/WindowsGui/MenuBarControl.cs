@@ -507,14 +507,31 @@ namespace Zenranix.Modeler.WindowsGui
 			// Cloud deployment needs an open project and is never offered in sandbox mode.
 			mnuDeployToCloud.Enabled = project != null && !runProfileManager.IsSandbox;
 
-			// Without a main form, the tab-based items stay disabled and the full-screen check
-			// comes from the dock control manager. With one, both come from the form.
+			// Without a main form, the tab-based, dock and dashboard items stay disabled and the
+			// full-screen check comes from the dock control manager. With one, both come from the
+			// form.
 			if (mainForm == null)
 			{
 				mnuFullscreen.Checked = dockControlManager.IsFullScreen;
 
 				new List<ToolStripItem>
 					{
+						mnuViewBreakpoints,
+						mnuViewChanges,
+						mnuViewConnector,
+						mnuViewConsole,
+						mnuViewDebugger,
+						mnuViewDocumentation,
+						mnuViewFindResults1,
+						mnuViewFindResults2,
+						mnuViewProperties,
+						mnuViewProjectExplorer,
+						mnuViewToolbox,
+						mnuViewVariables,
+						mnuViewGuidance,
+						mnuNewProject,
+						mnuMyApps,
+						appStoreMenuItem,
 						mnuExportAsImage,
 						mnuClose,
 						mnuCloseAll,
@@ -529,6 +546,7 @@ namespace Zenranix.Modeler.WindowsGui
 				var tabs = mainForm.GetTabbedEditorControls();
 
 				mnuFullscreen.Checked = mainForm.IsFullScreen;
+				mnuNewProject.Enabled = mnuMyApps.Enabled = appStoreMenuItem.Enabled = true;
 				mnuExportAsImage.Enabled = (activeTab is ICreateImage);
 				mnuClose.Enabled = (activeTab != null);
 				mnuCloseAll.Enabled = tabs.Any();
