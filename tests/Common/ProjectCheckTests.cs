@@ -1,7 +1,10 @@
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Xunit;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.Enumerations;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
@@ -55,6 +58,29 @@ namespace Zenranix.Modeler.Tests.Common
                 "No microflow selected. @ Microflow 'ACT_Order_Log'",
                 "Missing enumeration values. @ Enumeration 'OrderStatus'"
             }, errors);
+        }
+
+        [Fact]
+        public void AFloatConstantWithADotPassesOnAMachineWithADecimalComma()
+        {
+            ModelerCoreFixture.Start();
+            var project = new Project();
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false, false);
+            var constant = new Constant(module, "TaxRate") { DataType = DataType.Float, DefaultValue = "1.5" };
+            module.AddDocument(constant, false, false);
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var problems = new Problems(null);
+                constant.Check(problems);
+                Assert.Empty(problems.GetAllProblems().Select(p => p.Message));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
