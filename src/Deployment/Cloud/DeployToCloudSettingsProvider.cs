@@ -47,7 +47,7 @@ namespace Zenranix.Modeler.Deployment.Cloud
         return Option.Empty<IDeployToCloudSettings>();
       // A branch with no earlier version starts from 1.0.0.
       var version = DictionaryUtil.GetOrDefault(info.LatestVersions, project.RevLocation.Line, new Version(1, 0, 0));
-      var version2 = new Version(version.Major, version.Minor, version.Build, (int)info.LatestRevision.Revision);
+      var version2 = new Version(version.Major, version.Minor, Math.Max(version.Build, 0), (int)info.LatestRevision.Revision);
       return Option.New<IDeployToCloudSettings>(new DeployToCloudSettings
         {
           Branch = project.RevLocation.Line,
