@@ -481,7 +481,8 @@ namespace Zenranix.Modeler.MicroFlows {
             var half = s / 2;
             var brush = active ? Brushes.Blue : Brushes.White;
             g.FillRectangle(brush, p.X - half, p.Y - half, s, s);
-            g.DrawRectangle(new Pen(Color.Blue), p.X - half, p.Y - half, s, s);
+            using (var pen = new Pen(Color.Blue))
+                g.DrawRectangle(pen, p.X - half, p.Y - half, s, s);
         }
 
         /// <summary>
@@ -657,6 +658,8 @@ namespace Zenranix.Modeler.MicroFlows {
                     g.DrawPath(penMceActitity, currentActivity.GetPath(currentActivity.GetRectangle()));
                 }
             }
+            penUsedActivity.Dispose();
+            penMceActitity.Dispose();
         }
 
         #region Mouse and key events
