@@ -8,6 +8,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Logging;
+using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Tests.TextEditor;
@@ -142,6 +143,27 @@ namespace Zenranix.Modeler.Tests.MicroFlows
 
                 box.PreProcessControlMessage(ref escape);
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            }
+        }
+
+        /// <summary>
+        /// The item dialog of a Change object action, opened on an item that sets the String attribute
+        /// Name: its expression is checked against the attribute's type.
+        /// </summary>
+        [Fact]
+        public void AChangeItemsExpressionIsCheckedAgainstItsAttributesType()
+        {
+            var change = new ChangeAction(log.Container) { ChangeVariableName = "customer" };
+            log.Container.Action = change;
+            var item = new ChangeActionItem(change) { Attribute = change.Entity.GetAttributes(true, true, false).Single() };
+            using (var form = new ChangeActionItemForm(change.Entity, item))
+            {
+                form.Show();
+                Application.DoEvents();
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Marks(editor, "1 + 2"));
+                Assert.Empty(Marks(editor, "$customer/Name"));
             }
         }
 
