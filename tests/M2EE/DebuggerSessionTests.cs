@@ -1,7 +1,14 @@
 using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using Zenranix.M2EE;
 using Zenranix.Modeler.MicroFlows.Debugger;
+using Zenranix.Modeler.Projects;
+using Zenranix.Modeler.Tests.Main;
+using Zenranix.Modeler.Tests.Model;
 
 namespace Zenranix.Modeler.Tests.M2EE
 {
@@ -38,6 +45,48 @@ namespace Zenranix.Modeler.Tests.M2EE
             debugger.StopSession();
             Assert.True(WaitFor(() => disconnected.HasValue));
             Assert.Equal(DisconnectedType.Silent, disconnected);
+        }
+
+        [Fact]
+        public void StoppingTheEventsWhileAPollIsPendingReportsNoDisconnection()
+        {
+            var config = Config(FreePort());
+            var runtimePort = FreePort();
+            var client = runner.Start(config, () => false);
+            client.UpdateAppContainerConfiguration(runtimePort, "");
+            client.Start(true);
+            new M2EEClient("http://127.0.0.1:" + config.ServerPort, client.Password).EnableDebugger("secret");
+            var debugger = new DebuggerClient("http://127.0.0.1:" + runtimePort + "/debugger/", "secret", "tests");
+            var disconnected = (DisconnectedType?)null;
+            debugger.Disconnected += (type, exception) => disconnected = type;
+
+            debugger.StartSession(new DebuggerBreakpoint[0]);
+            debugger.StartReceivingEvents();
+            Thread.Sleep(500);
+            debugger.StopReceivingEvents();
+            Thread.Sleep(1000);
+            Assert.Null(disconnected);
+        }
+
+        /// <summary>An empty reference set, which the runtime sends without a value.</summary>
+        [Fact]
+        public void AnEmptyReferenceSetShowsAsEmpty()
+        {
+            var value = DebuggerClient.ConvertValue("Tags", JObject.Parse("{\"type\": \"reference_set\"}"), true);
+            Assert.Equal("(empty)", value.Value);
+        }
+
+        [Fact]
+        public void ContinueBeforeAnyPausedMicroflowIsSelectedSendsNothing()
+        {
+            ModelerCoreFixture.Start();
+            using (var host = new GuiHost(new Project()))
+            {
+                var control = new DebuggerControl();
+                host.AddControl("DebuggerControl", control);
+                control.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripButton>().Single(b => b.Name == "btnContinue").PerformClick();
+                Assert.False(control.IsConnected);
+            }
         }
     }
 }
