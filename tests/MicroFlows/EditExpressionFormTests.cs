@@ -106,6 +106,22 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         }
 
         /// <summary>
+        /// A dateTime part beyond the Integer range and a max of a number and a String are marked,
+        /// each on its call.
+        /// </summary>
+        [Fact]
+        public void InvalidArgumentsOfDateTimeAndMaxAreMarked()
+        {
+            using (var form = ShownForm())
+            {
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(Enumerable.Range(9, 20), Marks(editor, "toString(dateTime(3000000000))"));
+                Assert.Equal(Enumerable.Range(9, 11), Marks(editor, "toString(max(1, 'a'))"));
+            }
+        }
+
+        /// <summary>
         /// "($c) or true" typed key by key reads as typed: the ')' ends the word $c, so the completion
         /// list closes and the space after it puts no item in.
         /// </summary>
