@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
 using Zenranix.Modeler.MicroFlows.Actions.Object.CreateChange;
@@ -138,6 +139,26 @@ namespace Zenranix.Modeler.Tests.Packages
                 Assert.Equal(new[] { "Package '" + modulePackage + "' is not a document package, but a module package." }, user.Messages);
             }
             Assert.Single(folderOfShipping.GetDocuments());
+        }
+
+        [Fact]
+        public void AnImportedJavaActionReplacesALongerSourceOnDiskWhole()
+        {
+            var module = (Module)MainWindow.Project.UserModules.Single();
+            var action = new JavaAction(module, "JA_Ship");
+            module.AddDocument(action, true, true);
+            var source = action.GetAbsoluteFilePath();
+            Directory.CreateDirectory(Path.GetDirectoryName(source));
+            File.WriteAllText(source, "class JA_Ship {}");
+            var documentPackage = Path.Combine(folder, "JA_Ship.mpk");
+            using (new User().ChooseFile("Export Java", documentPackage))
+                window.Click(action, "Export document package...");
+
+            module.RemoveDocument(action);
+            File.WriteAllText(source, "class JA_Ship { /* an older and longer source */ }");
+            using (new User().ChooseFile("Import Document From Package", documentPackage).Answer("Question", "Yes"))
+                window.Click(module, "Import document package...");
+            Assert.Equal("class JA_Ship {}", File.ReadAllText(source));
         }
     }
 }
