@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Ionic.Zip;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
@@ -11,6 +12,7 @@ using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
 using Zenranix.Modeler.MicroFlows.Actions.Object.CreateChange;
 using Zenranix.Modeler.MicroFlows.Expressions;
+using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Tests.Main;
@@ -159,6 +161,22 @@ namespace Zenranix.Modeler.Tests.Packages
             using (new User().ChooseFile("Import Document From Package", documentPackage).Answer("Question", "Yes"))
                 window.Click(module, "Import document package...");
             Assert.Equal("class JA_Ship {}", File.ReadAllText(source));
+        }
+
+        [Fact]
+        public void ExtractingAChosenFileLeavesASiblingWithALongerNameAlone()
+        {
+            var archive = Path.Combine(folder, "files.zip");
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("widgets/Chart.mpk", "chosen");
+                zip.AddEntry("widgets/Chart.mpk.old", "not chosen");
+                zip.Save(archive);
+            }
+            var target = Path.Combine(folder, "target");
+            using (var zip = ZipFile.Read(archive))
+                PackageExtracter.Extract(zip, new[] { "widgets/Chart.mpk" }, target);
+            Assert.Equal(new[] { "Chart.mpk" }, Directory.GetFiles(Path.Combine(target, "widgets")).Select(Path.GetFileName));
         }
     }
 }
