@@ -59,6 +59,25 @@ namespace Zenranix.Modeler.Tests.Packages
             Assert.Equal(new[] { "MyFirstModule" }, MainWindow.Project.UserModules.Select(m => m.Name));
         }
 
+        [Fact]
+        public void WithoutADefaultProjectsFolderAProjectPackageImportAsksForAFolder()
+        {
+            var projectPackage = Path.Combine(folder, "App.mpk");
+            using (new User().ChooseFile("Create Project Package", projectPackage).Answer("Question", "No"))
+                window.Click(MainWindow.Project, "Export project package...");
+
+            var projectsFolder = MainWindow.Gui.Settings.DefaultProjectsDirectory;
+            MainWindow.Gui.Settings.DefaultProjectsDirectory = null;
+            using (var user = new User().ChooseFile("Import Project Package", projectPackage)
+                .Then("Import Project Package", form => User.Press(form, "OK")).Answer("Error", "OK")
+                .Then("Import Project Package", form => User.Press(form, "Cancel")))
+            {
+                window.Click("File", "Import Project Package...");
+                Assert.Equal(new[] { "The project directory cannot be empty." }, user.Messages);
+            }
+            MainWindow.Gui.Settings.DefaultProjectsDirectory = projectsFolder;
+        }
+
         /// <summary>
         /// The project check's errors, as the Error List shows them.
         /// </summary>
