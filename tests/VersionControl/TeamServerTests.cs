@@ -198,6 +198,55 @@ namespace Zenranix.Modeler.Tests.VersionControl
         }
 
         /// <summary>
+        /// Port fix: a range picked under Multiple revisions, then One revision chosen again; only the start revision,
+        /// the one the form shows, is merged.
+        /// </summary>
+        [Fact]
+        public void APortedFixOfOneRevisionMergesNoRangePickedBefore()
+        {
+            string trunk = server.Project.FilePath;
+            var head = new RevLogItem(SvnUtil.GetLog(server.Trunk.Url, 1, SharpSvn.SvnRevision.Head).Value[0]);
+            var fix = new RevLocation(server.Trunk.Repository, RevLine.Branch("fix"));
+            SvnUtil.Branch(server.Trunk.Url, head, "the main line", fix, "fix");
+            server.Download(fix, "Alpha-fix");
+            server.Change("Size", e => e.Values[0].Name = "Tiny");
+            server.Commit("Fix: Tiny");
+            long tiny = SvnUtil.GetRevision(server.Project.FilePath);
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Commit("Fix: Rot");
+            server.Open(trunk);
+            RevUpdater.Update(server.Project);
+            server.Answer("Warning", form => TeamServer.Press(form, "Proceed"));
+            server.Answer("Merge", form =>
+            {
+                TeamServer.Press(form, "Next >");
+                form.BeginInvoke((Action)(() =>
+                {
+                    TeamServer.Controls(form).OfType<ComboBox>().Single().SelectedIndex = 0;
+                    TeamServer.Controls(form).OfType<RadioButton>().Single(r => r.Text == "Multiple revisions").Checked = true;
+                    // Start: the older commit; end: the newest, selected when the picker opens. Each picker is modal.
+                    server.Answer("Select Revision", start =>
+                    {
+                        var grid = TeamServer.Controls(start).OfType<Grid>().Single(g => g.DataGridView.RowCount > 1);
+                        grid.SelectObject(grid.DataGridView.Rows[1].Tag);
+                        TeamServer.Press(start, "OK");
+                    });
+                    TeamServer.Controls(form).OfType<Button>().First(b => b.Text == "Select...").PerformClick();
+                    server.Answer("Select Revision", end => TeamServer.Press(end, "OK"));
+                    TeamServer.Controls(form).OfType<Button>().Last(b => b.Text == "Select...").PerformClick();
+                    TeamServer.Controls(form).OfType<RadioButton>().Single(r => r.Text == "One revision").Checked = true;
+                    TeamServer.Press(form, "Merge");
+                }));
+            });
+
+            RevMerger.Merge(server.Project, MergeType.Normal);
+
+            Assert.Equal(new[] { "Tiny", "Large" }, server.ValueNames("Size"));
+            Assert.Equal(new[] { "Red", "Green" }, server.ValueNames("Colour"));
+            Assert.StartsWith("Successfully merged revision " + tiny + " of branch line 'fix'", server.Messages.Last());
+        }
+
+        /// <summary>
         /// Team > Reverse merge changes: the last commit, picked as start and end revision, taken back out of the model.
         /// </summary>
         [Fact]
