@@ -80,6 +80,25 @@ namespace Zenranix.Modeler.Tests.VersionControl
         }
 
         /// <summary>
+        /// The Changes dock's document level shows the changes of a changed document (mine) and none once the project
+        /// is closed.
+        /// </summary>
+        [Fact]
+        public void ClosingTheProjectEmptiesTheDocumentLevelOfTheChangesDock()
+        {
+            server.Change("Colour", e => e.Values[0].Name = "Rot");
+            server.Project.RevStatusCache.Refresh();
+            var changes = ModelerGui.Instance.MainForm.RevStatusControl;
+            server.Project.RevStatusCache.Items.OfType<ModifiedStatusItem>().Single().GoTo();
+            var grid = TeamServer.Controls(changes.DocumentStatusControl).OfType<Grid>().Single();
+            Assert.Equal(1, grid.RowCount);
+
+            changes.DocumentStatusControl.ProjectClosed();
+
+            Assert.Equal(0, grid.RowCount);
+        }
+
+        /// <summary>
         /// Team > History: the form's grid has the commits, newest first, when the form is made; the newest is selected
         /// and its message shown, and the form closes.
         /// </summary>
