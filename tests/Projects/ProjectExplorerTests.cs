@@ -64,5 +64,30 @@ namespace Zenranix.Modeler.Tests.Projects
             window.Click(microflow, "Include in project");
             Assert.Equal(new[] { "ACT_Order_Create", "ACT_Order_Create_2" }, module.GetDocuments<Microflow>().Select(m => m.Name).OrderBy(n => n));
         }
+
+        [Fact]
+        public void AnExcludedDocumentInAFolderMovedToAnotherModuleGetsANameFreeThere()
+        {
+            var first = MainWindow.Project.UserModules.Single();
+            using (new User().Then("Add module", form => TypeName(form, "Sales")))
+                window.Click(MainWindow.Project, "Add module...");
+            var sales = MainWindow.Project.UserModules.Single(m => m.Name == "Sales");
+            using (new User().Then("Add Folder", form => TypeName(form, "Orders")))
+                window.Click(sales, "Add", "Folder");
+            var orders = sales.Folders.Single();
+            Microflow excluded;
+            using (new User().Then("Add Microflow", form => User.Press(form, "OK")).Then("Add Microflow", form => User.Press(form, "OK")))
+            {
+                first.CreateAndSaveDocument<Microflow>("ACT_Order_Create");
+                excluded = orders.CreateAndSaveDocument<Microflow>("ACT_Order_Create");
+            }
+            window.Click(excluded, "Exclude from project");
+
+            // As dropping the folder on the other module in the Project Explorer does.
+            first.MoveFolder(orders);
+
+            Assert.Same(first, excluded.GetModule());
+            Assert.Equal("ACT_Order_Create_2", excluded.Name);
+        }
     }
 }
