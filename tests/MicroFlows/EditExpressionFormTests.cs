@@ -8,6 +8,7 @@ using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Logging;
+using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Tests.TextEditor;
@@ -105,6 +106,22 @@ namespace Zenranix.Modeler.Tests.MicroFlows
         }
 
         /// <summary>
+        /// A dateTime part beyond the Integer range and a max of a number and a String are marked,
+        /// each on its call.
+        /// </summary>
+        [Fact]
+        public void InvalidArgumentsOfDateTimeAndMaxAreMarked()
+        {
+            using (var form = ShownForm())
+            {
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(Enumerable.Range(9, 20), Marks(editor, "toString(dateTime(3000000000))"));
+                Assert.Equal(Enumerable.Range(9, 11), Marks(editor, "toString(max(1, 'a'))"));
+            }
+        }
+
+        /// <summary>
         /// "($c) or true" typed key by key reads as typed: the ')' ends the word $c, so the completion
         /// list closes and the space after it puts no item in.
         /// </summary>
@@ -142,6 +159,27 @@ namespace Zenranix.Modeler.Tests.MicroFlows
 
                 box.PreProcessControlMessage(ref escape);
                 Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            }
+        }
+
+        /// <summary>
+        /// The item dialog of a Change object action, opened on an item that sets the String attribute
+        /// Name: its expression is checked against the attribute's type.
+        /// </summary>
+        [Fact]
+        public void AChangeItemsExpressionIsCheckedAgainstItsAttributesType()
+        {
+            var change = new ChangeAction(log.Container) { ChangeVariableName = "customer" };
+            log.Container.Action = change;
+            var item = new ChangeActionItem(change) { Attribute = change.Entity.GetAttributes(true, true, false).Single() };
+            using (var form = new ChangeActionItemForm(change.Entity, item))
+            {
+                form.Show();
+                Application.DoEvents();
+                var editor = AllControls(form).OfType<TextEditorControl>().Single();
+
+                Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Marks(editor, "1 + 2"));
+                Assert.Empty(Marks(editor, "$customer/Name"));
             }
         }
 

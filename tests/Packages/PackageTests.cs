@@ -3,13 +3,16 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Ionic.Zip;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.JavaActions;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.MicroFlows.Actions.Object.Change;
 using Zenranix.Modeler.MicroFlows.Actions.Object.CreateChange;
 using Zenranix.Modeler.MicroFlows.Expressions;
+using Zenranix.Modeler.Packages;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Common;
 using Zenranix.Modeler.Tests.Main;
@@ -54,6 +57,25 @@ namespace Zenranix.Modeler.Tests.Packages
                 Assert.Equal(new[] { "Package '" + projectPackage + "' is not a module package, but a project package." }, user.Messages);
             }
             Assert.Equal(new[] { "MyFirstModule" }, MainWindow.Project.UserModules.Select(m => m.Name));
+        }
+
+        [Fact]
+        public void WithoutADefaultProjectsFolderAProjectPackageImportAsksForAFolder()
+        {
+            var projectPackage = Path.Combine(folder, "App.mpk");
+            using (new User().ChooseFile("Create Project Package", projectPackage).Answer("Question", "No"))
+                window.Click(MainWindow.Project, "Export project package...");
+
+            var projectsFolder = MainWindow.Gui.Settings.DefaultProjectsDirectory;
+            MainWindow.Gui.Settings.DefaultProjectsDirectory = null;
+            using (var user = new User().ChooseFile("Import Project Package", projectPackage)
+                .Then("Import Project Package", form => User.Press(form, "OK")).Answer("Error", "OK")
+                .Then("Import Project Package", form => User.Press(form, "Cancel")))
+            {
+                window.Click("File", "Import Project Package...");
+                Assert.Equal(new[] { "The project directory cannot be empty." }, user.Messages);
+            }
+            MainWindow.Gui.Settings.DefaultProjectsDirectory = projectsFolder;
         }
 
         /// <summary>
@@ -138,6 +160,42 @@ namespace Zenranix.Modeler.Tests.Packages
                 Assert.Equal(new[] { "Package '" + modulePackage + "' is not a document package, but a module package." }, user.Messages);
             }
             Assert.Single(folderOfShipping.GetDocuments());
+        }
+
+        [Fact]
+        public void AnImportedJavaActionReplacesALongerSourceOnDiskWhole()
+        {
+            var module = (Module)MainWindow.Project.UserModules.Single();
+            var action = new JavaAction(module, "JA_Ship");
+            module.AddDocument(action, true, true);
+            var source = action.GetAbsoluteFilePath();
+            Directory.CreateDirectory(Path.GetDirectoryName(source));
+            File.WriteAllText(source, "class JA_Ship {}");
+            var documentPackage = Path.Combine(folder, "JA_Ship.mpk");
+            using (new User().ChooseFile("Export Java", documentPackage))
+                window.Click(action, "Export document package...");
+
+            module.RemoveDocument(action);
+            File.WriteAllText(source, "class JA_Ship { /* an older and longer source */ }");
+            using (new User().ChooseFile("Import Document From Package", documentPackage).Answer("Question", "Yes"))
+                window.Click(module, "Import document package...");
+            Assert.Equal("class JA_Ship {}", File.ReadAllText(source));
+        }
+
+        [Fact]
+        public void ExtractingAChosenFileLeavesASiblingWithALongerNameAlone()
+        {
+            var archive = Path.Combine(folder, "files.zip");
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("widgets/Chart.mpk", "chosen");
+                zip.AddEntry("widgets/Chart.mpk.old", "not chosen");
+                zip.Save(archive);
+            }
+            var target = Path.Combine(folder, "target");
+            using (var zip = ZipFile.Read(archive))
+                PackageExtracter.Extract(zip, new[] { "widgets/Chart.mpk" }, target);
+            Assert.Equal(new[] { "Chart.mpk" }, Directory.GetFiles(Path.Combine(target, "widgets")).Select(Path.GetFileName));
         }
     }
 }
