@@ -51,10 +51,10 @@ namespace Zenranix.Modeler.MicroFlows
                     obj.UpdateEachProperty<MicroFlowExpression>(expr => {
                         if (expr == null)
                             return null;
-                        // Only tokens of type 21 are rewritten; their text starts with "$", which
+                        // Only variable tokens are rewritten; their text starts with "$", which
                         // is stripped before the lookup and put back afterwards. Names not in the
                         // table are kept as they are.
-                        foreach (var token in expr.Tokens.Where(t => t.Type == 21)) {
+                        foreach (var token in expr.Tokens.Where(t => t.Type == MicroFlowExpressionLexer.VARIABLE)) {
                             var name = token.Text.Substring(1);
                             token.Text = "$" + replacements.GetOrDefault(name, name);
                         }

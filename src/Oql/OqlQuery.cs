@@ -144,7 +144,7 @@ namespace Zenranix.Modeler.Oql
 		    // into one key with an unknown type.
 		    foreach (IToken token in tokens.GetTokens())
 		    {
-			    if (token.Type == 44)
+			    if (token.Type == OqlLexer.VARIABLE)
 			    {
 				    parameters[token.Text.Substring(1)] = DataType.Unknown;
 			    }

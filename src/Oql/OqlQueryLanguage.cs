@@ -77,7 +77,7 @@ namespace Zenranix.Modeler.Oql
 					// The prefix is the token text up to the cursor, e.g. cursor 7 in a token
 					// starting at offset 4 gives its first 3 characters.
 					namePrefix = token.Text.Substring(0, cursor - offset);
-					if (token.Type == 16 || token.Type == 94)
+					if (token.Type == OqlLexer.QUOTED_IDENTIFIER || token.Type == OqlLexer.INCOMPLETE_QUOTED_IDENTIFIER)
 					{
 						// Do not include the quotes in the autocompletion selection range
 						namePrefix = namePrefix.Replace("\"", "");
@@ -106,7 +106,7 @@ namespace Zenranix.Modeler.Oql
 			IToken token = AntlrUtil.FindToken(OqlQuery.CreateLexer(text), cursor);
 			// Literal tokens block completion so typing these characters in a string does not pop
 			// up or accept a list.
-			if (token != null && (token.Type == 43 || token.Type == 96))
+			if (token != null && (token.Type == OqlLexer.STRING_LITERAL || token.Type == OqlLexer.INCOMPLETE_STRING_LITERAL))
 			{
                 return false;
             }

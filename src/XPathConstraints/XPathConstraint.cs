@@ -146,7 +146,7 @@ namespace Zenranix.Modeler.XPathConstraints
             // "$End" for newName "End".
             foreach (IToken token in constraint.tokens.GetTokens())
             {
-                if (token.Type == 13
+                if (token.Type == XPathConstraintLexer.VARIABLE
                     && token.Text.Substring(1) == oldName)
                 {
                     token.Text = "$" + newName;
@@ -160,7 +160,7 @@ namespace Zenranix.Modeler.XPathConstraints
             List<string> variables = new List<string>();
             foreach (IToken token in this.tokens.GetTokens())
             {
-                if (token.Type == 13)
+                if (token.Type == XPathConstraintLexer.VARIABLE)
                 {
                     variables.Add(token.Text.Substring(1)); // remove the dollar
                 }

@@ -118,8 +118,8 @@ namespace Zenranix.Modeler.XPathConstraints
             IToken token = AntlrUtil.FindToken(XPathConstraint.CreateLexer(text), cursor);
             if (token != null)
             {
-                if (token.Type == 11
-                    || token.Type == 21)
+                if (token.Type == XPathConstraintLexer.STRING
+                    || token.Type == XPathConstraintLexer.INCOMPLETE_STRING)
                 {
                     return false;
                 }

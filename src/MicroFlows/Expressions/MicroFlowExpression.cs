@@ -151,9 +151,9 @@ namespace Zenranix.Modeler.MicroFlows.Expressions
 			var copy = MicroFlowExpression.FromString(ToString());
 			foreach (Antlr.Runtime.IToken token in copy.tokens.GetTokens())
 			{
-				// Token type 21 is taken to be the variable token, whose text starts with '$';
+				// A variable token's text starts with '$';
 				// Substring(1) drops that prefix, so "$Order" matches oldName "Order".
-				if (token.Type == 21 && token.Text.Substring(1) == oldName)
+				if (token.Type == MicroFlowExpressionLexer.VARIABLE && token.Text.Substring(1) == oldName)
 					token.Text = "$" + newName;
 			}
 			return copy;
@@ -173,7 +173,7 @@ namespace Zenranix.Modeler.MicroFlows.Expressions
 			foreach (Antlr.Runtime.IToken token in this.tokens.GetTokens())
 			{
 				// Each occurrence is added, so a variable used twice appears twice in the list.
-				if (token.Type == 21)
+				if (token.Type == MicroFlowExpressionLexer.VARIABLE)
 					referredVariables.Add(token.Text.Substring(1));
 			}
 			return referredVariables;

@@ -88,8 +88,8 @@ namespace Zenranix.Modeler.MicroFlows.Expressions
 			if (tempToken != null)
 			{
 				// Inside tokens of these two types, no character triggers or confirms completion.
-				if (tempToken.Type == 16 ||
-					tempToken.Type == 24)
+				if (tempToken.Type == MicroFlowExpressionLexer.STRING ||
+					tempToken.Type == MicroFlowExpressionLexer.INCOMPLETE_STRING)
 				{
 					return false;
 				}
