@@ -339,7 +339,7 @@ namespace Zenranix.Modeler.VersionControl {
 			catch (SvnEntryException exception) {
 				// Only this SVN error code gets a tailored message. Other entry errors are
 				// rethrown, not turned into a Result.
-				if (exception.SvnErrorCode == 150002) {
+				if (exception.SvnErrorCode == SvnErrorCode.SVN_ERR_ENTRY_EXISTS) {
 					return Result.Failure("The directory '" + exception.Targets + "' was added, but already contains version control information. Make sure you use SVN export to copy directories into your project directory. " +
 							"For now you can move the directory somewhere else and use SVN export to copy it into the project directory. " +
 							"See the Version Control Scenarios documentation page for more information on file management.");

@@ -69,14 +69,6 @@ namespace SharpSvn
         }
 
         /// <summary>
-        /// The code as a number (the callers compare it with the number of SVN_ERR_ENTRY_EXISTS).
-        /// </summary>
-        public new int SvnErrorCode
-        {
-            get { return (int) base.SvnErrorCode; }
-        }
-
-        /// <summary>
         /// The path the error names.
         /// </summary>
         public string Targets { get; private set; }
