@@ -503,9 +503,9 @@ namespace  Zenranix.Modeler.Oql
     	{
             // ( ASTERISK | PLUS | MINUS | DIV | MOD | EXP )
             {
-            	// ASTERISK (type 9) and PLUS are checked on their own, while MINUS through EXP
+            	// ASTERISK and PLUS are checked on their own, while MINUS through EXP
             	// must stay one contiguous run of token numbers.
-            	if ( input.LA(1) == 9 || input.LA(1) == PLUS || (input.LA(1) >= MINUS && input.LA(1) <= EXP) ) 
+            	if ( input.LA(1) == ASTERISK || input.LA(1) == PLUS || (input.LA(1) >= MINUS && input.LA(1) <= EXP) ) 
             	{
             	    input.Consume();
             	    state.errorRecovery = false;
