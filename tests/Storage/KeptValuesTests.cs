@@ -19,7 +19,7 @@ using Zenranix.Modeler.Tests.Model;
 namespace Zenranix.Modeler.Tests.Storage
 {
     /// <summary>
-    /// Values the program sets, under the retention types the model classes give them (issue 28), saved as the Saver
+    /// Values the program sets, under the retention types the model classes give them, saved as the Saver
     /// does and read back as Loader30 reads them.
     /// </summary>
     public class KeptValuesTests : IDisposable

@@ -13,7 +13,7 @@ using Zenranix.Modeler.Tests.Model;
 namespace Zenranix.Modeler.Tests.Storage
 {
     /// <summary>
-    /// The project files the program embeds (issue 8): the System project the core loads its System module from,
+    /// The project files the program embeds: the System project the core loads its System module from,
     /// and the template a new project is loaded from.
     /// </summary>
     public class SystemProjectTests
