@@ -37,7 +37,7 @@ namespace Zenranix.Modeler.Dependencies
         {
             // Reflects the checkbox state at the time of reading, in the original input order
             // rather than the grid's sort order.
-            get { return items.FindAll(i => i.Finked).ConvertAll(i => i.RelativeFilePath); }
+            get { return items.FindAll(i => i.Selected).ConvertAll(i => i.RelativeFilePath); }
         }
 
         public override void CollectControls(IGroup grp, IUIFrameworkForm uiForm)
@@ -52,22 +52,22 @@ namespace Zenranix.Modeler.Dependencies
             config.MultiSelect = true;
             // Fixed-width, unlabeled checkbox column. The setter writes straight back into the
             // item, which is what SelectedFiles later reads.
-            config.AddCheckBoxColumn("", 24, (i) => i.Finked).Set((i, v) => i.Finked = v).FixedWidth(true);
+            config.AddCheckBoxColumn("", 24, (i) => i.Selected).Set((i, v) => i.Selected = v).FixedWidth(true);
             config.AddTextColumn("File path (relative to project directory)", 10, (i) => i.RelativeFilePath).Sort(true);
         }
 
         /// <summary>
-        /// Row model for the grid. Finked carries the checkbox state.
+        /// Row model for the grid. Selected carries the checkbox state.
         /// </summary>
         private class DependencyItem
         {
-            public DependencyItem(bool finked, string relativeFilePath)
+            public DependencyItem(bool selected, string relativeFilePath)
             {
-                Finked = finked;
+                Selected = selected;
                 RelativeFilePath = relativeFilePath;
             }
 
-            public bool Finked { get; set; }
+            public bool Selected { get; set; }
             public string RelativeFilePath { get; set; }
         }
     }
