@@ -29,16 +29,16 @@ namespace Zenranix.Modeler.Main {
             createAppForm.NextForm = createAppSettingsForm;
             var wizard = new NewProject.CreateAppWizard();
             wizard.SetForm(createAppForm);
-            DialogResult dialoggres;
+            DialogResult dialogResult;
             using (var form = new FormsForm(wizard))
             {
                 form.Width = 710;
-                dialoggres = form.ShowDialog();
+                dialogResult = form.ShowDialog();
             }
 
             // The project is only created after the wizard closes with OK; the dialog is disposed
             // first.
-            if (dialoggres == DialogResult.OK) CreateProject(createAppForm, createAppSettingsForm);
+            if (dialogResult == DialogResult.OK) CreateProject(createAppForm, createAppSettingsForm);
         }
 
         private static void CreateProject(CreateAppForm createAppForm, NewProject.CreateAppSettingsForm createAppSettingsForm)

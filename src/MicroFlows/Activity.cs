@@ -43,7 +43,7 @@ namespace Zenranix.Modeler.MicroFlows {
                 // Wrapping the insertion in UndoManager.Do makes it a single undoable step on the
                 // container.
                 UndoManager.Do(Container, "insert activity in flow", () => {
-                    InserFlowObject(foundFlow);
+                    InsertFlowObject(foundFlow);
                 });
             };
             result.Add(insertInFlow);
@@ -61,7 +61,7 @@ namespace Zenranix.Modeler.MicroFlows {
         /// <summary>
         /// A null flow is ignored, so a click with no flow found does nothing.
         /// </summary>
-        private void InserFlowObject(SequenceFlow flow) {
+        private void InsertFlowObject(SequenceFlow flow) {
             if (flow != null)
                 flow.InsertFlowObject(GetMiddlePoint(), this);
         }

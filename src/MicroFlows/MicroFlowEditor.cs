@@ -233,14 +233,14 @@ namespace Zenranix.Modeler.MicroFlows {
                         DrawPausedObjects(g);
                         flow.Destination.DrawConnectionPoint(g, flow.DestinationConnectionIndex, false, autoCanvas.ZoomPercentage);
                         flow.Origin.DrawConnectionPoint(g, flow.OriginConnectionIndex, false, autoCanvas.ZoomPercentage);
-                        var highlighSelection = false;
+                        var highlightSelection = false;
                         HighlightNearConnectionPoints(g);
                         if (nearestConnectionObject != null) {
                             // The flow's own endpoints always highlight. Other points highlight
                             // only if the flow could be reconnected there.
                             if (nearestConnectionObject == flow.Origin && nearestConnIndex == flow.OriginConnectionIndex || nearestConnectionObject == flow.Destination && nearestConnIndex == flow.DestinationConnectionIndex) {
                                 nearestConnectionObject.DrawConnectionPoint(g, nearestConnIndex, true, autoCanvas.ZoomPercentage);
-                                highlighSelection = true;
+                                highlightSelection = true;
                             }
                             else if (CanConnect(nearestConnectionObject, nearestConnIndex, flow)) { nearestConnectionObject.DrawConnectionPoint(g, nearestConnIndex, true, autoCanvas.ZoomPercentage); }
                         }
@@ -252,12 +252,12 @@ namespace Zenranix.Modeler.MicroFlows {
                             var p1 = flow.Origin.GetConnectionPoints()[flow.OriginConnectionIndex] + flow.OriginBezierVector;
                             var p2 = flow.Destination.GetConnectionPoints()[flow.DestinationConnectionIndex] + flow.DestinationBezierVector;
                             if (flowEndPoint == FlowEndPoint.Destination) {
-                                DrawBezierPoint(g, p1, !highlighSelection && flowEndPoint == FlowEndPoint.Origin);
-                                DrawBezierPoint(g, p2, !highlighSelection && flowEndPoint == FlowEndPoint.Destination);
+                                DrawBezierPoint(g, p1, !highlightSelection && flowEndPoint == FlowEndPoint.Origin);
+                                DrawBezierPoint(g, p2, !highlightSelection && flowEndPoint == FlowEndPoint.Destination);
                             }
                             else {
-                                DrawBezierPoint(g, p2, !highlighSelection && flowEndPoint == FlowEndPoint.Destination);
-                                DrawBezierPoint(g, p1, !highlighSelection && flowEndPoint == FlowEndPoint.Origin);
+                                DrawBezierPoint(g, p2, !highlightSelection && flowEndPoint == FlowEndPoint.Destination);
+                                DrawBezierPoint(g, p1, !highlightSelection && flowEndPoint == FlowEndPoint.Origin);
                             }
                         }
                     }
@@ -1622,9 +1622,9 @@ namespace Zenranix.Modeler.MicroFlows {
                     Selection.Set(loop);
                 }),
                 new ToolStripMenuItem("Continue event", imgContinue, delegate {
-                    var continuEvent = new ContinueEvent(ObjectCollection, location);
-                    collection.AddObjectAndFlow(continuEvent, newFlow, location);
-                    Selection.Set(continuEvent);
+                    var continueEvent = new ContinueEvent(ObjectCollection, location);
+                    collection.AddObjectAndFlow(continueEvent, newFlow, location);
+                    Selection.Set(continueEvent);
                 }),
                 new ToolStripMenuItem("Break event", imgBreak, delegate {
                     var breakEvent = new BreakEvent(ObjectCollection, location);

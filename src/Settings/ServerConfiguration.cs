@@ -230,9 +230,9 @@ namespace Zenranix.Modeler.Settings
             {
                 problems.AddError("Duplicate value for constant '{0}'.", id).At(this);
             }
-            foreach (ConstantValue wconstantValue in constantValues)
+            foreach (ConstantValue constantValue in constantValues)
             {
-                wconstantValue.Check(problems);
+                constantValue.Check(problems);
             }
 
             // Custom setting names must be unique; each repeated name is reported once.

@@ -127,7 +127,7 @@ namespace Zenranix.Modeler.MicroFlows
         /// </summary>
         private void RefreshParameterMappings()
         {
-            var newMverflowParameterMappings = new List<ParameterMappingItem>();
+            var newParameterMappings = new List<ParameterMappingItem>();
             MicroflowBase selectedMicroflow = GetSelectedMicroflow();
             if (selectedMicroflow != null)
             {
@@ -153,10 +153,10 @@ namespace Zenranix.Modeler.MicroFlows
                         }
                     }
                     TParameterIdentifier parameterId = call.CreateParameterIdentifier((TMicroflowIdentifier)selectedMicroflow.Identifier, parameter.Name);
-                    newMverflowParameterMappings.Add(new ParameterMappingItem(parameterId, parameter.Type, argument));
+                    newParameterMappings.Add(new ParameterMappingItem(parameterId, parameter.Type, argument));
                 }
             }
-            FillGrid(newMverflowParameterMappings);
+            FillGrid(newParameterMappings);
         }
 
         private void btnSelectMicroFlow_Click(object sender, EventArgs e)
