@@ -79,14 +79,14 @@ namespace Zenranix.Modeler.Common
                 default:
                     // At most 10 entries are listed; for 13 used subjects, a final line reads " •
                     // and 3 more".
-                    var utextParts = uses.Select(uc => string.Format(" • {0} is used {1}.", uc.Description, GetCountText(uc.Count)))
+                    var usageLines = uses.Select(uc => string.Format(" • {0} is used {1}.", uc.Description, GetCountText(uc.Count)))
                         .Take(10)
                         .Concat(uses.Count > 10 ? new[] { string.Format(" • and {0} more", uses.Count - 10) } : Enumerable.Empty<string>());
-                    var utext = string.Format("The following elements are still in use:{0}{0}{1}{0}{0}Are you sure you still want to delete?", System.Environment.NewLine, EnumerableUtil.NewlineSeparated(utextParts));
+                    var question = string.Format("The following elements are still in use:{0}{0}{1}{0}{0}Are you sure you still want to delete?", System.Environment.NewLine, EnumerableUtil.NewlineSeparated(usageLines));
                     // With several subjects there is no per-item usage search, so only Delete and
                     // Cancel are offered.
-                    var utresult = this.dialogs.AskWarning(utext, DeleteButton.Cancel);
-                    return utresult == DeleteButton.Delete;
+                    var answer = this.dialogs.AskWarning(question, DeleteButton.Cancel);
+                    return answer == DeleteButton.Delete;
             }
         }
 

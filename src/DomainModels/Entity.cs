@@ -980,9 +980,9 @@ namespace Zenranix.Modeler.DomainModels
         // takes its persistability from its generalization chain.
         public void SetPersistable(bool persistable)
         {
-            var gena = GeneralizationBase as NoGeneralization;
-            Validate.Precondition(gena != null, "cannot set persistable if entity has a generalization");
-            gena.DbPersistable = persistable;
+            var noGeneralization = GeneralizationBase as NoGeneralization;
+            Validate.Precondition(noGeneralization != null, "cannot set persistable if entity has a generalization");
+            noGeneralization.DbPersistable = persistable;
         }
 
         // Both domain models are saved first. Undo is turned off in both during the move, because

@@ -180,10 +180,10 @@ namespace Zenranix.Modeler.Main
             }
 
             var howNew = CompareParts(projectVersion_parts, modelerVersion_parts);
-            var supffixComp = CompareSuffixes(projectVersion, modelerVersion);
+            var suffixComparison = CompareSuffixes(projectVersion, modelerVersion);
             // An equal numeric version is still newer when its suffix ranks higher, as rc1 over
             // beta3.
-            if(howNew > 0  || (howNew ==0 && supffixComp > 0))
+            if(howNew > 0  || (howNew ==0 && suffixComparison > 0))
             {
                 return Result.Failure("it was created with a newer version of the modeler ({0}).", projectVersion);
             }
@@ -203,12 +203,12 @@ namespace Zenranix.Modeler.Main
 
         private static int CompareSuffixes(string projectVersion, string modelerVersion)
         {
-            var ssfix1 = GetVersionSuffix(projectVersion);
-            var ssfix2 = GetVersionSuffix(modelerVersion);
+            var projectSuffix = GetVersionSuffix(projectVersion);
+            var modelerSuffix = GetVersionSuffix(modelerVersion);
 
             int suffix1, number1, suffix2, number2;
-            GetSuffixVersion(ssfix1, out suffix1, out number1);
-            GetSuffixVersion(ssfix2, out suffix2, out number2);
+            GetSuffixVersion(projectSuffix, out suffix1, out number1);
+            GetSuffixVersion(modelerSuffix, out suffix2, out number2);
 
             var c1 = suffix1.CompareTo(suffix2);
             if (c1 != 0)

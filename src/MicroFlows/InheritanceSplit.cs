@@ -216,9 +216,9 @@ namespace Zenranix.Modeler.MicroFlows
             // Counts outgoing flows whose case is this same instance; failure is reported only on
             // the second match, so the flow currently holding the value does not count against
             // itself.
-            foreach (var oflow in outgoingFlows)
+            foreach (var outgoingFlow in outgoingFlows)
             {
-                if (oflow.CaseValue == caseValue)
+                if (outgoingFlow.CaseValue == caseValue)
                 {
                     if (foundNull)
                     {

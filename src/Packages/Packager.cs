@@ -65,17 +65,17 @@ namespace Zenranix.Modeler.Packages
 
         private void AddPackageDirectiveRelative(string sourcePathRelativeToProjectDir)
         {
-            Tuple<string, string> S = SeparatePath(Path.Combine(ProjectDir, sourcePathRelativeToProjectDir));
+            Tuple<string, string> source = SeparatePath(Path.Combine(ProjectDir, sourcePathRelativeToProjectDir));
             // The archive keeps the same relative folder layout, e.g. "javasource/a/B.java" is
             // stored under "javasource/a" as "B.java".
-            Tuple<string, string> A = SeparatePath(sourcePathRelativeToProjectDir);
-            PackageDirectives.Add(new PackageDirective(S.Item1, S.Item2, A.Item1, A.Item2));
+            Tuple<string, string> archive = SeparatePath(sourcePathRelativeToProjectDir);
+            PackageDirectives.Add(new PackageDirective(source.Item1, source.Item2, archive.Item1, archive.Item2));
         }
 
         public void AddPackageDirectiveRelative(string sourcePathRelativeToProjectDir, string archiveFileName)
         {
-            Tuple<string, string> S = SeparatePath(Path.Combine(ProjectDir, sourcePathRelativeToProjectDir));
-            PackageDirectives.Add(new PackageDirective(S.Item1, S.Item2, "", archiveFileName));
+            Tuple<string, string> source = SeparatePath(Path.Combine(ProjectDir, sourcePathRelativeToProjectDir));
+            PackageDirectives.Add(new PackageDirective(source.Item1, source.Item2, "", archiveFileName));
         }
 
         public void AddPackageDirective(string sourceBasePath, string sourceFileName, string archiveBasePath, string archiveFileName)

@@ -139,13 +139,13 @@ namespace Zenranix.Modeler.Settings
             var name = StringUtil.GetUniqueNameIgnoreCase(original.Name, names);
 
             // The copy is not added to the settings until its dialog is confirmed.
-            var imitator = Replicator.MakeCopy(original, settings);
-            imitator.Name = name;
+            var copy = Replicator.MakeCopy(original, settings);
+            copy.Name = name;
 
-            if (EditConfiguration("New", imitator, names))
+            if (EditConfiguration("New", copy, names))
             {
-                settings.AddConfiguration(imitator);
-                activeConfiguration = imitator;
+                settings.AddConfiguration(copy);
+                activeConfiguration = copy;
             }
         }
 

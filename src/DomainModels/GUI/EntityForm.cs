@@ -181,12 +181,12 @@ namespace Zenranix.Modeler.DomainModels.GUI
 		/// </summary>
 		static string MemberAccessDescription(AccessRule objectAccess)
 		{
-			var nL = objectAccess.MemberAccesses.Count(m => m.AccessRights > 0);
-			var nall = objectAccess.MemberAccesses.Count;
-			var nWL = objectAccess.MemberAccesses.Count(m => m.AccessRights == MemberAccessRights.ReadWrite);
-			var nwall = objectAccess.MemberAccesses.Count(m => m.CanWrite());
+			var numReadable = objectAccess.MemberAccesses.Count(m => m.AccessRights > 0);
+			var numMembers = objectAccess.MemberAccesses.Count;
+			var numReadWrite = objectAccess.MemberAccesses.Count(m => m.AccessRights == MemberAccessRights.ReadWrite);
+			var numWritable = objectAccess.MemberAccesses.Count(m => m.CanWrite());
 
-			return GetQuantifier(nall, nL) + " Read, " + GetQuantifier(nwall, nWL) + " Write";
+			return GetQuantifier(numMembers, numReadable) + " Read, " + GetQuantifier(numWritable, numReadWrite) + " Write";
 		}
 
 		/// <summary>

@@ -173,21 +173,21 @@ namespace Zenranix.Modeler.MicroFlows.Actions.Object.Change
     {
       get
       {
-        string operat = "";
+        string operation = "";
         // Any other type value yields an empty string.
         switch (Type)
         {
           case ChangeActionItemType.Set:
-            operat = "Set";
+            operation = "Set";
             break;
           case ChangeActionItemType.Add:
-            operat = "Add";
+            operation = "Add";
             break;
           case ChangeActionItemType.Remove:
-            operat = "Remove";
+            operation = "Remove";
             break;
         }
-        return operat;
+        return operation;
       }
     }
 
