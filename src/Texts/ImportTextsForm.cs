@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using DrawingText = System.Drawing;
 #endregion
 
 namespace Zenranix.Modeler.Texts

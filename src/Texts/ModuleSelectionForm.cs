@@ -5,7 +5,6 @@ using System.Linq;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Utility;
 using Zenranix.Modeler.Utility.Forms;
-using DrawingText = System.Drawing;
 #endregion
 
 namespace Zenranix.Modeler.Texts

@@ -1,6 +1,5 @@
 #region Using
 using System.Drawing;
-using DrawingText = System.Drawing;
 #endregion
 
 namespace Zenranix.Modeler.Texts
