@@ -12,8 +12,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         
         private string zenranixVersionField;
 
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
         public string ZenranixVersion {
@@ -26,31 +24,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(PropertyChangedHandler2, value)));
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while (((object)PropertyChangedHandler != (object)PropertyChangedHandler2));
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(PropertyChangedHandler2, value)));
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while (((object)PropertyChangedHandler != (object)PropertyChangedHandler2));
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }

@@ -13,8 +13,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         
         private GetAppInfoResponseAppInfoAppInfo appInfoField;
         
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-        
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
         public long ReturnCode {
@@ -39,33 +37,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
@@ -82,8 +57,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         
         private GetAppInfoResponseAppInfoAppInfoApplication applicationField;
         
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-        
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
         public GetAppInfoResponseAppInfoAppInfoApplication Application {
@@ -96,33 +69,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
@@ -140,8 +90,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         private string nameField;
 
         private GetAppInfoResponseAppInfoAppInfoApplicationLicensee licenseeField;
-
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
 
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
@@ -167,33 +115,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
@@ -210,8 +135,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         
         private GetAppInfoResponseAppInfoAppInfoApplicationLicenseeCompany companyField;
         
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-        
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
         public GetAppInfoResponseAppInfoAppInfoApplicationLicenseeCompany Company {
@@ -224,33 +147,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
@@ -267,8 +167,6 @@ namespace Zenranix.Modeler.CloudPortalService {
         
         private string nameField;
         
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-        
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
         public string Name {
@@ -281,33 +179,10 @@ namespace Zenranix.Modeler.CloudPortalService {
             }
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler = this.PropertyChangedField;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler2;
-                do
-                {
-                    PropertyChangedHandler2 = PropertyChangedHandler;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChangedHandler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(PropertyChangedHandler2, value);
-                    PropertyChangedHandler = System.Threading.Interlocked.CompareExchange<System.ComponentModel.PropertyChangedEventHandler>(ref this.PropertyChangedField, PropertyChangedHandler3, PropertyChangedHandler2);
-                }
-                while ((object)PropertyChangedHandler != (object)PropertyChangedHandler2);
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
