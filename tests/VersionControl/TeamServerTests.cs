@@ -180,12 +180,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
         public void APortedFixMergesTheBranchCommitIntoTheMainLine()
         {
             string trunk = server.Project.FilePath;
-            var head = new RevLogItem(SvnUtil.GetLog(server.Trunk.Url, 1, SharpSvn.SvnRevision.Head).Value[0]);
-            var fix = new RevLocation(server.Trunk.Repository, RevLine.Branch("fix"));
-            SvnUtil.Branch(server.Trunk.Url, head, "the main line", fix, "fix");
-            server.Download(fix, "Alpha-fix");
-            server.Change("Size", e => e.Values[0].Name = "Tiny");
-            server.Commit("Fix: Tiny");
+            var fix = CommitTinyOnAFixLine();
             server.Open(trunk);
             RevUpdater.Update(server.Project);
             // The update's backup of the project file is a change on disk that the merge warns about.
@@ -224,12 +219,7 @@ namespace Zenranix.Modeler.Tests.VersionControl
         public void APortedFixOfOneRevisionMergesNoRangePickedBefore()
         {
             string trunk = server.Project.FilePath;
-            var head = new RevLogItem(SvnUtil.GetLog(server.Trunk.Url, 1, SharpSvn.SvnRevision.Head).Value[0]);
-            var fix = new RevLocation(server.Trunk.Repository, RevLine.Branch("fix"));
-            SvnUtil.Branch(server.Trunk.Url, head, "the main line", fix, "fix");
-            server.Download(fix, "Alpha-fix");
-            server.Change("Size", e => e.Values[0].Name = "Tiny");
-            server.Commit("Fix: Tiny");
+            CommitTinyOnAFixLine();
             long tiny = SvnUtil.GetRevision(server.Project.FilePath);
             server.Change("Colour", e => e.Values[0].Name = "Rot");
             server.Commit("Fix: Rot");
@@ -291,6 +281,20 @@ namespace Zenranix.Modeler.Tests.VersionControl
 
             Assert.Equal(new[] { "Red", "Green" }, server.ValueNames("Colour"));
             Assert.Equal("Successfully reverted revision " + SvnUtil.GetRevision(server.Project.FilePath) + ".", server.Messages.Last());
+        }
+
+        /// <summary>
+        /// Branches the main line to "fix", downloads that line and commits Size's first value renamed to Tiny on it, and returns that line.
+        /// </summary>
+        private RevLocation CommitTinyOnAFixLine()
+        {
+            var head = new RevLogItem(SvnUtil.GetLog(server.Trunk.Url, 1, SharpSvn.SvnRevision.Head).Value[0]);
+            var fix = new RevLocation(server.Trunk.Repository, RevLine.Branch("fix"));
+            SvnUtil.Branch(server.Trunk.Url, head, "the main line", fix, "fix");
+            server.Download(fix, "Alpha-fix");
+            server.Change("Size", e => e.Values[0].Name = "Tiny");
+            server.Commit("Fix: Tiny");
+            return fix;
         }
 
         private static void Task(ProjectStatusItem item, string task)
