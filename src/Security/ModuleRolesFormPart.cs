@@ -57,10 +57,12 @@ namespace Zenranix.Modeler.Security
       ModuleRole original = moduleRoles[0];
       // For example, "Admin" becomes "Admin_Copy", or a unique variant if that name is taken.
       var suggested = this.GetSuggestedName(original.Name + "_Copy");
-      using (var dialog = new NameEditorForm("Module Role Name", suggested))
+      using (var dialog = new NameEditorForm("Module Role Name", suggested)
+        .ValidateName(n => NameUtil.ValidateNewName(n, ModuleRole.NameConfig, this.document.ModuleRoles.Select(m => m.Name))))
       {
         if (dialog.ShowDialog() != DialogResult.OK)
           return;
+        suggested = dialog.SelectedName;
       }
 
       // Cloning copies the description, the plugin tab data and the user role memberships before

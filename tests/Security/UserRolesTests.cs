@@ -6,6 +6,7 @@ using Xunit;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Projects.Security;
 using Zenranix.Modeler.Security;
+using Zenranix.Modeler.Tests.Main;
 using Zenranix.Modeler.Tests.Model;
 using Zenranix.Modeler.Utility.Forms;
 
@@ -135,6 +136,44 @@ namespace Zenranix.Modeler.Tests.Security
                 }
                 Assert.Equal("Secret1", security.AdminPassword);
             }
+        }
+
+        /// <summary>
+        /// Duplicate on a module's Module roles tab asks for the copy's name; the copy takes the name
+        /// typed there, and the user roles of the original.
+        /// </summary>
+        [Fact]
+        public void ADuplicatedModuleRoleTakesTheTypedName()
+        {
+            ModelerCoreFixture.Start();
+            var project = new Project();
+            var security = (ProjectSecurity)project.Security;
+            security.SecurityLevel = SecurityLevel.CheckFormsAndMicroflows;
+            var module = new Module(project, "Sales");
+            project.AddModule(module, false);
+            var clerk = new ModuleRole(module.ModuleSecurity, "Clerk");
+            module.ModuleSecurity.AddModuleRole(clerk);
+            var staff = new UserRole(security, "Staff");
+            security.AddUserRole(staff);
+            staff.AddModuleRole(clerk);
+
+            using (new User()
+                .Then("Security", f =>
+                {
+                    AllControls(f).OfType<Zenranix.Modeler.Utility.Grids.Grid>().First().SelectObject(clerk);
+                    User.PressTool(f, "Duplicate");
+                })
+                .Then("Module Role Name", f =>
+                {
+                    AllControls(f).OfType<TextBox>().Single().Text = "Auditor";
+                    Button(f, "OK").PerformClick();
+                })
+                .Then("Security", f => ((FormsForm)f).Commit()))
+            using (var form = new FormsForm("Security", new ModuleSecurityForm(module.ModuleSecurity)))
+                form.ShowDialog();
+
+            Assert.Equal(new[] { "Clerk", "Auditor" }, module.ModuleSecurity.ModuleRoles.Select(r => r.Name));
+            Assert.Equal(new[] { "Clerk", "Auditor" }, staff.ModuleRoleIds.Select(r => r.Name));
         }
 
         private static Button Button(Form form, string text)
