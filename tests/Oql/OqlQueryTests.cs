@@ -30,6 +30,7 @@ namespace Zenranix.Modeler.Tests.Oql
             var customer = new Entity(module.DomainModel, "Customer");
             module.DomainModel.AddEntity(customer);
             customer.AddAttribute(new Attr(customer, "Name", AttributeType.String));
+            customer.AddAttribute(new Attr(customer, "Age", AttributeType.Integer));
             var dataSet = new DataSet(module, "DS_Customers");
             module.AddDocument(dataSet, false, false);
             source = (OqlDataSetSource)dataSet.Source;
@@ -73,6 +74,13 @@ namespace Zenranix.Modeler.Tests.Oql
             Assert.True(source.Query.IsValid);
             Assert.Equal(1, Errors("SELECT c.Name + 'x' FROM Sales.Customer AS c"));
             Assert.Null(OqlQuery.FromString("  "));
+        }
+
+        [Fact]
+        public void SumOfAStringColumnIsAnErrorAndOfAnIntegerColumnIsNot()
+        {
+            Assert.Equal(1, Errors("SELECT SUM(c.Name) AS Total FROM Sales.Customer AS c"));
+            Assert.Equal(0, Errors("SELECT SUM(c.Age) AS Total FROM Sales.Customer AS c"));
         }
     
         /// <summary>

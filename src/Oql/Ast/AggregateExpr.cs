@@ -40,7 +40,7 @@ namespace Zenranix.Modeler.Oql.Ast
       // SUM and AVERAGE accept only numeric arguments; the other functions are not type-checked
       // here.
       if (aggregateFunction == AggregateFunction.Sum || aggregateFunction == AggregateFunction.Average)
-        CheckType(context, expr, DataTypeKind.Integer, DataTypeKind.Float);
+        CheckType(context, errors, expr, DataTypeKind.Integer, DataTypeKind.Float);
       if (aggregateFunction == AggregateFunction.Count && expr is ColumnExpr && ((ColumnExpr)expr).Path.Path is AllColumnsStep)
         ((ColumnExpr)expr).CheckForErrors(context, errors, true);
       else
