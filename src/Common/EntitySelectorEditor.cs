@@ -15,13 +15,13 @@ namespace Zenranix.Modeler.Common
 			// ApplyResolve.
 			EntityIdentifier entityId = value as EntityIdentifier;
 			Option<IEntity> result = CommonSelectors.SelectEntity(module, entityId.ApplyResolve(module), true);
-			Option<EntityIdentifier> option = result.Select(e => e.Identifier);
+			Option<EntityIdentifier> option = result.Select(e => e != null ? e.Identifier : null);
 			if (option.HasValue)
 			{
 				return option.Value;
 			}
-			// Cancelling the picker clears the property rather than keeping the previous entity.
-			return null;
+			// Cancelling the picker keeps the previous entity; "None" gives null above.
+			return value;
 		}
 
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -131,6 +132,20 @@ namespace Zenranix.Modeler.Tests.Common
             Assert.Equal(new[] { "Found 1 XPaths", "[Name = 'Acme']" }, shown[3]);
             Assert.Equal(new[] { "Found 1 specializations of entity 'Sales.Customer'", "VipCustomer" }, shown[4]);
             Assert.Equal(new[] { "Found 1 usage(s) of entity 'Sales.Customer'", "Generalization" }, shown[5]);
+        }
+
+        /// <summary>
+        /// The entity editor of a property grid keeps the entity that it shows when its picker is cancelled.
+        /// </summary>
+        [Fact]
+        public void CancellingTheEntityPickerKeepsTheEntity()
+        {
+            var grid = new PropertyGrid { SelectedObject = customer };
+            object kept;
+            using (new User().Then("Select Entity", f => User.Press(f, "Cancel")))
+                kept = new EntitySelectorEditor().EditValue((ITypeDescriptorContext)grid.SelectedGridItem, null, customer.Identifier);
+
+            Assert.Equal(customer.Identifier, kept);
         }
 
         /// <summary>
