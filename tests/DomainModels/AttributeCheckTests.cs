@@ -2,6 +2,9 @@ using System.Linq;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DomainModels;
+using Zenranix.Modeler.DomainModels.Paths;
+using Zenranix.Modeler.DomainModels.Paths.AttributePathConfig;
+using Zenranix.Modeler.DomainModels.Paths.EntityPathConfig;
 using Zenranix.Modeler.Projects;
 using Zenranix.Modeler.Tests.Model;
 
@@ -36,6 +39,16 @@ namespace Zenranix.Modeler.Tests.DomainModels
             total.Check(problems);
 
             Assert.Contains("No microflow selected.", problems.GetAllProblems().Select(p => p.Message));
+        }
+
+        [Fact]
+        public void AttributePathWithoutStepsFailsAConfigThatRequiresSteps()
+        {
+            var total = new Attr(order, "Total", AttributeType.Float);
+            order.AddAttribute(total);
+            var config = new LegacyAttributePathConfig { RequireSteps = true };
+
+            Assert.Equal(EntityPathConfigUtil.CHECK_REQUIRE_STEPS_ERROR_MESSAGE, config.Check(new AttributePath(total), (IEntity)order).ErrorMessage);
         }
 
         [Fact]

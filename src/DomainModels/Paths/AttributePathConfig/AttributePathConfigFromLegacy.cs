@@ -41,10 +41,10 @@ namespace Zenranix.Modeler.DomainModels.Paths.AttributePathConfig
 
 		public Result IsValidAttributePath(IEntity enclosingEntity, EntityPath entityPath)
 		{
-			// A missing path counts as valid. Only a path that is present is checked.
+			// A missing path has no steps, so it fails only a config that requires steps.
 			if (entityPath == null)
 			{
-				return Result.Success();
+				return Result.Conditional(!config.RequireSteps, EntityPathConfigUtil.CHECK_REQUIRE_STEPS_ERROR_MESSAGE);
 			}
 			return IsValidPath(enclosingEntity, entityPath);
 		}
