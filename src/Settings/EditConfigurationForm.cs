@@ -245,7 +245,7 @@ namespace Zenranix.Modeler.Settings
 			using (FormsForm dialog = new FormsForm(verb + " Constant Value", form))
 			{
 				dialog.Width = 256;
-				return dialog.ShowDialog() == DialogResult.OK;
+				return UndoManager.TransactionDo(constantValue, "edit constant value", () => dialog.ShowDialog() == DialogResult.OK);
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace Zenranix.Modeler.Settings
 		{
 			CustomSettingForm form = new CustomSettingForm(customSetting);
 			string title = verb + " Custom Setting";
-			// Unlike constant values, custom settings are edited inside their own transaction.
+			// Like constant values, custom settings are edited inside their own transaction.
 			return FormSpecUtil.ShowDialogInTransaction(form, form.Element, "edit custom setting", title);
 		}
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Common;
+using Zenranix.Modeler.Constants;
 using Zenranix.Modeler.DomainModels;
 using Zenranix.Modeler.MicroFlows;
 using Zenranix.Modeler.Projects;
@@ -118,6 +119,42 @@ namespace Zenranix.Modeler.Tests.Settings
             Assert.Equal(settings.ActiveConfiguration.ID.ToString(), host.Settings.GetActiveConfigurationID(path));
             Assert.Equal("Sales.ASu_Start", settings.AfterStartupMicroflowId.ToString());
             Assert.Equal(new[] { "en_US", "nl_NL" }, settings.Languages.Select(l => l.Code));
+        }
+
+        /// <summary>
+        /// A constant value changed in its dialog and cancelled stays as it was when the
+        /// configuration and the settings are then confirmed.
+        /// </summary>
+        [Fact]
+        public void ACancelledConstantValueDialogKeepsTheValue()
+        {
+            var config = project.Settings.Configurations[0];
+            UndoManager.JustDo(null, () =>
+            {
+                var rate = new Constant(Sales, "Rate");
+                Sales.AddDocument(rate, false);
+                config.ConstantValues.Add(new ConstantValue(config, rate.Identifier, "one"));
+            });
+            using (var user = new User()
+                .Then("Project Settings", f => User.PressTool(f, "Edit"))
+                .Then("Edit Configuration", f =>
+                {
+                    SelectTab(f, "Constants");
+                    User.PressTool(f, "Edit");
+                })
+                .Then("Edit Constant Value", f =>
+                {
+                    User.All(f).OfType<TextBox>().Single(b => b.Text == "one").Text = "two";
+                    User.Press(f, "Cancel");
+                })
+                .Then("Edit Configuration", f => User.Press(f, "OK"))
+                .Then("Project Settings", f => User.Press(f, "OK")))
+            {
+                project.Settings.Edit();
+                Assert.Equal(0, user.Pending);
+            }
+
+            Assert.Equal("one", config.ConstantValues.Single().Value);
         }
 
         [Fact]
