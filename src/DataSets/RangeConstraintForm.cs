@@ -30,7 +30,7 @@ namespace Zenranix.Modeler.DataSets
             InitializeComponent();
             if (range.ApplyBegin)
             {
-                txtBegin.Text = range.Begin;
+                txtBegin.Text = Double.Parse(range.Begin, DoubleUtil.InvariantNumberFormatInfo).ToString();
             }
             else
             {
@@ -38,7 +38,7 @@ namespace Zenranix.Modeler.DataSets
             }
             if (range.ApplyEnd)
             {
-                txtEnd.Text = range.End;
+                txtEnd.Text = Double.Parse(range.End, DoubleUtil.InvariantNumberFormatInfo).ToString();
             }
             else
             {
@@ -57,8 +57,8 @@ namespace Zenranix.Modeler.DataSets
             // An unchecked bound is never parsed and stays 0, so it is stored as "0" with its
             // Apply flag false.
             double begin = 0, end = 0;
-            // Parsing uses the current culture but storage is invariant. Under a culture with a
-            // decimal comma, "1,5" parses to 1.5 and is stored as "1.5".
+            // The bounds are shown and parsed in the current culture but stored invariant. Under a
+            // culture with a decimal comma, "1.5" is shown as "1,5", which parses back to 1.5.
             if (chkBegin.Checked && !Double.TryParse(txtBegin.Text.Trim(), out begin))
             {
                 Dialogs.Error("Please enter a numeric value in the begin field.");

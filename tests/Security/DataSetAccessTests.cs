@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using Zenranix.Modeler.Common;
 using Zenranix.Modeler.DataSets;
@@ -8,7 +11,8 @@ using Zenranix.Modeler.Tests.Model;
 namespace Zenranix.Modeler.Tests.Security
 {
     /// <summary>
-    /// A module role's access to a data set as the data set access form shows it.
+    /// A module role's access to a data set as the data set access form shows it, and the bounds
+    /// of a data set parameter's range as its dialog edits them.
     /// </summary>
     public class DataSetAccessTests
     {
@@ -29,6 +33,34 @@ namespace Zenranix.Modeler.Tests.Security
             access.UpdateModel();
 
             Assert.Equal(AccessLevel.Full, access.GetAccessLevel());
+        }
+
+        /// <summary>
+        /// A fractional bound of a data set parameter's range, confirmed unchanged in its dialog
+        /// under a culture with a decimal comma, keeps its value.
+        /// </summary>
+        [Fact]
+        public void ARangeConfirmedUnchangedUnderADecimalCommaKeepsItsBounds()
+        {
+            ModelerCoreFixture.Start();
+            var dataSet = new DataSet(new Module(new Project(), "Sales"), "Orders");
+            var range = new DataSetNumericConstraint(new DataSetParameter(dataSet, "Amount", DataType.Float)) { Begin = "1.5", End = "10" };
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var form = new RangeConstraintForm(range))
+                {
+                    form.Show();
+                    form.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal("1.5 to 10", range.ToString());
         }
     }
 }
