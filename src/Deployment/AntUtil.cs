@@ -23,7 +23,7 @@ namespace Zenranix.Modeler.Deployment
 			writer.WriteEndElement();
 		}
 
-		public static void GenerateCopyTask(XmlWriter writer, bool overwrite, string srcDir, string dstDir, params string[] excludes)
+		public static void GenerateCopyTask(XmlWriter writer, bool overwrite, string srcDir, string dstDir, params string[] includes)
 		{
 			writer.WriteStartElement("copy");
 			writer.WriteAttributeString("todir", dstDir);
@@ -31,10 +31,10 @@ namespace Zenranix.Modeler.Deployment
 				writer.WriteAttributeString("overwrite", "true");
 			writer.WriteStartElement("fileset");
 			writer.WriteAttributeString("dir", srcDir);
-			foreach (string exclude in excludes)
+			foreach (string include in includes)
 			{
-				writer.WriteStartElement("exclude");
-				writer.WriteAttributeString("name", exclude);
+				writer.WriteStartElement("include");
+				writer.WriteAttributeString("name", include);
 				writer.WriteEndElement();
 			}
 			writer.WriteEndElement();

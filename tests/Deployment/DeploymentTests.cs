@@ -132,6 +132,28 @@ namespace Zenranix.Modeler.Tests.Deployment
         }
 
         /// <summary>
+        /// Of the user lib folder, the deployment copies the jar files, in their subfolders, and nothing else.
+        /// </summary>
+        [Fact]
+        public void TheJarsOfTheUserLibFolderAreCopiedIntoTheDeployment()
+        {
+            var project = SaveAndLoadProject(projectDir);
+            Directory.CreateDirectory(Path.Combine(projectDir, "userlib", "a"));
+            using (var jar = new ZipFile())
+            {
+                jar.AddEntry("META-INF/MANIFEST.MF", "Manifest-Version: 1.0\n");
+                jar.Save(Path.Combine(projectDir, "userlib", "a", "x.jar"));
+            }
+            File.WriteAllText(Path.Combine(projectDir, "userlib", "readme.txt"), "notes");
+
+            Package(project, Path.Combine(projectDir, "Shop.mda"));
+
+            var userlib = Path.Combine(project.DeploymentDir, "model", "lib", "userlib");
+            Assert.True(File.Exists(Path.Combine(userlib, "a", "x.jar")));
+            Assert.False(File.Exists(Path.Combine(userlib, "readme.txt")));
+        }
+
+        /// <summary>
         /// The install's runtime started as Run starts it (Runner: the configuration's ports, the program's JVM
         /// arguments) in the deployment folder answers the debugger with the project that the deployment wrote.
         /// </summary>
